@@ -1,0 +1,32 @@
+using RenleMex.ApiClient.Data;
+using Newtonsoft.Json;
+
+namespace RenleMex.BuyerApp.Api.Data.BuyerApi;
+
+/// <summary>
+/// Adds a report type to a link; Type has no JsonIgnore, so it is also written out when serialized.
+/// </summary>
+public class ReportLink : Link
+{
+    [JsonProperty("type")]
+    public string TypeRaw { get; set; }
+
+    public ReportType Type => ReportTypeFactory.FromRaw(TypeRaw);
+}
+
+public static class ReportTypeFactory
+{
+    /// <summary>
+    /// Case-insensitive; null or unlisted text gives Unknown, which is distinct from an explicit
+    /// "noreport".
+    /// </summary>
+    public static ReportType FromRaw(string apiRawValue) => apiRawValue?.ToLowerInvariant() switch
+    {
+        "standard" => ReportType.Standard,
+        "essentialchecks" => ReportType.EssentialChecks,
+        "electrichybrid"=> ReportType.ElectricHybrid,
+        "noreport" => ReportType.NoReport,
+        "fullinspection"=> ReportType.FullInspection,
+        _ => ReportType.Unknown
+    };
+}

@@ -1,0 +1,24 @@
+namespace RenleMex.BuyerApp.Api.Data.BuyerApi
+{
+    /// <summary>
+    /// Represents sale channel.
+    /// 0: traditional bid now
+    /// 1: traditional buy now
+    /// 2: e-auction
+    /// 3: live online
+    /// 4: physical
+    /// 5: unknown
+    /// </summary>
+    public enum SaleChannel
+    {
+        /// <summary>
+        /// The values are explicit; SearchResultsItem maps its raw saleChannel text to this enum.
+        /// </summary>
+        BidNow=0,
+        BuyNow =1,
+        EAuction=2,
+        LiveOnline=3,
+        Physical=4,
+        Unknown=5,
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using System.Threading.Tasks;
+
+namespace RenleMex.BuyerApp.Api.WebSockets
+{
+    /// <summary>
+    /// Live sale events arrive through these events. PlaceBidAsync takes the bid and the lot as
+    /// long values, with the bid amount first.
+    /// </summary>
+    public interface IBidderSaleSocket
+    {
+        event EventHandler<SaleStatusEventArgs> SaleStatusReceived;
+        event EventHandler<BiddingStatusEventArgs> BiddingStatusReceived;
+        event EventHandler<BidScaleEventArgs> BidScaleReceived;
+        event EventHandler<AuctionWarningEventArgs> AuctionWarningReceived;
+        event EventHandler<MessageStatusEventArgs> MessageStatusReceived;
+        event EventHandler<LiveOnlineVideInformationEventArgs> VideoInformationReceived;
+        event EventHandler<WebSocketFailureEventArgs> Failed;
+        event EventHandler<WebSocketCloseEventArgs> Closed;
+        Task OpenAsync();
+        Task CloseAsync();
+        Task PlaceBidAsync(long bid, long lot);
+    }
+}

@@ -1,0 +1,99 @@
+using System;
+using System.Collections.Specialized;
+using RenleMex.BuyerApp.Api.Data.BuyerApi;
+using RenleMex.ApiClient.Data;
+using RenleMex.BuyerApp.Core.Resx;
+using System.Web;
+using System.Collections.Generic;
+
+namespace RenleMex.BuyerApp.Core.Extensions
+{
+    public static class LinkExtensions
+    {
+        /// <summary>
+        /// Matching is exact and case-sensitive on Rel; a null link yields false rather than
+        /// throwing.
+        /// </summary>
+        public static bool IsMechanicalLink(Link e) => e?.Rel == "mechanicalreporturl";
+
+        public static bool IsConditionLink(Link e) => e?.Rel == "conditionreporturl";
+
+        public static bool IsEVBatteryGradeLink(Link e) => e?.Rel == "evbatteryreporturl";
+
+        /// <summary>
+        /// A missing report link shows the not-available title instead of failing.
+        /// </summary>
+        public static string GetMechanicalReportTitle(this ReportLink e)
+        {
+            if (e == null)
+            {
+                return AppResources.AssuredReportNotAvailable;
+            }
+
+            return e.Type.GetMechanicalReportTitle();
+        }
+
+        public static string GetMechanicalReportTitle(this ReportType e) => e switch
+        {
+            ReportType.PHEV => AppResources.AssuredReportHybrid,
+            ReportType.Essential => AppResources.AssuredReportEssential,
+            ReportType.Standard => AppResources.AssuredReportStandard,
+            ReportType._128PointInspection => AppResources.AssuredReportFullInspection,
+            _ => AppResources.AssuredReportNotAvailable
+        };
+
+        public static string GetMechanicalReportAnalytics(this ReportType e) => e switch
+        {
+            ReportType.PHEV => "ev_hybrid",
+            ReportType.Essential => "essential",
+            ReportType.Standard => "assured",
+            ReportType._128PointInspection => "128",
+            _ => "none"
+        };
+        /// <summary>
+        /// The order matters: red and amber together outrank red alone, which outranks amber, then
+        /// green. An empty list gives "none".
+        /// </summary>
+        public static string GetMechanicalReportAlertsAnalytics(this List<ReportItemSeverity> e)
+        {
+            if (e.Contains(ReportItemSeverity.RED) && e.Contains(ReportItemSeverity.AMBER))
+            {
+                return "red-amber";
+            }
+            if (e.Contains(ReportItemSeverity.RED))
+            {
+                return "red";
+            }
+            if (e.Contains(ReportItemSeverity.AMBER))
+            {
+                return "amber";
+            }
+            if (e.Contains(ReportItemSeverity.GREEN))
+            {
+                return "green";
+            }
+            return "none";
+           
+        }
+        /// <summary>
+        /// Only Essential and 128-point reports refuse claims; every other type, including unknown
+        /// ones, accepts them.
+        /// </summary>
+        public static bool AcceptsClaims(this ReportType e) => !(e == ReportType.Essential || e == ReportType._128PointInspection);
+
+        /// <summary>
+        /// Replaces the parameter if present, otherwise adds it, and keeps the other query values.
+        /// Href must be an absolute URI or UriBuilder throws.
+        /// </summary>
+        public static void SetQueryParameter(this Link e, string parameter, string value)
+        {
+            var uriBuilder = new UriBuilder(e.Href);
+            // The parsed collection re-encodes values when turned back into a string, so the value
+            // is passed unencoded.
+            NameValueCollection queryString = HttpUtility.ParseQueryString(uriBuilder.Query);
+            queryString[parameter] = value;
+            uriBuilder.Query = queryString.ToString();
+            e.Href = uriBuilder.Uri.AbsoluteUri;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using RenleMex.BuyerApp.Api.Data.BuyerApi;
+
+namespace RenleMex.BuyerApp.Core.Extensions
+{
+    public static class LotSummaryExtensions
+    {
+        /// <summary>
+        /// Withdrawn and sold lots stay off the timeline; withdrawn ones go to the waiting list
+        /// instead.
+        /// </summary>
+        public static bool ShouldBeAddedToTimeline(this LotSummary e) =>
+            e.LotStatus != TimelineLotStatus.Withdrawn && e.LotStatus != TimelineLotStatus.Sold;
+
+        public static bool ShouldBeAddedToLotsWaiting(this LotSummary e) => e.LotStatus == TimelineLotStatus.Withdrawn;
+    }
+}

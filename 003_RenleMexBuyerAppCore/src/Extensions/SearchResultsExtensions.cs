@@ -1,0 +1,20 @@
+using RenleMex.ApiClient.Data;
+using RenleMex.BuyerApp.Api.Data.BuyerApi;
+using System.Linq;
+
+namespace RenleMex.BuyerApp.Core.Extensions
+{
+    public static class SearchResultsExtensions
+    {
+        /// <summary>
+        /// Rel is compared case-insensitively; a link with a null Rel throws.
+        /// </summary>
+        public static bool HasNextPageLink(this SearchResults e) => e.Links.Any(link => link.Rel.ToLowerInvariant() == "next");
+
+        /// <summary>
+        /// Single throws when there is no next link or more than one, so check HasNextPageLink
+        /// first.
+        /// </summary>
+        public static Link GetNextPageLink(this SearchResults e) => e.Links.Single(link => link.Rel.ToLowerInvariant() == "next");
+    }
+}

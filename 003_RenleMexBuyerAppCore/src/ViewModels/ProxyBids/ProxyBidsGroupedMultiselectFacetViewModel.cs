@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using RenleMex.BuyerApp.Api.Data.BuyerApi;
+using RenleMex.BuyerApp.Core.Analytics;
+using RenleMex.BuyerApp.Core.Services;
+using RenleMex.BuyerApp.Core.ViewModels.Filters;
+
+namespace RenleMex.BuyerApp.Core.ViewModels.ProxyBids
+{
+    /// <summary>
+    /// Grouped multi-select facet screen for proxy bids; values are fetched per tab and session,
+    /// with the filters already applied.
+    /// </summary>
+    public class ProxyBidsGroupedMultiselectFacetViewModel : GenericGroupedMultiSelectFacetViewModel
+    {
+        public class BidsMultiselectFacetInput : BaseGroupedMultiselectFacetInput
+        {
+            public string SessionId { get; set; }
+            public string Tab { get; set; }
+            public override string InputType => nameof(BidsMultiselectFacetInput);
+        }
+
+        private IBiddingService _biddingService;
+
+        public ProxyBidsGroupedMultiselectFacetViewModel(IBiddingService biddingService, IAnalyticsLogger analyticsLogger, BidsMultiselectFacetInput input) : base(analyticsLogger, input)
+        {
+            _biddingService = biddingService;
+        }
+
+        public override string ScreenType => "bids:proxy_bids";
+
+        /// <summary>
+        /// Null if Input is another type, and FetchFacetItemsAsync would then throw.
+        /// </summary>
+        private BidsMultiselectFacetInput CastInput => Input as BidsMultiselectFacetInput;
+
+        /// <summary>
+        /// AppliedFilters is passed so the values listed reflect the other active filters.
+        /// </summary>
+        public override async Task<IList<FacetItem>> FetchFacetItemsAsync()
+        {
+            var facetItemList = await _biddingService.FetchFacetItemsAsync(CastInput.Tab, CastInput.SessionId, CastInput.CurrentFacet, CastInput.AppliedFilters);
+            return facetItemList;
+        }
+    }
+}

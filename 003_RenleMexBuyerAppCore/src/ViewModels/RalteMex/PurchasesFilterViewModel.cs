@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using RenleMex.BuyerApp.Api.Data.BuyerApi;
+using RenleMex.BuyerApp.Core.Analytics;
+using RenleMex.BuyerApp.Core.Collections;
+using RenleMex.BuyerApp.Core.Resx;
+using RenleMex.BuyerApp.Core.Services;
+using RenleMex.BuyerApp.Core.ViewModels.Filters;
+
+namespace RenleMex.BuyerApp.Core.ViewModels.RalteMex
+{
+    /// <summary>
+    /// Sort and filter screen for past purchases; facet options come from the service and every
+    /// sub-screen carries the current date range.
+    /// </summary>
+    public class PurchasesFilterViewModel : GenericSortFilterViewModel
+    {
+        public class PurchasesFilterInput : BaseFilterInput
+        {
+            public override string InputType => nameof(PurchasesFilterInput);
+
+            public override bool ShouldDisplayTotalCount => false;
+        }
+
+        private IRalteMexService _ralteMexService;
+        protected override string ScreenType => "My_purchases";
+
+        public PurchasesFilterViewModel(IRalteMexService ralteMexService, PurchasesFilterInput input, IAnalyticsLogger analyticsLogger)
+            : base(input, analyticsLogger)
+        {
+            _ralteMexService = ralteMexService;
+        }
+
+        private PurchasesFilterInput CastInput => Input as PurchasesFilterInput;
+
+        /// <summary>
+        /// Each factory passes CurrentDateRange.Key so the sub-screen fetches facet items scoped to
+        /// the same date range as the list.
+        /// </summary>
+        public override BaseGroupedMultiselectFacetInput CreateGroupedMultiselectFacetInput(string currentFacet, string pageTitle, List<string> selectedFacetValues, Dictionary<string, List<string>> addedFilters)
+        {
+            return new PurchasesGroupedMultiSelectFacetViewModel.PurchasesGroupedMultiselectFacetInput
+            {
+                SelectedDateRange = CurrentDateRange.Key,
+                CurrentFacet = currentFacet,
+                PageTitle = pageTitle,
+                SelectedFacetValues = selectedFacetValues,
+                AppliedFilters = addedFilters
+            };
+        }
+
+        public override BaseMultiselectFacetInput CreateMultiselectFacetInput(string currentFacet, string pageTitle, List<string> selectedFacetValues,
+            Dictionary<string, List<string>> addedFilters)
+        {
+            return new PurchasesMultiSelectFacetViewModel.PurchasesMultiselectFacetInput
+            {
+                SelectedDateRange = CurrentDateRange.Key,
+                CurrentFacet = currentFacet,
+                PageTitle = pageTitle,
+                SelectedFacetValues = selectedFacetValues,
+                AppliedFilters = addedFilters
+            };
+        }
+
+        public override BaseRadioButtonFacetInput CreateRadioButtonFacetInput(string currentFacet, string pageTitle, List<string> selectedFacetValues, Dictionary<string, List<string>> addedFilters)
+        {
+            return new PurchasesRadioButtonFacetViewModel.PurchasesRadioButtonFacetInput
+            {
+                SelectedDateRange = CurrentDateRange.Key,
+                CurrentFacet = currentFacet,
+                PageTitle = pageTitle,
+                SelectedFacetValues = selectedFacetValues,
+                AppliedFilters = addedFilters
+            };
+        }
+
+        /// <summary>
+        /// Facets whose type is not in KnownFilterTypes are dropped, so the screen shows no content
+        /// when the service returns only unknown types.
+        /// </summary>
+        public override async Task PopulateFilterValues()
+        {
+            var facetList = (await _ralteMexService.FetchPurchasesFacetsAsync()).Facets
+                .Where(it => KnownFilterTypes.Contains(it.Type))
+                .ToList();
+
+            if (facetList.Any())
+            {
+                var t = new GenericFacetGroupViewModel(AppResources.FilterByTitle);
+
+                var filterGroup = new ObservableGroupCollection<GenericFacetGroupViewModel, ISortFilterCellViewModel>(t);
+
+                facetList.ForEach(it =>
+                {
+                    // Previously applied selections for this facet key are passed in so they
+                    // appear pre-selected; a facet with none gets null.
+                    filterGroup.Add(new GenericFacetOptionViewModel(it,
+                        AppliedFilters.TryGetValue(it.Key, out var selectedOptions) ? selectedOptions : null));
+                });
+
+                FacetViewModels.Add(filterGroup);
+
+                // Content state is set only after the group is added, so the view never shows
+                // content with an empty list.
+                ViewState.CurrentState = Views.ViewState.State.Content;
+            }
+            else
+            {
+                ViewState.CurrentState = Views.ViewState.State.NoContent;
+            }
+        }
+    }
+}

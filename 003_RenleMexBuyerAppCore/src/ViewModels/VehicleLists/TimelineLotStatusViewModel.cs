@@ -1,0 +1,12 @@
+namespace RenleMex.BuyerApp.Core.ViewModels.VehicleLists;
+
+/// <summary>
+/// How near a lot is to being sold.
+/// </summary>
+public enum TimelineLotStatusViewModel
+{
+	Now,
+	Near,
+	Far,
+	Unknown
+}

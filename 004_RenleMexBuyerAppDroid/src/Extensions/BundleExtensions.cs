@@ -1,0 +1,35 @@
+using Android.Content;
+using Android.OS;
+using Newtonsoft.Json;
+
+namespace RenleMex.BuyerApp.Droid.Extensions
+{
+	public static class BundleExtensions
+	{
+		public static T GetFromSerializedJson<T>(this Bundle bundle, string key) where T : class
+		{
+			// A missing key gives an empty string, and the deserializer returns null for it rather
+			// than throwing.
+			return JsonConvert.DeserializeObject<T>(bundle.GetString(key, string.Empty));
+		}
+
+		public static void PutAsSerializedJson<T>(this Bundle bundle, string key, T value) where T : class
+		{
+			var json = JsonConvert.SerializeObject(value);
+			bundle.PutString(key, json);
+		}
+
+		public static T GetFromSerializedJson<T>(this Intent intent, string key) where T : class
+		{
+			// Unlike the Bundle overload, there is no empty default here; a missing extra passes
+			// null to the deserializer.
+			return JsonConvert.DeserializeObject<T>(intent.GetStringExtra(key));
+		}
+
+		public static void PutAsSerializedJson<T>(this Intent intent, string key, T value) where T : class
+		{
+			var json = JsonConvert.SerializeObject(value);
+			intent.PutExtra(key, json);
+		}
+	}
+}
