@@ -27,7 +27,7 @@ namespace RenleMex.ApiClient.Data
 
   public static class LinkExtensions
   {
-    public static Link Replace(Link link, string key, string value)
+    public static Link Replace(this Link link, string key, string value)
     {
       return Replace(link, new KeyValuePair<string, string>(key, value));
     }
@@ -35,7 +35,7 @@ namespace RenleMex.ApiClient.Data
     /// <summary>
     /// Applies the replacements in order, so a later replacement sees the result of earlier ones.
     /// </summary>
-    public static Link Replace(Link link, params KeyValuePair<string, string>[] replacements)
+    public static Link Replace(this Link link, params KeyValuePair<string, string>[] replacements)
     {
       if (link == null)
       {
@@ -57,7 +57,7 @@ namespace RenleMex.ApiClient.Data
       return newLink;
     }
 
-    public static void Validate(Link link)
+    public static void Validate(this Link link)
     {
       try
       {

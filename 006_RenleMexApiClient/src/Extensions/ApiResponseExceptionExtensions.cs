@@ -5,7 +5,7 @@ namespace RenleMex.ApiClient.Extensions
     /// <summary>
     /// False when no HTTP response is attached.
     /// </summary>
-    public static bool IsUnauthorized(ApiResponseException exception)
+    public static bool IsUnauthorized(this ApiResponseException exception)
     {
       if (exception.HttpResponse == null)
         return false;

@@ -10,7 +10,7 @@ namespace RenleMex.ApiClient.Extensions
     /// Copies the request so it can be sent again, since the same HttpRequestMessage object cannot
     /// be sent twice.
     /// </summary>
-    public static HttpRequestMessage Clone(HttpRequestMessage request)
+    public static HttpRequestMessage Clone(this HttpRequestMessage request)
     {
       var result = new HttpRequestMessage(request.Method, request.RequestUri)
       {
@@ -34,7 +34,7 @@ namespace RenleMex.ApiClient.Extensions
     /// <summary>
     /// Copies the body into memory so the copy is not tied to the original stream.
     /// </summary>
-    public static HttpContent Clone(HttpContent content)
+    public static HttpContent Clone(this HttpContent content)
     {
       if (content == null)
         return null;
