@@ -582,7 +582,7 @@ namespace RenleMex.BuyerApp.Core
                        context => new AutoResetTimer(
                            TimeSpan.FromSeconds(AppConfiguration.Current.UpNextRefreshTimeInSeconds),
                            context.Resolve<IDispatcher>())
-                   ).As<ITimer>();
+                   ).As<Helpers.ITimer>();
 
             // Single instances exposed only through their interfaces. Resolving one of these
             // concrete types directly fails because no registration exists for the class itself. A
@@ -802,6 +802,7 @@ namespace RenleMex.BuyerApp.Core
             // well as handled in the switch factories above. Both places must change together.
             builder.RegisterType<ClaimFiltersViewModel>();
             builder.RegisterType<ClaimsMultiSelectFacetViewModel>();
+            builder.RegisterType<ClaimsGroupedMultiSelectFacetViewModel>();
             builder.RegisterType<ProxyBidsViewModel>();
             builder.RegisterType<ListingChangesViewModel>();
             builder.RegisterType<ProxyBidsFilterViewModel>();

@@ -1,3 +1,4 @@
+using System.Net;
 using System.Net.Http;
 
 namespace RenleMex.ApiClient
@@ -10,11 +11,17 @@ namespace RenleMex.ApiClient
     {
         public T DeserializedResponse { get; }
         public HttpResponseMessage HttpResponse { get; }
+        /// <summary>
+        /// The parsed body, or for IApiClient.ExecuteNtpAsync the address the answer points to.
+        /// </summary>
+        public object Response { get; }
+        public HttpStatusCode StatusCode => HttpResponse.StatusCode;
 
-        public ApiResponse(T deserializedResponse, HttpResponseMessage httpResponse)
+        public ApiResponse(T deserializedResponse, HttpResponseMessage httpResponse, object response = null)
         {
             DeserializedResponse = deserializedResponse;
             HttpResponse = httpResponse;
+            Response = response ?? deserializedResponse;
         }
     }
 }

@@ -31,6 +31,8 @@ namespace RenleMex.ApiClient
 
         public EventHandler SessionExpiredEvent { get; set; }
 
+        public IOAuthTokenRepository OAuthTokenRepository => _tokenRepository;
+
         public async Task<ApiResponse<T>> ExecuteAsync<T>(ApiRequest<T> request, CancellationToken cancellationToken = new CancellationToken())
         {
             try
@@ -122,6 +124,21 @@ namespace RenleMex.ApiClient
             {
                 cancellationToken.ThrowIfCancellationRequested();
                 throw new ApiException(ex.Message, ex);
+            }
+        }
+
+        public async Task<ApiResponse<T>> ExecuteNtpAsync<T>(ApiRequest<T> request, CancellationToken cancellationToken = new CancellationToken())
+        {
+            try
+            {
+                var response = await ExecuteAsync(request, cancellationToken).ConfigureAwait(false);
+                // The handler leaves the address that a followed redirect led to on the request.
+                return new ApiResponse<T>(response.DeserializedResponse, response.HttpResponse, response.HttpResponse.RequestMessage?.RequestUri);
+            }
+            catch (ApiResponseException ex) when (ex.HttpResponse.Headers.Location != null)
+            {
+                var httpResponse = ex.HttpResponse;
+                return new ApiResponse<T>(default(T), httpResponse, new Uri(httpResponse.RequestMessage.RequestUri, httpResponse.Headers.Location));
             }
         }
 

@@ -8,7 +8,7 @@ namespace RenleMex.BuyerApp.Core.Analytics
         /// Builds a single "error" action. A status code of -1 means there was no API response, so
         /// the error is marked generic_error; any other code is marked api_error.
         /// </summary>
-        public static void LogError(IAnalyticsLogger logger, string reason, string actionSource, int errorApiStatusCode = -1, string errorMessage = null)
+        public static void LogError(this IAnalyticsLogger logger, string reason, string actionSource, int errorApiStatusCode = -1, string errorMessage = null)
         {
             var dictionary = new Dictionary<string, string> {
                 {"error_reason", reason},

@@ -287,9 +287,9 @@ namespace RenleMex.BuyerApp.Core.Analytics
         {
             parameters["lot_Status"] = lotEndedInformation.LotStatus.ToString();
             
-            if (lotEndedInformation.LotStatus == LotStatus.Withdrawn)
+            if (lotEndedInformation.LotStatus == Api.Data.LiveOnlineApi.ConnectToSale.LotStatus.Withdrawn)
             {
-                parameters["lot_Won"] = $"{lotEndedInformation.BidSource == BidSource.Auction}";
+                parameters["lot_Won"] = $"{lotEndedInformation.BidSource == BidSource.You}";
             }
             
             AddCurrentLotBidInformation(parameters);

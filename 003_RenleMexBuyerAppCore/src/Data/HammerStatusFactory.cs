@@ -33,7 +33,7 @@ namespace RenleMex.BuyerApp.Core.Data
                     }
 
                 // A hammered lot is reported as sold, either provisionally or outright.
-                case LotStatus.Hammered:
+                case LotStatus.Sold:
                     if (isProvisional)
                     {
                         return HammerStatus.SoldProvisionally;

@@ -33,10 +33,10 @@ namespace RenleMex.BuyerApp.Core.DeepLink
                 _deepLinkNavigator.NavigateToSearchResults(
                     new SearchResultsInput(
                         url,
-                        isReloadSearch: true,
-                        analyticsSource: "Search_results",
-                        reloadOptions: null,
-                        showReloadSearch: true));
+                        isSavedSearchUrl: true,
+                        analyticsScreenName: "Search_results",
+                        analyticsParameters: null,
+                        shouldDisplaySortOptions: true));
             }
         }
 

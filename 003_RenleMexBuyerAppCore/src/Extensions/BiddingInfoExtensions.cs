@@ -24,9 +24,9 @@ namespace RenleMex.BuyerApp.Core.Extensions
             // A null biddingInfo or an unlisted status reads as "no bids".
             switch (biddingInfo?.UserBidStatus)
             {
-                case UserBidStatus.MyBid:
+                case UserBidStatus.WithYou:
                     return AppResources.UserBidStatusWithYou;
-                case UserBidStatus.AnotherBid:
+                case UserBidStatus.AgainstYou:
                     return AppResources.UserBidStatusAgainstYou;
                 default:
                     return AppResources.UserBidStatusNoBids;

@@ -44,9 +44,9 @@ namespace RenleMex.BuyerApp.Core.Extensions
             // needed.
             switch (caseTask.Contact?.TaskType)
             {
-                case ClaimTaskType.NoContactRequired:
+                case ClaimTaskType.NoContact:
                     return ClaimCellViewModel.ClaimTaskTypeViewModel.NoContactRequired;
-                case ClaimTaskType.BuyerCallRequired:
+                case ClaimTaskType.Call:
                 case ClaimTaskType.AdminCallRequired:
                     return ClaimCellViewModel.ClaimTaskTypeViewModel.ContactRequired;
             }
@@ -58,7 +58,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// Comma-joined keys of the filters that have at least one value, in dictionary order; a
         /// null list throws.
         /// </summary>
-        public static string ComputeAppliedFilters(IReadOnlyDictionary<string, List<string>> dictionary)
+        public static string ComputeAppliedFilters(this IReadOnlyDictionary<string, List<string>> dictionary)
         {
             var appliedFilters = new List<string>();
             foreach (var keyValuePair in dictionary)
@@ -75,7 +75,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// <summary>
         /// Every selected value across all filters, flattened into one comma-separated string.
         /// </summary>
-        public static string ComputeAppliedFilterValues(IReadOnlyDictionary<string, List<string>> dictionary)
+        public static string ComputeAppliedFilterValues(this IReadOnlyDictionary<string, List<string>> dictionary)
         {
             var appliedFilters = new List<string>();
             foreach (var keyValuePair in dictionary)

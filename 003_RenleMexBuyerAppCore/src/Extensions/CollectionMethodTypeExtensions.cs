@@ -10,7 +10,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// <summary>
         /// Unknown method types fall back to the driver title.
         /// </summary>
-        public static string GetCollectionMethodName(CollectionSummaryViewModel.CollectionMethodType collectionMethodType)
+        public static string GetCollectionMethodName(this CollectionSummaryViewModel.CollectionMethodType collectionMethodType)
         {
             switch (collectionMethodType)
             {
@@ -25,7 +25,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
             }
         }
 
-        public static string GetCollectionMethodName(BuyerApiCollectionType collectionMethodType)
+        public static string GetCollectionMethodName(this BuyerApiCollectionType collectionMethodType)
         {
             switch (collectionMethodType)
             {

@@ -13,7 +13,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// </summary>
         /// <param name="dictionary">The <see cref="Dictionary{TKey, TValue}"/> to filter.</param>
         /// <returns>The filtered <see cref="Dictionary{TKey, TValue}"/>.</returns>
-        public static Dictionary<string, string> FilterNullsAndEmpty(Dictionary<string, string> dictionary)
+        public static Dictionary<string, string> FilterNullsAndEmpty(this Dictionary<string, string> dictionary)
         {
             // Only the value is checked: keys with null or empty values are dropped, and
             // whitespace-only values are kept. A null dictionary throws.

@@ -69,7 +69,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// <param name="batteryGrade">The EVBatteryGrade.</param>
         /// <param name="showDescription">Indication of show grade description.</param>
         /// <returns>boolean value.</returns>
-        public static bool DisplayEVBatteryGrade(EVBatteryGrade batteryGrade, bool showDescription = true)
+        public static bool DisplayEVBatteryGrade(this EVBatteryGrade batteryGrade, bool showDescription = true)
         {
             // The label shows only for a graded battery, and only when the caller asks for the
             // description.
@@ -81,7 +81,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// </summary>
         /// <param name="batteryGrade">The ev battery grade.</param>
         /// <returns>The string.</returns>
-        public static string GetBatteryGradeAnalyticsValue(RenleMex.BuyerApp.Api.Data.BuyerApi.EVBatteryGrade batteryGrade)
+        public static string GetBatteryGradeAnalyticsValue(this RenleMex.BuyerApp.Api.Data.BuyerApi.EVBatteryGrade batteryGrade)
         {
             // A null grade object, or one with a null Condition, gives Ungraded and so an empty
             // string.

@@ -13,11 +13,11 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// </summary>
         /// <param name="facet">The facet.</param>
         /// <returns>The new facet name.</returns>
-        public static string GetNewFacetName(Facet facet)
+        public static string GetNewFacetName(this Facet facet)
         {
             // Only Boolean facets can be renamed. All other facet types keep their name, which the
             // caller sees as null.
-            if (facet.Type == FacetValuesType.Boolean)
+            if (facet.Type == FacetValuesType.CheckBox)
             {
                 // The key must match exactly, including case.
                 return facet.Key == "HasBatteryHealthReport" ? AppResources.BatteryGradeFilterName : null;

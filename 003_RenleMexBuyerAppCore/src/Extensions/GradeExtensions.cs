@@ -24,7 +24,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// </summary>
         /// <param name="grade">The grade.</param>
         /// <returns>A string with grade.</returns>
-        public static string Value(Grade grade)
+        public static string Value(this Grade grade)
         {
             // These are the short codes shown for each grade. Unknown has no code and falls to the
             // empty default.
@@ -55,7 +55,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// <param name="grade">The grade.</param>
         /// <param name="vehicleType">The vehicle type.</param>
         /// <returns>A string with grade.</returns>
-        public static string Type(Grade grade, string vehicleType)
+        public static string Type(this Grade grade, string vehicleType)
         {
             // An unknown grade shows its localized label instead of a grade type.
             if (grade == Grade.Unknown)
@@ -80,7 +80,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// </summary>
         /// <param name="grade">The grade.</param>
         /// <returns>A string with grade.</returns>
-        public static string Label(Grade grade)
+        public static string Label(this Grade grade)
         {
             // Unlike Value, Unknown has its own label here.
             switch (grade)

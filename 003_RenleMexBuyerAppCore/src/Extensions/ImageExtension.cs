@@ -12,7 +12,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// </summary>
         /// <param name="image">The image.</param>
         /// <returns>A string containing the image type for analytics.</returns>
-        public static string GetImageTypeForAnalytics(Image image)
+        public static string GetImageTypeForAnalytics(this Image image)
         {
             // The type is compared without regard to case, but an unknown type is passed through
             // with its original casing. A null ImageType throws.

@@ -20,7 +20,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
             // Each invoice type has its own resource text. Types not listed give an empty string.
             switch (invoiceType)
             {
-                case InvoiceType.None:
+                case InvoiceType.NoInvoice:
                     return AppResources.NoInvoiceText;
                 case InvoiceType.Unpaid:
                     return AppResources.UnpaidInvoiceText;
@@ -32,9 +32,9 @@ namespace RenleMex.BuyerApp.Core.Extensions
                     return AppResources.FinanceProcessingInvoiceText;
                 case InvoiceType.FinanceFailed:
                     return AppResources.FinanceFailedInvoiceText;
-                case InvoiceType.PaymentProcessing:
+                case InvoiceType.Processing:
                     return AppResources.PaymentProcessingInvoiceText;
-                case InvoiceType.PaymentFailed:
+                case InvoiceType.Failed:
                     return AppResources.PaymentFailedInvoiceText;
                 default:
                     return string.Empty;
@@ -73,7 +73,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
             // processing types show as Processing, and both failed types show as Failed.
             switch (invoiceType)
             {
-                case InvoiceType.None:
+                case InvoiceType.NoInvoice:
                     return PurchaseCellViewModel.InvoiceTypeViewModel.NoInvoice;
                 case InvoiceType.Unpaid:
                     return PurchaseCellViewModel.InvoiceTypeViewModel.Unpaid;
@@ -85,9 +85,9 @@ namespace RenleMex.BuyerApp.Core.Extensions
                     return PurchaseCellViewModel.InvoiceTypeViewModel.Processing;
                 case InvoiceType.FinanceFailed:
                     return PurchaseCellViewModel.InvoiceTypeViewModel.Failed;
-                case InvoiceType.PaymentProcessing:
+                case InvoiceType.Processing:
                     return PurchaseCellViewModel.InvoiceTypeViewModel.Processing;
-                case InvoiceType.PaymentFailed:
+                case InvoiceType.Failed:
                     return PurchaseCellViewModel.InvoiceTypeViewModel.Failed;
                 // Types not listed show as Unknown, which is a different state from None and its
                 // NoInvoice state.
@@ -107,9 +107,9 @@ namespace RenleMex.BuyerApp.Core.Extensions
             // Finance processing and finance failure give an empty string.
             switch (invoiceType)
             {
-                case InvoiceType.PaymentProcessing:
+                case InvoiceType.Processing:
                     return AppResources.PaymentProcessingInformationText;
-                case InvoiceType.PaymentFailed:
+                case InvoiceType.Failed:
                     return AppResources.PaymentFailedInformationText;
                 default:
                     return string.Empty;
@@ -124,7 +124,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
         public static bool AllowsPayment(this InvoiceType invoiceType)
         {
             // A failed payment can be retried. A failed finance invoice cannot be paid here.
-            return invoiceType == InvoiceType.Unpaid || invoiceType == InvoiceType.PaymentFailed;
+            return invoiceType == InvoiceType.Unpaid || invoiceType == InvoiceType.Failed;
         }
     }
 }

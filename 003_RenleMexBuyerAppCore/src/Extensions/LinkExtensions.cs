@@ -14,11 +14,11 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// Matching is exact and case-sensitive on Rel; a null link yields false rather than
         /// throwing.
         /// </summary>
-        public static bool IsMechanicalLink(Link e) => e?.Rel == "mechanicalreporturl";
+        public static bool IsMechanicalLink(this Link e) => e?.Rel == "mechanicalreporturl";
 
-        public static bool IsConditionLink(Link e) => e?.Rel == "conditionreporturl";
+        public static bool IsConditionLink(this Link e) => e?.Rel == "conditionreporturl";
 
-        public static bool IsEVBatteryGradeLink(Link e) => e?.Rel == "evbatteryreporturl";
+        public static bool IsEVBatteryGradeLink(this Link e) => e?.Rel == "evbatteryreporturl";
 
         /// <summary>
         /// A missing report link shows the not-available title instead of failing.
@@ -35,19 +35,19 @@ namespace RenleMex.BuyerApp.Core.Extensions
 
         public static string GetMechanicalReportTitle(this ReportType e) => e switch
         {
-            ReportType.PHEV => AppResources.AssuredReportHybrid,
-            ReportType.Essential => AppResources.AssuredReportEssential,
+            ReportType.ElectricHybrid => AppResources.AssuredReportHybrid,
+            ReportType.EssentialChecks => AppResources.AssuredReportEssential,
             ReportType.Standard => AppResources.AssuredReportStandard,
-            ReportType._128PointInspection => AppResources.AssuredReportFullInspection,
+            ReportType.FullInspection => AppResources.AssuredReportFullInspection,
             _ => AppResources.AssuredReportNotAvailable
         };
 
         public static string GetMechanicalReportAnalytics(this ReportType e) => e switch
         {
-            ReportType.PHEV => "ev_hybrid",
-            ReportType.Essential => "essential",
+            ReportType.ElectricHybrid => "ev_hybrid",
+            ReportType.EssentialChecks => "essential",
             ReportType.Standard => "assured",
-            ReportType._128PointInspection => "128",
+            ReportType.FullInspection => "128",
             _ => "none"
         };
         /// <summary>
@@ -56,19 +56,19 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// </summary>
         public static string GetMechanicalReportAlertsAnalytics(this List<ReportItemSeverity> e)
         {
-            if (e.Contains(ReportItemSeverity.RED) && e.Contains(ReportItemSeverity.AMBER))
+            if (e.Contains(ReportItemSeverity.Red) && e.Contains(ReportItemSeverity.Amber))
             {
                 return "red-amber";
             }
-            if (e.Contains(ReportItemSeverity.RED))
+            if (e.Contains(ReportItemSeverity.Red))
             {
                 return "red";
             }
-            if (e.Contains(ReportItemSeverity.AMBER))
+            if (e.Contains(ReportItemSeverity.Amber))
             {
                 return "amber";
             }
-            if (e.Contains(ReportItemSeverity.GREEN))
+            if (e.Contains(ReportItemSeverity.Green))
             {
                 return "green";
             }
@@ -79,7 +79,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// Only Essential and 128-point reports refuse claims; every other type, including unknown
         /// ones, accepts them.
         /// </summary>
-        public static bool AcceptsClaims(this ReportType e) => !(e == ReportType.Essential || e == ReportType._128PointInspection);
+        public static bool AcceptsClaims(this ReportType e) => !(e == ReportType.EssentialChecks || e == ReportType.FullInspection);
 
         /// <summary>
         /// Replaces the parameter if present, otherwise adds it, and keeps the other query values.

@@ -25,10 +25,10 @@ namespace RenleMex.BuyerApp.Core.Extensions
         {
             WarningType.LotSkipping => AppResources.SkippingLotWarning,
             WarningType.LotRestored => AppResources.SkippingLotWarning,
-            WarningType.LotSkipped => AppResources.SkippedLotWarningHighlighted,
+            WarningType.Skipped => AppResources.SkippedLotWarningHighlighted,
             WarningType.LotWithdrawing => AppResources.WithdrawingLotWarning,
             WarningType.WithdrawalCommitted => AppResources.WithdrawingLotWarning,
-            WarningType.LotWithdrawn => AppResources.WithdrawnLotWarning,
+            WarningType.Withdrawn => AppResources.WithdrawnLotWarning,
             WarningType.LotWithdrawalCancelled => AppResources.WithdrawingLotWarning,
             WarningType.SaleStatus => AppResources.WithdrawingLotWarning,
             WarningType.NotSold => AppResources.NotSoldLotWarning,
@@ -41,7 +41,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// </summary>
         public static string GetRegularFormattedMessage(this AuctionWarning e) => e.WarningType switch
         {
-            WarningType.LotSkipped => AppResources.SkippedLotWarningRegular,
+            WarningType.Skipped => AppResources.SkippedLotWarningRegular,
             _ => string.Empty
         };
 
@@ -49,7 +49,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
         {
             LotStatus.Skipped => AppResources.SkippedLotWarningHighlighted,
             LotStatus.Withdrawn => AppResources.WithdrawnLotWarning,
-            LotStatus.Unsold => AppResources.NotSoldLotWarning,
+            LotStatus.NotSold => AppResources.NotSoldLotWarning,
             _ => string.Empty
         };
 

@@ -12,7 +12,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
         {
             SaleChannel.BidNow => AppResources.SaleChannelBidNow,
             SaleChannel.BuyNow => AppResources.SaleChannelBuyNow,
-            SaleChannel.Eauction => AppResources.SaleChannelEauction,
+            SaleChannel.EAuction => AppResources.SaleChannelEauction,
             SaleChannel.LiveOnline => AppResources.SaleChannelLiveOnline,
             SaleChannel.Physical => AppResources.SaleChannelPhysical,
             _ => AppResources.SaleChannelUnknown

@@ -9,7 +9,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
 		/// Returns "{report type}|{colour}", for example "none|none" when there is no mapping. Red
 		/// and amber together give red-amber, and red outranks amber.
 		/// </summary>
-		public static string GetAnalyticsColor(VehicleAssessment assessment, ReportLink reportLink)
+		public static string GetAnalyticsColor(this VehicleAssessment assessment, ReportLink reportLink)
 		{
             // A null mapping lifts the sum to null, and null > 0 is false.
             var hasRed = assessment?.CategoryMapping?.Sum(element => element.NumberOfRed) > 0;

@@ -142,7 +142,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// Same mapping as GetGradeForValue, except null or empty gives Unknown instead of null.
         /// Keys are matched exactly, case included.
         /// </summary>
-        public static ViewModels.VehicleDetails.Grade GetNonNullGradeForValue(string? key)
+        public static ViewModels.VehicleDetails.Grade GetNonNullGradeForValue(this string? key)
         {
             switch (key)
             {
@@ -165,7 +165,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
             }
         }
 
-        public static ViewModels.VehicleDetails.Grade? GetGradeForValue(string? key)
+        public static ViewModels.VehicleDetails.Grade? GetGradeForValue(this string? key)
         {
             if (string.IsNullOrEmpty(key))
             {

@@ -1,6 +1,7 @@
 using RenleMex.BuyerApp.Core.Threading;
 using System;
 using System.Timers;
+using Timer = System.Timers.Timer;
 
 
 namespace RenleMex.BuyerApp.Core.Helpers

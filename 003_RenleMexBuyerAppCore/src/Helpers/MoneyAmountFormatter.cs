@@ -9,7 +9,7 @@ namespace RenleMex.BuyerApp.Core.Helpers
         /// Null gives an empty string. Otherwise the currency symbol is followed by a whole-number
         /// amount with group separators, e.g. 12345.6 gives the symbol then "12,346".
         /// </summary>
-        public static string FormatMoneyAmount(decimal? input)
+        public static string FormatMoneyAmount(this decimal? input)
         {
             if (input == null)
             {

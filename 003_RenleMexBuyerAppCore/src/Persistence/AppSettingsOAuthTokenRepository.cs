@@ -29,5 +29,7 @@ namespace RenleMex.BuyerApp.Core.Persistence
             get { return _tokenRepository.Value; }
             set { _tokenRepository.Value = value; }
         }
+
+        public Task<OAuthToken> LoadTokenAsync() => Task.FromResult(Token);
     }
 }

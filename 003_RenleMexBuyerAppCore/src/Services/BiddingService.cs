@@ -68,12 +68,12 @@ namespace RenleMex.BuyerApp.Core.Services
 
         public async Task<BidResponse> PlaceBidAsync(string url, decimal amount, string currencyCode)
         {
-            return (await _apiClient.ExecuteAsync(new PlaceBidRequest(url, amount, currencyCode, BidAction.BID)).ConfigureAwait(false)).DeserializedResponse;
+            return (await _apiClient.ExecuteAsync(new PlaceBidRequest(url, amount, currencyCode, BidAction.PlaceBid)).ConfigureAwait(false)).DeserializedResponse;
         }
 
         public async Task<BidResponse> BuyNowAsync(string url, decimal amount, string currencyCode, string vrm)
         {
-            var apiResponse = await _apiClient.ExecuteAsync(new PlaceBidRequest(url, amount, currencyCode, BidAction.BUYNOW)).ConfigureAwait(false);
+            var apiResponse = await _apiClient.ExecuteAsync(new PlaceBidRequest(url, amount, currencyCode, BidAction.BuyNow)).ConfigureAwait(false);
             // The buy-now event fires only after ExecuteAsync returns. If the request throws, the
             // event is not raised and subscribers get no notice. The registration number travels
             // only in the event args and is never sent in the request.

@@ -2,7 +2,7 @@ using System.Net;
 using RenleMex.ApiClient;
 using RenleMex.BuyerApp.Api.Data.BuyerApi;
 using RenleMex.BuyerApp.Api.Requests.BuyerApi;
-using RalteMexService;
+using static RenleMex.BuyerApp.Core.Services.RalteMexService;
 
 namespace RenleMex.BuyerApp.Core.Services;
 
@@ -14,7 +14,7 @@ public class CollectionsService(IApiClient apiClient) : ICollectionsService
 {
     private const string InvalidCASNumberExceptionBody = "InvalidCasAccountNumber";
 
-    public async Task<Collections?> FetchCollectionsAsync()
+    public async Task<Api.Data.BuyerApi.Collections?> FetchCollectionsAsync()
     {
         try
         {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using RenleMex.ApiClient;
-using RenleMex.ApiClient.Exceptions;
 using RenleMex.BuyerApp.Api.Data;
 using RenleMex.BuyerApp.Api.Data.BuyerApi;
 using RenleMex.BuyerApp.Api.Requests.BuyerApi;
@@ -67,7 +66,7 @@ namespace RenleMex.BuyerApp.Core.Services
         /// </summary>
         public async Task<DeliveryQuotes> GetQuoteByAddress(string saleCode, string vehicleIdentifier, string addressKey = null)
         {
-            var apiRequest = new QuotesRequest(saleCode, vehicleIdentifier, addressKey);
+            var apiRequest = new DeliveryBookingAddressQuotesRequest(saleCode, vehicleIdentifier, addressKey);
             var response = await _apiClient.ExecuteAsync(apiRequest);
 
             return response.DeserializedResponse;

@@ -20,28 +20,24 @@ namespace RenleMex.BuyerApp.Core.Services
         public event EventHandler<ProxyBidUpdateArgs>? DeleteProxyBidSuccessfullyEvent;
         public event EventHandler<ProxyBidConfirmedArgs>? ProxyBidConfirmedEvent;
 
-        Task<BiddingInfo?> FetchBiddingInfoAsync(string registration);
-        Task<ProxyBiddingInfo?> FetchProxyBiddingInfoAsync(string registration, CancellationToken cancellationToken = default);
+        Task<BiddingInfo?> FetchBiddingInfoAsync(string url);
+        Task<ProxyBiddingInfo?> FetchProxyBiddingInfoAsync(string url, CancellationToken cancellationToken = default);
+        Task<BidResponse> PlaceBidAsync(string url, decimal amount, string currencyCode);
         /// <summary>
-        /// The eTag passes along the version of the bidding data the bid was based on.
+        /// The registration number travels only in the raised event; the bid runs until expiryDate.
         /// </summary>
-        Task<BidResponse> PlaceBidAsync(string registration, decimal amount, string eTag);
-        /// <summary>
-        /// Besides the amount and eTag, a proxy bid carries the inventory status, the significant
-        /// fields and the start time.
-        /// </summary>
-        Task<BidResponse> PlaceProxyBidAsync(string registration, decimal amount, string eTag, string inventoryStatus, SignificantFields significantFields, DateTime startTime);
-        Task<BidResponse> ConfirmProxyBidAsync(string registration, decimal amount, string eTag, DateTime startTime, SignificantFields Fields);
-        Task<BidResponse> BuyNowAsync(string registration, decimal amount, string eTag, string inventoryStatus);
-        Task<List<Facet>> FetchBidsFacetsAsync(string endpoint);
+        Task<BidResponse> PlaceProxyBidAsync(string url, decimal amount, string registrationNumber, string currencyCode, SignificantFields significantFields, DateTime expiryDate);
+        Task<BidResponse> ConfirmProxyBidAsync(string registrationNumber, decimal amount, string currencyCode, DateTime expiryDate, SignificantFields significantFields);
+        Task<BidResponse> BuyNowAsync(string url, decimal amount, string currencyCode, string vrm);
+        Task<List<Facet>> FetchBidsFacetsAsync(string tab);
 
-        Task<IList<FacetItem>> FetchFacetItemsAsync(string endpoint, string key, string query,
-            Dictionary<string, List<string>> allFilters);
-        Task<VoidResponse> DeleteProxyBidAsync(string registration);
+        Task<IList<FacetItem>> FetchFacetItemsAsync(string tab, string sessionId, string currentFacet,
+            Dictionary<string, List<string>> selectedValues);
+        Task<VoidResponse> DeleteProxyBidAsync(string registrationNumber);
         /// <summary>
-        /// Raises ProxyBidUpdateTriggeredEvent; the flag tells listeners whether to navigate back
-        /// once the edit is done.
+        /// Raises ProxyBidUpdateTriggeredEvent; the flag tells listeners whether to enable the bid
+        /// controls again.
         /// </summary>
-        void ProxyBidUpdateTriggered(string registration, bool shouldNavigateBackAfterEdit);
+        void ProxyBidUpdateTriggered(string registrationNumber, bool shouldEnableBidControls);
     }
 }

@@ -6,30 +6,29 @@ namespace RenleMex.BuyerApp.Core.Services;
 public interface IDeliveriesService
 {
 	/// <summary>
-	/// Keyset paging: the lastSeen values carry the sort key of the last row already shown, so the
-	/// server continues after it; leave them null for the first page.
+	/// Fetches the first page; the next pages come from FetchDeliveryStatusesNextPageAsync.
 	/// </summary>
-	Task<DeliveryVehicles> FetchDeliveryStatusesAsync(string sortOptionKey, string lastSeenId = null, string lastSeenRegistration = null, string lastSeenBased = null, string lastSeenStatusEventDate = null, CancellationToken cancellationToken = default);
+	Task<DeliveryVehicles> FetchDeliveryStatusesAsync(string sessionId, string filter = null, string sortDirection = null, string sort = null, string q = null, CancellationToken cancellationToken = default);
 
 	/// <summary>
-	/// Pass the previous page back in so its cursor values can be reused for the next request.
+	/// Pass the previous page back in so its next-page link can be followed.
 	/// </summary>
 	Task<DeliveryVehicles> FetchDeliveryStatusesNextPageAsync(DeliveryVehicles deliveryVehicles, CancellationToken cancellationToken = default);
 
 	/// <summary>
 	/// Returns the delivery quotes for moving a vehicle to the given delivery point.
 	/// </summary>
-	Task<DeliveryQuotes> GetQuoteByAddress(string vehicle, string delivery, string texture = null);
+	Task<DeliveryQuotes> GetQuoteByAddress(string saleCode, string vehicleIdentifier, string addressKey = null);
 
-	Task<List<DeliveryAddress>> FetchAddressesAsync(string page, string pageSize, string zipCode);
+	Task<List<DeliveryAddress>> FetchAddressesAsync(string postCode, string saleCode, string vehicleIdentifiers);
 
 	/// <summary>
 	/// Adds a delivery address built from a postal code and a reference.
 	/// </summary>
-	Task AddAddress(string postalCode, string textureRef);
+	Task AddAddress(string postCode, string addressKey);
 
 	/// <summary>
 	/// The quoteId should come from an earlier GetQuoteByAddress call for the same vehicle.
 	/// </summary>
-	Task<BookDeliveryResponse> BookDeliveryAsync(string vehicleId, string towDestinationPostalCode, string quoteId, string collectionDate, string awayFromLocationKey);
+	Task<BookDeliveryResponse> BookDeliveryAsync(string quoteId, string addressKey, string contactName, string phoneNumber, string comment);
 }

@@ -28,7 +28,7 @@ public interface ILiveSaleService : INotifyPropertyChanged
 	LiveInventoryDetailsWithUserInformation LiveInventoryDetailsWithUserInformation { get; }
 	ProxyBid ProxyBid { get; }
 	ObservableCollection<LiveOnlineMessage> Messages { get; }
-	LotStatus LotStatus { get; }
+	Api.Data.LiveOnlineApi.ConnectToSale.LotStatus LotStatus { get; }
 	ReserveStatus ReserveStatus { get; }
 	HammerStatus HammerStatus { get; }
 	/// <summary>

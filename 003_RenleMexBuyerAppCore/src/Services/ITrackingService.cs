@@ -22,6 +22,6 @@ public interface ITrackingService
 	SmartObservableCollection<InventorySummary> TrackedLots { get; }
 
 	Task<Inventory> FetchInventoryAsync();
-	Task TrackVehicleAsync(string lotId, string auctionReference);
-	Task UntrackVehicleAsync(string lotId, string auctionReference, string inventoryId);
+	Task TrackVehicleAsync(string registrationNumber, string inventoryId);
+	Task UntrackVehicleAsync(string registrationNumber, string saleCode, string inventoryId);
 }

@@ -37,9 +37,10 @@ public interface IUserService
 	Task RegisterForNotificationsAsync(int? userId = null);
 	void UpdateUserInfoWithUserNameAndCompanyName();
 	/// <summary>
-	/// Pass false to keep the stored session when logging out.
+	/// Pass true when the session ended without the user asking (expired or disabled); the device
+	/// registration and the biometric-skip flag are then kept.
 	/// </summary>
-	void LogOut(bool clearSession);
+	void LogOut(bool removeUpNextFreq);
 	Task UnregisterDeviceAsync();
 	Task DeleteAccountAsync();
 	/// <summary>

@@ -4,6 +4,7 @@ using RenleMex.BuyerApp.Api;
 using RenleMex.BuyerApp.Api.Data.BuyerApi;
 using RenleMex.BuyerApp.Api.Data.LiveOnlineApi;
 using RenleMex.BuyerApp.Api.Data.LiveOnlineApi.ConnectToSale;
+using LotStatus = RenleMex.BuyerApp.Api.Data.LiveOnlineApi.ConnectToSale.LotStatus;
 using RenleMex.BuyerApp.Api.Requests.BuyerApi;
 using RenleMex.BuyerApp.Api.Requests.LiveOnlineApi;
 using RenleMex.BuyerApp.Api.WebSockets;
@@ -184,7 +185,7 @@ public class LiveSaleService : ObservableObject, ILiveSaleService
 
         try
         {
-            var liveOnlineUser = await _liveOnlineUserService.FetchUserInfoAsync(ct: _connectCts.Token);
+            var liveOnlineUser = await _liveOnlineUserService.FetchUserInfoAsync(cancellationToken: _connectCts.Token);
             ValidateUserIsBidder(liveOnlineUser);
 
             // If this fails, the result is null rather than an error, and lots then get default
@@ -298,7 +299,7 @@ public class LiveSaleService : ObservableObject, ILiveSaleService
 
         // These statuses mean bidding on the lot is over. Listeners also get the details and the
         // loading flag, because the details may still belong to the previous lot.
-        if (e.BiddingStatus.LotStatus is LotStatus.Hammer or LotStatus.NotSold or LotStatus.Sold or LotStatus.Cancelled)
+        if (e.BiddingStatus.LotStatus is LotStatus.Sold or LotStatus.NotSold or LotStatus.Sold or LotStatus.Cancelled)
         {
             LotEnded?.Invoke(this, new LotEndedEventArgs(e.BiddingStatus, LiveInventoryDetailsWithUserInformation, LotId, FetchingVehicleDetailsInProgress));
         }

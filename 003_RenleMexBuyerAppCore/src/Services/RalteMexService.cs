@@ -78,7 +78,7 @@ public class RalteMexService : IRalteMexService
         // A 500 response counts as an account failure only when it carries no Link with a
         // non-empty Url.
         if (result.StatusCode == HttpStatusCode.InternalServerError &&
-            (result.Response is not Link || string.IsNullOrEmpty((result.Response as Link)?.Url)))
+            (result.Response is not Link || string.IsNullOrEmpty((result.Response as Link)?.Href)))
         {
             var casAccountException = new RalteMexService.CasAccountException();
             // Both branches create the same exception type; the body check for

@@ -220,7 +220,8 @@ namespace RenleMex.BuyerApp.Core.Services
             await DialogService.ShowMessage(
                 title: title,
                 message: message,
-                cancelButtonText: AppResources.Cancel);
+                affirmativeButtonText: null,
+                negativeButtonText: AppResources.Cancel);
 
             CancelUnauthorizedRequestsAndLogOut();
         }
@@ -232,7 +233,7 @@ namespace RenleMex.BuyerApp.Core.Services
         private void CancelUnauthorizedRequestsAndLogOut()
         {
             _apiClient.CancelUnauthorizedRequests();
-            _userService.LogOut(callLogout: true);
+            _userService.LogOut(removeUpNextFreq: true);
             _loggedOutSource.Raise(this, new EventArgs());
         }
 

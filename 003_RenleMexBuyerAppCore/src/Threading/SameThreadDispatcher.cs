@@ -1,5 +1,4 @@
 using System;
-using GalaSoft.MvvmLight.Threading;
 
 
 namespace RenleMex.BuyerApp.Core.Threading

@@ -16,21 +16,21 @@ public class MechanicalReportViewModel
 {
     public MechanicalReportViewModel(VehicleAssessment assessment, ReportLink reportLink)
     {
-        // A null report link yields ReportType.None, which hides every counts section and the link
+        // A null report link yields ReportType.NoReport, which hides every counts section and the link
         // itself.
-        ReportType = reportLink?.Type ?? ReportType.None;
+        ReportType = reportLink?.Type ?? ReportType.NoReport;
         // Sorting before grouping puts the lowest report type first, so it becomes the first
         // section. Summaries with no severity or an Unknown type are dropped. The query is
         // deferred and is evaluated again on every later enumeration.
         AssessmentItemGroups = assessment?.ConditionSummaries
             .OrderBy(element => element.ReportType)
-            .Where(element => element.SeverityType != ReportItemSeverity.None && element.ReportType != ReportType.Unknown)
+            .Where(element => element.SeverityType != ReportItemSeverity.Unknown && element.ReportType != ReportType.Unknown)
             .GroupBy(element => element.ReportType);
 
         // Counts are shown only when a report type exists. Having qualifying groups alone is not
         // enough.
         if (AssessmentItemGroups?.Any() == true &&
-            ReportType != ReportType.None)
+            ReportType != ReportType.NoReport)
         {
             ShouldDisplayFirstCountsSection = true;
             var assessmentItemGroup = AssessmentItemGroups.First();
@@ -42,7 +42,7 @@ public class MechanicalReportViewModel
         }
 
         if (AssessmentItemGroups?.Count() > 1 &&
-            ReportType != ReportType.None)
+            ReportType != ReportType.NoReport)
         {
             ShouldDisplaySecondCountsSection = true;
             // Any groups past the second are never displayed.
@@ -50,7 +50,7 @@ public class MechanicalReportViewModel
 
             // When the essential check comes second, it gets a fixed title rather than its own
             // report title.
-            if (assessmentItemGroup.Key == ReportType.MechanicalEssentialCheck)
+            if (assessmentItemGroup.Key == ReportType.EssentialChecks)
             {
                 SecondSectionTitle = AppResources.AssuredReportExtraEssentialCheck;
             }
@@ -69,8 +69,8 @@ public class MechanicalReportViewModel
         SectionWithoutCountsTitle = reportLink.GetMechanicalReportTitle();
         NoCountsSectionDisplayClaimsAcceptance = !ReportType.AcceptsClaims();
         // Determine if there is a report that should be accessible as a link
-        HasReportLink = ReportType != ReportType.None;
-        ReportTypeIcon = ReportType == ReportType.None ? ReportIconViewModel.ReportUnavailable : ReportIconViewModel.ReportAvailable;
+        HasReportLink = ReportType != ReportType.NoReport;
+        ReportTypeIcon = ReportType == ReportType.NoReport ? ReportIconViewModel.ReportUnavailable : ReportIconViewModel.ReportAvailable;
     }
 
     private IEnumerable<IGrouping<ReportType, ConditionSummary>> AssessmentItemGroups { get; set; }
@@ -125,13 +125,13 @@ public class MechanicalReportViewModel
         {
             var firstGroup = AssessmentItemGroups.First();
             var firstGroupChecks = firstGroup.Select(indicator => indicator.SeverityType).ToList();
-            var firstGroupValue = string.Join("|", firstGroup.Key.GetMechanicalReportAnalytics(), firstGroup.Key.GetMechanicalReportAlertsAnalytics(firstGroupChecks));
+            var firstGroupValue = string.Join("|", firstGroup.Key.GetMechanicalReportAnalytics(), firstGroupChecks.GetMechanicalReportAlertsAnalytics());
 
             if (AssessmentItemGroups?.Count() > 1)
             {
                 var secondGroup = AssessmentItemGroups.ToList()[1];
                 var secondGroupChecks = secondGroup.Select(indicator => indicator.SeverityType).ToList();
-                var secondGroupValue = string.Join("|", secondGroup.Key.GetMechanicalReportAnalytics(), secondGroup.Key.GetMechanicalReportAlertsAnalytics(secondGroupChecks));
+                var secondGroupValue = string.Join("|", secondGroup.Key.GetMechanicalReportAnalytics(), secondGroupChecks.GetMechanicalReportAlertsAnalytics());
                 return string.Join(",", firstGroupValue, secondGroupValue);
             }
 
@@ -149,7 +149,7 @@ public class MechanicalReportViewModel
         if (assessmentItemGroup != null)
         {
             var checks = assessmentItemGroup.Select(indicator => indicator.SeverityType).ToList();
-            return string.Join("|", assessmentItemGroup.Key.GetMechanicalReportAnalytics(), assessmentItemGroup.Key.GetMechanicalReportAlertsAnalytics(checks));
+            return string.Join("|", assessmentItemGroup.Key.GetMechanicalReportAnalytics(), checks.GetMechanicalReportAlertsAnalytics());
         }
 
         return string.Join("|", ReportType.GetMechanicalReportAnalytics(), "none");

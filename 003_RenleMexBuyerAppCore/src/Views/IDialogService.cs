@@ -6,5 +6,5 @@ public interface IDialogService
 	/// Resolves to true when the user taps the affirmative button; the flag styles that button as
 	/// destructive.
 	/// </summary>
-	Task<bool> ShowMessage(string message, string title, string affirmativeButtonText, string negativeButtonText, bool isDestructiveActionTheAffirmativeOne = false);
+	Task<bool> ShowMessage(string title, string message, string affirmativeButtonText, string negativeButtonText, bool isDestructiveActionTheAffirmativeOne = false);
 }

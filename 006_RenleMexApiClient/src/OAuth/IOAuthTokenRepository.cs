@@ -6,5 +6,6 @@ namespace RenleMex.ApiClient.OAuth
   public interface IOAuthTokenRepository
   {
     OAuthToken Token { get; set; }
+    Task<OAuthToken> LoadTokenAsync();
   }
 }

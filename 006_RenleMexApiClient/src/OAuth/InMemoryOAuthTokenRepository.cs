@@ -6,5 +6,7 @@ namespace RenleMex.ApiClient.OAuth
   public class InMemoryOAuthTokenRepository : IOAuthTokenRepository
   {
     public OAuthToken Token { get; set; }
+
+    public Task<OAuthToken> LoadTokenAsync() => Task.FromResult(Token);
   }
 }

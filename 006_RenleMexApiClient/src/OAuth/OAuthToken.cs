@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using System.Globalization;
 using System.Net.Http.Headers;
 
 namespace RenleMex.ApiClient.OAuth
@@ -13,6 +14,12 @@ namespace RenleMex.ApiClient.OAuth
 
     [JsonProperty("Type")]
     public string Type { get; set; }
+
+    /// <summary>
+    /// The UI culture when the token was issued, e.g. "en-GB"; a stored token keeps its own.
+    /// </summary>
+    [JsonProperty("Culture")]
+    public string Culture { get; set; } = CultureInfo.CurrentUICulture.Name;
 
     public AuthenticationHeaderValue AsAuthenticationHeaderValue()
     {

@@ -14,5 +14,7 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi
         Active = 0,
         Unsuccessful = 1,
         Unknown = 2,
+        AdminAccepted = 3,
+        AdminRejected = 4,
     }
 }

@@ -16,6 +16,10 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi
                     return BidStatus.Active;
                 case "unsuccessful":
                     return BidStatus.Unsuccessful;
+                case "adminaccepted":
+                    return BidStatus.AdminAccepted;
+                case "adminrejected":
+                    return BidStatus.AdminRejected;
                 default:
                     return BidStatus.Unknown;
             }

@@ -19,5 +19,7 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi
         InProgress = 3,
         NotStarted = 4,
         Unknown = 5,
+        Accepted = 6,
+        Open = 7,
     }
 }

@@ -21,6 +21,10 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi {
                     return ClaimTaskGroupCompletionStatus.NotStarted;
                 case "rejected":
                     return ClaimTaskGroupCompletionStatus.Rejected;
+                case "accepted":
+                    return ClaimTaskGroupCompletionStatus.Accepted;
+                case "open":
+                    return ClaimTaskGroupCompletionStatus.Open;
                 default:
                     return ClaimTaskGroupCompletionStatus.Unknown;
             }

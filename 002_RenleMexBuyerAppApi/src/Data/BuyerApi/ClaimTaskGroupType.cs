@@ -17,5 +17,7 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi
         Resolution = 2,
         Completed = 3,
         Unknown = 4,
+        Decision = 5,
+        Rejected = 6,
     }
 }

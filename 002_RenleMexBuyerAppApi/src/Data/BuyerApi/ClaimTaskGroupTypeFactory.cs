@@ -18,6 +18,10 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi {
                     return ClaimTaskGroupType.Resolution;
                 case "completed":
                     return ClaimTaskGroupType.Completed;
+                case "decision":
+                    return ClaimTaskGroupType.Decision;
+                case "rejected":
+                    return ClaimTaskGroupType.Rejected;
                 default:
                     return ClaimTaskGroupType.Unknown;
             }

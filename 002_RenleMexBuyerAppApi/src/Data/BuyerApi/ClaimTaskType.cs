@@ -23,5 +23,6 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi
         Faq = 5,
         Survey = 6,
         Unknown = 7,
+        AdminCallRequired = 8,
     }
 }

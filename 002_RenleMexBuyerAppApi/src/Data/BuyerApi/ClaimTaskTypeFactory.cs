@@ -21,6 +21,8 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi {
                     return ClaimTaskType.Assured;
                 case "faqlink":
                     return ClaimTaskType.Faq;
+                case "admincallrequired":
+                    return ClaimTaskType.AdminCallRequired;
                 default:
                     return ClaimTaskType.Unknown;
             }

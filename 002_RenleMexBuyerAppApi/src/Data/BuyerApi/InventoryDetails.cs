@@ -39,6 +39,13 @@ public class InventoryDetails
     [JsonIgnore]
     public string? ProxyBidUrl => Links.FirstOrDefault(link => link.Rel == "proxybid")?.Href;
     
+    /// <summary>
+    /// The buyer may view the lot but has no proxy bidding on it, so there is no proxy bidding
+    /// information to load.
+    /// </summary>
+    [JsonIgnore]
+    public bool ViewingButBidding => !HasProxyBiddingInfoUrl;
+
     [JsonIgnore]
     public bool HasBidUrl => !string.IsNullOrEmpty(BidUrl);
     [JsonIgnore]

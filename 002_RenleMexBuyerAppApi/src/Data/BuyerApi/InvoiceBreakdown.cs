@@ -48,6 +48,13 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi
 
         [JsonProperty("lineItems")]
         public List<LineItem> LineItems { get; set; }
+
+        /// <summary>
+        /// Guidance text shown with the invoice; the invoices service fills it from the app
+        /// communications.
+        /// </summary>
+        [JsonProperty("invoiceGuide")]
+        public string InvoiceGuide { get; set; }
     }
 
     /// <summary>

@@ -120,6 +120,10 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi
                     return InvoiceType.Processing;
                 case "failed":
                     return InvoiceType.Failed;
+                case "waitingforinvoice":
+                    return InvoiceType.WaitingForInvoice;
+                case "deliverycharges":
+                    return InvoiceType.DeliveryCharges;
                 default:
                     return InvoiceType.Unknown;
             }

@@ -25,6 +25,8 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi
         FinanceFailed = 5,
         Processing = 6,
         Failed = 7,
-        Unknown = 8
+        Unknown = 8,
+        WaitingForInvoice = 9,
+        DeliveryCharges = 10
     }
 }

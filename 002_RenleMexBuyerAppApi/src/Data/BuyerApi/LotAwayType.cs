@@ -14,6 +14,9 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi
         /// Written as "Estimated" or "Actual" in JSON.
         /// </summary>
         Estimated,
-        Actual
+        Actual,
+        SaleTime,
+        NoAdvice,
+        Available
     }
 }

@@ -13,5 +13,6 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi
         Active = 0,
         Suspended =1,
         Unknown = 2,
+        Historic = 3,
     }
 }

@@ -209,6 +209,7 @@ internal class ProxyBidStatusFactory
     {
         "active" => ProxyBidStatus.Active,
         "suspended"=> ProxyBidStatus.Suspended,
+        "historic" => ProxyBidStatus.Historic,
         _ => ProxyBidStatus.Unknown
     };
 }

@@ -27,6 +27,18 @@ public static class ReportTypeFactory
         "electrichybrid"=> ReportType.ElectricHybrid,
         "noreport" => ReportType.NoReport,
         "fullinspection"=> ReportType.FullInspection,
+        "noclaimsdata" => ReportType.NoClaimsData,
+        "noclaimsestimate" => ReportType.NoClaimsEstimate,
+        "estimate" => ReportType.Estimate,
+        "insurance" => ReportType.Insurance,
+        "categorymapping" => ReportType.CategoryMapping,
+        "pdfandchart" => ReportType.PdfAndChart,
+        "pdf" => ReportType.Pdf,
+        "originalinspectorcertificatelink" => ReportType.OriginalInspectorCertificateLink,
+        "cap" => ReportType.Cap,
+        "readrecord" => ReportType.ReadRecord,
+        "assuredreport" => ReportType.AssuredReport,
+        "bookmarqueit" => ReportType.Bookmarqueit,
         _ => ReportType.Unknown
     };
 }

@@ -19,5 +19,17 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi
         FullInspection = 3,
         EssentialChecks = 4,
         Unknown = 5,
+        NoClaimsData = 6,
+        NoClaimsEstimate = 7,
+        Estimate = 8,
+        Insurance = 9,
+        CategoryMapping = 10,
+        PdfAndChart = 11,
+        Pdf = 12,
+        OriginalInspectorCertificateLink = 13,
+        Cap = 14,
+        ReadRecord = 15,
+        AssuredReport = 16,
+        Bookmarqueit = 17,
     }
 }

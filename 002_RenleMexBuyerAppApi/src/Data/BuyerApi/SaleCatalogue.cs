@@ -152,6 +152,15 @@ public static class SaleChannelFactory
         "internetauction"=> SaleChannel.EAuction,
         "liveonline" => SaleChannel.LiveOnline,
         "physicalauction" => SaleChannel.Physical,
+        "online" => SaleChannel.Online,
+        "onlineonly" => SaleChannel.OnlineOnly,
+        "onlinelive" => SaleChannel.OnlineLive,
+        "inlive" => SaleChannel.InLive,
+        "salenowbuynowandproxybidding" => SaleChannel.SaleNowBuyNowAndProxyBidding,
+        "salenowproxybiddingonly" => SaleChannel.SaleNowProxyBiddingOnly,
+        "trade" => SaleChannel.Trade,
+        "physicalandonline" => SaleChannel.PhysicalAndOnline,
+        "simulcast" => SaleChannel.Simulcast,
         _ => SaleChannel.Unknown
     };
 }

@@ -20,5 +20,14 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi
         LiveOnline=3,
         Physical=4,
         Unknown=5,
+        Online = 6,
+        OnlineOnly = 7,
+        OnlineLive = 8,
+        InLive = 9,
+        SaleNowBuyNowAndProxyBidding = 10,
+        SaleNowProxyBiddingOnly = 11,
+        Trade = 12,
+        PhysicalAndOnline = 13,
+        Simulcast = 14,
     }
 }

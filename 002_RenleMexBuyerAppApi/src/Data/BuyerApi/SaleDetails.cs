@@ -1,4 +1,3 @@
-using RenleMex.BuyerApp.Api.Converters;
 using RenleMex.ApiClient.Data;
 using Newtonsoft.Json;
 using System;

@@ -18,6 +18,7 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi
         LiveOnlinePublished,
         LiveOnlineDirty,
         LiveOnlinePublishing,
-        Unknown
+        Unknown,
+        RequestedExtensionOrProlongedPause
     }
 }

@@ -347,6 +347,7 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi
                 case "delayed": return VehicleDeliveryStatus.Delayed;
                 case "delivered": return VehicleDeliveryStatus.Delivered;
                 case "cancelled": return VehicleDeliveryStatus.Cancelled;
+                case "overdue": return VehicleDeliveryStatus.Overdue;
                 default: return VehicleDeliveryStatus.Unknown;
             }
 

@@ -20,5 +20,9 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi
         Far,
         Finished,
         Unknown,
+        Withdrawn,
+        Sold,
+        Next,
+        Future,
     }
 }

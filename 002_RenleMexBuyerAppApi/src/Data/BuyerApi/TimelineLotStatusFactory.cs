@@ -13,6 +13,10 @@ public static class TimelineLotStatusFactory
             case "near": return TimelineLotStatus.Near;
             case "far": return TimelineLotStatus.Far;
             case "finished": return TimelineLotStatus.Finished;
+            case "withdrawn": return TimelineLotStatus.Withdrawn;
+            case "sold": return TimelineLotStatus.Sold;
+            case "next": return TimelineLotStatus.Next;
+            case "future": return TimelineLotStatus.Future;
             default: return TimelineLotStatus.Unknown;
         }
     }

@@ -30,6 +30,7 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi
         Delayed =7,
         Delivered=8,
         Cancelled=9,
-        Unknown=10
+        Unknown=10,
+        Overdue = 11
     }
 }

@@ -8,7 +8,7 @@ using RenleMex.BuyerApp.Api.Data.BuyerApi;
 
 namespace RenleMex.BuyerApp.Api.Requests.BuyerApi
 {
-    public class DeliveriesRequest : BuyerAppApiRequest<Deliveries>, IResolvableRequest
+    public class DeliveriesRequest : BuyerAppApiRequest<DeliveryVehicles>, IResolvableRequest
     {
         public DeliveriesRequest()
         {

@@ -7,7 +7,6 @@ using RenleMex.ApiClient;
 using RenleMex.BuyerApp.Api.Data.BuyerApi;
 using RenleMex.BuyerApp.Api.WebSockets;
 using RenleMex.BuyerApp.Core.Analytics;
-using RenleMex.BuyerApp.Core.Commands.Catalogue;
 using RenleMex.BuyerApp.Core.Configuration;
 using RenleMex.BuyerApp.Core.Resx;
 using RenleMex.BuyerApp.Core.Services;
@@ -91,6 +90,14 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Catalogues
             Dismissed,
             Reconnecting,
             Error
+        }
+
+        public class Input
+        {
+            public string Title { get; set; }
+            public CatalogueListType CatalogueListType { get; set; }
+            public string SalesUri { get; set; }
+            public string BranchCode { get; set; }
         }
 
         public interface INavigationService
@@ -335,7 +342,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Catalogues
             _dispatcher.Dispatch(() => HandleSaleUpdateReceived(e.SaleUpdateMessage));
         }
 
-        private void HandleLotSequenceReceived(AuctionCentreWebsocketMessages.LotSequenceMessage lotSequenceMessage)
+        private void HandleLotSequenceReceived(Api.Data.BuyerApi.AuctionCentreWebsocketMessages.LotSequenceMessage lotSequenceMessage)
         {
             // Messages for codes not in today's list are ignored; the first cell with a matching
             // code is updated.
@@ -349,7 +356,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Catalogues
             }
         }
 
-        private void HandleSaleStatusReceived(AuctionCentreWebsocketMessages.SaleStatusMessage saleStatusMessage)
+        private void HandleSaleStatusReceived(Api.Data.BuyerApi.AuctionCentreWebsocketMessages.SaleStatusMessage saleStatusMessage)
         {
             var auctionCentreSaleCellViewModel = TodayAuctionCentreSaleList.Sales.FirstOrDefault(it => it.Sale.PublishedSaleCode == saleStatusMessage.Code);
             if (auctionCentreSaleCellViewModel != null)
@@ -358,7 +365,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Catalogues
                 auctionCentreSaleCellViewModel.CurrentLot = saleStatusMessage.CurrentLot;
                 // The closed check reads the underlying sale rather than the status just assigned,
                 // so whether the cell is removed depends on what the cell does with SaleStatus.
-                if (auctionCentreSaleCellViewModel.Sale.SaleCatalogueSaleStatus == SaleCatalogueSaleStatus.Closed)
+                if (auctionCentreSaleCellViewModel.Sale.SaleCatalogueSaleStatus == SaleCatalogueSaleStatus.Ended)
                 {
                     TodayAuctionCentreSaleList.Sales.Remove(auctionCentreSaleCellViewModel);
                 }
@@ -371,7 +378,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Catalogues
             }
         }
         
-        private void HandleSaleUpdateReceived(AuctionCentreWebsocketMessages.SaleUpdateMessage saleUpdateMessage)
+        private void HandleSaleUpdateReceived(Api.Data.BuyerApi.AuctionCentreWebsocketMessages.SaleUpdateMessage saleUpdateMessage)
         {
             var auctionCentreSaleCellViewModel = TodayAuctionCentreSaleList.Sales.FirstOrDefault(it => it.Sale.PublishedSaleCode == saleUpdateMessage.Code);
             if (auctionCentreSaleCellViewModel != null)

@@ -39,7 +39,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Claims
         /// <summary>
         /// A task with no contact block is treated as needing no contact.
         /// </summary>
-        private ClaimTaskType TaskType => ClaimItem.Case.Task.Contact?.TaskType ?? ClaimTaskType.NoContactRequired;
+        private ClaimTaskType TaskType => ClaimItem.Case.Task.Contact?.TaskType ?? ClaimTaskType.NoContact;
 
         public ClaimCellViewModel(ClaimItem claimItem, IClaimCellViewModelListener listener, IAnalyticsLogger analyticsLogger)
         {

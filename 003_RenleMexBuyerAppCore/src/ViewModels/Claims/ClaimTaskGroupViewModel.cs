@@ -105,10 +105,10 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Claims
             // Only e-mail and phone contact tasks are forwarded; any other task type is ignored.
             switch (taskCell.ContactType)
             {
-                case ClaimTaskType.ContactRequiredEmail:
+                case ClaimTaskType.Email:
                     Listener?.OnNavigateToMail(taskCell.ContactRequiredAction);
                     break;
-                case ClaimTaskType.ContactRequiredPhone:
+                case ClaimTaskType.Call:
                     Listener?.OnNavigateToPhone(taskCell.ContactRequiredAction);
                     break;
             }

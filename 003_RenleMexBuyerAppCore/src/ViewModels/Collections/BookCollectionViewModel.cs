@@ -87,7 +87,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Collections
         private string _confirmBookingButtonTitle;
         private bool _storageFeeChecked;
         private bool _bookingRefChecked;
-        private Timer _timeslotReservationTimer;
+        private System.Timers.Timer _timeslotReservationTimer;
         private string _timeslotExpirationTime;
 
         public BookCollectionViewModel(BookCollectionInput input,
@@ -1316,7 +1316,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Collections
             // single time even when several timeslots are picked in turn.
             if (_timeslotReservationTimer == null)
             {
-                _timeslotReservationTimer = new Timer();
+                _timeslotReservationTimer = new System.Timers.Timer();
                 _timeslotReservationTimer.Interval = 1000;
                 _timeslotReservationTimer.Elapsed += OnTimerEvent;
             }

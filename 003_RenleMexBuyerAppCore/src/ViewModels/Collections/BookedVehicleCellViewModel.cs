@@ -6,7 +6,7 @@ using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.Resx;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using CollectionMethodType = RenleMex.BuyerApp.Core.ViewModels.CollectionSummaryViewModel.CollectionMethodType;
+using CollectionMethodType = RenleMex.BuyerApp.Core.ViewModels.Collections.CollectionSummaryViewModel.CollectionMethodType;
 namespace RenleMex.BuyerApp.Core.ViewModels.Collections;
 /// <summary>
 /// All values are copied from the vehicle at construction and never change, so no property raises

@@ -201,7 +201,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Collections
             // Only scheduled vehicles are kept, sorted by branch then description, so groups and
             // their rows come out in alphabetical order.
             var groups = collections.Vehicles
-                .Where(vehicle => vehicle.CollectionStatus == CollectionStatus.Scheduled)
+                .Where(vehicle => vehicle.CollectionStatus == CollectionStatus.CollectionBooked)
                 .OrderBy(vehicle => vehicle.LocationName)
                 .ThenBy(vehicle => vehicle.PrimaryDescription)
                 .GroupBy(item => item.LocationName)

@@ -156,7 +156,7 @@ public class EligibleForCollectionVehiclesViewModel : ViewModelBase, EligibleFor
         // Only Available vehicles are kept, sorted by site and then description, so groups and
         // their cells come out in alphabetical order.
         var locationGroups = vehicles.Vehicles
-            .Where(vehicle => vehicle.CollectionStatus == CollectionStatus.Available)
+            .Where(vehicle => vehicle.CollectionStatus == CollectionStatus.CollectionNotBooked)
             .OrderBy(vehicle => vehicle.LocationName)
             .ThenBy(vehicle => vehicle.PrimaryDescription)
             .GroupBy(item => item.LocationName)

@@ -93,11 +93,11 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Deliveries
         ///</summary>
         public string BoldedFooterText => NewDeliveryVehicle.Delivery.DeliveryStatus switch
             {
-                VehicleDeliveryStatus.AwaitingInvoice => AppResources.DeliveriesGeneratingInvoiceText,
+                VehicleDeliveryStatus.GeneratingInvoice => AppResources.DeliveriesGeneratingInvoiceText,
                 VehicleDeliveryStatus.AwaitingPayment => AppResources.AwaitingPaymentDeliveryStatusText,
                 VehicleDeliveryStatus.AwaitingConfirmation => AppResources.AwaitingConfirmationDeliveryStatusText,
                 VehicleDeliveryStatus.PaymentRequired => AppResources.PaymentRequiredDeliveryStatusText,
-                VehicleDeliveryStatus.Scheduling => AppResources.AwaitingSchedulingDeliveryStatusText,
+                VehicleDeliveryStatus.AwaitingScheduling => AppResources.AwaitingSchedulingDeliveryStatusText,
                 VehicleDeliveryStatus.DeliveryConfirmed => AppResources.DeliveriesScheduledTitle,
                 VehicleDeliveryStatus.OutForDelivery => AppResources.DeliveriesOutForDeliveryText,
                 VehicleDeliveryStatus.Delayed => AppResources.DeliveriesDelayedText,
@@ -132,11 +132,11 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Deliveries
         private string PickFooterText() =>
             NewDeliveryVehicle.Delivery.DeliveryStatus switch
             {
-                VehicleDeliveryStatus.AwaitingInvoice => AppResources.DeliveriesGeneratingInvoiceText,
+                VehicleDeliveryStatus.GeneratingInvoice => AppResources.DeliveriesGeneratingInvoiceText,
                 VehicleDeliveryStatus.AwaitingPayment => AppResources.AwaitingPaymentDeliveryStatusText,
                 VehicleDeliveryStatus.AwaitingConfirmation => AppResources.AwaitingConfirmationDeliveryStatusText,
                 VehicleDeliveryStatus.PaymentRequired => AppResources.PaymentRequiredDeliveryStatusText,
-                VehicleDeliveryStatus.Scheduling => AppResources.AwaitingSchedulingDeliveryStatusText,
+                VehicleDeliveryStatus.AwaitingScheduling => AppResources.AwaitingSchedulingDeliveryStatusText,
                 VehicleDeliveryStatus.DeliveryConfirmed => string.Format(AppResources.DeliveryConfirmedFooterMessageFormat, AppResources.DeliveriesScheduledTitle, NewDeliveryVehicle.Delivery.ArrivalDate.ToString(DateFormat, CultureInfo.InvariantCulture)),
                 VehicleDeliveryStatus.OutForDelivery => string.Format(AppResources.OutForDeliveryFooterMessageFormat, AppResources.DeliveriesOutForDeliveryText, NewDeliveryVehicle.Delivery.DestinationPostcode, NewDeliveryVehicle.Delivery.ArrivalDate.ToString(DateFormat, CultureInfo.InvariantCulture)),
                 VehicleDeliveryStatus.Delayed => AppResources.DeliveriesDelayedText,

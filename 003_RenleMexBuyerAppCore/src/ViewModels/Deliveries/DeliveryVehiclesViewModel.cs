@@ -2,7 +2,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Deliveries;
 
 using Analytics;
 using ApiClient;
-using Collections;
+using Core.Collections;
 using Extensions;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
@@ -281,7 +281,7 @@ public class DeliveryVehiclesViewModel : ViewModelBase, DeliveryVehicleCellViewM
     /// </summary>
     public void OnDeliveryCellActionButtonTapped(DeliveryVehicleCellViewModel deliveryVehicleCellViewModel)
     {
-        if (deliveryVehicleCellViewModel.NewDeliveryVehicle.Delivery.DeliveryStatus == VehicleDeliveryStatus.Completed)
+        if (deliveryVehicleCellViewModel.NewDeliveryVehicle.Delivery.DeliveryStatus == VehicleDeliveryStatus.Delivered)
         {
             LogDeliveryCellButtonTappedAction(ViewPurchasesActionName, deliveryVehicleCellViewModel.NewDeliveryVehicle.Vrm, deliveryVehicleCellViewModel.NewDeliveryVehicle.VehicleType);
             NavigationService?.NavigateToPurchases();
@@ -322,7 +322,7 @@ public class DeliveryVehiclesViewModel : ViewModelBase, DeliveryVehicleCellViewM
             // sort.
             _isFirstPageRequestInProgress = true;
 
-            _deliveries = await _deliveriesService.FetchDeliveryStatusesAsync(_sessionIdContainer!.CurrentGuid, FilterForCategory, sortDirection, sort, ct: _cancellationTokenSource.Token);
+            _deliveries = await _deliveriesService.FetchDeliveryStatusesAsync(_sessionIdContainer!.CurrentGuid, FilterForCategory, sortDirection, sort, cancellationToken: _cancellationTokenSource.Token);
 
             // True when any vehicle on this page is Overdue; only pages are inspected, not the
             // whole result set.

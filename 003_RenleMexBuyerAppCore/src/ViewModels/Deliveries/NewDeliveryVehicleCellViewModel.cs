@@ -77,9 +77,9 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Deliveries
 
         public RelayCommand DeliveryCellActionButtonCommand { get; }
 
-        internal NewDeliveryVehicle NewDeliveryVehicle { get; set; }
+        internal DeliveryVehicle NewDeliveryVehicle { get; set; }
 
-        public NewDeliveryVehicleCellViewModel(NewDeliveryVehicle newDeliveryVehicle,
+        public NewDeliveryVehicleCellViewModel(DeliveryVehicle newDeliveryVehicle,
             IDeliveryCellListener deliveryCellListener)
         {
             NewDeliveryVehicle = newDeliveryVehicle;
@@ -124,7 +124,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Deliveries
                         return AppResources.PaymentRequiredDeliveryStatusText;
                     case VehicleDeliveryStatus.AwaitingScheduling:
                         return AppResources.AwaitingSchedulingDeliveryStatusText;
-                    case VehicleDeliveryStatus.Scheduled:
+                    case VehicleDeliveryStatus.DeliveryConfirmed:
                         return AppResources.DeliveriesScheduledTitle;
                     case VehicleDeliveryStatus.OutForDelivery:
                         return AppResources.DeliveriesOutForDeliveryText;
@@ -170,7 +170,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Deliveries
                     return AppResources.PaymentRequiredDeliveryStatusText;
                 case VehicleDeliveryStatus.AwaitingScheduling:
                     return AppResources.AwaitingSchedulingDeliveryStatusText;
-                case VehicleDeliveryStatus.Scheduled:
+                case VehicleDeliveryStatus.DeliveryConfirmed:
                     // Dates use a fixed dd/MM/yyyy form in the invariant culture, so a date like 5
                     // March 2024 shows as "05/03/2024" on every device.
                     return string.Format(AppResources.DeliveryConfirmedFooterMessageFormat,

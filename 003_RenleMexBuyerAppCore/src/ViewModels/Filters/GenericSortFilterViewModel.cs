@@ -54,8 +54,8 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Filters
             // Only these facet types have a picker to navigate to.
             KnownFilterTypes = new List<FacetValuesType>
             {
-                FacetValuesType.MultiSelect,
-                FacetValuesType.GroupedMultiSelect,
+                FacetValuesType.MultiSelectList,
+                FacetValuesType.GroupedMultiSelectList,
                 FacetValuesType.RadioButton
             };
 
@@ -410,14 +410,14 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Filters
                     var radioFilterInput = CreateRadioButtonFacetInput(cellViewModel.Key, cellViewModel.Label, GetSelectedFacetValues(cellViewModel.Key), oldFilters);
                     NavigationService?.NavigateToRadioButtonFacets(radioFilterInput);
                 }
-                else if (cellViewModel.Facet.Type == FacetValuesType.MultiSelect)
+                else if (cellViewModel.Facet.Type == FacetValuesType.MultiSelectList)
                 {
                     // navigate to multi select view using cellViewModel.Key as key
                     // Pass over list of already applied filters to prevent multiple 'Brand' filter sections from being created etc
                     var filterInput = CreateMultiselectFacetInput(cellViewModel.Key, cellViewModel.Label, GetSelectedFacetValues(cellViewModel.Key), oldFilters);
                     NavigationService?.NavigateToMultiSelectFacets(filterInput);
                 }
-                else if (cellViewModel.Facet.Type == FacetValuesType.GroupedMultiSelect)
+                else if (cellViewModel.Facet.Type == FacetValuesType.GroupedMultiSelectList)
                 {
                     // navigate to grouped multi select view using cellViewModel.Key as key
                     // Pass over list of already applied filters to prevent multiple 'Brand' filter sections from being created etc

@@ -110,7 +110,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.LiveSale
         private bool CanPlaceBid()
         {
             return _liveSaleService?.SaleState == SaleState.Open
-                    && _liveSaleService?.Bid?.BidSource != BidSource.HighestBidder;
+                    && _liveSaleService?.Bid?.BidSource != BidSource.You;
         }
 
         private async void PlaceBid()
@@ -221,7 +221,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.LiveSale
                     return;
                 }
                  
-                if (_liveSaleService.Bid?.BidSource == BidSource.HighestBidder)
+                if (_liveSaleService.Bid?.BidSource == BidSource.You)
                 {
                     SlidingControlBottomText = AppResources.HighestBidderMessage;
                     SlidingControlBottomTextColor = SlidingControlBottomTextColor.HighestBidder;

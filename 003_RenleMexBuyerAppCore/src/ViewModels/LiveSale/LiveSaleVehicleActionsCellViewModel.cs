@@ -109,7 +109,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.LiveSale
         /// A null condition is passed through to the grade lookup when the input has no EV battery
         /// grade.
         /// </summary>
-        public EVBatteryGrade EVBatteryGrade => (_input?.EVBatteryGrade?.Condition).GetEVBatteryGradeForValue();
+        public VehicleDetails.EVBatteryGrade EVBatteryGrade => (_input?.EVBatteryGrade?.Condition).GetEVBatteryGradeForValue();
 
         public bool ShouldDisplayEVBatteryGrade => EVBatteryGrade.DisplayEVBatteryGrade(_input?.EVBatteryGrade?.IsApplicable ?? false);
 

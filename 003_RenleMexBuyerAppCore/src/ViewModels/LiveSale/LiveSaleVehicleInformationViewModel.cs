@@ -33,9 +33,9 @@ namespace RenleMex.BuyerApp.Core.ViewModels.LiveSale
                 _messagesTappedDelegate?.Invoke();
             }, false);
 
-            // Tracking a vehicle unlocks the cell; otherwise it starts locked and stays so, since
+            // A tracked vehicle starts Tracked; otherwise it starts Untracked and stays so, since
             // TrackingState has no setter.
-            TrackingState = isTrackingVehicle ? VehicleTrackingState.Unlocked : VehicleTrackingState.Locked;
+            TrackingState = isTrackingVehicle ? VehicleTrackingState.Tracked : VehicleTrackingState.Untracked;
         }
 
         #endregion

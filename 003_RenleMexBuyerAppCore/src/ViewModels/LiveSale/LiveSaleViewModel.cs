@@ -417,7 +417,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.LiveSale
 		{
 			//Adding this await call fixes an animation stuttering issue with the custom list view. We should not remove it.
 			await _taskDelayer.Delay(TimeSpan.FromMilliseconds(500));
-			NavigationService?.NavigateToTermsAndConditions(new TermsAndConditionsViewInput(_appConfiguration.LiveSaleTermsAndConditionsLink, displayNotNowButton: false));
+			NavigationService?.NavigateToTermsAndConditions(new TermsAndConditionsViewInput(_appConfiguration.LiveSaleTermsAndConditionsLink));
 		}
 		#endregion
 

@@ -13,11 +13,11 @@ namespace RenleMex.BuyerApp.Core.ViewModels.LiveSale
             {
                 case ReserveStatus.Unknown:
                     return ReserveStatusViewModel.Unknown;
-                case ReserveStatus.ReserveNotMet:
+                case ReserveStatus.NotMet:
                     return ReserveStatusViewModel.ReserveNotMet;
                 case ReserveStatus.ApproachingReserve:
                     return ReserveStatusViewModel.ApproachingReserve;
-                case ReserveStatus.ReserveMet:
+                case ReserveStatus.Met:
                     return ReserveStatusViewModel.ReserveMet;
                 // Any status value not listed here, including ones added later, is shown as
                 // Unknown rather than throwing.

@@ -264,7 +264,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProvisionalBids
                 Count = activeVehicleCount.Count()
             };
 
-            var unsuccessfulVehicleCount = ProvisionalBidVehicleCells.Where(it => it.ProvisionalBidStatus == BidStatus.Failed);
+            var unsuccessfulVehicleCount = ProvisionalBidVehicleCells.Where(it => it.ProvisionalBidStatus == BidStatus.Unsuccessful);
             var invalidStatus = new FacetItemValue
             {
                 Description = AppResources.ProvisionalBidStatusUnsuccessful,
@@ -308,7 +308,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProvisionalBids
             return status switch
             {
                 BidStatus.Active => AppResources.ProvisionalBidStatusActive,
-                BidStatus.Failed => AppResources.ProvisionalBidStatusUnsuccessful,
+                BidStatus.Unsuccessful => AppResources.ProvisionalBidStatusUnsuccessful,
                 _ => string.Empty,
             };
         }
@@ -326,7 +326,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProvisionalBids
 
             if (status == AppResources.ProvisionalBidStatusUnsuccessful)
             {
-                return BidStatus.Failed;
+                return BidStatus.Unsuccessful;
             }
 
             return null;

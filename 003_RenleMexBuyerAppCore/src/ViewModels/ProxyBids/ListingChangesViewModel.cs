@@ -213,9 +213,9 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProxyBids
                         // parsing fails, the inner catch swallows it and the normal error path
                         // still runs.
                         var bidResponse = await apiResponseException.GetDeserializedBody<BidResponse>();
-                        if (bidResponse.TermsAndConditionsAcceptanceStatus.TermsAndConditionsNeedAccepting)
+                        if (bidResponse.TermsAndConditionsAcceptanceStatus.NeedAccepting)
                         {
-                            _termsAndConditionsNeedAcceptingListener.OnTermsAndConditionsNeedAccepting(this, bidResponse.TermsAndConditionsAcceptanceStatus.TermsAndConditionsLink);
+                            _termsAndConditionsNeedAcceptingListener.OnTermsAndConditionsNeedAccepting(this, bidResponse.TermsAndConditionsAcceptanceStatus.Link);
                         }
                     }
                     catch

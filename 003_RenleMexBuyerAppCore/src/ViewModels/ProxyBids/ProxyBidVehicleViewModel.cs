@@ -115,7 +115,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProxyBids
 
                 // The order of the two Current cases does not matter because their guards exclude
                 // each other, but a bid in an AboutToStart sale goes to edit, not join.
-                case ProxyBidStatus.Current when SaleStatus == SaleStatus.InProgress:
+                case ProxyBidStatus.Active when SaleStatus == SaleStatus.InProgress:
                     var liveSaleViewInput = new LiveSaleViewInput
                     {
                         SaleCode = ProxyBidVehicle.SaleInformation.SaleCode,
@@ -128,7 +128,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProxyBids
                     };
                     Listener?.OnJoinSaleTapped(liveSaleViewInput);
                     break;
-                case ProxyBidStatus.Current when SaleStatus != SaleStatus.InProgress:
+                case ProxyBidStatus.Active when SaleStatus != SaleStatus.InProgress:
                     var vehicleDetailsViewInput = new VehicleDetailsViewInput
                     {
                         ShouldEditProxy = true,
@@ -172,11 +172,11 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProxyBids
             return ProxyBidStatus switch
             {
                 ProxyBidStatus.Suspended => ProxyBidVehicleTypeVM.Suspended,
-                ProxyBidStatus.Current => SaleStatus switch
+                ProxyBidStatus.Active => SaleStatus switch
                 {
                     SaleStatus.Planned => ProxyBidVehicleTypeVM.Neutral,
                     SaleStatus.Confirmed => ProxyBidVehicleTypeVM.Neutral,
-                    SaleStatus.AboutToStart => ProxyBidVehicleTypeVM.InProgress,
+                    SaleStatus.StartingSoon => ProxyBidVehicleTypeVM.InProgress,
                     SaleStatus.InProgress => ProxyBidVehicleTypeVM.InProgress,
                     SaleStatus.RequestedExtensionOrProlongedPause => ProxyBidVehicleTypeVM.Unknown,
                     _ => ProxyBidVehicleTypeVM.Unknown
@@ -192,7 +192,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProxyBids
             {
                 SaleStatus.Planned => AppResources.PlannedSaleStatus,
                 SaleStatus.Confirmed => AppResources.ConfirmedSaleStatus,
-                SaleStatus.AboutToStart => AppResources.StartingSoonSaleStatus,
+                SaleStatus.StartingSoon => AppResources.StartingSoonSaleStatus,
                 SaleStatus.InProgress => AppResources.InProgressSaleStatus,
                 _ => string.Empty
             };
@@ -210,7 +210,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProxyBids
             {
                 SaleStatus.Planned => AppResources.EditBidButtonTitle,
                 SaleStatus.Confirmed => AppResources.EditBidButtonTitle,
-                SaleStatus.AboutToStart => AppResources.EditBidButtonTitle,
+                SaleStatus.StartingSoon => AppResources.EditBidButtonTitle,
                 SaleStatus.InProgress => AppResources.JoinSaleButtonTitle,
                 _ => string.Empty
             };

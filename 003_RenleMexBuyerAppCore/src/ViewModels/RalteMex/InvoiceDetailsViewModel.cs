@@ -138,7 +138,7 @@ public class InvoiceDetailsViewModel : ViewModelBase
         InvoiceTypeVM = input.InvoiceType.GetInvoiceTypeViewModel();
         InvoiceTypeText = input.InvoiceType.GetFormattedName();
         PaymentInformationText = input.InvoiceType.GetPaymentInformation();
-        PaymentInformationHasLink = input.InvoiceType == InvoiceType.PaymentFailureInformation;
+        PaymentInformationHasLink = input.InvoiceType == InvoiceType.Failed;
         InvoiceNumberValue = invoice.InvoiceNumber;
         InvoiceDateValue = invoice.InvoiceDate.ToString(DateFormat, CultureInfo.InvariantCulture);
         InvoicePriceValue = MoneyAmountFormatter.FormatMoneyAmountWithDecimals(invoice.NetAmount);

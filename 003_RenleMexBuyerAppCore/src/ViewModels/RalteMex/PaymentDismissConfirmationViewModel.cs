@@ -1,8 +1,7 @@
 using RenleMex.BuyerApp.Core.Resx;
-using RenleMex.BuyerApp.Core.ViewModels.Payment;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using static RenleMex.BuyerApp.Core.ViewModels.Payment.PaymentViewModel;
+using static RenleMex.BuyerApp.Core.ViewModels.RalteMex.PaymentViewModel;
 
 namespace RenleMex.BuyerApp.Core.ViewModels.RalteMex
 {

@@ -10,5 +10,6 @@ public enum PurchaseDetailsCellType
 	Description,
 	Reports,
 	Pricing,
-	Details
+	Details,
+	StatusBanner
 }

@@ -63,9 +63,9 @@ namespace RenleMex.BuyerApp.Core.ViewModels.RalteMex
                         return AppResources.FinanceProcessingInvoiceText;
                     case InvoiceType.FinanceFailed:
                         return AppResources.FinanceFailedInvoiceText;
-                    case InvoiceType.PaymentProcessing:
+                    case InvoiceType.Processing:
                         return AppResources.PaymentProcessingTitleText;
-                    case InvoiceType.PaymentFailed:
+                    case InvoiceType.Failed:
                         return AppResources.PaymentFailedTitleText;
                     default:
                         return string.Empty;
@@ -85,9 +85,9 @@ namespace RenleMex.BuyerApp.Core.ViewModels.RalteMex
             {
                 switch (_input.InvoiceType)
                 {
-                    case InvoiceType.PaymentProcessing:
+                    case InvoiceType.Processing:
                         return AppResources.PaymentProcessingText;
-                    case InvoiceType.PaymentFailed:
+                    case InvoiceType.Failed:
                         return AppResources.PaymentFailedText; ;
                     case InvoiceType.FinanceProcessing:
                         return AppResources.FinanceProcessingText;

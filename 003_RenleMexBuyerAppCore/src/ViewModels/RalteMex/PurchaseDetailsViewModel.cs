@@ -150,7 +150,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.RalteMex
 
             // The invoice status cell appears when either an invoice object exists or a non-None
             // type is known, so a status with no invoice yet still shows.
-            if (Input.Invoice is not null || Input.InvoiceType != InvoiceType.None)
+            if (Input.Invoice is not null || Input.InvoiceType != InvoiceType.NoInvoice)
             {
                 CellViewModels.Add(new PurchaseDetailsInvoiceStatusCellViewModel(Input, ViewInvoiceTapped));
             }

@@ -12,10 +12,10 @@ using RenleMex.BuyerApp.Core.Views;
 using RenleMex.BuyerApp.Core.Views.Navigation;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using Resx = RenleMex.BuyerApp.Core.Resx.AppResources;
 
 namespace RenleMex.BuyerApp.Core.ViewModels.RalteMex;
 
+using Resx = RenleMex.BuyerApp.Core.Resx.AppResources;
 using static ClaimsExtensions;
 /// <summary>
 /// Screen model for the buyer's purchased-vehicle list. It loads the first page with the current

@@ -362,7 +362,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.RalteMex
             {
                 // The action is logged before logout, while the user is still signed in.
                 LogLogOutAction();
-                _userService.LogOut();
+                _userService.LogOut(false);
                 NavigationService?.NavigateToSplashScreen();
             }
         }

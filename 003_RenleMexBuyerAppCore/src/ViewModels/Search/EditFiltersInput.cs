@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using RenleMex.BuyerApp.Api.Data;
+using BuyerApi = RenleMex.BuyerApp.Api.Data.BuyerApi;
 using RenleMex.BuyerApp.Core.Data;
 using CommunityToolkit.Mvvm.ComponentModel;
 
@@ -32,7 +32,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
                 {
                     // With nothing applied, a range facet shows its range values, or "Any" when
                     // none are set; every other facet type shows "All".
-                    return (this.Facet.Type == BuyerApi.FacetValuesType.AdditionalQueryRange ? (this.HasAdditionalQuery ? ComputeAdditionalQueryDisplayValue() : Resx.AppResources.Any) : Resx.AppResources.FilterSelectionAll);
+                    return (this.Facet.Type == BuyerApi.FacetValuesType.Range ? (this.HasAdditionalQuery ? ComputeAdditionalQueryDisplayValue() : Resx.AppResources.Any) : Resx.AppResources.FilterSelectionAll);
                 }
                 else if (this.AppliedValues.Count <= 3)
                 {
@@ -59,7 +59,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
         /// Range entries count only for range facets, so stray entries on other facet types never
         /// highlight the cell.
         /// </summary>
-        private bool HasAdditionalQuery => this.Facet.Type == BuyerApi.FacetValuesType.AdditionalQueryRange && this.AdditionalQuery.Any();
+        private bool HasAdditionalQuery => this.Facet.Type == BuyerApi.FacetValuesType.Range && this.AdditionalQuery.Any();
 
         public void Clear()
         {

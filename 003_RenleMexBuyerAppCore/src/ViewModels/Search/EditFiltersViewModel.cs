@@ -57,6 +57,10 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
 			ViewState = new ViewState();
 		}
 
+		public interface INavigationService : ISearchResultsNavigationService, IMultiSelectFacetNavigationService, IRangeFacetNavigationService, ICheckBoxFacetNavigationService
+		{
+		}
+
 		public INavigationService NavigationService { get; set; }
 
 		public SmartObservableCollection<ObservableGroupCollection<FacetGroupViewModel, FacetCellViewModel>> Facets { get; }
@@ -360,14 +364,14 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
 		{
 			switch (facet.Type)
 			{
-				case FacetValuesType.Search:
-				case FacetValuesType.Multiple:
+				case FacetValuesType.MultiSelectList:
+				case FacetValuesType.GroupedMultiSelectList:
 					return true;
 				case FacetValuesType.Range:
 					// Range and checkbox keys are matched in lower case against the allow-lists,
 					// so "Mileage" and "mileage" are treated alike.
 					return _knownRangeFacets.Contains(facet.Key.ToLowerInvariant());
-				case FacetValuesType.Checkbox:
+				case FacetValuesType.CheckBox:
 					return _knownCheckboxFacets.Contains(facet.Key.ToLowerInvariant());
 			}
 
@@ -401,16 +405,16 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
 
 			switch (e.Facet.Type)
 			{
-				case FacetValuesType.Multiple:
-					((IMultiSelectFacetNavigationService)NavigationService)?.NavigateToFacet(new MultiSelectFacetInput(e.Facet, _appliedFiltersQuery, isDisplayedSearchFacet: true, screenType: ScreenType));
+				case FacetValuesType.GroupedMultiSelectList:
+					((IMultiSelectFacetNavigationService)NavigationService)?.NavigateToFacet(new MultiSelectFacetInput(e.Facet, _appliedFiltersQuery, isGrouped: true, screenType: ScreenType));
 					break;
-				case FacetValuesType.Search:
-					((IMultiSelectFacetNavigationService)NavigationService)?.NavigateToFacet(new MultiSelectFacetInput(e.Facet, _appliedFiltersQuery, isDisplayedSearchFacet: false, screenType: ScreenType));
+				case FacetValuesType.MultiSelectList:
+					((IMultiSelectFacetNavigationService)NavigationService)?.NavigateToFacet(new MultiSelectFacetInput(e.Facet, _appliedFiltersQuery, isGrouped: false, screenType: ScreenType));
 					break;
 				case FacetValuesType.Range:
 					((IRangeFacetNavigationService)NavigationService)?.NavigateToFacet(new RangeFacetInput(e.Facet, _appliedFiltersQuery));
 					break;
-				case FacetValuesType.Checkbox:
+				case FacetValuesType.CheckBox:
 					((ICheckBoxFacetNavigationService)NavigationService)?.NavigateToFacet(new CheckBoxFacetInput(e.Facet, e.FacetName, _appliedFiltersQuery));
 					break;
 			}

@@ -62,6 +62,10 @@ public partial class FacetedSearchViewModel : ObservableObject
         ViewState = new ViewState();
     }
 
+    public interface INavigationService : ISearchResultsNavigationService, IMultiSelectFacetNavigationService, IRangeFacetNavigationService, ICheckBoxFacetNavigationService
+    {
+    }
+
     public INavigationService? NavigationService { get; set; }
 
     public SmartObservableCollection<ObservableGroupCollection<FacetGroupViewModel, FacetCellViewModel>> Facets { get; }
@@ -412,10 +416,10 @@ public partial class FacetedSearchViewModel : ObservableObject
     {
         switch (facet.Type)
         {
-            case FacetValuesType.Multi:
+            case FacetValuesType.GroupedMultiSelectList:
                 return true;
 
-            case FacetValuesType.Exclusive:
+            case FacetValuesType.MultiSelectList:
                 return true;
 
             // Range and Boolean facets are kept only when the screen has a view for that key; the
@@ -424,7 +428,7 @@ public partial class FacetedSearchViewModel : ObservableObject
                 // Available range facets
                 return _knownRangeFacets.Contains(facet.Key.ToLowerInvariant());
 
-            case FacetValuesType.Boolean:
+            case FacetValuesType.CheckBox:
                 // Available boolean facets
                 return _knownCheckboxFacets.Contains(facet.Key.ToLowerInvariant());
 
@@ -480,7 +484,7 @@ public partial class FacetedSearchViewModel : ObservableObject
             return;
         }
 
-        if (e.Facet.Type == FacetValuesType.Multi)
+        if (e.Facet.Type == FacetValuesType.GroupedMultiSelectList)
         {
             // Show the multibox search view
             ((IMultiSelectFacetNavigationService?)NavigationService)?.NavigateToFacet(new MultiSelectFacetInput(
@@ -489,7 +493,7 @@ public partial class FacetedSearchViewModel : ObservableObject
                 true,
                 ScreenType));
         }
-        else if (e.Facet.Type == FacetValuesType.Exclusive)
+        else if (e.Facet.Type == FacetValuesType.MultiSelectList)
         {
             ((IMultiSelectFacetNavigationService?)NavigationService)?.NavigateToFacet(new MultiSelectFacetInput(
                 e.Facet,
@@ -501,7 +505,7 @@ public partial class FacetedSearchViewModel : ObservableObject
         {
             ((IRangeFacetNavigationService?)NavigationService)?.NavigateToFacet(new RangeFacetInput(e.Facet, _query));
         }
-        else if (e.Facet.Type == FacetValuesType.Boolean)
+        else if (e.Facet.Type == FacetValuesType.CheckBox)
         {
             ((ICheckBoxFacetNavigationService?)NavigationService)?.NavigateToFacet(
                 new CheckBoxFacetInput(e.Facet, e.FacetName, _query));

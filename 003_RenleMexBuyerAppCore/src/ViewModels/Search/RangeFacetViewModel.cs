@@ -261,9 +261,9 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
 
             var fromFacetValue = new RangeFacetValueCellViewModel
                 (
-                    label: AppResources.RangeFrom,
-                    value: RangeFormatter.FormatFromValue(_selectedFrom),
-                    accessory: formattedCountValue
+                    facetName: AppResources.RangeFrom,
+                    selectedValue: RangeFormatter.FormatFromValue(_selectedFrom),
+                    count: formattedCountValue
                 )
                 {
                     Action = OpenRangeStartSelection
@@ -271,9 +271,9 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
 
             var toFacetValue = new RangeFacetValueCellViewModel
                 (
-                    label: AppResources.RangeTo,
-                    value: RangeFormatter.FormatToValue(_selectedTo, RangeUpperLimit),
-                    accessory: formattedCountValue
+                    facetName: AppResources.RangeTo,
+                    selectedValue: RangeFormatter.FormatToValue(_selectedTo, RangeUpperLimit),
+                    count: formattedCountValue
                 )
                 {
                     Action = OpenRangeEndSelection
@@ -301,8 +301,8 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
             var cellViewModels = CreateFromList(_facetValues.AvailableOptions.Take(tappedIndex + 1).ToList());
 
             NavigationService?.NavigateToFacet(new SingleSelectFacetInput(
-                values: cellViewModels,
-                extra: CreateRangeExtraDictionary(FromExtra),
+                viewModels: cellViewModels,
+                extras: CreateRangeExtraDictionary(FromExtra),
                 title: $"{Title} {AppResources.RangeFrom}"));
         }
 
@@ -315,8 +315,8 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
             var cellViewModels = CreateToList(_facetValues.AvailableOptions.Skip(tappedIndex).ToList());
 
             NavigationService?.NavigateToFacet(new SingleSelectFacetInput(
-                values: cellViewModels,
-                extra: CreateRangeExtraDictionary(ToExtra),
+                viewModels: cellViewModels,
+                extras: CreateRangeExtraDictionary(ToExtra),
                 title: $"{Title} {AppResources.RangeTo}"));
         }
 
@@ -348,10 +348,10 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
             if (count > 0)
             {
                 var facet = new SingleSelectFacetValueCellViewModel(
-                    label: RangeFormatter.FormatFromValue(step),
-                    value: RangeFormatter.FormatCount(count),
+                    name: RangeFormatter.FormatFromValue(step),
+                    totalCount: RangeFormatter.FormatCount(count),
                     isSelected: isSelected,
-                    key: identifier
+                    contentId: identifier
                 );
 
                 // Inserted at the front so the list stays in ascending order while walking
@@ -380,10 +380,10 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
             if (count > 0)
             {
                 var facet = new SingleSelectFacetValueCellViewModel(
-                    label: RangeFormatter.FormatToValue(step, RangeUpperLimit),
-                    value: RangeFormatter.FormatCount(count),
+                    name: RangeFormatter.FormatToValue(step, RangeUpperLimit),
+                    totalCount: RangeFormatter.FormatCount(count),
                     isSelected: isSelected,
-                    key: identifier
+                    contentId: identifier
                 );
 
                 mutableResult.Add(facet);
@@ -433,8 +433,8 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
             if (_selectedFrom != null && _selectedTo != null)
             {
                 displayValues.Add(new SelectedFacet.Value(
-                    label: FormatDisplayLabel(),
-                    filterQuery: FormatFilterQuery()));
+                    displayLabel: FormatDisplayLabel(),
+                    filterQueryPart: FormatFilterQuery()));
             }
 
             foreach (var viewModel in FooterToggleViewModels)

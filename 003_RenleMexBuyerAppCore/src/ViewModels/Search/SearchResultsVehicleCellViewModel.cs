@@ -111,7 +111,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
             SaleTypeName = searchResultsItem.SaleType;
             // This goes through the setter, so SearchResultsItem.IsTracked is rewritten with the
             // same value here.
-            VehicleTrackingState = searchResultsItem.IsTracked ? VehicleTrackingState.Tracked : VehicleTrackingState.UnTracked;
+            VehicleTrackingState = searchResultsItem.IsTracked ? VehicleTrackingState.Tracked : VehicleTrackingState.Untracked;
             AddSaleChannelImages();
 
             if (searchResultsItem.Assessment?.CategoryMapping?.Any() == true)
@@ -209,7 +209,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
 
         public Grade Grade { get; }
 
-        public EVBatteryGrade EVBatteryGrade => (SearchResultsItem?.AdditionalInformation?.EVBatteryGrade?.Condition).GetEVBatteryGradeForValue();
+        public VehicleDetails.EVBatteryGrade EVBatteryGrade => (SearchResultsItem?.AdditionalInformation?.EVBatteryGrade?.Condition).GetEVBatteryGradeForValue();
 
         public bool ShouldDisplayEVBatteryGrade => EVBatteryGrade.DisplayEVBatteryGrade(SearchResultsItem?.AdditionalInformation?.EVBatteryGrade?.IsApplicable ?? false);
 

@@ -11,7 +11,6 @@ using RenleMex.BuyerApp.Api.Data.BuyerApi;
 using RenleMex.BuyerApp.Core.Analytics;
 using RenleMex.BuyerApp.Core.Collections;
 using RenleMex.BuyerApp.Core.Configuration;
-using RenleMex.BuyerApp.Core.Events;
 using RenleMex.BuyerApp.Core.Extensions;
 using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.Resx;

@@ -109,6 +109,10 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
             });
         }
 
+        public interface INavigationService : IVehicleDetailsNavigationService, ISearchResultsNavigationService
+        {
+        }
+
         public INavigationService NavigationService { get; set; }
         public IDialogService DialogService { get; }
 
@@ -180,7 +184,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
 
                 // Only the total count and, when it is exactly one, the first item are used, so a
                 // page of two is enough.
-                var results = await _searchService.FetchFirstResultsPageAsync(searchQuery, perPage: 2);
+                var results = await _searchService.FetchFirstResultsPageAsync(searchQuery, pageSize: 2);
 
                 // Zero results show an inline error, one opens that vehicle directly, and more
                 // open the results list with the count and the query.

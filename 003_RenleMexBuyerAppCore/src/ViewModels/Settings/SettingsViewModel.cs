@@ -155,7 +155,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Settings
                 // The action is logged before logging out, so it is recorded while the session
                 // still exists.
                 LogLogOutAction();
-                _userService.LogOut(isReauthenticationRequired: false);
+                _userService.LogOut(removeUpNextFreq: false);
                 // NavigationService is set after construction and may still be null; the user is
                 // then logged out without leaving the screen.
                 NavigationService?.NavigateToSplashScreen();

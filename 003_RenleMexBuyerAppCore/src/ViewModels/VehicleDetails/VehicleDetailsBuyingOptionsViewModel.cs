@@ -150,7 +150,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
 
         public string RecommendedBidAmount => FormatRecommendedBidAmount();
 
-        public string InvalidBidWarningText => string.Format(AppResources.InvalidBidWarningText, _biddingInfo?.BidIncrement.FormatMoneyAmount(), RecommendedBidAmount);
+        public string InvalidBidWarningText => string.Format(AppResources.InvalidBidWarningText, (_biddingInfo?.BidIncrement).FormatMoneyAmount(), RecommendedBidAmount);
 
         #endregion
 
@@ -231,12 +231,12 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
         /// </summary>
         private decimal? CurrentBidAmount => _biddingInfo?.CurrentBidAmount > 0 ? _biddingInfo?.CurrentBidAmount : _biddingInfo?.StartingBidAmount;
         private bool VehicleIsBidNowBuyNow => _biddingInfo?.BiddingViewType == BiddingViewType.BidNowBuyNow;
-	    private bool VehicleIsBidNowOnly => _biddingInfo?.BiddingViewType == BiddingViewType.BidNow;
-	    private bool VehicleIsBuyNowOnly => _biddingInfo?.BiddingViewType == BiddingViewType.BuyNow;
+	    private bool VehicleIsBidNowOnly => _biddingInfo?.BiddingViewType == BiddingViewType.BidNowOnly;
+	    private bool VehicleIsBuyNowOnly => _biddingInfo?.BiddingViewType == BiddingViewType.BuyNowOnly;
 
         public string MyMaxProxyBidText => FormatMyMaxProxyBid();
 
-        public string IncrementLabel => string.Format(AppResources.BidNowIncrementLabel, _biddingInfo?.BidIncrement.FormatMoneyAmount());
+        public string IncrementLabel => string.Format(AppResources.BidNowIncrementLabel, (_biddingInfo?.BidIncrement).FormatMoneyAmount());
         
 	    public bool EnableBidding
 	    {
@@ -306,7 +306,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
             {
                 if (!IsVehicleTracked)
                 {
-                    await _trackingService.TrackVehicleAsync(_inventoryDetails.VehicleDetails.VehicleDescriptionItems.RegistrationNumber());
+                    await _trackingService.TrackVehicleAsync(_inventoryDetails.VehicleDetails.VehicleDescriptionItems.RegistrationNumber(), _inventoryDetails.VehicleDetails.InventoryData?.InventoryId);
                 }    
             }
             catch (ApiException)
@@ -346,7 +346,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
         {
 	        if (_biddingInfo.UserCanPlaceBid)
 	        {
-		        _biddingInfoViewModel.OnBuyNowTapped();
+		        _biddingInfoViewModel.OnBuyNowTapped(null);
 				return;
 	        }
 
@@ -416,7 +416,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
 
 			// Bidding options are shown only for an available lot in a live sale; otherwise the
 			// cell shows no content and the height is not recomputed.
-			if (_biddingInfo.LotStatus != LotStatus.Available || _biddingInfo.SaleStatus != SaleStatus.Live)
+			if (_biddingInfo.LotStatus != LotStatus.Available || _biddingInfo.SaleStatus != SaleStatus.InProgress)
 			{
 				ViewState.CurrentState = ViewState.State.NoContent;
 				return;

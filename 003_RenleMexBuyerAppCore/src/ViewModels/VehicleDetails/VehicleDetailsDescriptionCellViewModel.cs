@@ -107,9 +107,8 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
                 try
                 {
                     LogUntrackAction();
-                    // Untracking needs the sale code as well as the registration number; tracking
-                    // uses the registration number only.
-                    await _trackingService.UntrackVehicleAsync(Input.RegistrationNumber, Input.SaleCode);
+                    // Untracking needs the sale code as well as the registration number.
+                    await _trackingService.UntrackVehicleAsync(Input.RegistrationNumber, Input.SaleCode, Input.InventoryId);
                 }
                 catch (RequestCanceledDueToNoReauthException)
                 {
@@ -123,7 +122,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
                 try
                 {
                     LogTrackAction();
-                    await _trackingService.TrackVehicleAsync(Input.RegistrationNumber);
+                    await _trackingService.TrackVehicleAsync(Input.RegistrationNumber, Input.InventoryId);
                 }
                 catch (RequestCanceledDueToNoReauthException)
                 {

@@ -208,7 +208,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
                     // a vehicle already watched is not tracked again.
                     if (!IsVehicleTracked)
                     {
-                        await _trackingService.TrackVehicleAsync(_inventoryDetails.VehicleDetails.VehicleDescriptionItems.RegistrationNumber());
+                        await _trackingService.TrackVehicleAsync(_inventoryDetails.VehicleDetails.VehicleDescriptionItems.RegistrationNumber(), _inventoryDetails.VehicleDetails.InventoryData?.InventoryId);
                     }
                 }
                 catch (ApiException)
@@ -227,9 +227,9 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
 
                     // Terms acceptance takes priority; the confirmation view model is passed on so
                     // the bid can continue once the terms are accepted.
-                    if (errorResponse.TermsAndConditionsAcceptanceStatus.TermsAndConditionsNeedAccepting)
+                    if (errorResponse.TermsAndConditionsAcceptanceStatus.NeedAccepting)
                     {
-                        _termsAndConditionsNeedAcceptingListener.OnTermsAndConditionsNeedAccepting(bidConfirmationViewModel, errorResponse.TermsAndConditionsAcceptanceStatus.TermsAndConditionsLink);
+                        _termsAndConditionsNeedAcceptingListener.OnTermsAndConditionsNeedAccepting(bidConfirmationViewModel, errorResponse.TermsAndConditionsAcceptanceStatus.Link);
                     }
                     else if (errorResponse.ValidationError.Reason.Equals(AppResources.ProxyBidTooLowErrorReason))
                     {
@@ -250,7 +250,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
             }
         }
 
-        public void OnBidConfirmationCancelled()
+        public void OnBidConfirmationDisposed()
         {
             _biddingInfoViewModelContainer?.OpenDefaultBiddingInfoView();
         }
@@ -402,7 +402,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
             // The amount is divided back to whole units here, so the service receives the same
             // value the user confirmed, not the minor-unit value stored on
             // _currentlyConfirmingProxyBid.
-            return await _biddingService.PlaceProxyBidAsync(_inventoryDetails.ProxyBidUrl, _currentlyConfirmingProxyBid.Amount / CurrencyMultiplier, _proxyBiddingInfo.CurrencyCode, _inventoryDetails.VehicleDetails.SignificantFields, endDate);
+            return await _biddingService.PlaceProxyBidAsync(_inventoryDetails.ProxyBidUrl, _currentlyConfirmingProxyBid.Amount / CurrencyMultiplier, _input.RegistrationNumber, _proxyBiddingInfo.CurrencyCode, _inventoryDetails.VehicleDetails.SignificantFields, endDate);
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using RenleMex.BuyerApp.Core.Configuration;
 using RenleMex.BuyerApp.Core.Extensions;
 using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.ViewModels.VehicleDetails.Bidding;
-using RenleMex.BuyerApp.Api.Data.ApiResponses;
 using RenleMex.BuyerApp.Api.Data.BuyerApi;
 using RenleMex.BuyerApp.Core.Views;
 using RenleMex.BuyerApp.Core.Views.Navigation;
@@ -18,9 +17,7 @@ using System.Threading.Tasks;
 using RenleMex.BuyerApp.Core.ViewModels.Search;
 using RenleMex.ApiClient;
 using Newtonsoft.Json;
-using RenleMex.BuyerApp.Core.Resources;
 using RenleMex.BuyerApp.Core.Threading;
-using RenleMex.BuyerApp.Api.ApiContracts.Requests;
 
 namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
 {
@@ -109,9 +106,9 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
             // The button is disabled while a track or untrack request is running, which stops a
             // second request from starting before the first ends.
             TrackUntrackCommand = new RelayCommand(async() => await TrackOrUntrackVehicleAsync(), () => !TrackUntrackRequestInProgress);
-            // The state names the action the button offers, so a vehicle already tracked starts in
-            // the Untrack state and an untracked one in Track.
-            VehicleTrackingState = _input.IsTracked ? VehicleTrackingState.Untrack : VehicleTrackingState.Track;
+            // A vehicle already tracked starts in the Tracked state and an untracked one in
+            // Untracked.
+            VehicleTrackingState = _input.IsTracked ? VehicleTrackingState.Tracked : VehicleTrackingState.Untracked;
             // The pricing command can only run once at least one price is known; InventoryDetails
             // may still be null here and is passed through as null.
             GuidePricingCommand = new RelayCommand(() => AllPricesTapped(InventoryDetails?.VehicleDetails), () => HasInformationAboutAtLeastOnePrice());
@@ -201,8 +198,8 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
         public VehicleDetailsHeaderViewModel HeaderViewModel => _input.HeaderViewModel;
         public IBiddingInfoViewModelVersion BiddingInfoViewModel { get; }
         public bool CanDisplayVideo => false;
-        public bool VehicleIsBidNowOrBuyNow => (_input.SaleChannel == SaleChannel.Standard) || _input.SaleChannel == SaleChannel.BuyNow;
-        public bool VehicleIsEAuctionOrLOL => (_input.SaleChannel == SaleChannel.Eauction) || _input.SaleChannel == SaleChannel.LiveOnline;
+        public bool VehicleIsBidNowOrBuyNow => (_input.SaleChannel == SaleChannel.BidNow) || _input.SaleChannel == SaleChannel.BuyNow;
+        public bool VehicleIsEAuctionOrLOL => (_input.SaleChannel == SaleChannel.EAuction) || _input.SaleChannel == SaleChannel.LiveOnline;
         public string InventoryId =>InventoryDetails?.VehicleDetails?.InventoryData?.InventoryId ?? string.Empty;
 
         public RelayCommand RetryCommand { get; }
@@ -239,36 +236,9 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
             _biddingInfoViewModel.ViewState.CurrentState = ViewState.State.NoContent;
         }
 
-        public async void OnBidNowResponse(BidResponse bidResponse)
+        public void OnBidNowResponse(BidResponse bidResponse)
         {
-            // The bidding info is captured before any await, so the purchase price reported below
-            // comes from the info that was current when the response arrived.
-            var latestBiddingInfoIdle = _biddingInfo;
-
-            if (bidResponse.IsSuccess)
-            {
-                // The purchase handler receives 0 when bidding info or its bid button cost is
-                // missing.
-                HandleSuccessfulPurchase?.Invoke(latestBiddingInfoIdle?.BidButtonCost ?? 0.0m);
-
-                // The finance prompt replaces the return to search results only when the vehicle
-                // is flagged ineligible for post, bidding info exists and a finance URL is set.
-                if (IsVehicleIneligibleForPost &&_biddingInfo is not null && FinanceAppUrl is not null)
-                {
-                    _biddingInfoViewModel?.ShowFinanceCta(FinanceAppUrl, _biddingInfo.BidButtonCost);
-                }
-                else
-                {
-                    _biddingInfoViewModel.NavigateToSRP();
-                }
-            }
-            else
-            {
-                // A failed bid triggers a new fetch through the bidding service before the view
-                // goes back to NoContent, so the shown bid data is refreshed after the failure.
-                await _biddingService.FetchBiddingInfoAsync(InventoryDetails!.BiddingInfoUrl);
-                _biddingInfoViewModel.ViewState.CurrentState = ViewState.State.NoContent;
-            }
+            HandleBidNowConfirmationResponse(bidResponse);
         }
 
         /// <summary>
@@ -349,7 +319,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
             {
                 // Only a successful response for this vehicle's registration counts as a purchase,
                 // and only when no terms and conditions still need accepting.
-                if (e.RegistrationNumber == _input.RegistrationNumber && e.BidResponse.IsSuccess && !e.BidResponse.TermsAndConditionsAcceptanceStatus.TermsAndConditionsNeedAccepting)
+                if (e.RegistrationNumber == _input.RegistrationNumber && e.BidResponse.IsSuccess && !e.BidResponse.TermsAndConditionsAcceptanceStatus.NeedAccepting)
                 {
                     HasPurchasedWithBuyNow = true;
                     _biddingInfoViewModel.HideAll();
@@ -363,8 +333,8 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
 
             // Buying options appear only for an Open lot in a sale that is OpenForBids. Any other
             // combination hides the section as NoContent.
-            if (_biddingInfo!.LotStatus != Api.Data.BuyerApi.LotStatus.Open ||
-                _biddingInfo.SaleStatus != Api.Data.BuyerApi.SaleStatus.OpenForBids)
+            if (_biddingInfo!.LotStatus != Api.Data.BuyerApi.LotStatus.Available ||
+                _biddingInfo.SaleStatus != Api.Data.BuyerApi.SaleStatus.InProgress)
             {
                 BuyingOptionsViewState.CurrentState = ViewState.State.NoContent;
             }
@@ -461,7 +431,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
             // Users who cannot bid are sent to the upgrade-account link instead of buy now.
             if (_biddingInfo!.UserCanPlaceBid)
             {
-                _biddingInfoViewModel.OnBuyNowTapped(viewModel: this);
+                _biddingInfoViewModel.OnBuyNowTapped(listener: this);
             }
             else
             {

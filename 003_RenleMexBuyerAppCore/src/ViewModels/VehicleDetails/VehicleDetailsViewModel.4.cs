@@ -1,23 +1,14 @@
 using RenleMex.ApiClient;
 using RenleMex.BuyerApp.Api.Data.BuyerApi;
 using RenleMex.BuyerApp.Core.Analytics;
-using RenleMex.BuyerApp.Core.Analytics.Constants;
-using RenleMex.BuyerApp.Core.Analytics.Events;
-using RenleMex.BuyerApp.Core.Clients.BuyerApp;
-using RenleMex.BuyerApp.Core.Contracts.Mappers;
 using RenleMex.BuyerApp.Core.Extensions;
 using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.Resx;
 using RenleMex.BuyerApp.Core.Services;
-using RenleMex.BuyerApp.Core.Services.Notifications;
-using RenleMex.BuyerApp.Core.Services.Notifications.Messages;
-using RenleMex.BuyerApp.Core.Util;
 using RenleMex.BuyerApp.Core.ViewModels.VehicleDetails.Bidding;
 using RenleMex.BuyerApp.Core.Views.Navigation;
-using RenleMex.BuyerApp.Core.Views.Navigation.Navigation;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
-using GalaSoft.MvvmLight.Threading;
 
 namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
 {

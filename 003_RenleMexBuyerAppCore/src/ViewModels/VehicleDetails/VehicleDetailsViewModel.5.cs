@@ -7,7 +7,6 @@ using RenleMex.BuyerApp.Core.Services;
 using RenleMex.BuyerApp.Core.Extensions;
 using System.Globalization;
 using System.Collections.Generic;
-using RenleMex.BuyerApp.Core.Services.AppCenterService;
 using RenleMex.BuyerApp.Core.ViewModels.VehicleDetails.Bidding;
 using System.Threading;
 using RenleMex.BuyerApp.Core.Resx;
@@ -93,20 +92,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
 
         private async Task<ProxyBiddingInfo> LoadProxyBiddingInfo(InventoryDetails inventoryDetails, CancellationToken cancellationToken = default, string sourceAction = null)
         {
-            // No bidding info is loaded when the user is only viewing or the app is offline.
-            // Callers then get null.
-            if (!inventoryDetails.ViewingButBidding)
-            {
-                if (!ApplicationInformation.IsOfflineMode)
-                {
-                    var proxyBiddingInfoGetter = new ProxyBiddingInfoBuilder(_appConfiguration, InventoryDetails, _biddingService);
-                    await proxyBiddingInfoGetter.GetProxyBiddingInfo(cancellationToken);
-                    LogEventProxyBidRequestInformation(sourceAction);
-                    return proxyBiddingInfoGetter.ProxyBiddingInfo;
-                }
-            }
-
-            return null;
+            return await FetchProxyBiddingInfo(sourceAction, cancellationToken);
         }
 
         private string GetProxyBidButtonTitle()

@@ -6,12 +6,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using RenleMex.BuyerApp.Api.Data.BuyerApi;
 using RenleMex.BuyerApp.Core.Configuration;
-using RenleMex.BuyerApp.Core.Exceptions;
 using RenleMex.BuyerApp.Core.Extensions;
 using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.Resx;
-using RenleMex.BuyerApp.Core.Services.Logging;
-using RenleMex.BuyerApp.Core.ViewModels.Extensions;
 using RenleMex.BuyerApp.Core.ViewModels.RalteMex;
 using RenleMex.BuyerApp.Core.ViewModels.Search;
 using RenleMex.BuyerApp.Core.ViewModels.VehicleDetails.Bidding;
@@ -218,26 +215,26 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
             var numberOfServicesEntry = new VehicleDetailsElementViewModel(
                 VehicleDetailsElementIconViewModel.NumberOfServices,
                 AppResources.NumberOfServices,
-                text2: NumberOfServices);
+                value: NumberOfServices);
             var lastServiceEntry = new VehicleDetailsElementViewModel(
                 VehicleDetailsElementIconViewModel.LastService,
                 AppResources.LastService,
-                text2: LastService);
+                value: LastService);
             var lastServiceMileageEntry = new VehicleDetailsElementViewModel(
                 VehicleDetailsElementIconViewModel.LastServiceMileage,
                 AppResources.LastServiceMileage,
-                text2: LastServiceMileage);
+                value: LastServiceMileage);
             var motExpiryEntry = new VehicleDetailsElementViewModel(
                 VehicleDetailsElementIconViewModel.MotExpiry,
                 InventoryDetails.VehicleDetails.VehicleDescriptionItems.GetDetailsItemOrDefault("MOTDate", AppResources.MotExpiry));
             var dsvaMileageEntry = new VehicleDetailsElementViewModel(
                 VehicleDetailsElementIconViewModel.DvsaMileage,
                 AppResources.DvsaMileage,
-                text2: DvsaMileage);
+                value: DvsaMileage);
             var additionalServiceNotesEntry = new VehicleDetailsElementViewModel(
                 VehicleDetailsElementIconViewModel.AdditionalServiceNotes,
                 AppResources.AdditionalServiceNotes,
-                text2: AdditionalServiceNotes);
+                value: AdditionalServiceNotes);
 
             // The first four entries go to the two-column grid and the rest to the single-column
             // list; moving an entry between the lists changes which layout it appears in.
@@ -292,7 +289,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
             var vehicleType = new VehicleDetailsElementViewModel(
                 GetVehicleTypeIconViewModel(),
                 AppResources.VehicleType,
-                text2: InventoryDetails.VehicleDetails.VehicleTypeDescription);
+                value: InventoryDetails.VehicleDetails.VehicleTypeDescription);
             var vehicleColor = new VehicleDetailsElementViewModel(
                 GetVehicleColourIcon(),
                 InventoryDetails.VehicleDetails.VehicleDescriptionItems.GetDetailsItemOrDefault("ColourManufacturer", AppResources.ManufacturerColour));
@@ -310,15 +307,15 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
             var numberOfKeys = new VehicleDetailsElementViewModel(
                 VehicleDetailsElementIconViewModel.NumberOfKeys,
                 AppResources.NumberOfKeys,
-                text2: InventoryDetails?.VehicleDetails?.AdditionalInformation?.NumberOfKeys);
+                value: InventoryDetails?.VehicleDetails?.AdditionalInformation?.NumberOfKeys);
             var co2Emissions = new VehicleDetailsElementViewModel(
                 VehicleDetailsElementIconViewModel.CO2Emissions,
                 AppResources.CO2Emissions,
-                text2: InventoryDetails?.VehicleDetails?.AdditionalInformation?.Emissions?.Co2);
+                value: InventoryDetails?.VehicleDetails?.AdditionalInformation?.Emissions?.Co2);
             var noxEmissions = new VehicleDetailsElementViewModel(
                 VehicleDetailsElementIconViewModel.NoxEmissions,
                 AppResources.NoxEmissions,
-                text2: InventoryDetails?.VehicleDetails?.AdditionalInformation?.Emissions?.Nox);
+                value: InventoryDetails?.VehicleDetails?.AdditionalInformation?.Emissions?.Nox);
 
             SpecificationEntries.Reset(new List<VehicleDetailsElementViewModel>
             {

@@ -7,7 +7,6 @@ using System.Web;
 using RenleMex.ApiClient;
 using RenleMex.BuyerApp.Api.Data.BuyerApi;
 using RenleMex.BuyerApp.Core.Analytics;
-using RenleMex.BuyerApp.Core.BiddingUpgrade;
 using RenleMex.BuyerApp.Core.Configuration;
 using RenleMex.BuyerApp.Core.Data;
 using RenleMex.BuyerApp.Core.Extensions;
@@ -16,9 +15,7 @@ using RenleMex.BuyerApp.Core.Localization;
 using RenleMex.BuyerApp.Core.Resx;
 using RenleMex.BuyerApp.Core.Services;
 using RenleMex.BuyerApp.Core.Views;
-using RenleMex.BuyerApp.Core.ViewModels.RalteMex.SuspendedBid;
 using RenleMex.BuyerApp.Core.ViewModels.VehicleDetails.Bidding;
-using RenleMex.BuyerApp.Core.Views.LiveSale;
 using RenleMex.BuyerApp.Core.Views.Navigation;
 using RenleMex.BuyerApp.Core.ViewModels.ProxyBids;
 using RenleMex.BuyerApp.Core.ViewModels.RalteMex;
@@ -224,12 +221,12 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
                 // acceptance never reaches the validation branch. If the ValidationError or its
                 // Reason is null, the call throws and the catch-all opens the default view
                 // instead.
-                if (response.TermsAndConditionsAcceptanceStatus.TermsAndConditionsNeedAccepting)
+                if (response.TermsAndConditionsAcceptanceStatus.NeedAccepting)
                 {
                     // When returning TermsAndConditionsViewModel can give exceptions related to the link is outdated or empty
                     // therefore it will go on the catch block and will open the default biding view
                     _termsAndConditionsNeedAcceptingListener = _biddingInfoViewModel;
-                    _termsAndConditionsNeedAcceptingListener.OnTermsAndConditionsNeedAccepting(bidConfirmationViewModel, response.TermsAndConditionsAcceptanceStatus.TermsAndConditionsLink);
+                    _termsAndConditionsNeedAcceptingListener.OnTermsAndConditionsNeedAccepting(bidConfirmationViewModel, response.TermsAndConditionsAcceptanceStatus.Link);
                 }
                 else if (response.ValidationError.Reason.Equals(AppResources.ProxyBidTooLowErrorReason))
                 {

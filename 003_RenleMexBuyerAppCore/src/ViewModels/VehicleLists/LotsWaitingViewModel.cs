@@ -49,6 +49,10 @@ public partial class LotsWaitingViewModel : ViewModelBase, VehicleCellViewModel.
         ListViewState.CurrentState = VehicleList.Any() ? ViewState.State.Content : ViewState.State.NoContent;
     }
 
+    public interface INavigationService : IVehicleNoteNavigationService, IVehicleDetailsNavigationService
+    {
+    }
+
     public string Title => AppResources.LotsWaitingTitle;
     public string NoLotsWaitingMessage => AppResources.NoLotsWaitingMessage;
     public INavigationService NavigationService { get; set; }

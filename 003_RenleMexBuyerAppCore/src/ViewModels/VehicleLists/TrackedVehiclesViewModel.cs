@@ -58,6 +58,10 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleLists
 
         public ViewState ListViewState { get; } = new ViewState();
 
+        public interface INavigationService : IVehicleNoteNavigationService, IVehicleDetailsNavigationService
+        {
+        }
+
         public INavigationService NavigationService { get; set; }
 
         public IDialogService DialogService { get; }

@@ -11,7 +11,6 @@ using RenleMex.BuyerApp.Core.Analytics;
 using RenleMex.BuyerApp.Core.Collections;
 using RenleMex.BuyerApp.Core.Configuration;
 using RenleMex.BuyerApp.Core.Data.Messages;
-using RenleMex.BuyerApp.Core.Data.Models;
 using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.Resx;
 using RenleMex.BuyerApp.Core.Services;
@@ -43,11 +42,11 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleLists
         private string _footerNoAvailableVehiclesText;
         private FooterState _footerState;
         private ObservableCollectionMapper<InventorySummary, VehicleCellViewModel> _mapper;
-        private ITimer _timer;
+        private Helpers.ITimer _timer;
         private VehicleCellViewModel _selectedVehicle;
         private CancellationTokenSource _upNextRequestCancellationTokenSource;
 
-        public UpNextVehiclesViewModel(IUpNextVehiclesService upNextVehiclesService, ITrackingService trackingService, ITaskDelayer taskDelayer, ITimer timer, IAppConfiguration appConfiguration, IUserService userService, IAnalyticsLogger analyticsLogger, IDialogService dialogService)
+        public UpNextVehiclesViewModel(IUpNextVehiclesService upNextVehiclesService, ITrackingService trackingService, ITaskDelayer taskDelayer, Helpers.ITimer timer, IAppConfiguration appConfiguration, IUserService userService, IAnalyticsLogger analyticsLogger, IDialogService dialogService)
             : base(GalaSoft.MvvmLight.Messaging.Messenger.Default)
         {
             _upNextVehiclesService = upNextVehiclesService;
@@ -340,7 +339,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleLists
 
         private void LogTabRefocus()
         {
-            _analyticsLogger.LogAction(TabRefocusAction, isSmartLead: false);
+            _analyticsLogger.LogAction(TabRefocusAction);
         }
 
         private void LogEnterSale(InventorySummary e)

@@ -214,7 +214,7 @@ namespace RenleMex.BuyerApp.Core.Views.Navigation
         public bool IsTracked { get; set; }
         public Grade? Grade { get; set; }
         public List<ReportLink> ReportLinks { get; set; }
-        public EVBatteryGrade EVBatteryGrade { get; set; }
+        public Api.Data.BuyerApi.EVBatteryGrade EVBatteryGrade { get; set; }
         public string BidAmount { get; set; }
         public PurchaseDetails PurchaseDetails { get; set; }
         public bool ShouldEditProxy { get; set; }

@@ -62,7 +62,7 @@ namespace RenleMex.BuyerApp.Core.Views.Navigation
             InventoryId = string.Empty;
             // Provisional bid notes are editable only while the bid is Submitted. Lot number and
             // inventory id are empty strings here, not null.
-            CanEditNote = vehicleCellViewModel.ProvisionalBidStatus == BidStatus.Submitted;
+            CanEditNote = vehicleCellViewModel.ProvisionalBidStatus == BidStatus.Active;
         }
 
         public string VehicleDescription { get; set; }

@@ -15,6 +15,7 @@ namespace RenleMex.BuyerApp.Api.Data.LiveOnlineApi.ConnectToSale
         Online = 0,
         You = 1,
         Hall = 2,
-        Unknown = 3
+        Unknown = 3,
+        None = 4
     }
 }

@@ -26,6 +26,11 @@ namespace RenleMex.BuyerApp.Api.Data.LiveOnlineApi.ConnectToSale
         Available,
         OnSale,
         Skipped,
-        Unknown
+        Unknown,
+        Advertising,
+        About,
+        Selling,
+        Cancelled,
+        NotStarted
     }
 }

@@ -17,6 +17,7 @@ namespace RenleMex.BuyerApp.Api.Data.LiveOnlineApi.ConnectToSale
         Open = 1,
         Paused = 2,
         Abandoned = 3,
-        Unknown = 4
+        Unknown = 4,
+        Joining = 5
     }
 }

@@ -30,6 +30,12 @@ namespace RenleMex.BuyerApp.Api.Data.LiveOnlineApi.ConnectToSale
         NotSoldTwice,
         NotSold,
         Empty,
-        Unknown
+        Unknown,
+        LotSkipping,
+        LotRestored,
+        LotWithdrawing,
+        WithdrawalCommitted,
+        LotWithdrawalCancelled,
+        SaleStatus
     }
 }

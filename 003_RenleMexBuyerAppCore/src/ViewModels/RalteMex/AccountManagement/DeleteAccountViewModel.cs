@@ -59,7 +59,7 @@ public partial class DeleteAccountViewModel : ObservableObject
 			null,
 			AppResources.DeleteAccountConfirmationButtonTitle,
 			AppResources.No,
-			checkCancel:true);
+			isDestructiveActionTheAffirmativeOne: true);
 
 		// Deletion proceeds only when the user picks the confirm button; choosing No or cancelling
 		// leaves the account untouched.

@@ -98,9 +98,9 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails.Bidding
                 // The listener always gets the response before the terms check, even when the
                 // terms still need accepting.
                 _listener?.OnBidNowResponse(response);
-                if (response.TermsAndConditionsAcceptanceStatus.TermsAndConditionsNeedAccepting)
+                if (response.TermsAndConditionsAcceptanceStatus.NeedAccepting)
                 {
-                    _termsAndConditionsListener.OnTermsAndConditionsNeedAccepting(this, response.TermsAndConditionsAcceptanceStatus.TermsAndConditionsLink);
+                    _termsAndConditionsListener.OnTermsAndConditionsNeedAccepting(this, response.TermsAndConditionsAcceptanceStatus.Link);
                 }
             }
             catch (RequestCanceledDueToNoReauthException)

@@ -15,7 +15,6 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using BiddingInfo = RenleMex.BuyerApp.Api.Data.BuyerApi.BiddingInfo;
 using InventoryDetails = RenleMex.BuyerApp.Api.Data.BuyerApi.InventoryDetails;
-using BidDetails = RenleMex.BuyerApp.Api.Data.BuyerApi.BidDetails;
 
 namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails.Bidding
 {
@@ -281,8 +280,8 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails.Bidding
         void ITermsAndConditionsNeedAcceptingListener.OnTermsAndConditionsNeedAccepting(ITermsAndConditionsViewModel viewModel, string termsAndConditionsUrl)
         {
             _termsAndConditionsViewModel = viewModel;
-            // forceAccept is true so the terms must be accepted before the bid can continue.
-            NavigationService?.NavigateToTermsAndConditions(new TermsAndConditionsViewInput(termsAndConditionsUrl, forceAccept: true));
+            // isAsync is true so the acceptance is sent before the bid can continue.
+            NavigationService?.NavigateToTermsAndConditions(new TermsAndConditionsViewInput(termsAndConditionsUrl, isAsync: true));
         }
 
         void BiddingUpgradeViewModel.IBiddingUpgradeViewModelListener.OnUpgradeTapped()

@@ -99,9 +99,9 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails.Bidding
                     _buyNowSuccessListener?.OnBuyNowSuccess();
                     _listener?.OnBuyNowSuccess();
                 }
-                else if (response.TermsAndConditionsAcceptanceStatus.TermsAndConditionsNeedAccepting)
+                else if (response.TermsAndConditionsAcceptanceStatus.NeedAccepting)
                 {
-                    _listener?.OnTermsAndConditionsNeedAccepting(this, response.TermsAndConditionsAcceptanceStatus.TermsAndConditionsLink);
+                    _listener?.OnTermsAndConditionsNeedAccepting(this, response.TermsAndConditionsAcceptanceStatus.Link);
                 }
             }
             catch (RequestCanceledDueToNoReauthException)

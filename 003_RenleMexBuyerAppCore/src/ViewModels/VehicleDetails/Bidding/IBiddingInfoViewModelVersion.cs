@@ -43,6 +43,7 @@ public interface IBiddingInfoViewModelVersion : ISafeDisposable
 		void NavigateToBidNowOnly(BidNowViewModel viewModel);
 		void NavigateToBidNowBuyNow(BidNowBuyNowViewModel viewModel);
 		void NavigateToBuyNowConfirmationView(BuyNowConfirmationViewModel viewModel);
+		void NavigateToBuyNowWonView(BuyNowWonViewModel viewModel);
 		void NavigateToBidNowConfirmationView(BidNowConfirmationViewModel viewModel);
 		void NavigateToBiddingUpgradeView(BiddingUpgradeViewModel viewModel);
 		void NavigateToEnterLiveSale(EnterLiveSaleViewModel viewModel);

@@ -130,14 +130,21 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails.Bidding
             LastPresentedViewModel = enterLiveSaleViewModel;
         }
 
+        public void OpenInvoiceView(OpenInvoiceViewModel viewModel)
+        {
+            ViewState.CurrentState = ViewState.State.Content;
+            NavigationService?.NavigateToViewInvoice(viewModel);
+            LastPresentedViewModel = viewModel;
+        }
+
         #region IBuyNowViewModel.IListener
 
-        void BuyNowViewModel.IBuyNowViewModelListener.OnBuyNowTapped()
+        void BuyNowViewModel.IBuyNowViewModelListener.OnBuyNowTapped(BuyNowConfirmationViewModel.IBuyNowSuccessListener listener)
         {
             LogBuyNowTapped();
             // Uses the bidding info from the last load, so the confirmation shows the price as it
             // was then, not a fresh value.
-            var viewModel = new BuyNowConfirmationViewModel(_inventoryDetails.BidUrl, _biddingInfo, _biddingService, this);
+            var viewModel = new BuyNowConfirmationViewModel(_inventoryDetails.BidUrl, _biddingInfo, _biddingService, this, listener);
             NavigationService?.NavigateToBuyNowConfirmationView(viewModel);
             // Recorded after navigating, so RestoreState re-opens this confirmation rather than
             // the buy-now screen.
@@ -158,7 +165,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails.Bidding
             LastPresentedViewModel = viewModel;
         }
 
-        void BuyNowConfirmationViewModel.IBuyNowConfirmationViewModelListener.OnBuyNowSuccess()
+        void BuyNowConfirmationViewModel.IBuyNowSuccessListener.OnBuyNowSuccess()
         {
             LogBuyNowConfirmationSuccess();
             var buyNowWonViewModel = new BuyNowWonViewModel(this);
@@ -225,7 +232,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails.Bidding
 
             // Any lot that is not Normal, or any sale that is not Live, shows no bidding panel,
             // whatever the user's permissions or the view type.
-            if (_biddingInfo.LotStatus != LotStatus.Normal || _biddingInfo.SaleStatus != SaleStatus.Live)
+            if (_biddingInfo.LotStatus != LotStatus.Available || _biddingInfo.SaleStatus != SaleStatus.InProgress)
             {
                 ViewState.CurrentState = ViewState.State.NoContent;
             }
@@ -239,15 +246,15 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails.Bidding
             {
                 switch (_biddingInfo.BiddingViewType)
                 {
-                    case BiddingViewType.BuyNow:
+                    case BiddingViewType.BuyNowOnly:
                         var buyNowViewModel = new BuyNowViewModel(_biddingInfo, this);
                         NavigationService?.NavigateToBuyNowOnly(buyNowViewModel);
                         LastPresentedViewModel = buyNowViewModel;
                         break;
-                    case BiddingViewType.BidNow:
+                    case BiddingViewType.BidNowOnly:
                         NavigationService?.NavigateToBidNowOnly(new BidNowViewModel(_biddingInfo, _biddingService));
                         break;
-                    case BiddingViewType.BidAndBuy:
+                    case BiddingViewType.BidNowBuyNow:
                         var bidNowBuyNowViewModel = new BuyNowViewModel(_biddingInfo, this);
                         NavigationService?.NavigateToBuyNowOnly(bidNowBuyNowViewModel);
                         LastPresentedViewModel = bidNowBuyNowViewModel;

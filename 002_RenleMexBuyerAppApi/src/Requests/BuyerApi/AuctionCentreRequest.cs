@@ -1,0 +1,29 @@
+using System;
+using System.Net.Http;
+using RenleMex.ApiClient.Data;
+using RenleMex.ApiClient.Requests;
+using RenleMex.BuyerApp.Api.Data.BuyerApi;
+
+namespace RenleMex.BuyerApp.Api.Requests.BuyerApi
+{
+    /// <summary>
+    /// Fetches today's and tomorrow's sales of the auction centre.
+    /// </summary>
+    public class AuctionCentreRequest : BuyerAppApiRequest<AuctionCentreDetails>, IResolvableRequest
+    {
+        public AuctionCentreRequest()
+        {
+            HttpRequest = new HttpRequestMessage { Method = HttpMethod.Get };
+        }
+
+        public string LinkKey => "getauctioncentre";
+
+        public string DiscoveryApiLinkKey => DiscoveryApiKeys.BuyerDiscoveryApiKey;
+
+        public void SetLink(Link link)
+        {
+            link.Validate();
+            HttpRequest.RequestUri = new Uri(link.Href);
+        }
+    }
+}

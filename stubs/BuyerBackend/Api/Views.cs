@@ -1,0 +1,323 @@
+// Stand-in for the buyer backend: the JSON shapes of lots, sales and bidding state, named as the app's data classes read them.
+using BuyerBackend.State;
+
+namespace BuyerBackend.Api;
+
+public class Views(BackendConfig config, BackendState state)
+{
+    public string Buyer => config.BuyerBase;
+
+    public string DetailsUrl(Lot lot) => $"{Buyer}/inventory/{lot.InventoryId}";
+
+    public object[] Images(Lot lot) => Enumerable.Range(0, 4).Select(i =>
+    {
+        var uri = $"{config.WebBase}/img/{lot.InventoryId}/{i}.svg";
+        return (object)new { imageType = i == 0 ? "master" : "exterior", imageURI = uri, imageSizes = new[] { new { fullSize = true, imageURI = uri } } };
+    }).ToArray();
+
+    public object[] Reports(Lot lot)
+    {
+        var reports = new List<object>
+        {
+            new { rel = "conditionreporturl", href = $"{config.WebBase}/reports/{lot.InventoryId}/condition", type = "standard" },
+            new { rel = "mechanicalreporturl", href = $"{config.WebBase}/reports/{lot.InventoryId}/mechanical", type = "essentialchecks" },
+        };
+        if (lot.FuelType == "Electric")
+        {
+            reports.Add(new { rel = "evbatteryreporturl", href = $"{config.WebBase}/reports/{lot.InventoryId}/battery", type = "electrichybrid" });
+        }
+        return reports.ToArray();
+    }
+
+    public object Assessment(Lot lot)
+    {
+        var damage = 6 - int.Parse(lot.Grade);
+        return new
+        {
+            assessmentType = new { type = "standard", subtype = "" },
+            conditionSummaries = new[] { new { reportType = "standard", severityType = damage > 3 ? "red" : damage > 1 ? "amber" : "green", numberOfItems = damage } },
+            categoryMapping = new[]
+            {
+                new { key = "bodywork", label = "Bodywork", severityCode = damage > 2 ? "amber" : "green", numberOfGreen = 10 - damage, numberOfAmber = damage, numberOfRed = 0 },
+                new { key = "mechanical", label = "Mechanical", severityCode = "green", numberOfGreen = 12, numberOfAmber = 0, numberOfRed = 0 },
+            },
+        };
+    }
+
+    public object SignificantFields(Lot lot) => new
+    {
+        changes = lot.Changes.Select(c => new { field = c.Field, oldValue = c.OldValue, newValue = c.NewValue }),
+        language = "en-GB",
+        fields = lot.SignificantFields,
+    };
+
+    public object AdditionalInformation(Lot lot) => new
+    {
+        emissions = new { cO2 = lot.FuelType == "Electric" ? "0" : $"{90 + lot.EngineCc / 20}", nox = "0.02" },
+        numberOfKeys = "2",
+        dvsaMileageEntries = lot.Mileage is { } m ? new[] { new { mileage = $"{m * 8 / 10}", completedDate = DateTime.UtcNow.AddYears(-1) } } : [],
+        mot = new { expiryDate = DateTime.Today.AddMonths(7).ToString("yyyy-MM-dd") },
+        advisoryItems = Array.Empty<object>(),
+        evBattery = new { isApplicable = lot.FuelType == "Electric", batteryCondition = lot.FuelType == "Electric" ? 91.5m : (decimal?)null },
+    };
+
+    public object[] DescriptionItems(Lot lot) =>
+    [
+        new { invariantKey = "RegistrationNumber", label = "Registration", information = lot.Vrm },
+        new { invariantKey = "Mileage", label = "Mileage", information = lot.Mileage is { } m ? $"{m}" : "Unknown" },
+        new { invariantKey = "Colour", label = "Colour", information = lot.Colour },
+        new { invariantKey = "FuelType", label = "Fuel", information = lot.FuelType },
+        new { invariantKey = "Transmission", label = "Transmission", information = lot.Transmission },
+        new { invariantKey = "DateOfRegistration", label = "First registered", information = lot.Registered.ToString("dd/MM/yyyy") },
+    ];
+
+    public string MileageWarranted(Lot lot) => lot.MileageWarranted ? "Warranted" : "Not warranted";
+
+    public object SearchItem(Lot lot, User user) => new
+    {
+        vrm = lot.Vrm,
+        saleCode = lot.Sale.Code,
+        saleDate = lot.Sale.Start,
+        saleEndDate = lot.Sale.End,
+        saleLocation = lot.Sale.Branch.Name,
+        hallName = lot.Sale.Branch.Hall,
+        saleType = lot.Sale.Name,
+        vehicleType = lot.VehicleType,
+        primaryVehicleDescription = lot.Description,
+        make = lot.Make,
+        model = lot.Model,
+        engineCapacity = $"{lot.EngineCc}",
+        derivative = lot.Derivative,
+        bodyType = lot.BodyType,
+        mileageWarranted = MileageWarranted(lot),
+        mileage = lot.Mileage ?? 0,
+        capClean = lot.CapClean?.ToString(),
+        grade = lot.Grade,
+        reportUrls = Reports(lot),
+        isTracked = user.Tracked.ContainsKey(lot.Vrm),
+        userNote = user.Notes.GetValueOrDefault(lot.Vrm),
+        detailsUrl = DetailsUrl(lot),
+        images = Images(lot),
+        lotNumber = lot.LotNumber,
+        isRecentlyAdded = lot.LotId % 5 == 0,
+        saleChannel = lot.Sale.Channel,
+        numberOfOwners = $"{1 + lot.AgeYears / 3}",
+        fuelType = lot.FuelType,
+        transmission = lot.Transmission,
+        serviceHistoryType = "Full",
+        logBookStatus = true,
+        assessment = Assessment(lot),
+        buyNowPrice = lot.BuyNowPence is { } b ? $"{Http.Pounds(b)}" : null,
+        inventoryData = new { inventoryID = lot.InventoryId },
+        additionalInformation = AdditionalInformation(lot),
+    };
+
+    public object SaleDetails(Sale sale) => new
+    {
+        saleCode = sale.Code,
+        saleDate = sale.Start,
+        saleEndDate = sale.End,
+        saleTypeName = sale.Name,
+        saleLocation = sale.Branch.Name,
+        hallName = sale.Branch.Hall,
+        saleChannel = sale.Channel,
+        sourceSystem = sale.SourceSystem,
+        saleStatus = SaleStatus(sale),
+        lolSaleCode = sale.LolCode,
+        localSaleLocation = sale.Branch.Name,
+        localSaleName = sale.Name,
+    };
+
+    /// <summary>The SaleStatus enum names: NotStarted, InProgress, Ended.</summary>
+    public static string SaleStatus(Sale sale) => sale.Status switch { "started" => "InProgress", "ended" => "Ended", _ => "NotStarted" };
+
+    public object InventoryDetails(Lot lot, User user) => new
+    {
+        vehicleDetails = new
+        {
+            make = lot.Make,
+            model = lot.Model,
+            vrm = lot.Vrm,
+            vehicleType = lot.VehicleType,
+            vehicleTypeDescription = lot.BodyType,
+            manufacturerColour = $"{lot.Colour} Metallic",
+            colourGeneric = lot.Colour,
+            mileageWarranted = MileageWarranted(lot),
+            lastHistoryServiceMileage = lot.Mileage is { } m ? $"{m - m % 1000}" : null,
+            mileageToNextService = "5000",
+            comments = "",
+            equipment = "Air conditioning, Bluetooth, Cruise control",
+            declaration = new { majorDamage = false, ownedByPolice = false, usedAsTaxi = false, reregistered = false, changeOfRegistration = false, modifiedVehicle = false },
+            serviceHistory = new { lastService = new { date = DateTime.UtcNow.AddMonths(-8), mileage = lot.Mileage, type = "Main dealer" }, serviceCount = new { total = 1 + lot.AgeYears, mainDealer = lot.AgeYears }, notes = "" },
+            insuranceTotalLoss = Array.Empty<object>(),
+            equipmentItems = new[] { new { code = "AC", name = "Air conditioning", category = new { code = "COMF", name = "Comfort" } } },
+            additionalInformation = AdditionalInformation(lot),
+            vehicleDescriptionItems = DescriptionItems(lot),
+            reportUrls = Reports(lot),
+            priceItems = new[] { new { invariantKey = "CapClean", label = "CAP clean", information = lot.CapClean is { } c ? $"£{c}" : "Awaiting appraisal" } },
+            isTracked = user.Tracked.ContainsKey(lot.Vrm),
+            significantFields = SignificantFields(lot),
+            assessment = Assessment(lot),
+            inventoryData = new { inventoryID = lot.InventoryId },
+        },
+        lotDetails = new { lotNumber = lot.LotNumber, lotsAway = LotsAway(lot), lotNote = user.Notes.GetValueOrDefault(lot.Vrm), images = Images(lot) },
+        saleDetails = SaleDetails(lot.Sale),
+        links = new object[]
+        {
+            new { rel = "biddingInfo", href = $"{DetailsUrl(lot)}/biddinginfo" },
+            new { rel = "bid", href = $"{DetailsUrl(lot)}/bid" },
+            new { rel = "proxybiddingInfo", href = $"{DetailsUrl(lot)}/proxybiddinginfo" },
+            new { rel = "proxybid", href = $"{DetailsUrl(lot)}/proxybid" },
+        },
+        hpi = new { optionsPrice = 850m, optionsRating = 3.5m, vehiclePriceWithVat = (decimal)(lot.CapClean ?? 0), totalPrice = (decimal)(lot.CapClean ?? 0) + 850m, specCheckOptions = new[] { new { shortDescription = "Metallic paint", longDescription = "Metallic paint", optionPrice = 550m, basicPrice = 458.33m, optionKind = "Factory" } } },
+    };
+
+    public object LiveInventoryDetails(Lot lot) => new
+    {
+        vrm = lot.Vrm,
+        primaryVehicleDescription = lot.Description,
+        assessment = Assessment(lot),
+        lotNumber = lot.LotNumber,
+        vehicleType = lot.VehicleType,
+        images = Images(lot),
+        saleDate = lot.Sale.Start,
+        saleCode = lot.Sale.Code,
+        saleName = lot.Sale.Name,
+        saleLocation = lot.Sale.Branch.Name,
+        localSaleLocation = lot.Sale.Branch.Name,
+        localSaleName = lot.Sale.Name,
+        hallName = lot.Sale.Branch.Hall,
+        cosmeticGrade = lot.Grade,
+        capClean = lot.CapClean?.ToString(),
+        mileage = lot.Mileage,
+        mileageWarranted = MileageWarranted(lot),
+        detailsUrl = DetailsUrl(lot),
+        reportUrls = Reports(lot),
+        vehicleDescriptionItems = DescriptionItems(lot),
+        equipment = "Air conditioning, Bluetooth, Cruise control",
+        additionalInformation = AdditionalInformation(lot),
+        links = new[] { new { rel = "proxybiddingInfo", href = $"{DetailsUrl(lot)}/proxybiddinginfo" } },
+    };
+
+    /// <summary>Lots to go before this one in its running sale; null outside today's clocked sales.</summary>
+    public static int? LotsAway(Lot lot)
+    {
+        var sale = lot.Sale;
+        if (!sale.Clocked || !sale.IsToday || sale.Status == "ended")
+        {
+            return null;
+        }
+        return sale.Lots.IndexOf(lot) - Math.Max(sale.CurrentIndex, 0);
+    }
+
+    /// <summary>now, near, far, finished, sold or withdrawn, as the up-next timeline reads it.</summary>
+    public static string TimelineStatus(Lot lot)
+    {
+        if (lot.Status is "withdrawn" or "sold")
+        {
+            return lot.Status;
+        }
+        if (lot.Status != "available" || lot.Sale.Status == "ended")
+        {
+            return "finished";
+        }
+        var away = LotsAway(lot);
+        return away switch { null => "far", < 0 => "finished", 0 when lot.Sale.Status == "started" => "now", <= 5 => "near", _ => "far" };
+    }
+
+    public object InventorySummary(Lot lot, User user) => new
+    {
+        vehicleSummary = new
+        {
+            registrationNumber = lot.Vrm,
+            vehicleType = lot.VehicleType,
+            vehicleDescription = lot.Description,
+            mileageValue = lot.Mileage,
+            mileageWarranted = MileageWarranted(lot),
+            capClean = lot.CapClean?.ToString(),
+            detailsUrl = DetailsUrl(lot),
+            grade = lot.Grade,
+            inventoryID = lot.InventoryId,
+        },
+        lotSummary = new
+        {
+            masterImage = $"{config.WebBase}/img/{lot.InventoryId}/0.svg",
+            lotNumber = lot.LotNumber,
+            lotNote = user.Notes.GetValueOrDefault(lot.Vrm),
+            lotsAway = LotsAway(lot),
+            lotAwayType = LotsAway(lot) == null ? null : lot.Sale.Status == "started" ? "Actual" : "Estimated",
+            lotStatus = TimelineStatus(lot),
+            buyNowPrice = lot.BuyNowPence is { } b ? $"{Http.Pounds(b)}" : null,
+        },
+        saleSummary = new
+        {
+            saleCode = lot.Sale.Code,
+            lolSaleCode = lot.Sale.LolCode,
+            saleDate = lot.Sale.Start,
+            saleEndDate = lot.Sale.End,
+            saleTypeName = lot.Sale.Name,
+            saleLocation = lot.Sale.Branch.Name,
+            hallName = lot.Sale.Branch.Hall,
+            saleStatus = SaleStatus(lot.Sale),
+            saleChannel = lot.Sale.Channel,
+        },
+    };
+
+    public object TermsStatus(User user) => new { termsAndConditionsNeedAccepting = !user.TermsAccepted, termsAndConditionsLink = $"{config.WebBase}/legal/terms-conditions" };
+
+    public object? ProxyBid(User user, Lot lot)
+    {
+        var proxy = state.ProxyBids.FirstOrDefault(p => p.User == user && p.Lot == lot);
+        return proxy == null ? null : new
+        {
+            amount = proxy.AmountPence,
+            currencyCode = proxy.Currency,
+            registration = lot.Vrm,
+            significantFields = SignificantFields(lot),
+            created = proxy.Created,
+            expiryDate = proxy.Expiry,
+            status = proxy.Status,
+        };
+    }
+
+    /// <summary>Proxy bids are left on lots of physical and live sales before the lot comes up.</summary>
+    public static bool TakesProxyBids(Lot lot) =>
+        BackendState.IsOpen(lot) && lot.Sale.Channel is "physicalauction" or "liveonline" && lot.Sale.Lots.IndexOf(lot) > lot.Sale.CurrentIndex;
+
+    public object ProxyBiddingInfo(Lot lot, User user) => new
+    {
+        userCanPlaceBid = user.IsTrade && TakesProxyBids(lot),
+        biddingViewType = "proxy",
+        userBidStatus = state.ProxyBids.Any(p => p.User == user && p.Lot == lot) ? "bidactive" : "nobid",
+        currencyCode = BackendState.Currency,
+        bidIncrement = BackendState.IncrementPence(BackendState.MinimumBidPence(lot)),
+        proxyBid = ProxyBid(user, lot),
+    };
+
+    public object BiddingInfo(Lot lot, User user)
+    {
+        var bid = lot.CurrentBid;
+        var userHasBid = lot.Bids.Any(b => b.User == user);
+        var open = BackendState.IsOpen(lot);
+        return new
+        {
+            vrm = lot.Vrm,
+            userCanPlaceBid = user.IsTrade && open && lot.Sale.Channel is "tender" or "fixedprice",
+            biddingViewType = lot.Sale.Channel == "fixedprice" ? "BuyNowOnly" : lot.BuyNowPence != null ? "BidNowBuyNow" : "BidNowOnly",
+            userBidStatus = bid == null || !userHasBid ? "NoBids" : bid.User == user ? "WithYou" : "AgainstYou",
+            currencyCode = BackendState.Currency,
+            bidIncrement = Http.Pounds(BackendState.IncrementPence(bid?.AmountPence ?? lot.StartPence)),
+            currentBidAmount = Http.Pounds(bid?.AmountPence ?? 0),
+            startingBidAmount = Http.Pounds(lot.StartPence),
+            buyNowPrice = lot.BuyNowPence is { } b && open ? Http.Pounds(b) : (decimal?)null,
+            reserveMet = bid != null && bid.AmountPence >= lot.ReservePence,
+            saleStatus = SaleStatus(lot.Sale),
+            saleStartDate = lot.Sale.Start,
+            saleEndDate = lot.Sale.End,
+            lotStatus = lot.Status switch { "sold" => "Sold", "notsold" => "NotSold", "withdrawn" => "Withdrawn", "provisional" => "ProvisionallySold", _ => "Available" },
+            bidButtonCost = Http.Pounds(BackendState.MinimumBidPence(lot)),
+            myMaxProxy = state.ProxyBids.FirstOrDefault(p => p.User == user && p.Lot == lot) is { } p ? Http.Pounds(p.AmountPence) : (decimal?)null,
+            proxyBid = ProxyBid(user, lot),
+        };
+    }
+}
