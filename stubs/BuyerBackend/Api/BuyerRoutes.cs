@@ -423,7 +423,7 @@ public class BuyerRoutes(BackendConfig config, BackendState state, Views views)
     private static readonly FacetDef<ProxyBid>[] ProxyFacets =
     [
         new("BidStatus", "Bid status", "radio", p => p.Status == "suspended" ? "Suspended" : "Active"),
-        new("vehicle-type", "Vehicle type", "multiselectlist", p => p.Lot.VehicleType),
+        new("VehicleType", "Vehicle type", "multiselectlist", p => p.Lot.VehicleType),
         new("Make", "Make", "multiselectlist", p => p.Lot.Make),
         new("Model", "Model", "groupedmultiselectlist", p => p.Lot.Model, p => p.Lot.Make),
         new("Location", "Location", "multiselectlist", p => p.Lot.Sale.Branch.Name),

@@ -70,6 +70,8 @@ public static class Seed
         trader.Tracked[physical.Lots[4].Vrm] = now.AddDays(-1);
         trader.Tracked[tender.Lots[1].Vrm] = now.AddDays(-2);
         trader.Notes[physical.Lots[4].Vrm] = "Check the tyres before bidding.";
+        physical.Lots[6].Status = "withdrawn";
+        trader.Tracked[physical.Lots[6].Vrm] = now.AddDays(-1);
         trader.SavedSearches.Add(new SavedSearch("ss-1", "Ford hatchbacks", "Make=Ford&BodyType=Hatchback", true));
         trader.Addresses.Add(new Address("LS1 4AB|1", "1 Trade Park, Leeds, LS1 4AB", "LS1 4AB", ""));
         state.ProxyBids.Add(new ProxyBid { User = trader, Lot = live.Lots[2], AmountPence = live.Lots[2].StartPence + 100000, Created = now.AddDays(-1), Expiry = live.End });
