@@ -133,12 +133,11 @@ namespace RenleMex.ApiClient
             {
                 var response = await ExecuteAsync(request, cancellationToken).ConfigureAwait(false);
                 // The handler leaves the address that a followed redirect led to on the request.
-                return new ApiResponse<T>(response.DeserializedResponse, response.HttpResponse, response.HttpResponse.RequestMessage?.RequestUri);
+                return new ApiResponse<T>(response.DeserializedResponse, response.HttpResponse, request.HttpRequest.RequestUri);
             }
             catch (ApiResponseException ex) when (ex.HttpResponse.Headers.Location != null)
             {
-                var httpResponse = ex.HttpResponse;
-                return new ApiResponse<T>(default(T), httpResponse, new Uri(httpResponse.RequestMessage.RequestUri, httpResponse.Headers.Location));
+                return new ApiResponse<T>(default(T), ex.HttpResponse, new Uri(request.HttpRequest.RequestUri, ex.HttpResponse.Headers.Location));
             }
         }
 

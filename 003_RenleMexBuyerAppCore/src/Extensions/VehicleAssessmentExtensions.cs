@@ -16,7 +16,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
             var hasAmber = assessment?.CategoryMapping?.Sum(element => element.NumberOfAmber) > 0;
             var hasRedAmber = hasRed && hasAmber;
 
-            var type = LinkExtensions.GetMechanicalReportAnalytics(reportLink?.Type) ?? "none";
+            var type = reportLink?.Type.GetMechanicalReportAnalytics() ?? "none";
 
             if (assessment?.CategoryMapping?.Any() != true)
             {

@@ -227,8 +227,8 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Catalogues
                 ResetSalesByKeepingVendorListState(TodayAuctionCentreSaleList, sales.SalesToday, expandedSaleCodes, true);
                 ResetSalesByKeepingVendorListState(TomorrowAuctionCentreSaleList, sales.SalesTomorrow, expandedSaleCodes, false);
 
-                TodayAuctionCentreSaleList.ViewState.CurrentState = sales.SalesToday.Sales.Any() ? ViewState.State.Finished : ViewState.State.NoContent;
-                TomorrowAuctionCentreSaleList.ViewState.CurrentState = sales.SalesTomorrow.Sales.Any() ? ViewState.State.Finished : ViewState.State.NoContent;
+                TodayAuctionCentreSaleList.ViewState.CurrentState = sales.SalesToday.Sales.Any() ? ViewState.State.Content : ViewState.State.NoContent;
+                TomorrowAuctionCentreSaleList.ViewState.CurrentState = sales.SalesTomorrow.Sales.Any() ? ViewState.State.Content : ViewState.State.NoContent;
 
                 // The socket only carries updates for today's sales, so it is opened only when
                 // that list has entries.

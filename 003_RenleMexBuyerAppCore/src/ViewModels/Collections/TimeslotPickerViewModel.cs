@@ -274,7 +274,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Collections
                 Timeslots.Clear();
             }
 
-            CurrentState.CurrentState = Timeslots.Any() ? ViewState.State.Content : ViewState.State.Empty;
+            CurrentState.CurrentState = Timeslots.Any() ? ViewState.State.Content : ViewState.State.NoContent;
         }
 
         private bool CanConfirmCurrentTimeslot()

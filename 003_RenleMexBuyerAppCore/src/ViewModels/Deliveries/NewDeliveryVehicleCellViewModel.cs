@@ -49,7 +49,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Deliveries
         public string Location { get; }
         public string FooterText => PickFooterText();
         public PurchaseCellViewModel.InvoiceTypeViewModel InvoiceTypeVM => NewDeliveryVehicle.Invoice.InvoiceType.GetInvoiceTypeViewModel();
-        public DeliveryStatusViewModel DeliveryStatusVM => NewDeliveryVehicle.Delivery.DeliveryStatus.GetDeliveryStatusViewModel();
+        public DeliveryVehicleCellViewModel.DeliveryStatusViewModel DeliveryStatusVM => NewDeliveryVehicle.Delivery.DeliveryStatus.GetDeliveryStatusViewModel();
         public string VehiclePrice { get; }
 
         /// <summary>

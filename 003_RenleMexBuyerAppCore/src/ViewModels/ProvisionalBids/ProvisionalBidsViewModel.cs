@@ -170,7 +170,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProvisionalBids
                 // The state depends on the unfiltered vehicle list, so a filter that matches
                 // nothing still shows Loaded with an empty list rather than the no-content
                 // message.
-                CurrentViewState = _provisionalBidsResults.Vehicles.Any() ? ViewState.State.Loaded : ViewState.State.NoContent;
+                CurrentViewState = _provisionalBidsResults.Vehicles.Any() ? ViewState.State.Content : ViewState.State.NoContent;
                 // Filtering is only possible once cells exist, so the command must be told to
                 // requery after every successful load; without this the button keeps the state it
                 // had before the data arrived.

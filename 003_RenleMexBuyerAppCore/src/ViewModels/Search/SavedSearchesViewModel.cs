@@ -71,7 +71,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
             this._mapper = new ObservableCollectionMapper<SavedSearch, SavedSearchCellViewModel>(this._searchService.SavedSearches, this.CellMapping);
             // The initial state comes from whatever the service already holds, so a cached list
             // shows content immediately instead of a loading state.
-            this.ViewState.CurrentState = this.SavedSearches.Any() ? ViewState.State.Content : ViewState.State.Empty;
+            this.ViewState.CurrentState = this.SavedSearches.Any() ? ViewState.State.Content : ViewState.State.NoContent;
 
             // Every add or remove in the mapped list recomputes Content or Empty, so deletes and
             // fetches never set those states directly.
@@ -195,7 +195,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
 
         private void OnSavedSearchesCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            this.ViewState.CurrentState = this.SavedSearches.Any() ? ViewState.State.Content : ViewState.State.Empty;
+            this.ViewState.CurrentState = this.SavedSearches.Any() ? ViewState.State.Content : ViewState.State.NoContent;
         }
 
         private SavedSearchCellViewModel CellMapping(SavedSearch savedSearch)

@@ -334,7 +334,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
                 BidInputViewModel.SetupWithProxyBiddingInfo(_proxyBiddingInfo);
                 RaisePropertyChanged(nameof(UserHasNoBuyingRights));
                 // An existing bid opens the view state; with none, the add state is shown.
-                ViewState.CurrentState = _proxyBiddingInfo.ProxyBid != null ? ProxyBiddingViewState.State.ViewProxyBid : ProxyBiddingViewState.State.AddProxyBid;
+                ViewState.CurrentState = _proxyBiddingInfo.ProxyBid != null ? ProxyBiddingViewState.State.ViewProxyBid : ProxyBiddingViewState.State.PlaceProxyBid;
                 _heightChangedListener.OnProxyBiddingHeightChanged();
             }
             catch (RequestCanceledDueToNoReauthException)

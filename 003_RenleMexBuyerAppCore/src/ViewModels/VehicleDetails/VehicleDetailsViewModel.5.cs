@@ -92,7 +92,13 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
 
         private async Task<ProxyBiddingInfo> LoadProxyBiddingInfo(InventoryDetails inventoryDetails, CancellationToken cancellationToken = default, string sourceAction = null)
         {
-            return await FetchProxyBiddingInfo(sourceAction, cancellationToken);
+            // No bidding info is loaded when the user is only viewing. Callers then get null.
+            if (!inventoryDetails.ViewingButBidding)
+            {
+                return await FetchProxyBiddingInfo(sourceAction, cancellationToken);
+            }
+
+            return null;
         }
 
         private string GetProxyBidButtonTitle()

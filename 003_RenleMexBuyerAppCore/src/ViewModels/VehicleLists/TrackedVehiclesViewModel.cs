@@ -53,7 +53,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleLists
 
             // Vehicles already held by the shared tracking service show at once; otherwise the
             // screen starts in its initial state until the first fetch.
-            ListViewState.CurrentState = VehicleGroups.Any() ? ViewState.State.Content : ViewState.State.Initial;
+            ListViewState.CurrentState = VehicleGroups.Any() ? ViewState.State.Content : ViewState.State.NoContent;
         }
 
         public ViewState ListViewState { get; } = new ViewState();
