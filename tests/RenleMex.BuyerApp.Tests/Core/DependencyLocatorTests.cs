@@ -1,51 +1,13 @@
 using System.Reflection;
-using Autofac;
 using RenleMex.BuyerApp.Core;
-using RenleMex.BuyerApp.Core.Analytics;
-using RenleMex.BuyerApp.Core.DeepLink;
-using RenleMex.BuyerApp.Core.Device;
-using RenleMex.BuyerApp.Core.Helpers;
-using RenleMex.BuyerApp.Core.Localization;
-using RenleMex.BuyerApp.Core.Services;
-using RenleMex.BuyerApp.Core.Threading;
-using RenleMex.BuyerApp.Core.ViewModels.Startup;
-using RenleMex.BuyerApp.Core.Views;
-using RenleMex.BuyerApp.Core.Views.Navigation;
+using RenleMex.BuyerApp.Tests.Jobs;
 using Xunit;
 
 namespace RenleMex.BuyerApp.Tests.Core
 {
+    [Collection(AppCollection.Name)]
     public class DependencyLocatorTests
     {
-        /// <summary>
-        /// Test double for a platform service: every call returns the default of its type.
-        /// </summary>
-        public class NullService : DispatchProxy
-        {
-            protected override object Invoke(MethodInfo method, object[] args) =>
-                method.ReturnType.IsValueType && method.ReturnType != typeof(void) ? Activator.CreateInstance(method.ReturnType) : null;
-        }
-
-        /// <summary>
-        /// The services the Android host registers, as test doubles.
-        /// </summary>
-        private class PlatformModule : Autofac.Module
-        {
-            protected override void Load(ContainerBuilder builder)
-            {
-                builder.Register(c => (IAnalyticsLogger)DispatchProxy.Create(typeof(IAnalyticsLogger), typeof(NullService)))
-                    .Keyed<IAnalyticsLogger>(DependencyLocator.AnalyticsDecoratorContainerName);
-                builder.RegisterType<SameThreadDispatcher>().As<IDispatcher>();
-                foreach (var type in new[] { typeof(ILocalize), typeof(IDialogService), typeof(IDeviceInfoService), typeof(ICurrentAppVersion),
-                             typeof(IBiometricAuthenticationService), typeof(BiometricEnrollmentViewModel.IBiometricEnrollmentUiInfo),
-                             typeof(INotificationDeviceTokenService), typeof(IUrlOpener), typeof(ITargetService),
-                             typeof(IVersionAcknowledgementDialogService), typeof(IDeepLinkNavigator) })
-                {
-                    builder.Register(c => DispatchProxy.Create(type, typeof(NullService))).As(type);
-                }
-            }
-        }
-
         /// <summary>
         /// An abstract input stands for each of its concrete kinds, so every case of a switching
         /// factory is tried. Inputs are filled in depth with empty strings and collections.
@@ -82,8 +44,8 @@ namespace RenleMex.BuyerApp.Tests.Core
         [Fact]
         public void RegisterDependencies_ResolvesEveryCreateViewModelFactory()
         {
+            // AppFixture has called RegisterDependencies with the services the host supplies.
             var locator = DependencyLocator.Current;
-            locator.RegisterDependencies(() => new HttpClientHandler(), new PlatformModule());
 
             foreach (var factory in typeof(DependencyLocator).GetMethods().Where(m => m.Name.StartsWith("Create") && m.Name.EndsWith("ViewModel")))
             {

@@ -1,0 +1,154 @@
+using System.Diagnostics;
+using System.Reflection;
+using Autofac;
+using BuyerBackend;
+using RenleMex.BuyerApp.Core;
+using RenleMex.BuyerApp.Core.Analytics;
+using RenleMex.BuyerApp.Core.DeepLink;
+using RenleMex.BuyerApp.Core.Device;
+using RenleMex.BuyerApp.Core.Helpers;
+using RenleMex.BuyerApp.Core.Localization;
+using RenleMex.BuyerApp.Core.Services;
+using RenleMex.BuyerApp.Core.Threading;
+using RenleMex.BuyerApp.Core.ViewModels.Startup;
+using RenleMex.BuyerApp.Core.Views;
+using RenleMex.BuyerApp.Core.Views.Navigation;
+using Xunit;
+
+namespace RenleMex.BuyerApp.Tests.Jobs
+{
+    [CollectionDefinition(Name)]
+    public class AppCollection : ICollectionFixture<AppFixture>
+    {
+        public const string Name = "App";
+    }
+
+    /// <summary>
+    /// The program as the Android host joins it: the backend stand-in on loopback (its sale clock
+    /// stepped by the tests), and DependencyLocator registered with a real HttpClientHandler and
+    /// the platform services the host supplies, as recording doubles.
+    /// </summary>
+    public class AppFixture : IAsyncLifetime
+    {
+        public const string Trader = "trader@buyer.example";
+        public const string TraderPassword = "Trade-Buyer-1";
+        public const string PublicUser = "public@buyer.example";
+        public const string PublicUserPassword = "Public-User-1";
+
+        public BackendServer Backend { get; private set; }
+        public DependencyLocator Locator => DependencyLocator.Current;
+
+        /// <summary>Every call made on a platform double: member name and arguments.</summary>
+        public List<(string Member, object[] Args)> Calls { get; } = new();
+
+        /// <summary>What a platform double answers, by member name (e.g. "ShowMessage", "get_VersionCode").</summary>
+        public Dictionary<string, object> Answers { get; } = new();
+
+        public IEnumerable<object[]> CallsTo(string member) =>
+            Calls.ToList().Where(c => c.Member == member).Select(c => c.Args);
+
+        public async Task InitializeAsync()
+        {
+            var certificate = CreateCertificate();
+            Backend = await BackendServer.StartAsync(new BackendOptions
+            {
+                ConfigPath = Path.Combine(Root(), "003_RenleMexBuyerAppCore", "src", "Configuration", "Resources", "AppConfiguration.json"),
+                CertificatePath = certificate,
+                CertificateKeyPath = Path.ChangeExtension(certificate, ".key"),
+                TickMilliseconds = 0,
+                SaleStartDelaySeconds = 0
+            });
+            Answers["ShowMessage"] = true;
+            Answers["get_Platform"] = Platform.Android;
+            Answers["get_VersionCode"] = 1;
+            Answers["get_Version"] = "1.0";
+            Answers["GetCurrentCultureInfo"] = System.Globalization.CultureInfo.GetCultureInfo("en-GB");
+            Locator.RegisterDependencies(() => new HttpClientHandler(), new HostModule(this));
+        }
+
+        public async Task DisposeAsync() => await Backend.DisposeAsync();
+
+        /// <summary>Signs in through the login screen's view model, as a user would.</summary>
+        public async Task<LoginViewModel> SignInAsync(string email = Trader, string password = TraderPassword)
+        {
+            var login = Locator.CreateLoginViewModel();
+            login.EmailAddress = email;
+            login.Password = password;
+            await login.LoginAsync();
+            return login;
+        }
+
+        /// <summary>The start script makes (once) the certificate of the live-online port and has this machine trust it.</summary>
+        private static string CreateCertificate()
+        {
+            var start = new ProcessStartInfo("bash", $"\"{Path.Combine(Root(), "stubs", "BuyerBackend", "start.sh")}\" --cert-only")
+            {
+                RedirectStandardOutput = true
+            };
+            using var process = Process.Start(start);
+            var path = process.StandardOutput.ReadToEnd().Trim();
+            process.WaitForExit();
+            return path;
+        }
+
+        private static string Root([System.Runtime.CompilerServices.CallerFilePath] string source = "")
+        {
+            var root = Path.GetDirectoryName(source);
+            while (!File.Exists(Path.Combine(root, "RenleMex.BuyerApp.slnx")))
+                root = Path.GetDirectoryName(root);
+            return root;
+        }
+
+        private class HostModule : Autofac.Module
+        {
+            private readonly AppFixture _fixture;
+
+            public HostModule(AppFixture fixture) => _fixture = fixture;
+
+            protected override void Load(ContainerBuilder builder)
+            {
+                builder.Register(c => Double<IAnalyticsLogger>()).Keyed<IAnalyticsLogger>(DependencyLocator.AnalyticsDecoratorContainerName);
+                builder.RegisterType<SameThreadDispatcher>().As<IDispatcher>();
+                foreach (var type in new[] { typeof(ILocalize), typeof(IDialogService), typeof(IDeviceInfoService), typeof(ICurrentAppVersion),
+                             typeof(IBiometricAuthenticationService), typeof(BiometricEnrollmentViewModel.IBiometricEnrollmentUiInfo),
+                             typeof(INotificationDeviceTokenService), typeof(IUrlOpener), typeof(ITargetService),
+                             typeof(IVersionAcknowledgementDialogService), typeof(IDeepLinkNavigator) })
+                {
+                    builder.Register(c => Double(type)).As(type).SingleInstance();
+                }
+            }
+
+            private T Double<T>() => (T)Double(typeof(T));
+
+            private object Double(Type type)
+            {
+                var proxy = DispatchProxy.Create(type, typeof(HostDouble));
+                ((HostDouble)proxy).Fixture = _fixture;
+                return proxy;
+            }
+        }
+
+        /// <summary>A platform service of the host: records each call and answers from Answers, else with the default.</summary>
+        public class HostDouble : DispatchProxy
+        {
+            public AppFixture Fixture;
+
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                lock (Fixture.Calls)
+                    Fixture.Calls.Add((method.Name, args));
+                var type = method.ReturnType;
+                var isTask = typeof(Task).IsAssignableFrom(type);
+                var resultType = isTask ? (type.IsGenericType ? type.GetGenericArguments()[0] : null) : type;
+                Fixture.Answers.TryGetValue(method.Name, out var answer);
+                if (answer == null && resultType != null && resultType.IsValueType && resultType != typeof(void))
+                    answer = Activator.CreateInstance(resultType);
+                if (!isTask)
+                    return answer;
+                return resultType == null
+                    ? Task.CompletedTask
+                    : typeof(Task).GetMethod(nameof(Task.FromResult)).MakeGenericMethod(resultType).Invoke(null, new[] { answer });
+            }
+        }
+    }
+}
