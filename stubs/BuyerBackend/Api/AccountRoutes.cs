@@ -9,13 +9,14 @@ public class AccountRoutes(BackendConfig config, BackendState state, Views views
 {
     private const string InvalidCasAccount = "InvalidCasAccountNumber";
 
+    // The purchases and claims filter screens show one cell per facet item, so each value is its own item (Group = Value).
     private static readonly FacetDef<Purchase>[] PurchaseFacets =
     [
-        new("VehicleType", "Vehicle type", "multiselectlist", p => p.Lot.VehicleType),
-        new("Make", "Make", "multiselectlist", p => p.Lot.Make),
-        new("Location", "Location", "multiselectlist", p => p.Lot.Sale.Branch.Name),
-        new("SaleChannel", "Sale type", "multiselectlist", p => p.Lot.Sale.Channel),
-        new("InvoiceStatus", "Invoice", "radio", p => p.Invoice.Paid ? "Paid" : "Unpaid"),
+        new("VehicleType", "Vehicle type", "multiselectlist", p => p.Lot.VehicleType, p => p.Lot.VehicleType),
+        new("Make", "Make", "multiselectlist", p => p.Lot.Make, p => p.Lot.Make),
+        new("Location", "Location", "multiselectlist", p => p.Lot.Sale.Branch.Name, p => p.Lot.Sale.Branch.Name),
+        new("SaleChannel", "Sale type", "multiselectlist", p => p.Lot.Sale.Channel, p => p.Lot.Sale.Channel),
+        new("InvoiceStatus", "Invoice", "radio", p => p.Invoice.Paid ? "Paid" : "Unpaid", p => p.Invoice.Paid ? "Paid" : "Unpaid"),
     ];
 
     private static readonly FacetDef<Invoice>[] InvoiceFacets =
@@ -26,9 +27,9 @@ public class AccountRoutes(BackendConfig config, BackendState state, Views views
 
     private static readonly FacetDef<Claim>[] ClaimFacets =
     [
-        new("Status", "Status", "multiselectlist", c => c.CompletionStatus),
-        new("Type", "Claim type", "multiselectlist", c => c.Type),
-        new("Location", "Location", "multiselectlist", c => c.Purchase.Lot.Sale.Branch.Name),
+        new("Status", "Status", "multiselectlist", c => c.CompletionStatus, c => c.CompletionStatus),
+        new("Type", "Claim type", "multiselectlist", c => c.Type, c => c.Type),
+        new("Location", "Location", "multiselectlist", c => c.Purchase.Lot.Sale.Branch.Name, c => c.Purchase.Lot.Sale.Branch.Name),
     ];
 
     public void Map(WebApplication app)
@@ -283,8 +284,12 @@ public class AccountRoutes(BackendConfig config, BackendState state, Views views
         var sorted = (sort switch
         {
             "InvoiceDateAscending" => matching.OrderBy(i => i.Date),
-            "AmountDescending" => matching.OrderByDescending(i => i.GrossPence),
-            "AmountAscending" => matching.OrderBy(i => i.GrossPence),
+            "InvoiceDueDateDescending" => matching.OrderByDescending(i => i.Due),
+            "InvoiceDueDateAscending" => matching.OrderBy(i => i.Due),
+            "InvoiceTotalAmountDescending" => matching.OrderByDescending(i => i.GrossPence),
+            "InvoiceTotalAmountAscending" => matching.OrderBy(i => i.GrossPence),
+            "InvoiceUnpaidAmountDescending" => matching.OrderByDescending(i => i.UnpaidPence),
+            "InvoiceUnpaidAmountAscending" => matching.OrderBy(i => i.UnpaidPence),
             _ => matching.OrderByDescending(i => i.Date),
         }).ToList();
         var (page, links, pages) = context.Request.Page(sorted);
@@ -295,7 +300,7 @@ public class AccountRoutes(BackendConfig config, BackendState state, Views views
             links,
             sortOptions = new
             {
-                options = new[] { ("InvoiceDateDescending", "Newest first"), ("InvoiceDateAscending", "Oldest first"), ("AmountDescending", "Amount: high to low"), ("AmountAscending", "Amount: low to high") }
+                options = new[] { ("InvoiceDateDescending", "Newest first"), ("InvoiceDateAscending", "Oldest first"), ("InvoiceTotalAmountDescending", "Total: high to low"), ("InvoiceTotalAmountAscending", "Total: low to high") }
                     .Select(o => new { key = o.Item1, label = o.Item2 }),
                 selected = sort,
             },
@@ -312,7 +317,8 @@ public class AccountRoutes(BackendConfig config, BackendState state, Views views
     private object Breakdown(Invoice invoice) => new
     {
         incomeType = invoice.Type,
-        paymentStatus = InvoiceStatus(invoice),
+        // The breakdown's status is the payment facet's word (the sundry details screen compares it with "Paid").
+        paymentStatus = invoice.Paid ? "Paid" : "Unpaid",
         paymentDueDate = invoice.Due,
         vehicles = invoice.Vrms.Select(v => new { vrm = v }),
         invoiceNumber = invoice.Number,

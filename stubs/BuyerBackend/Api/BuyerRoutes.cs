@@ -33,7 +33,8 @@ public class BuyerRoutes(BackendConfig config, BackendState state, Views views)
 
     public static readonly FacetDef<Lot>[] SearchFacets =
     [
-        new("VehicleType", "Vehicle type", "multiselectlist", lot => lot.VehicleType),
+        // The search groups vehicle types under the names the home screen's type picker sends.
+        new("VehicleType", "Vehicle type", "multiselectlist", lot => lot.VehicleType == "Van" ? "LCV" : lot.VehicleType + "s"),
         new("Make", "Make", "multiselectlist", lot => lot.Make),
         new("Model", "Model", "groupedmultiselectlist", lot => lot.Model, lot => lot.Make),
         new("Derivative", "Derivative", "multiselectlist", lot => lot.Derivative),
@@ -45,10 +46,13 @@ public class BuyerRoutes(BackendConfig config, BackendState state, Views views)
         new("SaleChannel", "Sale type", "multiselectlist", lot => lot.Sale.Channel),
         new("Location", "Location", "multiselectlist", lot => lot.Sale.Branch.Name),
         new("MileageWarranted", "Warranted mileage", "checkbox", lot => lot.MileageWarranted ? "true" : "false"),
+        new("HasBatteryHealthReport", "Battery health report", "checkbox", HasBatteryReport, HasBatteryReport),
         new("Mileage", "Mileage", "range", lot => null, Number: lot => lot.Mileage, Steps: [0, 10000, 20000, 40000, 60000, 80000, 100000], Unit: "mi", UnknownToggle: "missingMileage"),
         new("CapCleanPrice", "CAP clean price", "range", lot => null, Number: lot => lot.CapClean, Steps: [0, 2000, 5000, 10000, 15000, 20000, 30000], UnknownToggle: "awaitingAppraisal"),
-        new("DateRegistered", "Vehicle age", "range", lot => null, Number: lot => lot.AgeYears, Steps: [0, 1, 2, 3, 5, 8, 10], Unit: "y"),
+        new("DateRegistered", "Vehicle age", "range", lot => null, Number: lot => lot.AgeYears, Steps: [0, 1, 2, 3, 5, 8, 10], Unit: "year"),
     ];
+
+    private static string HasBatteryReport(Lot lot) => lot.FuelType == "Electric" ? "true" : "false";
 
     private static readonly (string Key, string Label, Func<IEnumerable<Lot>, IEnumerable<Lot>> Sort)[] SortOptions =
     [
@@ -75,8 +79,8 @@ public class BuyerRoutes(BackendConfig config, BackendState state, Views views)
         buyer.MapGet("/search/facets", () => Http.Json(new
         {
             auctionSearch = SearchFacets.Where(f => f.Key is "SaleChannel" or "Location").Select(Http.Facet),
-            vehicleSearch = SearchFacets.Where(f => f.Key is not ("SaleChannel" or "Location" or "MileageWarranted")).Select(Http.Facet),
-            extraFilters = SearchFacets.Where(f => f.Key == "MileageWarranted").Select(Http.Facet),
+            vehicleSearch = SearchFacets.Where(f => f.Key is not ("SaleChannel" or "Location" or "MileageWarranted" or "HasBatteryHealthReport")).Select(Http.Facet),
+            extraFilters = SearchFacets.Where(f => f.Key == "HasBatteryHealthReport").Select(Http.Facet),
         }));
         buyer.MapGet("/search/facetvalues", (HttpContext c) => Locked(() => SearchFacet(c, range: false)));
         buyer.MapGet("/search/rangefacetvalues", (HttpContext c) => Locked(() => SearchFacet(c, range: true)));

@@ -63,6 +63,12 @@ public static class Http
 
     public static bool Matches<T>(T item, IEnumerable<FacetDef<T>> defs, Dictionary<string, List<string>> filters, HttpRequest request, string? except = null)
     {
+        // The app's toggles default to including vehicles whose value is unknown and send "False" to leave them out, with or without a range.
+        if (defs.Any(d => d.UnknownToggle != null && d.Number!(item) == null && !string.Equals(d.Key, except, StringComparison.OrdinalIgnoreCase)
+                          && string.Equals(request.Query(d.UnknownToggle), "false", StringComparison.OrdinalIgnoreCase)))
+        {
+            return false;
+        }
         foreach (var (key, values) in filters)
         {
             var def = defs.FirstOrDefault(d => string.Equals(d.Key, key, StringComparison.OrdinalIgnoreCase));
@@ -73,8 +79,7 @@ public static class Http
             if (def.Number != null)
             {
                 var number = def.Number(item);
-                var includeUnknown = def.UnknownToggle != null && string.Equals(request.Query(def.UnknownToggle), "true", StringComparison.OrdinalIgnoreCase);
-                if (number == null ? !includeUnknown : !values.Any(v => InRange(v, number.Value)))
+                if (number != null && !values.Any(v => InRange(v, number.Value)))
                 {
                     return false;
                 }
@@ -144,8 +149,8 @@ public static class Http
         label = def.Label,
         type = def.Type,
         key = def.Key,
-        sortOptions = new[] { "Alphabetical", "Count" },
-        defaultSortOption = "Alphabetical",
+        sortOptions = new[] { "Alphabetically", "Count" },
+        defaultSortOption = "Alphabetically",
         pageScopes = new[] { new { scope = "BuyerSearch", index, label = def.Label } },
     };
 

@@ -61,14 +61,19 @@ public class Views(BackendConfig config, BackendState state)
         evBattery = new { isApplicable = lot.FuelType == "Electric", batteryCondition = lot.FuelType == "Electric" ? 91.5m : (decimal?)null },
     };
 
+    /// <summary>Keyed by the invariant keys the app looks the rows up by.</summary>
     public object[] DescriptionItems(Lot lot) =>
     [
+        new { invariantKey = "VehicleDescription", label = "Description", information = lot.Description },
         new { invariantKey = "RegistrationNumber", label = "Registration", information = lot.Vrm },
         new { invariantKey = "Mileage", label = "Mileage", information = lot.Mileage is { } m ? $"{m}" : "Unknown" },
-        new { invariantKey = "Colour", label = "Colour", information = lot.Colour },
+        new { invariantKey = "ColourManufacturer", label = "Colour", information = lot.Colour },
         new { invariantKey = "FuelType", label = "Fuel", information = lot.FuelType },
-        new { invariantKey = "Transmission", label = "Transmission", information = lot.Transmission },
-        new { invariantKey = "DateOfRegistration", label = "First registered", information = lot.Registered.ToString("dd/MM/yyyy") },
+        new { invariantKey = "Gearbox", label = "Transmission", information = lot.Transmission },
+        new { invariantKey = "NumberOfDoors", label = "Doors", information = $"{lot.Doors}" },
+        new { invariantKey = "DateRegistered", label = "First registered", information = lot.Registered.ToString("dd/MM/yyyy") },
+        new { invariantKey = "NumberOfOwners", label = "Owners", information = $"{1 + lot.AgeYears / 3}" },
+        new { invariantKey = "VehicleGrade", label = "Grade", information = lot.Grade },
     ];
 
     public string MileageWarranted(Lot lot) => lot.MileageWarranted ? "Warranted" : "Not warranted";
@@ -154,7 +159,7 @@ public class Views(BackendConfig config, BackendState state)
             additionalInformation = AdditionalInformation(lot),
             vehicleDescriptionItems = DescriptionItems(lot),
             reportUrls = Reports(lot),
-            priceItems = new[] { new { invariantKey = "CapClean", label = "CAP clean", information = lot.CapClean is { } c ? $"£{c}" : "Awaiting appraisal" } },
+            priceItems = new[] { new { invariantKey = "CAPClean", label = "CAP clean", information = lot.CapClean is { } c ? $"£{c}" : "Awaiting appraisal" } },
             isTracked = user.Tracked.ContainsKey(lot.Vrm),
             significantFields = SignificantFields(lot),
             assessment = Assessment(lot),
@@ -162,13 +167,10 @@ public class Views(BackendConfig config, BackendState state)
         },
         lotDetails = new { lotNumber = lot.LotNumber, lotsAway = LotsAway(lot), lotNote = user.Notes.GetValueOrDefault(lot.Vrm), images = Images(lot) },
         saleDetails = SaleDetails(lot.Sale),
-        links = new object[]
-        {
-            new { rel = "biddingInfo", href = $"{DetailsUrl(lot)}/biddinginfo" },
-            new { rel = "bid", href = $"{DetailsUrl(lot)}/bid" },
-            new { rel = "proxybiddingInfo", href = $"{DetailsUrl(lot)}/proxybiddinginfo" },
-            new { rel = "proxybid", href = $"{DetailsUrl(lot)}/proxybid" },
-        },
+        // Online tender and fixed-price lots are bid on or bought now; lots of physical and live sales take proxy bids.
+        links = lot.Sale.Channel is "tender" or "fixedprice"
+            ? new object[] { new { rel = "biddingInfo", href = $"{DetailsUrl(lot)}/biddinginfo" }, new { rel = "bid", href = $"{DetailsUrl(lot)}/bid" } }
+            : new object[] { new { rel = "proxybiddingInfo", href = $"{DetailsUrl(lot)}/proxybiddinginfo" }, new { rel = "proxybid", href = $"{DetailsUrl(lot)}/proxybid" } },
         hpi = new { optionsPrice = 850m, optionsRating = 3.5m, vehiclePriceWithVat = (decimal)(lot.CapClean ?? 0), totalPrice = (decimal)(lot.CapClean ?? 0) + 850m, specCheckOptions = new[] { new { shortDescription = "Metallic paint", longDescription = "Metallic paint", optionPrice = 550m, basicPrice = 458.33m, optionKind = "Factory" } } },
     };
 

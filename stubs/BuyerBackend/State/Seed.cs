@@ -150,6 +150,8 @@ public static class Seed
         var unknownPrice = lotId % 17 == 0;
         var unknownMileage = lotId % 19 == 0;
         var startPence = (long)(cap * 0.6) / 50 * 5000;
+        // A whole number of bid steps, as the app asks every bid to be.
+        startPence -= startPence % BackendState.IncrementPence(startPence);
         var lot = new Lot
         {
             LotId = lotId,

@@ -68,5 +68,32 @@ namespace RenleMex.BuyerApp.Tests.ApiClient
             Assert.Equal(2, ex.Errors.Count);
             Assert.Contains("three", ex.Message);
         }
+
+        [Fact]
+        public async Task UriResolver_KeepsNoFailedDiscovery_SoTheNextLookupTriesAgain()
+        {
+            var bodies = new Dictionary<string, string>();
+            var (client, _) = Client(bodies);
+            var resolver = new UriResolver(new Dictionary<string, string> { ["buyer"] = "http://127.0.0.1/discovery" });
+
+            await Assert.ThrowsAsync<ApiUriResolverException>(() => resolver.GetLinkForKeyAsync("buyer", "sales", client));
+            bodies["http://127.0.0.1/discovery"] = "[{\"rel\":\"sales\",\"href\":\"http://127.0.0.1/sales\"}]";
+
+            Assert.Equal("http://127.0.0.1/sales", (await resolver.GetLinkForKeyAsync("buyer", "sales", client)).Href);
+        }
+
+        [Fact]
+        public async Task HttpApiClient_TellsTransportFailuresAsApiException_ButLetsTheCallersCancellationThrough()
+        {
+            var offline = new SocketsHttpHandler { ConnectCallback = (context, token) => throw new IOException("No network") };
+            var client = new HttpApiClient(new HttpClient(offline), new UriResolver(new Dictionary<string, string>()), new InMemoryOAuthTokenRepository());
+            using var cancelled = new CancellationTokenSource();
+            cancelled.Cancel();
+
+            var failure = await Assert.ThrowsAsync<ApiException>(() => client.ExecuteAsync(new ApiRequest<string>(HttpMethod.Get, "http://127.0.0.1/summary")));
+            Assert.IsType<HttpRequestException>(failure.InnerException);
+            await Assert.ThrowsAnyAsync<OperationCanceledException>(() =>
+                client.ExecuteAsync(new ApiRequest<string>(HttpMethod.Get, "http://127.0.0.1/summary"), cancelled.Token));
+        }
     }
 }

@@ -63,10 +63,17 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             Answers["get_VersionCode"] = 1;
             Answers["get_Version"] = "1.0";
             Answers["GetCurrentCultureInfo"] = System.Globalization.CultureInfo.GetCultureInfo("en-GB");
+            Answers["RequestDeviceTokenAsync"] = new RenleMex.BuyerApp.Core.Data.DeviceNotificationData { DeviceToken = "fcm-test-device", Platform = "gcm" };
             Locator.RegisterDependencies(() => new HttpClientHandler(), new HostModule(this));
+            // As the host's start does: from here on a 401 signs in again or signs out.
+            _ = Locator.SessionReauthenticationService;
         }
 
         public async Task DisposeAsync() => await Backend.DisposeAsync();
+
+        /// <summary>A service as the container joins it (what a screen's view model is handed).</summary>
+        public T Resolve<T>() =>
+            ((IContainer)typeof(DependencyLocator).GetField("_container", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Locator)).Resolve<T>();
 
         /// <summary>Signs in through the login screen's view model, as a user would.</summary>
         public async Task<LoginViewModel> SignInAsync(string email = Trader, string password = TraderPassword)

@@ -324,7 +324,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
 						_biddingInfoViewModel.Listener = this;
 					}
 
-					LoadBiddingInfo(InventoryDetails);
+					RefreshInventoryDetails(InventoryDetails);
 				}
 				else if (InventoryDetails.HasProxyBiddingInfoUrl && !IsVdpPostSale)
 				{

@@ -75,13 +75,15 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
         {
             _biddingService.ProxyBidUpdateTriggered(_input.RegistrationNumber, true);
             OpenDefaultBiddingInfoView();
+            HandleBidConfirmationResponse(response);
         }
 
         public async void OnBidConfirmationTaskFailed(Exception e, BidConfirmationViewModel bidConfirmationViewModel)
         {
-            // Failure only re-enables the controls and stays on the confirmation view, unlike
-            // success and dispose, which also return to the default bidding view.
+            // Failure re-enables the controls and hands the error body on: a terms demand opens
+            // the terms screen, a too-low bid shows the minimum and returns to the default view.
             _biddingService.ProxyBidUpdateTriggered(_input.RegistrationNumber, true);
+            HandleInitialBidConfirmationResponse(e, bidConfirmationViewModel);
         }
 
         public void OnBidConfirmationDisposed()

@@ -1,0 +1,105 @@
+using RenleMex.BuyerApp.Api.Data.BuyerApi;
+using RenleMex.BuyerApp.Core.Resx;
+using RenleMex.BuyerApp.Core.ViewModels.Collections;
+using RenleMex.BuyerApp.Core.Views;
+using RenleMex.BuyerApp.Tests.Jobs;
+using Xunit;
+
+namespace RenleMex.BuyerApp.Tests.Core
+{
+    /// <summary>The collection timeslot rules: the picker's lead times and branches, slot capacity, and the reservation's booking timer.</summary>
+    [Collection(AppCollection.Name)]
+    public class CollectionTimeslotRulesTests
+    {
+        private readonly AppFixture _fixture;
+
+        public CollectionTimeslotRulesTests(AppFixture fixture) => _fixture = fixture;
+
+        private async Task<(TimeslotPickerViewModel, Screen)> OpenPickerAsync(int vehicles, long? existing = null, string location = "Blackmoor")
+        {
+            var picker = _fixture.Locator.CreateCalendarViewModel(new TimeslotPickerViewModel.Input
+            {
+                Location = location, MinLeadTime = 2, MaxLeadTime = 48, NumberOfRequiredSlots = vehicles, ExistingTimeslotId = existing,
+                AnalyticsParameters = new Dictionary<string, string>()
+            });
+            picker.NavigationService = Screen.Of<TimeslotPickerViewModel.INavigationService>(out var screen);
+            await picker.ViewDidLoad();
+            return (picker, screen);
+        }
+
+        private static async Task<TimeslotPickerViewModel.TimeslotResult> ReserveAsync(TimeslotPickerViewModel picker, Screen screen, TimeslotViewModel slot)
+        {
+            picker.SelectedTimeslotViewModel = slot;
+            picker.ConfirmCommand.Execute(null);
+            await Screen.Until(() => screen.Went("DismissWithTimeslot"), "the reservation");
+            return screen.Arg<TimeslotPickerViewModel.TimeslotResult>("DismissWithTimeslot");
+        }
+
+        [Fact]
+        public async Task Picker_OffersOnlySlotsWithRoomForEveryVehicle_AndReleasesTheReservationItReplaces()
+        {
+            await _fixture.SignInAsync();
+            var (picker, screen) = await OpenPickerAsync(vehicles: 3);
+            picker.SelectedDayViewModel = picker.Days[1];
+            var slot = picker.Timeslots[0].Timeslot.StartDate;
+            var first = await ReserveAsync(picker, screen, picker.Timeslots[0]);
+
+            // Three of the slot's four places are held, so two more vehicles don't fit there.
+            var (again, againScreen) = await OpenPickerAsync(vehicles: 2, existing: first.TimeslotId);
+            again.SelectedDayViewModel = again.Days[1];
+            Assert.DoesNotContain(again.Timeslots, t => t.Timeslot.StartDate == slot);
+            var second = await ReserveAsync(again, againScreen, again.Timeslots[0]);
+            await Screen.Until(() => { lock (_fixture.Backend.State.Sync) return _fixture.Backend.State.Reservations.All(r => r.Id != first.TimeslotId); }, "the replaced reservation released");
+
+            var (later, _) = await OpenPickerAsync(vehicles: 2);
+            later.SelectedDayViewModel = later.Days[1];
+            Assert.Contains(later.Timeslots, t => t.Timeslot.StartDate == slot);
+            lock (_fixture.Backend.State.Sync)
+                _fixture.Backend.State.Reservations.RemoveAll(r => r.Id == second.TimeslotId);
+        }
+
+        [Fact]
+        public async Task Picker_ShowsNoSlotsBeyondTheLeadTime_ClearsTheSlotOnADayChange_AndShowsAnErrorForAnUnknownBranch()
+        {
+            await _fixture.SignInAsync();
+            var (picker, _) = await OpenPickerAsync(vehicles: 1);
+            picker.SelectedDayViewModel = picker.Days[1];
+            picker.SelectedTimeslotViewModel = picker.Timeslots[0];
+            Assert.True(picker.ConfirmCommand.CanExecute(null));
+
+            picker.SelectedDayViewModel = picker.Days[6];
+            Assert.Equal(ViewState.State.NoContent, picker.CurrentState.CurrentState);
+            Assert.False(picker.ConfirmCommand.CanExecute(null));
+
+            var (nowhere, _) = await OpenPickerAsync(vehicles: 1, location: "Atlantis");
+            Assert.Equal(ViewState.State.Error, nowhere.CurrentState.CurrentState);
+        }
+
+        [Fact]
+        public async Task BookingTimer_CountsTheReservationDown_AndWhenItRunsOutAsksForANewSlot()
+        {
+            await _fixture.SignInAsync();
+            var book = _fixture.Locator.CreateBookCollectionViewModel(new BookCollectionViewModel.BookCollectionInput
+            {
+                Location = "Blackmoor", Vehicles = new List<CollectionVehicle> { new CollectionVehicle { Vrm = "AB12 CDE" } }
+            });
+            book.NavigationService = Screen.Of<BookCollectionViewModel.INavigationService>(out var screen);
+            book.Drivers[0].Name = "Jo Driver";
+            var slot = new Timeslot { StartDate = DateTime.Now.AddDays(1), EndDate = DateTime.Now.AddDays(1).AddHours(1) };
+
+            book.UpdateWithTimeslotResult(new TimeslotPickerViewModel.TimeslotResult(1, DateTime.Now.AddMinutes(5), slot));
+            await Screen.Until(() => book.TimeslotExpirationTime != null, "the timer");
+            Assert.Matches("^4min [0-9]+sec$", book.TimeslotExpirationTime);
+            Assert.True(book.ShouldDisplayTimerMessageDisclaimer);
+            Assert.True(book.CollectionDetailsPageContinueCommand.CanExecute(null));
+
+            book.UpdateWithTimeslotResult(new TimeslotPickerViewModel.TimeslotResult(2, DateTime.Now.AddSeconds(1.5), slot));
+            await Screen.Until(() => screen.Went("NavigateToTimeElapsedDialog"), "the reservation to run out");
+            Assert.Matches("^-?[01]sec$", book.TimeslotExpirationTime);
+            Assert.Equal(AppResources.DateAndTimePlaceholderText, book.TimeslotText);
+            Assert.False(book.ShouldDisplayTimerMessageDisclaimer);
+            Assert.False(book.CollectionDetailsPageContinueCommand.CanExecute(null));
+            book.SafeDispose();
+        }
+    }
+}

@@ -1,0 +1,330 @@
+using BuyerBackend.State;
+using RenleMex.BuyerApp.Core.Resx;
+using RenleMex.BuyerApp.Core.ViewModels.Claims;
+using RenleMex.BuyerApp.Core.ViewModels.Collections;
+using RenleMex.BuyerApp.Core.ViewModels.Deliveries;
+using RenleMex.BuyerApp.Core.ViewModels.Filters;
+using RenleMex.BuyerApp.Core.ViewModels.RalteMex;
+using RenleMex.BuyerApp.Core.ViewModels.Sundry;
+using RenleMex.BuyerApp.Core.ViewModels.VehicleDetails;
+using RenleMex.BuyerApp.Core.Views;
+using RenleMex.BuyerApp.Core.Views.Navigation;
+using Xunit;
+
+namespace RenleMex.BuyerApp.Tests.Jobs
+{
+    [Collection(AppCollection.Name)]
+    public class AfterSaleJobsTests
+    {
+        private readonly AppFixture _fixture;
+
+        public AfterSaleJobsTests(AppFixture fixture) => _fixture = fixture;
+
+        private BackendState State => _fixture.Backend.State;
+
+        private T Read<T>(Func<T> read)
+        {
+            lock (State.Sync)
+                return read();
+        }
+
+        /// <summary>What the payment page's web view does: opens the page, submits its form, and reports where it was sent.</summary>
+        private static async Task<string> PayOnThePageAsync(string paymentUrl)
+        {
+            using var browser = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
+            Assert.Contains("<form method=\"post\">", await browser.GetStringAsync(paymentUrl));
+            var answer = await browser.PostAsync(paymentUrl, null);
+            return answer.Headers.Location.ToString();
+        }
+
+        [Fact]
+        public async Task Purchases_ListOpenDetailsAndInvoice_Pay()
+        {
+            await _fixture.SignInAsync();
+            var purchases = _fixture.Locator.CreatePurchasesViewModel();
+            purchases.NavigationService = Screen.Of<PurchasesViewModel.INavigationService>(out var purchasesScreen);
+            await purchases.FetchPurchasesAsync();
+
+            var mine = Read(() => State.Purchases.Where(p => p.User.Email == AppFixture.Trader && p.Date >= DateTime.UtcNow.AddDays(-90)).OrderByDescending(p => p.Date).ToList());
+            Assert.Equal(mine.Select(p => p.Lot.Vrm), purchases.PurchaseCells.Select(c => c.RegistrationNumber));
+            var unpaid = mine.First(p => !Read(() => p.Invoice.Paid));
+            var cell = purchases.PurchaseCells.Single(c => c.RegistrationNumber == unpaid.Lot.Vrm);
+            Assert.Equal(AppResources.PayInvoiceButtonTitle, cell.ViewInvoiceButtonText);
+
+            purchases.SelectedItem = cell;
+            var details = _fixture.Locator.CreateVehicleDetailsViewModel(purchasesScreen.Arg<VehicleDetailsViewInput>("NavigateToPostSaleVehicleDetails"));
+            details.NavigationService = Screen.Of<VehicleDetailsViewModel.INavigationService>(out var detailsScreen);
+            await details.ViewWillAppear();
+            Assert.Equal(ViewState.State.Content, details.ViewState.CurrentState);
+            Assert.Equal(unpaid.Lot.LotNumber, details.LotNumberValue);
+
+            details.OnInvoiceCtaTapped();
+            var invoice = _fixture.Locator.CreateInvoiceViewModel(detailsScreen.Arg<InvoiceDetailsViewModel.Input>("NavigateToInvoiceDetails"));
+            invoice.NavigationService = Screen.Of<InvoiceDetailsViewModel.INavigationService>(out var invoiceScreen);
+            Assert.Equal(unpaid.Invoice.Number, invoice.InvoiceNumberValue);
+            invoice.SelectedDeliveryMethod = invoice.DeliveryMethods.LastOrDefault();
+            invoice.PayCommand.Execute(null);
+
+            var payment = _fixture.Locator.CreatePaymentViewModel(invoiceScreen.Arg<PaymentViewModel.PaymentInput>("NavigateToPayment"));
+            payment.NavigationService = Screen.Of<PaymentViewModel.INavigationService>(out var paymentScreen);
+            await payment.FetchPaymentLinkAsync();
+            Assert.Equal(ViewState.State.Content, payment.ViewState.CurrentState);
+            Assert.True(payment.ShouldQuitPayment(await PayOnThePageAsync(payment.PaymentUrl)));
+            payment.BackToPurchasesListCommand.Execute(null);
+            Assert.True(paymentScreen.Went("NavigateToPurchasesList"));
+
+            await purchases.FetchPurchasesAsync();
+            Assert.Equal(AppResources.ViewInvoice, purchases.PurchaseCells.Single(c => c.RegistrationNumber == unpaid.Lot.Vrm).ViewInvoiceButtonText);
+        }
+
+        [Fact]
+        public async Task SundryInvoices_ListSortSearchDetails_Pay()
+        {
+            await _fixture.SignInAsync();
+            var sundry = _fixture.Locator.CreateSundryInvoicesViewModel(new SundryInvoicesViewModel.Input());
+            sundry.NavigationService = Screen.Of<SundryInvoicesViewModel.INavigationService>(out var sundryScreen);
+            sundry.ViewDidLoad();
+            await Screen.Until(() => sundry.ListViewState.CurrentState == ViewState.State.Content, "the invoices");
+            var mine = Read(() => State.Invoices.Where(i => i.User.Email == AppFixture.Trader && i.Type == "sundry").ToList());
+            Assert.Equal(mine.OrderByDescending(i => i.Date).Select(i => "#" + i.Number), sundry.VehicleList.Select(c => c.InvoiceNumber));
+
+            sundry.NavigateToSortOptionsCommand.Execute(null);
+            var sort = _fixture.Locator.CreateSundryInvoicesSortViewModel(sundryScreen.Arg<SundryInvoicesSortViewModel.Input>("NavigateToSortOptions"));
+            sort.NavigationService = Screen.Of<SundryInvoicesSortViewModel.INavigationService>(out var sortScreen);
+            sort.SortOptionSelectedCommand.Execute(sort.SortOptionViewModels.SelectMany(g => g).Single(o => o.Key == "InvoiceTotalAmountDescending"));
+            sort.ApplySortCommand.Execute(null);
+            sundry.SortOptionKey = sortScreen.Arg<string>("OnSortOptionApplied");
+            await Screen.Until(() => sundry.ListViewState.CurrentState == ViewState.State.Content, "the sorted invoices");
+            Assert.Equal(mine.OrderByDescending(i => i.GrossPence).Select(i => "#" + i.Number), sundry.VehicleList.Select(c => c.InvoiceNumber));
+
+            var unpaid = mine.First(i => !Read(() => i.Paid));
+            sundry.SearchButtonTappedCommand.Execute(null);
+            sundry.FreeTextSearchQuery = unpaid.Lines[0].Name;
+            await sundry.SearchConfirmedCommand.ExecuteAsync(null);
+            var cell = Assert.Single(sundry.VehicleList);
+            Assert.Equal("#" + unpaid.Number, cell.InvoiceNumber);
+
+            cell.SeeDetailsTappedCommand.Execute(null);
+            var details = _fixture.Locator.CreateSundryInvoiceDetailsViewModel(sundryScreen.Arg<SundryInvoiceDetailsViewModel.Input>("NavigateToInvoiceDetails"));
+            details.NavigationService = Screen.Of<SundryInvoiceDetailsViewModel.INavigationService>(out var detailsScreen);
+            await details.FetchInvoiceDetailsAsync();
+            Assert.Equal(ViewState.State.Content, details.CurrentViewState.CurrentState);
+            Assert.Equal($"£{unpaid.UnpaidPence / 100m:n2}", details.TotalDueAmount);
+            Assert.True(details.ShouldDisplayPaymentButton);
+
+            details.PayButtonTappedCommand.Execute(null);
+            var payment = _fixture.Locator.CreatePaymentViewModel(detailsScreen.Arg<PaymentViewModel.PaymentInput>("NavigateToPayment"));
+            await payment.FetchPaymentLinkAsync();
+            Assert.True(payment.ShouldQuitPayment(await PayOnThePageAsync(payment.PaymentUrl)));
+            await details.FetchInvoiceDetailsAsync();
+            Assert.False(details.ShouldDisplayPaymentButton);
+
+            // The link of a paid invoice leads nowhere: the page shows the error that offers a retry.
+            await payment.FetchPaymentLinkAsync();
+            Assert.Equal(ViewState.State.Error, payment.ViewState.CurrentState);
+            Assert.False(payment.ShouldDisplayCasAccountErrorView);
+        }
+
+        [Fact]
+        public async Task Claims_ListFilterByType_SeeTheClaimsTasks()
+        {
+            await _fixture.SignInAsync();
+            var claims = _fixture.Locator.CreateClaimsViewModel();
+            claims.NavigationService = Screen.Of<ClaimsViewModel.INavigationService>(out var claimsScreen);
+            await claims.FetchClaimsAsync();
+            Assert.Equal(new[] { "CL-2002", "CL-2001" }, claims.ClaimCells.Select(c => c.ReferenceNumber.Split(' ').Last()));
+
+            claims.FilterTappedCommand.Execute(null);
+            var filters = _fixture.Locator.CreateFiltersViewModel(claimsScreen.Arg<ClaimFiltersViewModel.ClaimFiltersInput>("NavigateToFilters"));
+            filters.NavigationService = Screen.Of<GenericSortFilterViewModel.INavigationService>(out var filtersScreen);
+            await filters.FetchFiltersAsync();
+            filters.ItemTappedCommand.Execute(filters.FacetViewModels.SelectMany(g => g).OfType<GenericFacetOptionViewModel>().Single(f => f.Key == "Type"));
+            var type = _fixture.Locator.CreateGenericMultiSelectFacetViewModel(filtersScreen.Arg<BaseMultiselectFacetInput>("NavigateToMultiSelectFacets"));
+            type.NavigationService = Screen.Of<GenericMultiSelectFacetViewModel.INavigationService>(out var typeScreen);
+            await type.FetchFiltersAsync();
+            Assert.Equal(new[] { "Bodywork", "Mechanical" }, type.FacetValueCells.Select(c => c.FacetValueName).OrderBy(n => n));
+            type.FacetValueCells.Single(c => c.FacetValueName == "Bodywork").IsSelected = true;
+            type.ApplySelectedFacetsCommand.Execute(null);
+            var (facet, values, count) = ((string)typeScreen.Calls[0].Args[0], (List<string>)typeScreen.Calls[0].Args[1], (int)typeScreen.Calls[0].Args[2]);
+            filters.OnFiltersApplied(facet, values, count);
+            filters.ApplyFiltersCommand.Execute(null);
+            claims.OnFiltersApplied(filtersScreen.Arg<Dictionary<string, List<string>>>("OnFiltersApplied"));
+            await Screen.Until(() => claims.ViewState.CurrentState == ViewState.State.Content && claims.ClaimCells.Count == 1, "the filtered claims");
+            Assert.EndsWith("CL-2002", claims.ClaimCells[0].ReferenceNumber);
+
+            claims.ClaimCells[0].SeeClaimDetailsCommand.Execute(null);
+            var details = _fixture.Locator.CreateClaimDetailsViewModel(claimsScreen.Arg<ClaimDetailsViewModel.Input>("NavigateToClaimDetails"));
+            details.NavigationService = Screen.Of<ClaimDetailsViewModel.INavigationService>(out var detailsScreen);
+            await details.FetchTasksAsync();
+            Assert.Equal(new[] { "Validation", "Investigation", "Resolution" }, details.TaskGroups.Select(g => g.Key.TaskGroupTitle).Take(3));
+            var photos = details.TaskGroups[0].Key.Tasks.Single(t => t.TaskTitle == "Photos needed");
+            photos.ContactRequiredCommand.Execute(null);
+            Assert.Equal("claims@auction-centre.example", detailsScreen.Calls.Single(c => c.Member == "NavigateToEmail").Args[0]);
+        }
+
+        /// <summary>The timeslot picker as the details page opens it: picks the latest slot it offers and reserves it.</summary>
+        private async Task<TimeslotPickerViewModel.TimeslotResult> PickTheLatestSlotAsync(TimeslotPickerViewModel.Input input)
+        {
+            var picker = _fixture.Locator.CreateCalendarViewModel(input);
+            picker.NavigationService = Screen.Of<TimeslotPickerViewModel.INavigationService>(out var pickerScreen);
+            await picker.ViewDidLoad();
+            picker.SelectedDayViewModel = picker.Days.Last(day => { picker.SelectedDayViewModel = day; return picker.Timeslots.Any(); });
+            picker.SelectedTimeslotViewModel = picker.Timeslots.Last();
+            picker.ConfirmCommand.Execute(null);
+            await Screen.Until(() => pickerScreen.Went("DismissWithTimeslot"), "the reservation");
+            return pickerScreen.Arg<TimeslotPickerViewModel.TimeslotResult>("DismissWithTimeslot");
+        }
+
+        [Fact]
+        public async Task Collections_BookWithDrivers_ThenEditAndCancel()
+        {
+            await _fixture.SignInAsync();
+            var collections = _fixture.Locator.CreateCollectionsViewModel();
+            collections.EligibleForCollectionVehiclesViewModel.NavigationService = Screen.Of<EligibleForCollectionVehiclesViewModel.INavigationService>(out var eligibleScreen);
+            collections.BookedVehiclesViewModel.NavigationService = Screen.Of<BookedVehiclesViewModel.INavigationService>(out var bookedScreen);
+            await collections.FetchCollectionsAsync();
+            var eligible = collections.EligibleForCollectionVehiclesViewModel;
+            var blackmoor = eligible.DisplayedLocationGroups.Single(g => g.Key.LocationName == "Blackmoor");
+            var free = Read(() => State.Purchases.Where(p => p.User.Email == AppFixture.Trader && p.Lot.Sale.Branch.Name == "Blackmoor" && p.Booking == null && p.Delivery == null).Count());
+            string Section(int n) => n == 1 ? $"Blackmoor - {AppResources.VehiclesSingularText}" : $"Blackmoor - {n} {AppResources.VehiclesPluralText}";
+            Assert.Equal(Section(free), blackmoor.Key.LocationSectionTitle);
+
+            blackmoor.Key.GroupSelectedCommand.Execute(null);
+            blackmoor[0].IsSelected = true;
+            var vrm = blackmoor[0].RegistrationNumber;
+            eligible.BookCollectionCommand.Execute(null);
+            var book = _fixture.Locator.CreateBookCollectionViewModel(eligibleScreen.Arg<BookCollectionViewModel.BookCollectionInput>("NavigateToBookCollection"));
+            book.NavigationService = Screen.Of<BookCollectionViewModel.INavigationService>(out var bookScreen);
+            book.ViewDidLoad();
+            await Screen.Until(() => book.ViewState.CurrentState == ViewState.State.Content, "the branch");
+            book.CollectionMethodTileTappedCommand.Execute(book.CollectionMethodTiles.Last());
+            book.CollectionMethodPageContinueCommand.Execute(null);
+            book.SetTimeslotCommand.Execute(null);
+            var slot = await PickTheLatestSlotAsync(bookScreen.Arg<TimeslotPickerViewModel.Input>("NavigateToTimeslotPicker"));
+            book.UpdateWithTimeslotResult(slot);
+            Assert.False(book.CollectionDetailsPageContinueCommand.CanExecute(null));
+            book.Drivers[0].Name = "Jo Driver";
+            book.AddDriverCommand.Execute(null);
+            book.Drivers[1].Name = "Sam Second";
+            book.Drivers[1].Email = "sam@trader.example";
+            Assert.True(book.Drivers[1].ShouldDisplayInvalidEmailAddressMessage);
+            Assert.False(book.CollectionDetailsPageContinueCommand.CanExecute(null));
+            book.Drivers[1].Email = "sam@trader.co.uk";
+            book.CollectionDetailsPageContinueCommand.Execute(null);
+            Assert.True(bookScreen.Went("NavigateToBookingConfirmationPage"));
+            book.StorageFeesChecked = book.BookingRefChecked = true;
+            book.CollectionConfirmationPageContinueCommand.Execute(null);
+            await Screen.Until(() => bookScreen.Went("NavigateToSummaryPage"), "the booking");
+            book.SafeDispose();
+            var reference = bookScreen.Arg<CollectionSummaryViewModel.CollectionSummaryInput>("NavigateToSummaryPage").BookingReference;
+            var booking = Read(() => State.CollectionBookings.Single(b => b.Reference == reference));
+            Assert.Equal(slot.Timeslot.StartDate.ToUniversalTime(), booking.Start);
+            Assert.Equal(new[] { "Jo Driver", "Sam Second" }, Read(() => booking.Agents.Select(a => a.Name).ToList()));
+
+            // Manage the booking: edit its collectors, then cancel it.
+            await collections.FetchCollectionsAsync();
+            Assert.Equal(Section(free - 1), eligible.DisplayedLocationGroups.Single(g => g.Key.LocationName == "Blackmoor").Key.LocationSectionTitle);
+            var booked = collections.BookedVehiclesViewModel.DisplayedLocationGroups.Single(g => g.Key.LocationName == "Blackmoor");
+            booked.Key.GroupSelectedCommand.Execute(null);
+            booked.Single(c => c.RegistrationNumber == vrm).ManageCollectionsCommand.Execute(null);
+            var manage = _fixture.Locator.CreateManageCollectionViewModel(bookedScreen.Arg<ManageCollectionViewModel.ManageCollectionBookingInput>("NavigateToManageCollections"));
+            manage.NavigationService = Screen.Of<ManageCollectionViewModel.INavigationService>(out var manageScreen);
+            manage.ManageOptions[0].OnSelected();
+            var edit = _fixture.Locator.CreateBookCollectionViewModel(manageScreen.Arg<BookCollectionViewModel.BookCollectionInput>("NavigateToEditBooking"));
+            edit.NavigationService = Screen.Of<BookCollectionViewModel.INavigationService>(out var editScreen);
+            edit.ViewDidLoad();
+            await Screen.Until(() => edit.ViewState.CurrentState == ViewState.State.Content && edit.Drivers.Count == 2, "the booking to edit");
+            Assert.False(edit.CollectionDetailsPageContinueCommand.CanExecute(null));
+            edit.Drivers[0].Notes = "Gate 2";
+            edit.CollectionDetailsPageContinueCommand.Execute(null);
+            edit.StorageFeesChecked = edit.BookingRefChecked = true;
+            edit.CollectionConfirmationPageContinueCommand.Execute(null);
+            await Screen.Until(() => editScreen.Went("NavigateToSummaryPage"), "the edited booking");
+            Assert.Equal("Gate 2", Read(() => booking.Agents[0].Notes));
+
+            manage.ManageOptions[1].OnSelected();
+            var cancel = _fixture.Locator.CreateCancelCollectionBookingViewModel(manageScreen.Arg<CancelCollectionBookingViewModel.CancelCollectionBookingInput>("NavigateToCancelBooking"));
+            cancel.NavigationService = Screen.Of<CancelCollectionBookingViewModel.INavigationService>(out var cancelScreen);
+            await cancel.OnCancelButtonTapped();
+            Assert.True(cancelScreen.Went("DismissScreenWithCancelCollectionStatus"));
+            await collections.FetchCollectionsAsync();
+            Assert.Equal(Section(free), eligible.DisplayedLocationGroups.Single(g => g.Key.LocationName == "Blackmoor").Key.LocationSectionTitle);
+        }
+
+        [Fact]
+        public async Task Deliveries_QuoteAddAnAddressByPostcode_Book_AndSeeItRequested()
+        {
+            await _fixture.SignInAsync();
+            var purchases = _fixture.Locator.CreatePurchasesViewModel();
+            purchases.NavigationService = Screen.Of<PurchasesViewModel.INavigationService>(out var purchasesScreen);
+            await purchases.FetchPurchasesAsync();
+            var vrm = Read(() => State.Purchases.Last(p => p.User.Email == AppFixture.Trader && p.Booking == null && p.Delivery == null).Lot.Vrm);
+            purchases.PurchaseCells.Single(c => c.RegistrationNumber == vrm).ViewInvoiceCommand.Execute(null);
+            var invoice = _fixture.Locator.CreateInvoiceViewModel(purchasesScreen.Arg<InvoiceDetailsViewModel.Input>("NavigateToInvoiceDetails"));
+            invoice.NavigationService = Screen.Of<InvoiceDetailsViewModel.INavigationService>(out var invoiceScreen);
+            Assert.Equal(AppResources.InvoiceBookDeliveryButtonTitle, invoice.PayButtonText);
+            invoice.PayCommand.Execute(null);
+
+            var book = _fixture.Locator.CreateBookDeliveryViewModel(invoiceScreen.Arg<BookDeliveryViewModel.BookDeliveryInput>("NavigateToBookDelivery"));
+            book.NavigationService = Screen.Of<BookDeliveryViewModel.INavigationService>(out var bookScreen);
+            await book.GetQuoteByAddress();
+            Assert.Equal("1 Trade Park, Leeds, LS1 4AB", book.SelectedDeliveryAddress);
+            var firstPrice = book.DeliveryPrice;
+
+            book.AddressBookCommand.Execute(null);
+            var add = _fixture.Locator.CreateAddAddressViewModel(bookScreen.Arg<AddressBookViewModel.Input>("NavigateToAddressBook"));
+            add.NavigationService = Screen.Of<AddAddressViewModel.INavigationService>(out var addScreen);
+            add.Postcode = "NOT A CODE";
+            await add.FetchAddressesAsync();
+            Assert.True(add.ShouldDisplayErrorView);
+            Assert.False(add.ShouldDisplayTryAgain);
+            add.Postcode = "m11ae";
+            await add.FetchAddressesAsync();
+            Assert.Equal(5, add.Addresses.Count);
+            Assert.All(add.Addresses, a => Assert.Equal("M1 1AE", a.PostCode));
+            add.SelectedAddress = add.Addresses[2];
+            await add.AddNewAddress();
+            book.SetupWithAddressResult(addScreen.Arg<AddressBookViewModel.AddressResult>("DismissWithAddress"));
+            await Screen.Until(() => book.SelectedDeliveryAddressPostcode == "M1 1AE" && book.ViewState.CurrentState == ViewState.State.Content, "the quote to the new address");
+            Assert.NotEqual(firstPrice, book.DeliveryPrice);
+
+            book.CustomerName = "Alex Trader";
+            book.PhoneNumber = "07700900123";
+            book.TermsAccepted = true;
+            book.RequestDeliveryCommand.Execute(null);
+            await Screen.Until(() => bookScreen.Went("NavigateToDeliverySummary"), "the delivery booking");
+            var reference = bookScreen.Arg<DeliverySummaryViewModel.DeliverySummaryInput>("NavigateToDeliverySummary").BookingReference;
+            Assert.Equal((reference, "M1 1AE"), Read(() => State.Purchases.Single(p => p.Lot.Vrm == vrm).Delivery is var d ? (d.Reference, d.Address.Postcode) : default));
+
+            var deliveries = _fixture.Locator.CreateDeliveriesViewModel();
+            deliveries.NavigationService = Screen.Of<DeliveriesViewModel.INavigationService>(out var deliveriesScreen);
+            deliveries.DeliveryEntries.Single(e => e.EntryType == DeliveryEntryViewModel.Type.Requested).OnSelected();
+            var requested = _fixture.Locator.CreateDeliveryVehiclesViewModel(deliveriesScreen.Arg<DeliveryVehiclesViewModel.Input>("NavigateToDeliveryVehicles"));
+            requested.NavigationService = Screen.Of<DeliveryVehiclesViewModel.INavigationService>(out var requestedScreen);
+            await requested.FetchDeliveriesAsync();
+            var mine = Read(() => State.Purchases.Where(p => p.User.Email == AppFixture.Trader && p.Delivery?.Status == "awaitingpayment").Select(p => p.Lot.Vrm).OrderBy(v => v).ToList());
+            Assert.Contains(vrm, mine);
+            Assert.Equal(mine, requested.DeliveryCells.Select(c => c.RegistrationNumber).OrderBy(v => v));
+            requested.DeliveryCells.Single(c => c.RegistrationNumber == vrm).DeliveryCellActionButtonCommand.Execute(null);
+            Assert.Equal(PaymentViewModel.PaymentOpenedLocation.Deliveries, requestedScreen.Arg<PaymentViewModel.PaymentInput>("NavigateToPayment").PaymentOpenedLocation);
+        }
+
+        [Fact]
+        public async Task Collections_WithoutACasAccount_OfferToEmailSupportInsteadOfRetrying()
+        {
+            const string email = "nocas@buyer.example", password = "No-Cas-1";
+            lock (State.Sync)
+                if (State.Users.All(u => u.Email != email))
+                    State.Users.Add(new User { Id = "0c6f5e2d-9a41-4b7e-8d35-6e1f2a3b4c55", Email = email, Password = password, Name = "Kim Nocas", Roles = ["tradeuser"], UserType = "trade", Privilege = "Bidder" });
+            await _fixture.SignInAsync(email, password);
+
+            var collections = _fixture.Locator.CreateCollectionsViewModel();
+            collections.NavigationService = Screen.Of<CollectionsViewModel.INavigationService>(out var screen);
+            await collections.FetchCollectionsAsync();
+            Assert.Equal(ViewState.State.Error, collections.ViewState.CurrentState);
+            Assert.True(collections.ShouldDisplayCasErrorView);
+            collections.ErrorButtonTappedCommand.Execute(null);
+            Assert.True(screen.Went("NavigateToEmail"));
+        }
+    }
+}
