@@ -22,7 +22,7 @@ namespace RenleMex.BuyerApp.Tests.Core
         [InlineData(true, false, null)]
         [InlineData(true, true, "Old-Password-0")]
         [InlineData(false, false, null)]
-        public async Task SessionExpired_WithoutAWorkingStoredPassword_FailsTheRequest(bool signedIn, bool enrolled, string storedPassword)
+        public async Task SessionExpired_WithoutAWorkingStoredPassword_FailsTheRequest(bool signedIn, bool enrolled, string? storedPassword)
         {
             var users = _fixture.Locator.UserService;
             var service = _fixture.Locator.SessionReauthenticationService;

@@ -8,7 +8,6 @@ using RenleMex.BuyerApp.Core.ViewModels.RalteMex;
 using RenleMex.BuyerApp.Core.ViewModels.RalteMex.AccountManagement;
 using RenleMex.BuyerApp.Core.ViewModels.RalteMex.Notifications;
 using RenleMex.BuyerApp.Core.ViewModels.Startup;
-using RenleMex.BuyerApp.Core.Views;
 using RenleMex.BuyerApp.Core.Views.Navigation;
 using Xunit;
 using BackendUser = BuyerBackend.State.User;
