@@ -158,4 +158,40 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             }
         }
     }
+
+    /// <summary>A screen's navigation callbacks, recorded (any INavigationService of a view model).</summary>
+    public class Screen : DispatchProxy
+    {
+        public readonly List<(string Member, object[] Args)> Calls = new();
+
+        public static T Of<T>(out Screen screen)
+        {
+            var proxy = Create<T, Screen>();
+            screen = (Screen)(object)proxy;
+            return proxy;
+        }
+
+        public T Arg<T>(string member) => (T)Calls.ToList().Last(c => c.Member == member).Args[0];
+
+        public bool Went(string member) => Calls.ToList().Any(c => c.Member == member);
+
+        protected override object Invoke(MethodInfo method, object[] args)
+        {
+            lock (Calls)
+                Calls.Add((method.Name, args));
+            return null;
+        }
+
+        /// <summary>Waits for what the screen shows to come true (socket frames and replies arrive on other threads).</summary>
+        public static async Task Until(Func<bool> condition, string what, int seconds = 10) =>
+            Assert.True(await Within(condition, seconds * 1000), "Timed out waiting for " + what);
+
+        public static async Task<bool> Within(Func<bool> condition, int milliseconds)
+        {
+            for (var end = DateTime.UtcNow.AddMilliseconds(milliseconds); !condition(); await Task.Delay(20))
+                if (DateTime.UtcNow > end)
+                    return false;
+            return true;
+        }
+    }
 }
