@@ -1,0 +1,16 @@
+// Stand-in for Android for .NET's Android.Runtime interop types (see stubs/Android/README.md).
+namespace Android.Runtime
+{
+    public enum JniHandleOwnership
+    {
+        DoNotTransfer = 0,
+        TransferLocalRef = 1,
+        TransferGlobalRef = 2,
+        DoNotRegister = 16,
+    }
+
+    public partial interface IJavaObject : IDisposable
+    {
+        IntPtr Handle { get; }
+    }
+}

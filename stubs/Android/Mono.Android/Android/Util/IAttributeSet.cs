@@ -1,0 +1,7 @@
+// Stand-in for Android.Util.IAttributeSet (see stubs/Android/README.md).
+namespace Android.Util
+{
+    public partial interface IAttributeSet
+    {
+    }
+}
