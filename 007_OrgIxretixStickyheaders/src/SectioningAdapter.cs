@@ -322,6 +322,11 @@ namespace Org.Ixretix.Stickyheaders {
 			{
 			}
 
+			[Register (".ctor", "(Landroid/view/View;)V", "")]
+			public GhostHeaderViewHolder (global::Android.Views.View itemView) : base (itemView)
+			{
+			}
+
 			internal static readonly JniPeerMembers _members = new XAPeerMembers ("org/ixretix/stickyheaders/SectioningAdapter$GhostHeaderViewHolder", typeof (GhostHeaderViewHolder));
 		}
 	
@@ -356,6 +361,11 @@ namespace Org.Ixretix.Stickyheaders {
 			/// </summary>
 			protected HeaderViewHolder (IntPtr handle, JniHandleOwnership transfer) : 
 					base (handle, transfer)
+			{
+			}
+
+			[Register (".ctor", "(Landroid/view/View;)V", "")]
+			public HeaderViewHolder (global::Android.Views.View itemView) : base (itemView)
 			{
 			}
 
@@ -425,6 +435,11 @@ namespace Org.Ixretix.Stickyheaders {
 			/// </summary>
 			protected ItemViewHolder (IntPtr handle, JniHandleOwnership transfer) : 
 					base (handle, transfer)
+			{
+			}
+
+			[Register (".ctor", "(Landroid/view/View;)V", "")]
+			public ItemViewHolder (global::Android.Views.View itemView) : base (itemView)
 			{
 			}
 
@@ -647,6 +662,11 @@ namespace Org.Ixretix.Stickyheaders {
 			{
 			}
 
+			[Register (".ctor", "(Landroid/view/View;)V", "")]
+			public ViewHolder (global::Android.Views.View itemView) : base (itemView)
+			{
+			}
+
 			/// <summary>
 			/// Every holder type keeps its own peer members keyed by JNI name, which is why each of
 			/// them overrides JniPeerMembers and the threshold members.
@@ -696,10 +716,14 @@ namespace Org.Ixretix.Stickyheaders {
 		}
 
 		/// <summary>
-		/// The runtime uses this constructor to wrap a Java SectioningAdapter. No public
-		/// constructor is declared, so a managed subclass must chain to this one.
+		/// The runtime uses this constructor to wrap a Java SectioningAdapter.
 		/// </summary>
 		protected SectioningAdapter (IntPtr handle, JniHandleOwnership transfer) : base (handle, transfer)
+		{
+		}
+
+		[Register (".ctor", "()V", "")]
+		public SectioningAdapter ()
 		{
 		}
 

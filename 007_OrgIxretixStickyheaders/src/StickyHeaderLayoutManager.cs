@@ -274,6 +274,9 @@ namespace Org.Ixretix.Stickyheaders {
 		/// </summary>
 		protected StickyHeaderLayoutManager (IntPtr javaReference, JniHandleOwnership transfer) : base (javaReference, transfer) {}
 
+		[Register (".ctor", "()V", "")]
+		public StickyHeaderLayoutManager () {}
+
 		static Delegate cb_getHeaderPositionChangedCallback;
 #pragma warning disable 0169
 		/// <summary>
