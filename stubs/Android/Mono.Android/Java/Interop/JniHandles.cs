@@ -1,6 +1,4 @@
 // Stand-in for the JNI reference tables of Android for .NET: every Java object has a handle that maps back to it.
-using System.Runtime.CompilerServices;
-
 namespace Java.Interop
 {
     /// <summary>
@@ -12,7 +10,6 @@ namespace Java.Interop
         static readonly object gate = new object();
         static readonly Dictionary<IntPtr, WeakReference<object>> peers = new Dictionary<IntPtr, WeakReference<object>>();
         static readonly Dictionary<IntPtr, object> locals = new Dictionary<IntPtr, object>();
-        static readonly ConditionalWeakTable<object, object> handles = new ConditionalWeakTable<object, object>();
         static long next = 0x1000;
 
         public static IntPtr NewPeer(object peer)
@@ -21,7 +18,6 @@ namespace Java.Interop
             {
                 var handle = new IntPtr(next += 8);
                 peers[handle] = new WeakReference<object>(peer);
-                handles.AddOrUpdate(peer, handle);
                 return handle;
             }
         }
@@ -31,7 +27,6 @@ namespace Java.Interop
             lock (gate)
             {
                 peers[handle] = new WeakReference<object>(peer);
-                handles.AddOrUpdate(peer, handle);
                 locals.Remove(handle);
                 return handle;
             }
