@@ -299,7 +299,7 @@ public class LiveSaleService : ObservableObject, ILiveSaleService
 
         // These statuses mean bidding on the lot is over. Listeners also get the details and the
         // loading flag, because the details may still belong to the previous lot.
-        if (e.BiddingStatus.LotStatus is LotStatus.Sold or LotStatus.NotSold or LotStatus.Sold or LotStatus.Cancelled)
+        if (e.BiddingStatus.LotStatus is LotStatus.Sold or LotStatus.NotSold or LotStatus.Cancelled)
         {
             LotEnded?.Invoke(this, new LotEndedEventArgs(e.BiddingStatus, LiveInventoryDetailsWithUserInformation, LotId, FetchingVehicleDetailsInProgress));
         }

@@ -76,7 +76,7 @@ public class RalteMexService : IRalteMexService
         var result = await _apiClient.ExecuteAsync<Link>(new GetPaymentLinkRedirectionQuery(uri));
 
         // A 500 response counts as an account failure only when it carries no Link with a
-        // non-empty Url.
+        // non-empty Href.
         if (result.StatusCode == HttpStatusCode.InternalServerError &&
             (result.Response is not Link || string.IsNullOrEmpty((result.Response as Link)?.Href)))
         {

@@ -476,6 +476,12 @@ public class AccountRoutes(BackendConfig config, BackendState state, Views views
         }
     }
 
+    private static readonly (string Key, string Label, Func<DeliveryBooking, object> By)[] DeliverySorts =
+    [
+        ("requestedDate", "Requested date", d => d.Requested),
+        ("vehicleDescription", "Vehicle", d => d.Purchase.Lot.Description),
+    ];
+
     private IResult Deliveries(HttpContext context)
     {
         var user = context.CurrentUser();
@@ -487,7 +493,9 @@ public class AccountRoutes(BackendConfig config, BackendState state, Views views
             .Where(d => statuses == null || statuses.Contains(d.Status))
             .Where(d => string.IsNullOrEmpty(text) || BackendState.Compact(d.Purchase.Lot.Vrm).Contains(BackendState.Compact(text)) || d.Purchase.Lot.Description.Contains(text, StringComparison.OrdinalIgnoreCase));
         var descending = string.Equals(context.Request.Query("sortDirection"), "desc", StringComparison.OrdinalIgnoreCase) || string.Equals(context.Request.Query("sortDirection"), "descending", StringComparison.OrdinalIgnoreCase);
-        var sorted = (descending ? matching.OrderByDescending(d => d.Requested) : matching.OrderBy(d => d.Requested)).ToList();
+        var sort = DeliverySorts.FirstOrDefault(o => string.Equals(o.Key, context.Request.Query("sort"), StringComparison.OrdinalIgnoreCase));
+        sort = sort.Key == null ? DeliverySorts[0] : sort;
+        var sorted = (descending ? matching.OrderByDescending(sort.By) : matching.OrderBy(sort.By)).ToList();
         var (page, links, pages) = context.Request.Page(sorted);
         var all = new[] { "awaitingpayment", "deliveryconfirmed" };
         return Http.Json(new
@@ -512,7 +520,8 @@ public class AccountRoutes(BackendConfig config, BackendState state, Views views
             totalResultCount = sorted.Count,
             totalPages = pages,
             links,
-            sortOptions = new { options = new[] { new { key = "RequestedDate", label = "Requested date" } }, selected = "RequestedDate" },
+            // The app reads the selected sort as its key when ascending and as "-" and the key when descending.
+            sortOptions = new { options = DeliverySorts.Select(o => new { key = o.Key, label = o.Label }), selected = (descending ? "-" : "") + sort.Key },
             degradedServices = Array.Empty<string>(),
         });
     }

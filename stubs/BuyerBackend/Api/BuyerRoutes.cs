@@ -370,12 +370,16 @@ public class BuyerRoutes(BackendConfig config, BackendState state, Views views)
     private List<Lot> Search(HttpContext context)
     {
         var filters = context.Request.Filters("missingMileage", "awaitingAppraisal");
+        return OpenLotsMatchingText(context).Where(lot => Http.Matches(lot, SearchFacets, filters, context.Request)).ToList();
+    }
+
+    /// <summary>Lots on sale whose registration or description holds the free text (q), if any.</summary>
+    private IEnumerable<Lot> OpenLotsMatchingText(HttpContext context)
+    {
         var text = context.Request.Query("q")?.Trim();
         return state.Lots.Where(BackendState.IsOpen)
-            .Where(lot => Http.Matches(lot, SearchFacets, filters, context.Request))
             .Where(lot => string.IsNullOrEmpty(text) || BackendState.Compact(lot.Vrm).Contains(BackendState.Compact(text))
-                          || lot.Description.Contains(text, StringComparison.OrdinalIgnoreCase))
-            .ToList();
+                          || lot.Description.Contains(text, StringComparison.OrdinalIgnoreCase));
     }
 
     private IResult SearchFacet(HttpContext context, bool range)
@@ -386,7 +390,7 @@ public class BuyerRoutes(BackendConfig config, BackendState state, Views views)
         {
             return Http.Error(400, "UnknownFacet");
         }
-        var lots = state.Lots.Where(BackendState.IsOpen);
+        var lots = OpenLotsMatchingText(context);
         var filters = context.Request.Filters("missingMileage", "awaitingAppraisal");
         return Http.Json(range ? Http.RangeFacetValues(lots, def, SearchFacets, filters, context.Request) : Http.FacetValues(lots, def, SearchFacets, filters, context.Request));
     }
@@ -458,7 +462,7 @@ public class BuyerRoutes(BackendConfig config, BackendState state, Views views)
                 vehicleDetails = new { make = p.Lot.Make, model = p.Lot.Model, vrm = p.Lot.Vrm, vehicleType = p.Lot.VehicleType, lotNumber = p.Lot.LotNumber, significantFields = views.SignificantFields(p.Lot), primaryVehicleDescription = p.Lot.Description },
                 biddingInformation = new
                 {
-                    userCanPlaceBid = Views.TakesProxyBids(p.Lot), biddingViewType = "proxy", userBidStatus = "bidactive",
+                    userCanPlaceBid = Views.TakesProxyBids(p.Lot), biddingViewType = "proxy", userBidStatus = Views.UserProxyBidStatus(p),
                     bidIncrement = BackendState.IncrementPence(BackendState.MinimumBidPence(p.Lot)), currencyCode = p.Currency, proxyBid = views.ProxyBid(user, p.Lot), expiryDate = p.Expiry,
                 },
                 saleInformation = new { startDate = p.Lot.Sale.Start, status = Views.SaleStatus(p.Lot.Sale), code = p.Lot.Sale.Code, localSaleCode = p.Lot.Sale.Code, name = p.Lot.Sale.Name },
@@ -492,6 +496,10 @@ public class BuyerRoutes(BackendConfig config, BackendState state, Views views)
             }
             var amount = (long)Math.Round((body.Decimal("amount") ?? 0) * 100);
             var buyNow = string.Equals(body.Str("action"), "BUYNOW", StringComparison.OrdinalIgnoreCase) || body.Str("action") == "1";
+            if (buyNow && lot.BuyNowPence is { } price && amount != price)
+            {
+                return BidResponse(lot, user, 400, "InvalidBuyNowAmount", price);
+            }
             if (buyNow)
             {
                 return state.BuyNow(lot, user) != null ? BidResponse(lot, user, 200) : BidResponse(lot, user, 400, "LotNotAvailable");

@@ -53,12 +53,12 @@ public class Views(BackendConfig config, BackendState state)
 
     public object AdditionalInformation(Lot lot) => new
     {
-        emissions = new { cO2 = lot.FuelType == "Electric" ? "0" : $"{90 + lot.EngineCc / 20}", nox = "0.02" },
-        numberOfKeys = "2",
+        emissions = new { cO2 = lot.FuelType == "Electric" ? "0" : $"{90 + lot.EngineCc / 20}", nox = lot.Nox },
+        numberOfKeys = $"{lot.Keys}",
         dvsaMileageEntries = lot.Mileage is { } m ? new[] { new { mileage = $"{m * 8 / 10}", completedDate = DateTime.UtcNow.AddYears(-1) } } : [],
         mot = new { expiryDate = DateTime.Today.AddMonths(7).ToString("yyyy-MM-dd") },
         advisoryItems = Array.Empty<object>(),
-        evBattery = new { isApplicable = lot.FuelType == "Electric", batteryCondition = lot.FuelType == "Electric" ? 91.5m : (decimal?)null },
+        evBattery = new { isApplicable = lot.BatteryHealth != null, batteryCondition = lot.BatteryHealth },
     };
 
     /// <summary>Keyed by the invariant keys the app looks the rows up by.</summary>
@@ -171,7 +171,11 @@ public class Views(BackendConfig config, BackendState state)
         links = lot.Sale.Channel is "tender" or "fixedprice"
             ? new object[] { new { rel = "biddingInfo", href = $"{DetailsUrl(lot)}/biddinginfo" }, new { rel = "bid", href = $"{DetailsUrl(lot)}/bid" } }
             : new object[] { new { rel = "proxybiddingInfo", href = $"{DetailsUrl(lot)}/proxybiddinginfo" }, new { rel = "proxybid", href = $"{DetailsUrl(lot)}/proxybid" } },
-        hpi = new { optionsPrice = 850m, optionsRating = 3.5m, vehiclePriceWithVat = (decimal)(lot.CapClean ?? 0), totalPrice = (decimal)(lot.CapClean ?? 0) + 850m, specCheckOptions = new[] { new { shortDescription = "Metallic paint", longDescription = "Metallic paint", optionPrice = 550m, basicPrice = 458.33m, optionKind = "Factory" } } },
+        hpi = new
+        {
+            optionsPrice = lot.HpiOptionsPrice, optionsRating = lot.HpiRating, vehiclePriceWithVat = (decimal)(lot.CapClean ?? 0), totalPrice = (decimal)(lot.CapClean ?? 0) + lot.HpiOptionsPrice,
+            specCheckOptions = lot.HpiOptions.Select(o => new { shortDescription = o.Name, longDescription = o.Name, optionPrice = o.Price, basicPrice = Math.Round(o.Price / 1.2m, 2), optionKind = "Factory" }),
+        },
     };
 
     public object LiveInventoryDetails(Lot lot) => new
@@ -282,6 +286,9 @@ public class Views(BackendConfig config, BackendState state)
         };
     }
 
+    /// <summary>nobid, bidactive, or bidsuspended for a bid held back since its vehicle's significant fields changed.</summary>
+    public static string UserProxyBidStatus(ProxyBid? proxy) => proxy == null ? "nobid" : proxy.Status == "active" ? "bidactive" : "bidsuspended";
+
     /// <summary>Proxy bids are left on lots of physical and live sales before the lot comes up.</summary>
     public static bool TakesProxyBids(Lot lot) =>
         BackendState.IsOpen(lot) && lot.Sale.Channel is "physicalauction" or "liveonline" && lot.Sale.Lots.IndexOf(lot) > lot.Sale.CurrentIndex;
@@ -290,7 +297,7 @@ public class Views(BackendConfig config, BackendState state)
     {
         userCanPlaceBid = user.IsTrade && TakesProxyBids(lot),
         biddingViewType = "proxy",
-        userBidStatus = state.ProxyBids.Any(p => p.User == user && p.Lot == lot) ? "bidactive" : "nobid",
+        userBidStatus = UserProxyBidStatus(state.ProxyBids.FirstOrDefault(p => p.User == user && p.Lot == lot)),
         currencyCode = BackendState.Currency,
         bidIncrement = BackendState.IncrementPence(BackendState.MinimumBidPence(lot)),
         proxyBid = ProxyBid(user, lot),
@@ -317,7 +324,6 @@ public class Views(BackendConfig config, BackendState state)
             saleStartDate = lot.Sale.Start,
             saleEndDate = lot.Sale.End,
             lotStatus = lot.Status switch { "sold" => "Sold", "notsold" => "NotSold", "withdrawn" => "Withdrawn", "provisional" => "ProvisionallySold", _ => "Available" },
-            bidButtonCost = Http.Pounds(BackendState.MinimumBidPence(lot)),
             myMaxProxy = state.ProxyBids.FirstOrDefault(p => p.User == user && p.Lot == lot) is { } p ? Http.Pounds(p.AmountPence) : (decimal?)null,
             proxyBid = ProxyBid(user, lot),
         };

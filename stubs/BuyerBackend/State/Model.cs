@@ -83,6 +83,14 @@ public class Lot
     public int? CapClean { get; init; }
     public DateTime Registered { get; init; }
     public string LotNumber { get; init; } = "";
+    public int Keys { get; init; }
+    /// <summary>NOx emissions in g/km, as the vehicle details show them.</summary>
+    public string Nox { get; init; } = "";
+    /// <summary>The battery's state of health in per cent; null when not electric.</summary>
+    public decimal? BatteryHealth { get; init; }
+    public List<(string Name, decimal Price)> HpiOptions { get; init; } = [];
+    public decimal HpiOptionsPrice => HpiOptions.Sum(option => option.Price);
+    public decimal HpiRating { get; init; }
     public Sale Sale { get; init; } = null!;
     public long ReservePence { get; init; }
     public long StartPence { get; init; }

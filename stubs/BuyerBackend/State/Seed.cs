@@ -13,6 +13,8 @@ public static class Seed
     ];
     private static readonly string[] Colours = ["Black", "White", "Silver", "Blue", "Red", "Grey"];
     private static readonly string[] Trims = ["SE", "Sport", "Titanium", "Design", "Premium", "Active"];
+    private static readonly (string Name, decimal Price)[] HpiOptions =
+        [("Metallic paint", 550m), ("Parking sensors", 300m), ("Heated seats", 250m), ("Panoramic roof", 900m), ("Satellite navigation", 700m)];
 
     public static void Fill(BackendState state, DateTime now)
     {
@@ -174,6 +176,12 @@ public static class Seed
             CapClean = unknownPrice ? null : cap,
             Registered = registered,
             LotNumber = $"{number}",
+            // Keys, emissions, battery and factory options follow from the lot id, so each lot has its own and every start the same.
+            Keys = 1 + (int)(lotId % 3),
+            Nox = electric ? "0" : $"{0.01m + lotId % 7 * 0.005m:0.000}",
+            BatteryHealth = electric ? 82m + lotId % 17 + lotId % 10 / 10m : null,
+            HpiOptions = HpiOptions.Skip((int)(lotId % HpiOptions.Length)).Take(1 + (int)(lotId % 3)).ToList(),
+            HpiRating = 2.5m + lotId % 6 * 0.5m,
             Sale = sale,
             StartPence = startPence,
             ReservePence = (long)(cap * 0.8) / 50 * 5000,

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Reflection;
 using RenleMex.BuyerApp.Api.Data.BuyerApi;
 using RenleMex.BuyerApp.Core.Helpers;
@@ -12,6 +13,7 @@ using RenleMex.BuyerApp.Core.ViewModels.Search;
 using RenleMex.BuyerApp.Core.ViewModels.VehicleDetails;
 using RenleMex.BuyerApp.Core.ViewModels.VehicleDetails.Bidding;
 using RenleMex.BuyerApp.Core.ViewModels.VehicleLists;
+using RenleMex.BuyerApp.Core.Views;
 using RenleMex.BuyerApp.Core.Views.Navigation;
 using Xunit;
 using B = BuyerBackend.State;
@@ -50,11 +52,11 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             prices.Input = Log.Last<VehiclePricesViewInput>("NavigateToVehiclePrices");
             Assert.Contains(prices.PricesList.Single(), row => row.PriceValue == $"£{lot.CapClean}");
 
-            Assert.Equal("3.5", details.HpiRating);
+            Assert.Equal(lot.HpiRating.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture), details.HpiRating);
             details.HpiSpecCheckCommand.Execute(null);
             var hpi = _fixture.Locator.CreateVehicleDetailsHpiSpecViewModel();
             hpi.Input = Log.Last<HpiInput>("NavigateToSpecCheck");
-            Assert.Equal(MoneyAmountFormatter.FormatMoneyAmount(lot.CapClean + 850m), hpi.HpiDetailsVehicleTotalPrice);
+            Assert.Equal(MoneyAmountFormatter.FormatMoneyAmount(lot.CapClean + lot.HpiOptionsPrice), hpi.HpiDetailsVehicleTotalPrice);
 
             Assert.True(details.ShouldDisplayEVBatteryGrade);
             details.ViewEVDetailsCommand.Execute(null);
@@ -120,6 +122,40 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             }
             Assert.Equal(0, Log.Count("NavigateToBidNowConfirmationView"));
             Assert.Empty(Server(s => lot.Bids.ToList()));
+        }
+
+        /// <summary>A bid now the stand-in answers without taking it (the terms still need accepting) fetches the bidding info again and closes the bidding view.</summary>
+        [Fact]
+        public async Task BidNow_NotTaken_FetchesTheBiddingInfoAgain_AndLeavesTheBiddingViewAtNoContent()
+        {
+            await _fixture.SignInAsync();
+            var lot = Lot("NTH-T1", l => l.LotNumber == "4");
+            var details = await OpenAsync(lot.Vrm);
+            var accepted = Server(s => Trader(s).TermsAccepted);
+            Server(s => Trader(s).TermsAccepted = false);
+            var fetched = new List<string>();
+            using var requests = new ActivityListener
+            {
+                ShouldListenTo = source => source.Name == "System.Net.Http",
+                Sample = (ref ActivityCreationOptions<ActivityContext> _) => ActivitySamplingResult.AllData,
+                ActivityStopped = request => { lock (fetched) fetched.Add(request.GetTagItem("url.full") as string); },
+            };
+            ActivitySource.AddActivityListener(requests);
+            try
+            {
+                var bidNow = BidNow(details);
+                Assert.Equal(ViewState.State.Content, details.BiddingInfoViewModel.ViewState.CurrentState);
+                bidNow.OkCommand.Execute(null);
+
+                await Until(() => details.BiddingInfoViewModel.ViewState.CurrentState == ViewState.State.NoContent);
+                lock (fetched)
+                    Assert.Single(fetched, url => url.EndsWith($"/inventory/{lot.InventoryId}/biddinginfo"));
+                Assert.Empty(Server(s => lot.Bids.ToList()));
+            }
+            finally
+            {
+                Server(s => Trader(s).TermsAccepted = accepted);
+            }
         }
 
         [Fact]

@@ -43,12 +43,6 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi
         public decimal? BuyNowPrice { get; set; }
 
         /// <summary>
-        /// The cost shown on the bid button, that is the amount a tap on it bids.
-        /// </summary>
-        [JsonProperty("bidButtonCost")]
-        public decimal BidButtonCost { get; set; }
-
-        /// <summary>
         /// The buyer's highest proxy amount on this lot; null when there is none.
         /// </summary>
         [JsonProperty("myMaxProxy")]

@@ -85,8 +85,8 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProxyBids
             _listenerReference.TryGetTarget(out var target) ? target : null;
 
         /// <summary>
-        /// Each branch matches the button title: Suspended opens review, Current with an
-        /// in-progress sale joins it, and any other Current bid opens edit. Historic or unknown
+        /// Each branch matches the button title: Suspended opens review, Active with an
+        /// in-progress sale joins it, and any other Active bid opens edit. Historic or unknown
         /// statuses do nothing.
         /// </summary>
         private void OnNavigationButtonTapped()
@@ -113,8 +113,8 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProxyBids
                     Listener?.OnReviewBidTapped(listingChangesViewModelInput);
                     break;
 
-                // The order of the two Current cases does not matter because their guards exclude
-                // each other, but a bid in an AboutToStart sale goes to edit, not join.
+                // The order of the two Active cases does not matter because their guards exclude
+                // each other, but a bid in a StartingSoon sale goes to edit, not join.
                 case ProxyBidStatus.Active when SaleStatus == SaleStatus.InProgress:
                     var liveSaleViewInput = new LiveSaleViewInput
                     {
@@ -164,7 +164,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProxyBids
         }
 
         /// <summary>
-        /// AboutToStart is grouped with InProgress here for display, although the button and tap
+        /// StartingSoon is grouped with InProgress here for display, although the button and tap
         /// still treat it as editable.
         /// </summary>
         private ProxyBidVehicleTypeVM GetProxyBidVehicleType()
@@ -200,7 +200,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProxyBids
 
         /// <summary>
         /// Suspended is checked first so it wins over any sale status; unlisted sale statuses give
-        /// an empty title even though tapping a Current bid then opens edit.
+        /// an empty title even though tapping an Active bid then opens edit.
         /// </summary>
         private string GetNavigationButtonText()
         {

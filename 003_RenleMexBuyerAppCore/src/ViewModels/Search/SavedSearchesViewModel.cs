@@ -73,7 +73,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
             // shows content immediately instead of a loading state.
             this.ViewState.CurrentState = this.SavedSearches.Any() ? ViewState.State.Content : ViewState.State.NoContent;
 
-            // Every add or remove in the mapped list recomputes Content or Empty, so deletes and
+            // Every add or remove in the mapped list recomputes Content or NoContent, so deletes and
             // fetches never set those states directly.
             this.SavedSearches.WeakCollectionChanged += this.OnSavedSearchesCollectionChanged;
         }

@@ -236,9 +236,20 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
             _biddingInfoViewModel.ViewState.CurrentState = ViewState.State.NoContent;
         }
 
-        public void OnBidNowResponse(BidResponse bidResponse)
+        public async void OnBidNowResponse(BidResponse bidResponse)
         {
-            HandleBidNowConfirmationResponse(bidResponse);
+            if (bidResponse.IsSuccess)
+            {
+                // A success refreshes the bidding info from the response and tracks the vehicle.
+                HandleBidNowConfirmationResponse(bidResponse);
+            }
+            else
+            {
+                // A failed bid triggers a new fetch through the bidding service before the view
+                // goes back to NoContent, so the shown bid data is refreshed after the failure.
+                await _biddingService.FetchBiddingInfoAsync(InventoryDetails!.BiddingInfoUrl);
+                _biddingInfoViewModel.ViewState.CurrentState = ViewState.State.NoContent;
+            }
         }
 
         /// <summary>
@@ -331,7 +342,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
         {
             BuyingOptionsViewState.CurrentState = ViewState.State.Content;
 
-            // Buying options appear only for an Open lot in a sale that is OpenForBids. Any other
+            // Buying options appear only for an Available lot in a sale that is InProgress. Any other
             // combination hides the section as NoContent.
             if (_biddingInfo!.LotStatus != Api.Data.BuyerApi.LotStatus.Available ||
                 _biddingInfo.SaleStatus != Api.Data.BuyerApi.SaleStatus.InProgress)

@@ -52,7 +52,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleLists
             _trackingService.TrackedLots.CollectionChanged += OnPlainTrackedLotsCollectionChanged;
 
             // Vehicles already held by the shared tracking service show at once; otherwise the
-            // screen starts in its initial state until the first fetch.
+            // screen starts in NoContent until the first fetch.
             ListViewState.CurrentState = VehicleGroups.Any() ? ViewState.State.Content : ViewState.State.NoContent;
         }
 

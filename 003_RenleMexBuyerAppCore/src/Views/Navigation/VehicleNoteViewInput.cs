@@ -60,7 +60,7 @@ namespace RenleMex.BuyerApp.Core.Views.Navigation
             SaleCode = vehicleCellViewModel.ProvisionalBidVehicle.SaleInformation.SaleCode;
             LotNumber = string.Empty;
             InventoryId = string.Empty;
-            // Provisional bid notes are editable only while the bid is Submitted. Lot number and
+            // Provisional bid notes are editable only while the bid is Active. Lot number and
             // inventory id are empty strings here, not null.
             CanEditNote = vehicleCellViewModel.ProvisionalBidStatus == BidStatus.Active;
         }

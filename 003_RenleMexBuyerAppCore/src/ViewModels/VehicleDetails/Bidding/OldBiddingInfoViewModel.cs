@@ -230,7 +230,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails.Bidding
             // the first branch lowers it to NoContent.
             ViewState.CurrentState = ViewState.State.Content;
 
-            // Any lot that is not Normal, or any sale that is not Live, shows no bidding panel,
+            // Any lot that is not Available, or any sale that is not InProgress, shows no bidding panel,
             // whatever the user's permissions or the view type.
             if (_biddingInfo.LotStatus != LotStatus.Available || _biddingInfo.SaleStatus != SaleStatus.InProgress)
             {
