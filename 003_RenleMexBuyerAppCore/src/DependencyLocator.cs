@@ -490,6 +490,11 @@ namespace RenleMex.BuyerApp.Core
             return null;
         }
 
+        public PurchasesFilterViewModel CreatePurchasesFilterViewModel(PurchasesFilterViewModel.Input e)
+        {
+            return _container.Resolve<PurchasesFilterViewModel>(TypedParameter.From(e));
+        }
+
         public GenericMultiSelectFacetViewModel CreateGenericMultiSelectFacetViewModel(BaseMultiselectFacetInput e)
         {
             switch (e)

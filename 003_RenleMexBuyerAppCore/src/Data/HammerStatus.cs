@@ -12,6 +12,12 @@ namespace RenleMex.BuyerApp.Core.Data
         Sold,
         GoingOnceProvisionally,
         GoingTwiceProvisionally,
-        SoldProvisionally
+        SoldProvisionally,
+        BidAcknowledged,
+        BidRejected,
+        BidFromHighestBidder,
+        NotValid,
+        MinimumBidNotMet,
+        ReserveNotMet
     }
 }

@@ -122,13 +122,13 @@ namespace RenleMex.BuyerApp.Droid.BiometricAuthentication
                 }
                 else
                 {
-                    throw new PasswordDecryptionException(PasswordDecryptionException.FailReason.Failed);
+                    throw new PasswordDecryptionException(PasswordDecryptionException.FailReason.UnknownFailure);
                 }
             }
             catch (System.Exception exception)
             {
                 HandleGetOrSetPasswordFailure(exception);
-                throw new PasswordDecryptionException(PasswordDecryptionException.FailReason.Failed);
+                throw new PasswordDecryptionException(PasswordDecryptionException.FailReason.UnknownFailure);
             }
         }
 
@@ -273,7 +273,7 @@ namespace RenleMex.BuyerApp.Droid.BiometricAuthentication
             // A missing or empty stored value is treated as a decryption failure.
             if (string.IsNullOrEmpty(base64EncryptedPassword))
             {
-                throw new PasswordDecryptionException(PasswordDecryptionException.FailReason.Failed);
+                throw new PasswordDecryptionException(PasswordDecryptionException.FailReason.UnknownFailure);
             }
 
             return base64EncryptedPassword;

@@ -17,7 +17,7 @@ namespace RenleMex.BuyerApp.Droid.BiometricAuthentication
             {
                 if (BuyerApp.Current.GetBiometricManager()?.CanAuthenticate(BiometricManager.Authenticators.BiometricStrong) != BiometricManager.BiometricSuccess)
                 {
-                    return BiometricEnrollmentViewModel.AuthenticationType.BiometricsNotAvailable;
+                    return BiometricEnrollmentViewModel.AuthenticationType.None;
                 }
 
                 return BiometricEnrollmentViewModel.AuthenticationType.AtLeastOne;

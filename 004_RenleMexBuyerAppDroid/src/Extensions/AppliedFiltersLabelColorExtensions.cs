@@ -8,8 +8,8 @@ namespace RenleMex.BuyerApp.Droid.Extensions
 	{
         public static Color GetTextColor(this AppliedFiltersLabelColorState colorState, Context context) => colorState switch
         {
-            AppliedFiltersLabelColorState.Enabled => context.GetColorCompat(Resource.Color.searchFilterLabel),
-            AppliedFiltersLabelColorState.Disabled => context.GetColorCompat(Resource.Color.filterDisabledLabelColor),
+            AppliedFiltersLabelColorState.Normal => context.GetColorCompat(Resource.Color.searchFilterLabel),
+            AppliedFiltersLabelColorState.Loading => context.GetColorCompat(Resource.Color.filterDisabledLabelColor),
             AppliedFiltersLabelColorState.Error => context.GetColorCompat(Resource.Color.specialOffersSelectedStateColor),
             _ => context.GetColorCompat(Resource.Color.searchFilterLabel),
         };

@@ -26,11 +26,11 @@ namespace RenleMex.BuyerApp.Droid.Extensions
             // cell type needs an entry here.
             return self switch
             {
-                LiveSaleCellType.ImageGallery => new VehicleDetailsImagesViewHolder(LayoutInflater.From(parent.Context).Inflate(Resource.Layout.cell_vehicle_details_images, parent, false)),
-                LiveSaleCellType.Notes => new LiveSaleNotesCellViewHolder(LayoutInflater.From(parent.Context).Inflate(Resource.Layout.cell_live_sale_notes, parent, false)),
-                LiveSaleCellType.Actions => new LiveSaleVehicleActionsCellViewHolder(LayoutInflater.From(parent.Context).Inflate(Resource.Layout.cell_live_sale_vehicle_actions, parent, false)),
-                LiveSaleCellType.VehicleInformation => new LiveSaleVehicleInformationViewHolder(LayoutInflater.From(parent.Context).Inflate(Resource.Layout.cell_live_sale_vehicle, parent, false)),
-                LiveSaleCellType.VehicleSpecification => new VehicleDetailsTwoColumnViewHolder(LayoutInflater.From(parent.Context).Inflate(Resource.Layout.cell_vehicle_details_two_column, parent, false)),
+                LiveSaleCellType.Images => new VehicleDetailsImagesViewHolder(LayoutInflater.From(parent.Context).Inflate(Resource.Layout.cell_vehicle_details_images, parent, false)),
+                LiveSaleCellType.Note => new LiveSaleNotesCellViewHolder(LayoutInflater.From(parent.Context).Inflate(Resource.Layout.cell_live_sale_notes, parent, false)),
+                LiveSaleCellType.VehicleActions => new LiveSaleVehicleActionsCellViewHolder(LayoutInflater.From(parent.Context).Inflate(Resource.Layout.cell_live_sale_vehicle_actions, parent, false)),
+                LiveSaleCellType.VehicleInfo => new LiveSaleVehicleInformationViewHolder(LayoutInflater.From(parent.Context).Inflate(Resource.Layout.cell_live_sale_vehicle, parent, false)),
+                LiveSaleCellType.VehicleDetails => new VehicleDetailsTwoColumnViewHolder(LayoutInflater.From(parent.Context).Inflate(Resource.Layout.cell_vehicle_details_two_column, parent, false)),
                 LiveSaleCellType.Equipment => new VehicleDetailsEquipmentViewHolder(LayoutInflater.From(parent.Context).Inflate(Resource.Layout.cell_vehicle_details_equipment, parent, false)),
                 LiveSaleCellType.SaleInformation => new VehicleDetailsSaleInformationViewHolder(LayoutInflater.From(parent.Context).Inflate(Resource.Layout.cell_vehicle_details_sale_information, parent, false)),
                 _ => null
@@ -45,9 +45,9 @@ namespace RenleMex.BuyerApp.Droid.Extensions
         {
             return self switch
             {
-                LiveSaleMessageType.LoadingMessage => new LiveSaleLoadingMessageViewHolder(LayoutInflater.From(parent.Context).Inflate(Resource.Layout.cell_live_sale_message_loading, parent, false)),
-                LiveSaleMessageType.ClerkMessageCell => new LiveSaleClerkMessageViewHolder(LayoutInflater.From(parent.Context).Inflate(Resource.Layout.cell_live_sale_messages_auctioneer, parent, false)),
-                LiveSaleMessageType.ErrorMessage => new LiveSaleErrorMessageViewHolder(LayoutInflater.From(parent.Context).Inflate(Resource.Layout.cell_live_sale_messages_error, parent, false)),
+                LiveSaleMessageType.Loading => new LiveSaleLoadingMessageViewHolder(LayoutInflater.From(parent.Context).Inflate(Resource.Layout.cell_live_sale_message_loading, parent, false)),
+                LiveSaleMessageType.ClerkMessage => new LiveSaleClerkMessageViewHolder(LayoutInflater.From(parent.Context).Inflate(Resource.Layout.cell_live_sale_messages_auctioneer, parent, false)),
+                LiveSaleMessageType.Error => new LiveSaleErrorMessageViewHolder(LayoutInflater.From(parent.Context).Inflate(Resource.Layout.cell_live_sale_messages_error, parent, false)),
                 _ => null
             };
         }

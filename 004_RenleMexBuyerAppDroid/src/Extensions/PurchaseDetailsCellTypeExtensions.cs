@@ -22,7 +22,7 @@ namespace RenleMex.BuyerApp.Droid.Extensions
                     return new PurchaseDetailsInvoiceStatusViewHolder(
                         LayoutInflater.From(parent.Context)
                             .Inflate(Resource.Layout.cell_purchase_invoice_status, parent, false));
-                case PurchaseDetailsCellType.VehicleImages:
+                case PurchaseDetailsCellType.Image:
                     return new VehicleDetailsImagesViewHolder(
                         LayoutInflater.From(parent.Context)
                             .Inflate(Resource.Layout.cell_vehicle_details_images, parent, false));
@@ -31,18 +31,18 @@ namespace RenleMex.BuyerApp.Droid.Extensions
                         LayoutInflater.From(parent.Context)
                             .Inflate(Resource.Layout.cell_purchase_description, parent, false));
                 // The white background is set in code on this cell only.
-                case PurchaseDetailsCellType.TransitionShowingHideReportView:
+                case PurchaseDetailsCellType.Reports:
                     // The null-forgiving operator silences the nullable warning; Inflate with a
                     // valid layout returns a view.
                     var view = LayoutInflater.From(parent.Context)
                         .Inflate(Resource.Layout.cell_purchase_transition_showing_hiding, parent, false)!;
                     view.SetBackgroundColor(parent.Context.GetColorCompat(Resource.Color.white));
                     return new PurchaseDetailsReportsViewHolder(view);
-                case PurchaseDetailsCellType.MileageAndPricing:
+                case PurchaseDetailsCellType.Pricing:
                     return new VehicleDetailsMileageAndPricingViewHolder(
                         LayoutInflater.From(parent.Context)
                             .Inflate(Resource.Layout.cell_vehicle_details_mileage_and_pricing, parent, false));
-                case PurchaseDetailsCellType.VehicleSpecification:
+                case PurchaseDetailsCellType.Details:
                     return new VehicleDetailsTwoColumnViewHolder(
                         LayoutInflater.From(parent.Context)
                             .Inflate(Resource.Layout.cell_vehicle_details_two_column, parent, false));

@@ -35,7 +35,7 @@ namespace RenleMex.BuyerApp.Droid.Extensions
                 case VehicleDetailsCellType.MileageAndPricing:
                     var mileageAndPricingView = Android.Views.LayoutInflater.From(parent.Context).Inflate(Resource.Layout.vehicle_details_mileage_and_pricing_cell, parent, false);
                     return new VehicleDetailsMileageAndPricingViewHolder(mileageAndPricingView);
-                case VehicleDetailsCellType.TwoColumn:
+                case VehicleDetailsCellType.Details:
                     var twoColumnView = Android.Views.LayoutInflater.From(parent.Context).Inflate(Resource.Layout.vehicle_details_two_column_cell, parent, false);
                     return new VehicleDetailsTwoColumnViewHolder(twoColumnView);
                 case VehicleDetailsCellType.Equipment:

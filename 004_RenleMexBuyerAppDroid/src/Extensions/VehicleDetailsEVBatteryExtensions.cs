@@ -15,13 +15,13 @@ public static class VehicleDetailsEVBatteryExtensions
     {
         return grade switch
         {
-            EVBatteryGrade.Excellent => Resource.Drawable.ic_ev_battery_health_excellent_large,
-            EVBatteryGrade.VeryGood => Resource.Drawable.ic_ev_battery_health_very_good_large,
-            EVBatteryGrade.Good => Resource.Drawable.ic_ev_battery_health_good_large,
-            EVBatteryGrade.Fair => Resource.Drawable.ic_ev_battery_health_fair_large,
-            EVBatteryGrade.Poor => Resource.Drawable.ic_ev_battery_health_poor_large,
-            EVBatteryGrade.HighVoltageMalfunctioned => Resource.Drawable.ic_ev_battery_health_faulty_large,
-            EVBatteryGrade.NotTested => Resource.Drawable.ic_ev_battery_health_not_tested_large,
+            EVBatteryGrade.A => Resource.Drawable.ic_ev_battery_health_excellent_large,
+            EVBatteryGrade.B => Resource.Drawable.ic_ev_battery_health_very_good_large,
+            EVBatteryGrade.C => Resource.Drawable.ic_ev_battery_health_good_large,
+            EVBatteryGrade.D => Resource.Drawable.ic_ev_battery_health_fair_large,
+            EVBatteryGrade.E => Resource.Drawable.ic_ev_battery_health_poor_large,
+            EVBatteryGrade.X => Resource.Drawable.ic_ev_battery_health_faulty_large,
+            EVBatteryGrade.Ungraded => Resource.Drawable.ic_ev_battery_health_not_tested_large,
             _ => Resource.Drawable.ic_ev_battery_health_not_tested_large,
         };
     }
@@ -34,13 +34,13 @@ public static class VehicleDetailsEVBatteryExtensions
     {
         var id = grade switch
         {
-            EVBatteryGrade.Excellent => Resource.Color.VehicleEVHealthBatteryExcellentColor,
-            EVBatteryGrade.VeryGood => Resource.Color.VehicleEVHealthBatteryVeryGoodColor,
-            EVBatteryGrade.Good => Resource.Color.VehicleEVHealthBatteryGoodColor,
-            EVBatteryGrade.Fair => Resource.Color.VehicleEVHealthBatteryFairColor,
-            EVBatteryGrade.Poor => Resource.Color.VehicleEVHealthBatteryPoorColor,
-            EVBatteryGrade.HighVoltageMalfunctioned => Resource.Color.VehicleEVHealthBatteryHVMalfunctionedColor,
-            EVBatteryGrade.NotTested => Resource.Color.VehicleEVHealthBatteryNotTestedColor,
+            EVBatteryGrade.A => Resource.Color.VehicleEVHealthBatteryExcellentColor,
+            EVBatteryGrade.B => Resource.Color.VehicleEVHealthBatteryVeryGoodColor,
+            EVBatteryGrade.C => Resource.Color.VehicleEVHealthBatteryGoodColor,
+            EVBatteryGrade.D => Resource.Color.VehicleEVHealthBatteryFairColor,
+            EVBatteryGrade.E => Resource.Color.VehicleEVHealthBatteryPoorColor,
+            EVBatteryGrade.X => Resource.Color.VehicleEVHealthBatteryHVMalfunctionedColor,
+            EVBatteryGrade.Ungraded => Resource.Color.VehicleEVHealthBatteryNotTestedColor,
             _ => Resource.Color.VehicleEVHealthBatteryNotTestedColor,
         };
 

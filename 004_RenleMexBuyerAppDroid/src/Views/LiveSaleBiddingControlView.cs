@@ -116,8 +116,8 @@ namespace RenleMex.BuyerApp.Droid.Views
 
         private void UpdateSlidingControlTextColor()
         {
-            // Only the Positive value gets the green colour; any other value falls back to white.
-            if (_viewModel.SlidingControlBottomTextColor == SlidingControlBottomTextColor.Positive)
+            // Only the HighestBidder value gets the green colour; any other value falls back to white.
+            if (_viewModel.SlidingControlBottomTextColor == SlidingControlBottomTextColor.HighestBidder)
             {
                 _placeBidButton.BottomTextColor = Context.GetColorCompat(Resource.Color.enabled_green);
             }

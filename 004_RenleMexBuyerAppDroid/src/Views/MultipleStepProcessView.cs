@@ -181,12 +181,12 @@ namespace RenleMex.BuyerApp.Droid.Views
                     StepperPastIcon.SetBounds((int)_indicators[i] - StepperPastIcon.IntrinsicWidth / 2, LineYCoordinate - StepperPastIcon.IntrinsicHeight / 2, (int)_indicators[i] + StepperPastIcon.IntrinsicWidth / 2, LineYCoordinate + StepperPastIcon.IntrinsicHeight / 2);
                     StepperPastIcon.Draw(canvas);
                 }
-                else if (_viewModel.Steps[i].CurrentStepState == StepViewModel.StepState.Current)
+                else if (_viewModel.Steps[i].CurrentStepState == StepViewModel.StepState.Present)
                 {
                     StepperPresentIcon.SetBounds((int)_indicators[i] - StepperPresentIcon.IntrinsicWidth / 2, LineYCoordinate - StepperPresentIcon.IntrinsicHeight / 2, (int)_indicators[i] + StepperPresentIcon.IntrinsicWidth / 2, LineYCoordinate + StepperPresentIcon.IntrinsicHeight / 2);
                     StepperPresentIcon.Draw(canvas);
                 }
-                else if (_viewModel.Steps[i].CurrentStepState == StepViewModel.StepState.Next)
+                else if (_viewModel.Steps[i].CurrentStepState == StepViewModel.StepState.Future)
                 {
                     StepperFutureIcon.SetBounds((int)_indicators[i] - StepperFutureIcon.IntrinsicWidth / 2, LineYCoordinate - StepperFutureIcon.IntrinsicHeight / 2, (int)_indicators[i] + StepperFutureIcon.IntrinsicWidth / 2, LineYCoordinate + StepperFutureIcon.IntrinsicHeight / 2);
                     StepperFutureIcon.Draw(canvas);
@@ -234,12 +234,12 @@ namespace RenleMex.BuyerApp.Droid.Views
                 // steps may have changed them.
                 _stepTextPaint.Color = Context.GetColorCompat(Resource.Color.stepLabelColor);
                 _stepTextPaint.SetTypeface(Typeface.Create("sans-serif-medium", TypefaceStyle.Normal));
-                if (_viewModel.Steps[i].CurrentStepState == StepViewModel.StepState.Current)
+                if (_viewModel.Steps[i].CurrentStepState == StepViewModel.StepState.Present)
                 {
                     _stepTextPaint.SetTypeface(Typeface.Create(Typeface.Default, TypefaceStyle.Bold));
                 }
 
-                if (_viewModel.Steps[i].CurrentStepState == StepViewModel.StepState.Next)
+                if (_viewModel.Steps[i].CurrentStepState == StepViewModel.StepState.Future)
                 {
                     _stepTextPaint.SetTypeface(Typeface.Create(Typeface.Default, TypefaceStyle.Bold));
                     _stepTextPaint.Color = Context.GetColorCompat(Resource.Color.activeSectionColor);

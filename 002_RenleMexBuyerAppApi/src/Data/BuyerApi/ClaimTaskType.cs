@@ -24,5 +24,11 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi
         Survey = 6,
         Unknown = 7,
         AdminCallRequired = 8,
+        LinkToPage = 9,
+        UploadDocument = 10,
+        NRCCreatedMessage = 11,
+        NRCViewCreatedMessage = 12,
+        NRCOfferAcceptedMessage = 13,
+        NRCOfferRejectedMessage = 14,
     }
 }

@@ -228,7 +228,11 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Claims
             NoContactRequired = 0,
             ContactRequired = 1,
             Rejected = 2,
-            Accepted = 3
+            Accepted = 3,
+            ATG = 4,
+            Info = 5,
+            OnHold = 6,
+            TDR = 7
         }
     }
 }

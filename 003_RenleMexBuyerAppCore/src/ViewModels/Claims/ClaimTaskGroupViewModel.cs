@@ -22,7 +22,11 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Claims
             Default,
             ContactRequired,
             Completed,
-            Rejected
+            Rejected,
+            ATG,
+            Info,
+            OnHold,
+            TDR
         }
 
         ClaimTaskGroup _claimTaskGroup;

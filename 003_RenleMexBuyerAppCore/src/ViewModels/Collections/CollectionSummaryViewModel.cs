@@ -52,6 +52,10 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Collections
             Driver,
             SingleTransporter,
             MultiTransporter,
+            Collection,
+            Delivery,
+            Drop,
+            Transport,
         }
 
         private const string CollectionSummaryScreenName = "collections:book-a-collection:summary";

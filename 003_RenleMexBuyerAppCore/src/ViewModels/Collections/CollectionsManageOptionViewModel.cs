@@ -58,7 +58,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Collections
 
         public enum Type
         {
-            Edit, Cancel, View
+            Edit, Cancel, View, Collection, Bid, PlaceBid
         }
     }
 }

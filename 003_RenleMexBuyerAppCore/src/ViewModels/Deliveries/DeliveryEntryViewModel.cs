@@ -14,7 +14,11 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Deliveries
             Requested,
             Scheduled,
             Delivered,
-            Cancelled
+            Cancelled,
+            EntryPoint,
+            Destination,
+            Vehicle,
+            FolderDelivery
         }
 
         public Type EntryType { get; private set; }

@@ -60,7 +60,17 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Deliveries
             Delayed,
             Delivered,
             Cancelled,
-            Unknown
+            Unknown,
+            Unallocated,
+            Available,
+            Failed,
+            Booked,
+            Issue,
+            UkBuyerCollection,
+            UkGoRoute,
+            TakenAway,
+            InTransit,
+            Loaded
         }
 
         /// <summary>

@@ -8,5 +8,7 @@ public enum VehicleTypeFilter
 	Car,
 	Lcv,
 	Motorbike,
-	CaravanAndMotorhome
+	CaravanAndMotorhome,
+	Van,
+	Hgv
 }

@@ -8,5 +8,7 @@ public enum ReserveStatusViewModel
 	Unknown,
 	ReserveNotMet,
 	ApproachingReserve,
-	ReserveMet
+	ReserveMet,
+	Reserve,
+	RoadsideReserve
 }

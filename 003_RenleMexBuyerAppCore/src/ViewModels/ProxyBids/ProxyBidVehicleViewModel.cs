@@ -221,7 +221,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProxyBids
             Neutral,
             InProgress,
             Suspended,
-            Unknown
+            Unknown, AboveReserve, MaximumBid, MinimumBid
         }
 
         public interface IProxyBidVehicleViewModelListener

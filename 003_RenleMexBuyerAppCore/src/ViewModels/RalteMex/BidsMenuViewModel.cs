@@ -85,7 +85,10 @@ namespace RenleMex.BuyerApp.Core.ViewModels.RalteMex
             /// Explicit values keep the numbering stable if the members are reordered.
             /// </summary>
             Proxy = 0,
-            Provisional = 1
+            Provisional = 1,
+            MarketingInfo = 2,
+            Bids = 3,
+            None = 4
         }
 
     }

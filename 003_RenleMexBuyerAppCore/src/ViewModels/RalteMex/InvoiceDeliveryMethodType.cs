@@ -6,5 +6,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.RalteMex;
 public enum InvoiceDeliveryMethodType
 {
 	Delivery,
-	Collection
+	Collection,
+	EmailInvoice,
+	PostInvoice
 }

@@ -22,7 +22,15 @@ namespace RenleMex.BuyerApp.Core.ViewModels.RalteMex
             Paid,
             Processing,
             Failed,
-            Unknown
+            Unknown,
+            Local,
+            Vat,
+            Export,
+            Scrap,
+            Margin,
+            Provisional,
+            Complete,
+            Purchase
         }
 
         public interface IPurchaseCellListener

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using RenleMex.BuyerApp.Api.Data.BuyerApi;
@@ -8,6 +9,7 @@ using RenleMex.BuyerApp.Core.Collections;
 using RenleMex.BuyerApp.Core.Resx;
 using RenleMex.BuyerApp.Core.Services;
 using RenleMex.BuyerApp.Core.ViewModels.Filters;
+using GalaSoft.MvvmLight.Command;
 
 namespace RenleMex.BuyerApp.Core.ViewModels.RalteMex
 {
@@ -24,6 +26,25 @@ namespace RenleMex.BuyerApp.Core.ViewModels.RalteMex
             public override bool ShouldDisplayTotalCount => false;
         }
 
+        /// <summary>
+        /// Input of the date-range bottom sheet (PurchasesFilterFragment): the ranges offered and
+        /// the key of the selected one.
+        /// </summary>
+        public class Input
+        {
+            public List<Facet> DateRanges { get; set; }
+
+            public string SelectedDateRangeKey { get; set; }
+        }
+
+        /// <summary>
+        /// Host of the date-range bottom sheet; Done hands it the key of the selected range.
+        /// </summary>
+        public new interface INavigationService
+        {
+            void DismissScreenWithSelection(string dateRange);
+        }
+
         private IRalteMexService _ralteMexService;
         protected override string ScreenType => "My_purchases";
 
@@ -33,7 +54,32 @@ namespace RenleMex.BuyerApp.Core.ViewModels.RalteMex
             _ralteMexService = ralteMexService;
         }
 
-        private PurchasesFilterInput CastInput => Input as PurchasesFilterInput;
+        /// <summary>
+        /// The bottom sheet lists the date ranges in one group; tapping a range selects it alone.
+        /// </summary>
+        public PurchasesFilterViewModel(IRalteMexService ralteMexService, Input input, IAnalyticsLogger analyticsLogger)
+            : this(ralteMexService, new PurchasesFilterInput { DateRanges = input.DateRanges, SelectedDateRangeKey = input.SelectedDateRangeKey }, analyticsLogger)
+        {
+            var dateRanges = new ObservableGroupCollection<PurchasesFilterGroupViewModel, PurchasesFilterCellViewModel>(
+                new PurchasesFilterGroupViewModel { Name = AppResources.DateRangeButtonTitle });
+            input.DateRanges?.ForEach(it => dateRanges.Add(new PurchasesFilterCellViewModel(it) { IsSelected = it.Key == input.SelectedDateRangeKey }));
+            Facets.Add(dateRanges);
+
+            FilterTappedCommand = new RelayCommand<PurchasesFilterCellViewModel>(tapped => dateRanges.ToList().ForEach(it => it.IsSelected = it == tapped));
+            DoneCommand = new RelayCommand(() => NavigationService?.DismissScreenWithSelection(dateRanges.FirstOrDefault(it => it.IsSelected)?.Value));
+        }
+
+        public new INavigationService NavigationService { get; set; }
+
+        public ObservableCollection<ObservableGroupCollection<PurchasesFilterGroupViewModel, PurchasesFilterCellViewModel>> Facets { get; } = new();
+
+        public string DoneButtonText => AppResources.Done;
+
+        public RelayCommand<PurchasesFilterCellViewModel> FilterTappedCommand { get; }
+
+        public RelayCommand DoneCommand { get; }
+
+        private PurchasesFilterInput CastInput => base.Input as PurchasesFilterInput;
 
         /// <summary>
         /// Each factory passes CurrentDateRange.Key so the sub-screen fetches facet items scoped to

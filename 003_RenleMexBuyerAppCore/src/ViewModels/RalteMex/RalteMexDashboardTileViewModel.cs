@@ -15,7 +15,13 @@ public class RalteMexDashboardTileViewModel
         Deliveries,
         Claims,
         Bids,
-        Sundry
+        Sundry,
+        AccountBalance,
+        NotificationsAndAlerts,
+        Payment,
+        Reporting,
+        Settings,
+        SupportOptions
     }
     public Type TileType { get; private set; }
     public string TileTitle { get; private set; }

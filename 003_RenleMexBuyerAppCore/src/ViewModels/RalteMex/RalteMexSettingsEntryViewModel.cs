@@ -14,7 +14,11 @@ public class RalteMexSettingsEntryViewModel
         HelpAndSupport,
         AppTutorial,
         Feedback,
-        AccountManagement
+        AccountManagement,
+        PaymentFees,
+        UserSecurity,
+        AppPreferences,
+        Appearance
     }
 
     public Type EntryType { get; private set; }

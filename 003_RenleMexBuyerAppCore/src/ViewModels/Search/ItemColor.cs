@@ -5,6 +5,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
         Red,
         Amber,
         Green,
+        Grey,
     }
 }
 namespace RenleMex.BuyerApp.Core.ViewModels.Search

@@ -27,7 +27,11 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
             Default,
             BidNow,
             BuyNow,
-            EAuction
+            EAuction,
+            LiveOnlineBuyNow,
+            Online,
+            PreBid,
+            Live
         }
 
         /// <summary>

@@ -12,5 +12,7 @@ public enum Grade
 	Three,
 	Four,
 	Five,
-	RetailReady
+	RetailReady,
+	CategoryZ,
+	CategoryX
 }

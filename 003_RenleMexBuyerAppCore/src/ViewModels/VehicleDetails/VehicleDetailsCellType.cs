@@ -13,5 +13,6 @@ public enum VehicleDetailsCellType
 	ProxyBidding,
 	Note,
 	Details,
-	Equipment
+	Equipment,
+	MileageAndPricing
 }

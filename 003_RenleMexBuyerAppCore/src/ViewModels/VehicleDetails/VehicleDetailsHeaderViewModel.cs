@@ -9,5 +9,9 @@ public enum VehicleDetailsHeaderViewModel
 	TimelineNow,
 	TimelineNear,
 	TimelineFar,
-	Unknown
+	Unknown,
+	Preview,
+	SoldLot,
+	NoBidLot,
+	BelowReserveLot
 }

@@ -8,5 +8,9 @@ public enum TimelineLotStatusViewModel
 	Now,
 	Near,
 	Far,
-	Unknown
+	Unknown,
+	SoldLot,
+	NoBidLot,
+	BelowReserveLot,
+	Live
 }

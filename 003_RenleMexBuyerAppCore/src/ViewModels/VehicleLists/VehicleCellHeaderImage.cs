@@ -7,5 +7,8 @@ public enum VehicleCellHeaderImage
 {
 	Auction,
 	Clock,
-	Calendar
+	Calendar,
+	Live,
+	BelowReserve,
+	NoBid
 }

@@ -134,9 +134,9 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Catalogues
 
         private void HandleSnackbarViewState()
         {
-            // The Hidden state only slides the container away and leaves the last message in place
+            // The Dismissed state only slides the container away and leaves the last message in place
             // for the next show.
-            if (ViewModel.SnackBarViewState == AuctionCentreViewModel.SnackbarViewState.Hidden)
+            if (ViewModel.SnackBarViewState == AuctionCentreViewModel.SnackbarViewState.Dismissed)
             {
                 _errorSlidingContainer.HideAnimated();
             }
@@ -144,12 +144,12 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Catalogues
             {
                 _snackbarView.SetIconResource(Resource.Drawable.ic_error);
                 _snackbarView.Message = ViewModel.SnackbarReconnectingMessage;
-                // The retry button appears only in the Disconnected state, which is also the only
+                // The retry button appears only in the Error state, which is also the only
                 // state that sets the retry command.
                 _snackbarView.RetryButtonVisibility = ViewStates.Gone;
                 _errorSlidingContainer.ShowAnimated();
             }
-            else if (ViewModel.SnackBarViewState == AuctionCentreViewModel.SnackbarViewState.Disconnected)
+            else if (ViewModel.SnackBarViewState == AuctionCentreViewModel.SnackbarViewState.Error)
             {
                 _snackbarView.SetIconResource(Resource.Drawable.ic_signal_failure);
                 _snackbarView.Message = ViewModel.SnackbarDisconnectedMessage;

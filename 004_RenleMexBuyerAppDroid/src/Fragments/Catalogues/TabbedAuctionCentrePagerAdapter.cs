@@ -26,9 +26,9 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Catalogues
             switch (position)
             {
                 case 0:
-                    return AuctionCentreSaleListFragment.NewInstance(SalesListType.Auctions);
+                    return AuctionCentreSaleListFragment.NewInstance(SalesListType.Today);
                 case 1:
-                    return AuctionCentreSaleListFragment.NewInstance(SalesListType.Promotions);
+                    return AuctionCentreSaleListFragment.NewInstance(SalesListType.Tomorrow);
                 default:
                     return null;
             }

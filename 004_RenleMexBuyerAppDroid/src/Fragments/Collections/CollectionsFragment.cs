@@ -172,7 +172,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Collections
         }
 
         /// <summary>
-        /// The tab count follows Tabs, but CreateFragment only knows the Elligible and Booked
+        /// The tab count follows Tabs, but CreateFragment only knows the EligibleForCollection and Booked
         /// positions.
         /// </summary>
         public override int ItemCount => _viewModel.Tabs.Length;
@@ -183,7 +183,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Collections
             {
                 // Positions map directly to CollectionsType values, so the enum order must match
                 // the tab order.
-                case (int)CollectionsType.Elligible:
+                case (int)CollectionsType.EligibleForCollection:
                     return ElligibleVehiclesFragment.NewInstance();
                 case (int)CollectionsType.Booked:
                     return BookedVehiclesFragment.NewInstance();

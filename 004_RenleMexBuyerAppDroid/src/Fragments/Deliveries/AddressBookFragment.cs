@@ -50,7 +50,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Deliveries
 		/// </summary>
 		public void CancelAddAddress()
 		{
-			if (OpeningReason == Reason.AddAddress)
+			if (OpeningReason == Reason.CreateAddress)
 			{
 				Dismiss();
 			}
@@ -107,7 +107,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Deliveries
 			AndroidX.Fragment.App.Fragment childFragment = OpeningReason switch
 			{
 				Reason.SelectAddress => SelectAddressFragment.NewInstance(_input),
-				Reason.AddAddress => AddAddressFragment.NewInstance(_input),
+				Reason.CreateAddress => AddAddressFragment.NewInstance(_input),
 				_ => null
 			};
 

@@ -359,7 +359,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Sundry
 					_viewAnimator.SetDisplayedChildById(2131297379);
 					break;
 
-				case ViewState.State.Loaded:
+				case ViewState.State.Content:
 					_viewAnimator.SetDisplayedChildById(2131297829);
 					break;
 			}

@@ -168,7 +168,7 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.Bids
             _mechanicalReportBreakdown.Visibility = _viewModel.ShouldDisplayMechanicalReportBreakdown ? ViewStates.Visible : ViewStates.Gone;
             _mechanicalReportGenericIcon.Visibility = _viewModel.ShouldDisplayMechanicalReportBreakdown ? ViewStates.Gone : ViewStates.Visible;
             // The generic icon is set here in every case, so it is already right when the status
-            // is neither Active nor NotSuccessful and SetupReportVisibility changes nothing.
+            // is neither Active nor Unsuccessful and SetupReportVisibility changes nothing.
             var mechanicalReportIconId = _viewModel.HasMechanicalReport ? Resource.Drawable.ic_report_available : Resource.Drawable.ic_report_unavailable;
             _mechanicalReportGenericIcon.SetImageResource(mechanicalReportIconId);
             
@@ -185,12 +185,12 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.Bids
         }
         
         /// <summary>
-        /// Only Active and NotSuccessful change the layout. Any other status keeps the section
+        /// Only Active and Unsuccessful change the layout. Any other status keeps the section
         /// visibility and card colour from the row's previous item.
         /// </summary>
         private void SetupReportVisibility()
         {
-            // Active shows the reports on a white card; NotSuccessful hides them and shows the
+            // Active shows the reports on a white card; Unsuccessful hides them and shows the
             // unsuccessful message on a red card.
             if (_viewModel.ProvisionalBidStatus.Equals(BidStatus.Active))
             {
@@ -199,7 +199,7 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.Bids
                 _provisionalBidCard.SetBackgroundColor(ItemView.Context.GetColorCompat(Resource.Color.colorWhite));
                 ConfigureReportBreakdown();
             }
-            else if (_viewModel.ProvisionalBidStatus.Equals(BidStatus.NotSuccessful))
+            else if (_viewModel.ProvisionalBidStatus.Equals(BidStatus.Unsuccessful))
             {
                 _reportsSection.Visibility = ViewStates.Gone;
                 _unsuccessfulBidLayout.Visibility = ViewStates.Visible;

@@ -89,10 +89,10 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.Claims
                                         _viewModel.ContactType.GetActionDrawableStart(Context),
                                         null, null, null);
 
-            // Email and Telephone open through a link on the button text, while LinkToPage and
+            // Email and Call open through a link on the button text, while LinkToPage and
             // UploadDocument run a command. Any other contact type gets text and icon but no
             // action.
-            if(_viewModel.ContactType == ClaimTaskType.Email || _viewModel.ContactType == ClaimTaskType.Telephone)
+            if(_viewModel.ContactType == ClaimTaskType.Email || _viewModel.ContactType == ClaimTaskType.Call)
             {
                 _taskActionButton.AddLink(_viewModel.ContactRequiredActionTitle, _viewModel.ContactRequiredAction);
             }

@@ -36,7 +36,7 @@ public class MapActionViewHolder
         // Only Call actions are enabled or disabled here, depending on whether the device can
         // place calls. It sets Enabled on the title and not on the row, so the row still takes
         // taps.
-        if (viewModel.ActionType == CollectionSummaryMapActionViewModel.Type.Call)
+        if (viewModel.ActionType == CollectionSummaryMapActionViewModel.Type.PhoneCall)
             _actionTitleTextView.Enabled = RootView?.Context is Activity activity && activity.CanMakePhoneCalls();
     }
 

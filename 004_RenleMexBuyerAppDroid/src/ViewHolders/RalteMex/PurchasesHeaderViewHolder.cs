@@ -21,7 +21,7 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.RalteMex
 
         public void Bind(PurchasesViewModel viewModel)
         {
-            _purchasesCountTextView.Text = viewModel.PurchasedVehiclesNumber;
+            _purchasesCountTextView.Text = viewModel.PurchasedVehiclesCountHeader;
         }
 
         public void Bind(DeliveryVehiclesViewModel viewModel)

@@ -106,7 +106,7 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.VehicleLists
         {
             // The waiting-lots section shows only for an empty timeline or one with lots; every
             // other state hides it.
-            if (_viewModel.FooterState == FooterState.EmptyTimeline || _viewModel.FooterState == FooterState.TimelineHasLots)
+            if (_viewModel.FooterState == FooterState.NoAvailableVehiclesAndLotsWaiting || _viewModel.FooterState == FooterState.AvailableVehiclesAndLotsWaiting)
             {
                 _lotsWaitingSection.Visibility = ViewStates.Visible;
             }

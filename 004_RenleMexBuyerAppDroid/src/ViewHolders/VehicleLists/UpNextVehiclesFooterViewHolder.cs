@@ -100,19 +100,19 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.VehicleLists
             // visibility unchanged.
             switch (_viewModel.FooterState)
             {
-                case FooterState.LoadingState:
+                case FooterState.NoAvailableVehiclesAndNoLotsWaiting:
                     _lotsWaitingSection.Visibility = ViewStates.Gone;
                     _noAvailableVehiclesTextView.Visibility = ViewStates.Visible;
                     break;
-                case FooterState.LotsWaitingState:
+                case FooterState.NoAvailableVehiclesAndLotsWaiting:
                     _lotsWaitingSection.Visibility = ViewStates.Visible;
                     _noAvailableVehiclesTextView.Visibility = ViewStates.Visible;
                     break;
-                case FooterState.NoVehiclesState:
+                case FooterState.AvailableVehiclesAndNoLotsWaiting:
                     _lotsWaitingSection.Visibility = ViewStates.Gone;
                     _noAvailableVehiclesTextView.Visibility = ViewStates.Gone;
                     break;
-                case FooterState.LotsWaitingOnlyState:
+                case FooterState.AvailableVehiclesAndLotsWaiting:
                     _lotsWaitingSection.Visibility = ViewStates.Visible;
                     _noAvailableVehiclesTextView.Visibility = ViewStates.Gone;
                     break;
