@@ -1,17 +1,192 @@
-// Stand-in for Android.App.Activity and Application (see stubs/Android/README.md).
+// Stand-in for Android.App.Activity and Application: lifecycles run by the stand-in device's task stack (see stubs/Android/README.md).
 using Android.Content;
+using Android.Content.PM;
+using Android.OS;
 using Android.Runtime;
 
 namespace Android.App
 {
     public partial class Activity : ContextWrapper
     {
+        internal const int Destroyed = 0, Created = 1, Started = 2, Resumed = 3;
+
+        int _state = -1;
+        bool _stopped;
+
         public Activity()
         {
         }
 
         protected Activity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
+        }
+
+        public virtual Intent Intent { get; set; }
+
+        public Application Application => Device.Application;
+
+        public virtual string Title { get; set; }
+
+        public bool IsFinishing { get; private set; }
+
+        public bool IsDestroyed { get; private set; }
+
+        internal Activity Caller { get; set; }
+
+        internal int RequestCode { get; set; } = -1;
+
+        internal Result ResultCode { get; private set; } = Result.Canceled;
+
+        internal Intent ResultData { get; private set; }
+
+        protected virtual void OnCreate(Bundle savedInstanceState)
+        {
+        }
+
+        protected virtual void OnRestart()
+        {
+        }
+
+        protected virtual void OnStart()
+        {
+        }
+
+        protected virtual void OnResume()
+        {
+        }
+
+        protected virtual void OnPostResume()
+        {
+        }
+
+        protected virtual void OnPause()
+        {
+        }
+
+        protected virtual void OnStop()
+        {
+        }
+
+        protected virtual void OnDestroy()
+        {
+        }
+
+        protected virtual void OnNewIntent(Intent intent)
+        {
+        }
+
+        protected virtual void OnSaveInstanceState(Bundle outState)
+        {
+        }
+
+        protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+        }
+
+        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults)
+        {
+        }
+
+        /// <summary>The back key; by default finishes the activity.</summary>
+        public virtual void OnBackPressed() => Finish();
+
+        public virtual void Finish()
+        {
+            if (IsFinishing)
+                return;
+            IsFinishing = true;
+            Device.Finish(this);
+        }
+
+        public void SetResult(Result resultCode) => SetResult(resultCode, null);
+
+        public void SetResult(Result resultCode, Intent data)
+        {
+            ResultCode = resultCode;
+            ResultData = data;
+        }
+
+        public override void StartActivity(Intent intent) => StartActivityForResult(intent, -1);
+
+        public virtual void StartActivityForResult(Intent intent, int requestCode) => Device.StartActivity(this, intent, this, requestCode);
+
+        /// <summary>Every permission is granted: the result is posted with each one granted.</summary>
+        public void RequestPermissions(string[] permissions, int requestCode) =>
+            new Handler(Looper.MainLooper).Post(() => OnRequestPermissionsResult(requestCode, permissions, permissions.Select(_ => Permission.Granted).ToArray()));
+
+        public void RunOnUiThread(Action action)
+        {
+            if (Looper.MainLooper.IsCurrentThread)
+                action();
+            else
+                new Handler(Looper.MainLooper).Post(action);
+        }
+
+        public void SetFinishOnTouchOutside(bool finish)
+        {
+        }
+
+        /// <summary>No animation runs on the stand-in; transitions are ignored.</summary>
+        public void OverridePendingTransition(int enterAnim, int exitAnim)
+        {
+        }
+
+        public virtual void OverrideActivityTransition(OverrideTransition overrideType, int enterAnim, int exitAnim)
+        {
+        }
+
+        internal int State => _state;
+
+        internal void Pause()
+        {
+            if (_state == Resumed)
+                MoveTo(Started);
+        }
+
+        internal void PerformCreate()
+        {
+            OnCreate(null);
+            _state = Created;
+        }
+
+        internal void NewIntent(Intent intent) => OnNewIntent(intent);
+
+        internal void DeliverResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
+
+        /// <summary>Runs the lifecycle callbacks from the current state to the target one.</summary>
+        internal void MoveTo(int target)
+        {
+            while (_state != target && _state > Destroyed)
+            {
+                switch (_state)
+                {
+                    case Created when target > Created:
+                        if (_stopped)
+                            OnRestart();
+                        OnStart();
+                        _state = Started;
+                        break;
+                    case Started when target > Started:
+                        OnResume();
+                        OnPostResume();
+                        _state = Resumed;
+                        break;
+                    case Resumed:
+                        OnPause();
+                        _state = Started;
+                        break;
+                    case Started:
+                        OnStop();
+                        _stopped = true;
+                        _state = Created;
+                        break;
+                    default:
+                        OnDestroy();
+                        IsDestroyed = true;
+                        _state = Destroyed;
+                        break;
+                }
+            }
         }
     }
 
@@ -24,5 +199,25 @@ namespace Android.App
         protected Application(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
+
+        /// <summary>The application context: the app's Application once the host started it.</summary>
+        public static Android.Content.Context Context => Device.Application;
+
+        public virtual void OnCreate()
+        {
+        }
+    }
+
+    public enum Result
+    {
+        Canceled = 0,
+        FirstUser = 1,
+        Ok = -1,
+    }
+
+    public enum OverrideTransition
+    {
+        Open = 0,
+        Close = 1,
     }
 }

@@ -1,10 +1,22 @@
 // Stand-in for Android.Content.Context and ContextWrapper (see stubs/Android/README.md).
+using Android.App;
+using Android.Content.PM;
+using Android.Content.Res;
+using Android.OS;
 using Android.Runtime;
 
 namespace Android.Content
 {
     public abstract partial class Context : Java.Lang.Object
     {
+        public const string ActivityService = "activity";
+        public const string ClipboardService = "clipboard";
+        public const string InputMethodService = "input_method";
+        public const string LayoutInflaterService = "layout_inflater";
+        public const string NotificationService = "notification";
+
+        static readonly Resources.Theme AppTheme = new Resources.Theme();
+
         protected Context()
         {
         }
@@ -12,6 +24,30 @@ namespace Android.Content
         protected Context(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
+
+        public virtual Resources Resources => Resources.App;
+
+        public virtual Resources.Theme Theme => AppTheme;
+
+        /// <summary>The app's package: its assembly's name.</summary>
+        public virtual string PackageName => Resources.AppAssembly?.GetName().Name;
+
+        public virtual PackageManager PackageManager => PackageManager.Instance;
+
+        public virtual Context ApplicationContext => Application.Context;
+
+        public virtual Looper MainLooper => Looper.MainLooper;
+
+        public virtual void StartActivity(Intent intent) => Device.StartActivity(this, intent, null, -1);
+
+        public virtual Java.Lang.Object GetSystemService(string name) => Device.GetSystemService(this, name);
+
+        /// <summary>Every permission is granted on the stand-in device.</summary>
+        public virtual Permission CheckSelfPermission(string permission) => Permission.Granted;
+
+        public string GetString(int resId) => Resources.GetString(resId);
+
+        public ColorStateList GetColorStateList(int id) => Resources.GetColorStateList(id, Theme);
     }
 
     public partial class ContextWrapper : Context
@@ -30,5 +66,17 @@ namespace Android.Content
         }
 
         public virtual Context BaseContext { get; private set; }
+
+        public override Resources Resources => BaseContext?.Resources ?? base.Resources;
+
+        public override Resources.Theme Theme => BaseContext?.Theme ?? base.Theme;
+
+        public override void StartActivity(Intent intent)
+        {
+            if (BaseContext != null)
+                BaseContext.StartActivity(intent);
+            else
+                base.StartActivity(intent);
+        }
     }
 }

@@ -1,0 +1,107 @@
+// Stand-in for Android.App.Dialog: a layer over the activity that the stand-in device lists while it shows (see stubs/Android/README.md).
+using Android.Content;
+using Android.OS;
+
+namespace Android.App
+{
+    public partial class Dialog : Java.Lang.Object, IDialogInterface
+    {
+        bool _created;
+        IDialogInterfaceOnDismissListener _dismissListener;
+        IDialogInterfaceOnCancelListener _cancelListener;
+
+        public Dialog(Context context) : this(context, 0)
+        {
+        }
+
+        public Dialog(Context context, int themeResId)
+        {
+            Context = context;
+        }
+
+        public Context Context { get; }
+
+        public bool IsShowing { get; private set; }
+
+        public bool Cancelable { get; private set; } = true;
+
+        /// <summary>The title set on the dialog, as the host reads it.</summary>
+        public string Title { get; private set; }
+
+        public event EventHandler ShowEvent;
+
+        public event EventHandler DismissEvent;
+
+        public event EventHandler CancelEvent;
+
+        protected virtual void OnCreate(Bundle savedInstanceState)
+        {
+        }
+
+        protected virtual void OnStart()
+        {
+        }
+
+        protected virtual void OnStop()
+        {
+        }
+
+        public virtual void SetTitle(string title) => Title = title;
+
+        public virtual void SetTitle(int titleId) => Title = Context.GetString(titleId);
+
+        public void SetCancelable(bool flag) => Cancelable = flag;
+
+        public void SetCanceledOnTouchOutside(bool cancel)
+        {
+        }
+
+        public void SetOnDismissListener(IDialogInterfaceOnDismissListener listener) => _dismissListener = listener;
+
+        public void SetOnCancelListener(IDialogInterfaceOnCancelListener listener) => _cancelListener = listener;
+
+        internal void Create()
+        {
+            if (_created)
+                return;
+            _created = true;
+            OnCreate(null);
+        }
+
+        public virtual void Show()
+        {
+            if (IsShowing)
+                return;
+            Create();
+            IsShowing = true;
+            Device.ShownDialogs.Add(this);
+            OnStart();
+            ShowEvent?.Invoke(this, EventArgs.Empty);
+        }
+
+        public virtual void Dismiss()
+        {
+            if (!IsShowing)
+                return;
+            IsShowing = false;
+            Device.ShownDialogs.Remove(this);
+            OnStop();
+            DismissEvent?.Invoke(this, EventArgs.Empty);
+            _dismissListener?.OnDismiss(this);
+        }
+
+        public virtual void Cancel()
+        {
+            CancelEvent?.Invoke(this, EventArgs.Empty);
+            _cancelListener?.OnCancel(this);
+            Dismiss();
+        }
+
+        /// <summary>The back key: cancels the dialog if it is cancelable.</summary>
+        public virtual void OnBackPressed()
+        {
+            if (Cancelable)
+                Cancel();
+        }
+    }
+}

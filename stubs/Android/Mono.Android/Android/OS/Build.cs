@@ -1,0 +1,24 @@
+// Stand-in for Android.OS.Build: the stand-in device's make and Android version (see stubs/Android/README.md).
+namespace Android.OS
+{
+    public partial class Build : Java.Lang.Object
+    {
+        public static string Manufacturer => "StandIn";
+
+        public static string Model => "StandIn Device";
+
+        public partial class VERSION : Java.Lang.Object
+        {
+            public static string Release => "14";
+
+            public static BuildVersionCodes SdkInt => BuildVersionCodes.UpsideDownCake;
+        }
+    }
+
+    public enum BuildVersionCodes
+    {
+        R = 30,
+        Tiramisu = 33,
+        UpsideDownCake = 34,
+    }
+}
