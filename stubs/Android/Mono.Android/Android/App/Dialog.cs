@@ -86,14 +86,21 @@ namespace Android.App
             IsShowing = false;
             Device.ShownDialogs.Remove(this);
             OnStop();
-            DismissEvent?.Invoke(this, EventArgs.Empty);
-            _dismissListener?.OnDismiss(this);
+            // As on a device, the dismiss listeners hear of it from the main queue, after what dismissed it.
+            new Handler(Looper.MainLooper).Post(() =>
+            {
+                DismissEvent?.Invoke(this, EventArgs.Empty);
+                _dismissListener?.OnDismiss(this);
+            });
         }
 
         public virtual void Cancel()
         {
-            CancelEvent?.Invoke(this, EventArgs.Empty);
-            _cancelListener?.OnCancel(this);
+            new Handler(Looper.MainLooper).Post(() =>
+            {
+                CancelEvent?.Invoke(this, EventArgs.Empty);
+                _cancelListener?.OnCancel(this);
+            });
             Dismiss();
         }
 
