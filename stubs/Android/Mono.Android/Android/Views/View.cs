@@ -1,26 +1,581 @@
 // Stand-in for Android.Views.View and ViewGroup (see stubs/Android/README.md).
 using Android.Content;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.OS;
 using Android.Runtime;
 using Android.Util;
+using Android.Views.Animations;
 
 namespace Android.Views
 {
+    /// <summary>
+    /// A node of the view tree: properties keep what is set, events are raised when what they
+    /// report happens (PerformClick raises Click, focus changes raise FocusChange ...). Measure,
+    /// layout and draw do no work of their own.
+    /// </summary>
     public partial class View : Java.Lang.Object
     {
+        public const int NoId = -1;
+
+        ViewStates _visibility;
+        bool _enabled = true;
+        Drawable _background;
+        Dictionary<int, Java.Lang.Object> _keyedTags;
+        readonly List<IOnLayoutChangeListener> _layoutChangeListeners = new List<IOnLayoutChangeListener>();
+
         public View(Context context) : this(context, null)
         {
         }
 
-        public View(Context context, IAttributeSet attrs)
+        public View(Context context, IAttributeSet attrs) : this(context, attrs, 0)
+        {
+        }
+
+        public View(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs, defStyleAttr, 0)
+        {
+        }
+
+        public View(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes)
         {
             Context = context;
+            Id = NoId;
         }
 
         protected View(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
+            Id = NoId;
         }
 
         public Context Context { get; private set; }
+
+        public virtual int Id { get; set; }
+
+        public virtual Java.Lang.Object Tag { get; set; }
+
+        public Java.Lang.Object GetTag(int key) => _keyedTags != null && _keyedTags.TryGetValue(key, out var tag) ? tag : null;
+
+        public void SetTag(int key, Java.Lang.Object tag) => (_keyedTags ??= new Dictionary<int, Java.Lang.Object>())[key] = tag;
+
+        public IViewParent Parent { get; internal set; }
+
+        public View RootView => Parent is View parent ? parent.RootView : this;
+
+        public virtual ViewStates Visibility
+        {
+            get => _visibility;
+            set
+            {
+                if (_visibility == value)
+                    return;
+                _visibility = value;
+                if (value != ViewStates.Visible && IsFocused)
+                    ClearFocus();
+            }
+        }
+
+        /// <summary>True when this view and every ancestor are visible.</summary>
+        public bool IsShown => Visibility == ViewStates.Visible && (Parent is not View parent || parent.IsShown);
+
+        public virtual bool Enabled
+        {
+            get => _enabled;
+            set
+            {
+                _enabled = value;
+                RefreshDrawableState();
+            }
+        }
+
+        public virtual bool Selected { get; set; }
+
+        public virtual bool Activated { get; set; }
+
+        public virtual bool Clickable { get; set; }
+
+        public virtual bool LongClickable { get; set; }
+
+        public virtual bool Focusable { get; set; }
+
+        public virtual bool FocusableInTouchMode { get; set; }
+
+        public virtual bool HapticFeedbackEnabled { get; set; } = true;
+
+        public virtual bool ClipToOutline { get; set; }
+
+        public virtual string ContentDescription { get; set; }
+
+        public virtual float Alpha { get; set; } = 1;
+
+        public virtual float Rotation { get; set; }
+
+        public virtual float TranslationX { get; set; }
+
+        public virtual float TranslationY { get; set; }
+
+        public virtual float ScaleX { get; set; } = 1;
+
+        public virtual float ScaleY { get; set; } = 1;
+
+        public virtual float Elevation { get; set; }
+
+        public float GetX() => Left + TranslationX;
+
+        public void SetX(float x) => TranslationX = x - Left;
+
+        public float GetY() => Top + TranslationY;
+
+        public void SetY(float y) => TranslationY = y - Top;
+
+        public virtual ViewGroup.LayoutParams LayoutParameters { get; set; }
+
+        public virtual Drawable Background
+        {
+            get => _background;
+            set => _background = value;
+        }
+
+        public void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
+
+        public virtual void SetBackgroundResource(int resid) => Background = resid == 0 ? null : new ResourceDrawable(resid);
+
+        public void SetBackgroundDrawable(Drawable background) => Background = background;
+
+        public int PaddingLeft { get; private set; }
+
+        public int PaddingTop { get; private set; }
+
+        public int PaddingRight { get; private set; }
+
+        public int PaddingBottom { get; private set; }
+
+        public int PaddingStart => PaddingLeft;
+
+        public int PaddingEnd => PaddingRight;
+
+        public virtual void SetPadding(int left, int top, int right, int bottom)
+        {
+            PaddingLeft = left;
+            PaddingTop = top;
+            PaddingRight = right;
+            PaddingBottom = bottom;
+        }
+
+        public virtual void SetPaddingRelative(int start, int top, int end, int bottom) => SetPadding(start, top, end, bottom);
+
+        public View FindViewById(int id) => id == NoId ? null : FindViewTraversal(id);
+
+        public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
+
+        public View FindViewWithTag(Java.Lang.Object tag) => FindViewWithTagTraversal(tag);
+
+        internal virtual View FindViewTraversal(int id) => Id == id ? this : null;
+
+        internal virtual View FindViewWithTagTraversal(Java.Lang.Object tag) => Equals(Tag, tag) ? this : null;
+
+        public static View Inflate(Context context, int resource, ViewGroup root) => LayoutInflater.From(context).Inflate(resource, root);
+
+        // Main thread
+
+        /// <summary>Runs the action on the main thread's queue (the host sets how until the Looper lands).</summary>
+        public static Action<Action, long> PostToMainThread { get; set; } = (action, delayMillis) => action();
+
+        public bool Post(Action action)
+        {
+            PostToMainThread(action, 0);
+            return true;
+        }
+
+        public bool PostDelayed(Action action, long delayMillis)
+        {
+            PostToMainThread(action, delayMillis);
+            return true;
+        }
+
+        // Click, long click, touch and keys
+
+        public event EventHandler Click;
+
+        public event EventHandler<LongClickEventArgs> LongClick;
+
+        public event EventHandler<TouchEventArgs> Touch;
+
+        public event EventHandler<KeyEventArgs> KeyPress;
+
+        public void SetOnClickListener(IOnClickListener listener)
+        {
+            _clickListener = listener;
+            Clickable = true;
+        }
+
+        IOnClickListener _clickListener;
+
+        /// <summary>A tap: raises Click (and the click listener) when the view is enabled; true when something handled it.</summary>
+        public virtual bool PerformClick()
+        {
+            if (!Enabled || (Click == null && _clickListener == null))
+                return false;
+            _clickListener?.OnClick(this);
+            Click?.Invoke(this, EventArgs.Empty);
+            return true;
+        }
+
+        public virtual bool CallOnClick() => PerformClick();
+
+        public virtual bool PerformLongClick()
+        {
+            if (!Enabled || LongClick == null)
+                return false;
+            var args = new LongClickEventArgs(true);
+            LongClick(this, args);
+            return args.Handled;
+        }
+
+        public virtual bool DispatchTouchEvent(MotionEvent e)
+        {
+            if (Touch != null && Enabled)
+            {
+                var args = new TouchEventArgs(true, e);
+                Touch(this, args);
+                if (args.Handled)
+                    return true;
+            }
+            return OnTouchEvent(e);
+        }
+
+        /// <summary>An up after a down on an enabled view is a tap.</summary>
+        public virtual bool OnTouchEvent(MotionEvent e)
+        {
+            if (e.Action == MotionEventActions.Up && Enabled)
+                return PerformClick();
+            return Clickable;
+        }
+
+        public virtual bool DispatchKeyEvent(KeyEvent e)
+        {
+            if (KeyPress != null)
+            {
+                var args = new KeyEventArgs(true, e.KeyCode, e);
+                KeyPress(this, args);
+                if (args.Handled)
+                    return true;
+            }
+            return e.Action == KeyEventActions.Down ? OnKeyDown(e.KeyCode, e) : OnKeyUp(e.KeyCode, e);
+        }
+
+        public virtual bool OnKeyDown(Keycode keyCode, KeyEvent e) => false;
+
+        public virtual bool OnKeyUp(Keycode keyCode, KeyEvent e) => false;
+
+        public virtual bool PerformHapticFeedback(FeedbackConstants feedbackConstant) => HapticFeedbackEnabled;
+
+        public virtual bool PerformHapticFeedback(FeedbackConstants feedbackConstant, FeedbackFlags flags) => true;
+
+        // Focus
+
+        public event EventHandler<FocusChangeEventArgs> FocusChange;
+
+        public bool IsFocused { get; private set; }
+
+        public virtual bool HasFocus => IsFocused;
+
+        public IBinder WindowToken => IsAttachedToWindow ? WindowBinder.Instance : null;
+
+        public bool RequestFocus()
+        {
+            if (!Enabled || Visibility != ViewStates.Visible)
+                return false;
+            if (IsFocused)
+                return true;
+            (RootView.FindFocus())?.ClearFocus();
+            SetFocused(true);
+            return true;
+        }
+
+        public virtual void ClearFocus()
+        {
+            if (IsFocused)
+                SetFocused(false);
+        }
+
+        public virtual View FindFocus() => IsFocused ? this : null;
+
+        void SetFocused(bool focused)
+        {
+            IsFocused = focused;
+            OnFocusChanged(focused, FocusSearchDirection.Forward, null);
+            FocusChange?.Invoke(this, new FocusChangeEventArgs(true, focused));
+        }
+
+        protected virtual void OnFocusChanged(bool gainFocus, FocusSearchDirection direction, Rect previouslyFocusedRect)
+        {
+        }
+
+        // Measure, layout and draw: kept sizes, no work
+
+        public int Left { get; private set; }
+
+        public int Top { get; private set; }
+
+        public int Right { get; private set; }
+
+        public int Bottom { get; private set; }
+
+        public int Width => Right - Left;
+
+        public int Height => Bottom - Top;
+
+        public int MeasuredWidth { get; private set; }
+
+        public int MeasuredHeight { get; private set; }
+
+        public virtual int MinimumHeight { get; set; }
+
+        public virtual int MinimumWidth { get; set; }
+
+        public event EventHandler<LayoutChangeEventArgs> LayoutChange;
+
+        public void AddOnLayoutChangeListener(IOnLayoutChangeListener listener) => _layoutChangeListeners.Add(listener);
+
+        public void RemoveOnLayoutChangeListener(IOnLayoutChangeListener listener) => _layoutChangeListeners.Remove(listener);
+
+        public void Measure(int widthMeasureSpec, int heightMeasureSpec) => OnMeasure(widthMeasureSpec, heightMeasureSpec);
+
+        protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) =>
+            SetMeasuredDimension(MeasureSpec.GetSize(widthMeasureSpec), MeasureSpec.GetSize(heightMeasureSpec));
+
+        protected void SetMeasuredDimension(int measuredWidth, int measuredHeight)
+        {
+            MeasuredWidth = measuredWidth;
+            MeasuredHeight = measuredHeight;
+        }
+
+        /// <summary>Places the view; when its bounds change, OnSizeChanged and the layout-change listeners hear of it.</summary>
+        public virtual void Layout(int l, int t, int r, int b)
+        {
+            int oldL = Left, oldT = Top, oldR = Right, oldB = Bottom;
+            var changed = l != oldL || t != oldT || r != oldR || b != oldB;
+            (Left, Top, Right, Bottom) = (l, t, r, b);
+            if (r - l != oldR - oldL || b - t != oldB - oldT)
+                OnSizeChanged(r - l, b - t, oldR - oldL, oldB - oldT);
+            OnLayout(changed, l, t, r, b);
+            if (!changed)
+                return;
+            foreach (var listener in _layoutChangeListeners.ToArray())
+                listener.OnLayoutChange(this, l, t, r, b, oldL, oldT, oldR, oldB);
+            LayoutChange?.Invoke(this, new LayoutChangeEventArgs(this, l, t, r, b, oldL, oldT, oldR, oldB));
+        }
+
+        protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom)
+        {
+        }
+
+        protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh)
+        {
+        }
+
+        public virtual void RequestLayout()
+        {
+        }
+
+        public virtual void ForceLayout()
+        {
+        }
+
+        public void Invalidate()
+        {
+        }
+
+        public void PostInvalidate()
+        {
+        }
+
+        public virtual void Draw(Canvas canvas) => OnDraw(canvas);
+
+        protected virtual void OnDraw(Canvas canvas)
+        {
+        }
+
+        public static int ResolveSize(int size, int measureSpec) => MeasureSpec.GetMode(measureSpec) == MeasureSpecMode.Unspecified ? size : Math.Min(size, MeasureSpec.GetSize(measureSpec));
+
+        public static int GetDefaultSize(int size, int measureSpec) => MeasureSpec.GetMode(measureSpec) == MeasureSpecMode.Unspecified ? size : MeasureSpec.GetSize(measureSpec);
+
+        // Drawable state
+
+        public int[] GetDrawableState() => OnCreateDrawableState(0);
+
+        public virtual int[] OnCreateDrawableState(int extraSpace) => new int[extraSpace];
+
+        protected static int[] MergeDrawableStates(int[] baseState, int[] additionalState)
+        {
+            var free = Array.IndexOf(baseState, 0);
+            if (free < 0)
+                free = baseState.Length;
+            Array.Copy(additionalState, 0, baseState, free, Math.Min(additionalState.Length, baseState.Length - free));
+            return baseState;
+        }
+
+        public void RefreshDrawableState() => DrawableStateChanged();
+
+        protected virtual void DrawableStateChanged()
+        {
+        }
+
+        // Window
+
+        public bool IsAttachedToWindow { get; private set; }
+
+        internal void DispatchAttachedToWindow(bool attached)
+        {
+            if (IsAttachedToWindow == attached)
+                return;
+            IsAttachedToWindow = attached;
+            if (attached)
+                OnAttachedToWindow();
+            else
+                OnDetachedFromWindow();
+            if (this is ViewGroup group)
+                foreach (var child in group.Children)
+                    child.DispatchAttachedToWindow(attached);
+        }
+
+        protected virtual void OnAttachedToWindow()
+        {
+        }
+
+        protected virtual void OnDetachedFromWindow()
+        {
+        }
+
+        protected virtual void OnFinishInflate()
+        {
+        }
+
+        internal void FinishInflate() => OnFinishInflate();
+
+        // Animation
+
+        ViewPropertyAnimator _animator;
+
+        public ViewPropertyAnimator Animate() => _animator ??= new ViewPropertyAnimator(this);
+
+        public Animation Animation { get; private set; }
+
+        /// <summary>Runs the animation at once: it jumps to its end and its listeners hear of it.</summary>
+        public void StartAnimation(Animation animation)
+        {
+            Animation = animation;
+            animation.RunToEnd();
+        }
+
+        public void ClearAnimation()
+        {
+            Animation?.Cancel();
+            Animation = null;
+        }
+
+        public override string ToString() => $"{GetType().Name}(id {Id})";
+
+        public partial interface IOnClickListener : IJavaObject
+        {
+            void OnClick(View v);
+        }
+
+        public partial interface IOnLayoutChangeListener : IJavaObject
+        {
+            void OnLayoutChange(View v, int left, int top, int right, int bottom, int oldLeft, int oldTop, int oldRight, int oldBottom);
+        }
+
+        public static partial class MeasureSpec
+        {
+            const int ModeMask = 3 << 30;
+
+            public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => (size & ~ModeMask) | ((int)mode & ModeMask);
+
+            public static MeasureSpecMode GetMode(int measureSpec) => (MeasureSpecMode)(measureSpec & ModeMask);
+
+            public static int GetSize(int measureSpec) => measureSpec & ~ModeMask;
+        }
+
+        public partial class LongClickEventArgs : EventArgs
+        {
+            public LongClickEventArgs(bool handled)
+            {
+                Handled = handled;
+            }
+
+            public bool Handled { get; set; }
+        }
+
+        public partial class TouchEventArgs : EventArgs
+        {
+            public TouchEventArgs(bool handled, MotionEvent e)
+            {
+                Handled = handled;
+                Event = e;
+            }
+
+            public bool Handled { get; set; }
+
+            public MotionEvent Event { get; private set; }
+        }
+
+        public partial class KeyEventArgs : EventArgs
+        {
+            public KeyEventArgs(bool handled, Keycode keyCode, KeyEvent e)
+            {
+                Handled = handled;
+                KeyCode = keyCode;
+                Event = e;
+            }
+
+            public bool Handled { get; set; }
+
+            public Keycode KeyCode { get; private set; }
+
+            public KeyEvent Event { get; private set; }
+        }
+
+        public partial class FocusChangeEventArgs : EventArgs
+        {
+            public FocusChangeEventArgs(bool hasFocus)
+            {
+                HasFocus = hasFocus;
+            }
+
+            public FocusChangeEventArgs(bool handled, bool hasFocus) : this(hasFocus)
+            {
+            }
+
+            public bool HasFocus { get; private set; }
+        }
+
+        public partial class LayoutChangeEventArgs : EventArgs
+        {
+            public LayoutChangeEventArgs(View v, int left, int top, int right, int bottom, int oldLeft, int oldTop, int oldRight, int oldBottom)
+            {
+                V = v;
+                (Left, Top, Right, Bottom, OldLeft, OldTop, OldRight, OldBottom) = (left, top, right, bottom, oldLeft, oldTop, oldRight, oldBottom);
+            }
+
+            public View V { get; private set; }
+
+            public int Left { get; private set; }
+
+            public int Top { get; private set; }
+
+            public int Right { get; private set; }
+
+            public int Bottom { get; private set; }
+
+            public int OldLeft { get; private set; }
+
+            public int OldTop { get; private set; }
+
+            public int OldRight { get; private set; }
+
+            public int OldBottom { get; private set; }
+        }
     }
 
     public abstract partial class ViewGroup : View

@@ -1,0 +1,32 @@
+// Stand-in for Android.Text's text-change event arguments (see stubs/Android/README.md).
+namespace Android.Text
+{
+    public partial class TextChangedEventArgs : EventArgs
+    {
+        public TextChangedEventArgs(IEnumerable<char> text, int start, int before, int after)
+        {
+            Text = text;
+            Start = start;
+            BeforeCount = before;
+            AfterCount = after;
+        }
+
+        public IEnumerable<char> Text { get; private set; }
+
+        public int Start { get; private set; }
+
+        public int BeforeCount { get; private set; }
+
+        public int AfterCount { get; private set; }
+    }
+
+    public partial class AfterTextChangedEventArgs : EventArgs
+    {
+        public AfterTextChangedEventArgs(IEditable editable)
+        {
+            Editable = editable;
+        }
+
+        public IEditable Editable { get; private set; }
+    }
+}
