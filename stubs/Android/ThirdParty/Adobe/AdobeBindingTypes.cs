@@ -1,0 +1,21 @@
+// Stand-in for the Adobe mobile SDK's callback and Target parameter types that the Target binding (005) and the app pass through.
+using Android.Runtime;
+
+namespace Com.Adobe.Marketing.Mobile
+{
+    public partial interface IAdobeCallback : IJavaObject
+    {
+        void Call(Java.Lang.Object p0);
+    }
+
+    public partial class TargetParameters : Java.Lang.Object
+    {
+        public TargetParameters()
+        {
+        }
+
+        protected TargetParameters(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+}
