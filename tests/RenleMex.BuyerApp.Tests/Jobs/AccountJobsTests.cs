@@ -146,7 +146,8 @@ namespace RenleMex.BuyerApp.Tests.Jobs
                 await Task.WhenAll(deletion, terms).WaitAsync(TimeSpan.FromSeconds(10));
 
                 Assert.Equal(AppFixture.Trader, Assert.Single(Since(mark, "GetPasswordAsync"))[0]);
-                Assert.Equal(1, renewed);
+                // The event is raised after the held requests are replayed, so it may come just after they finish.
+                await Jobs.Screen.Until(() => renewed == 1, "the renewal event");
                 Assert.NotEqual("expired", tokens.Token.Value);
                 Assert.True(Users.IsUserLoggedIn);
                 Assert.Equal(Trader.Name, Users.User.UserName);
