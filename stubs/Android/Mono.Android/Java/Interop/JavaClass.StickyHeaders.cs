@@ -26,7 +26,8 @@ namespace Java.Interop
         /// <summary>
         /// Adapter positions run section by section: the header (if the section has one), the
         /// items, then the footer (if it has one). A view type is the user type shifted left by
-        /// 8 bits over the base type (header, item or footer).
+        /// 8 bits over the base type (header, item or footer). The sections are counted again
+        /// when the item count is asked for and on each section notification.
         /// </summary>
         static void DefineStickyHeaders()
         {
@@ -43,7 +44,7 @@ namespace Java.Interop
             Define(Sectioning, $"onBindItemViewHolder.({Holders}ItemViewHolder;III)V", (self, a) => null);
             Define(Sectioning, $"onBindFooterViewHolder.({Holders}FooterViewHolder;II)V", (self, a) => null);
 
-            Define(Sectioning, "getItemCount.()I", (self, a) => Sections(self).Sum(s => s.Length));
+            Define(Sectioning, "getItemCount.()I", (self, a) => Rebuild(self).Sum(s => s.Length));
             Define(Sectioning, "getItemViewType.(I)I", (self, a) => ViewType(self, Locate(self, (int)a[0])));
             Define(Sectioning, "onCreateViewHolder.(Landroid/view/ViewGroup;I)Landroidx/recyclerview/widget/RecyclerView$ViewHolder;", (self, a) =>
             {
