@@ -11,19 +11,27 @@ namespace AndroidX.RecyclerView.Widget
     /// <summary>
     /// After SetAdapter and each notification it asks the adapter for ItemCount and the item view
     /// types, and keeps one bound view holder per item, in order, whose item views are its
-    /// children. No recycling, measuring or drawing: a holder leaves when its item does (or its
-    /// view type changes), and a full change reuses the holders by view type before creating more.
+    /// children. A notification marks the rows it touches; the next layout pass (posted to the
+    /// main thread) creates the rows that are new, binds the ones that changed and puts their
+    /// views in order. No recycling, measuring or drawing: a holder leaves when its item does,
+    /// and a whole change reuses the holders by view type before creating more.
     /// </summary>
     [Register("androidx/recyclerview/widget/RecyclerView", DoNotGenerateAcw = true)]
     public partial class RecyclerView : ViewGroup
     {
-        readonly List<ViewHolder> holders = new List<ViewHolder>();
+        sealed class Row
+        {
+            public ViewHolder Holder;
+            public bool Bound;
+        }
+
+        readonly List<Row> rows = new List<Row>();
         readonly List<ItemDecoration> decorations = new List<ItemDecoration>();
         readonly List<OnScrollListener> scrollListeners = new List<OnScrollListener>();
         Adapter adapter;
         LayoutManager layout;
         ItemAnimator animator = new DefaultItemAnimator();
-        bool updating, stale;
+        bool posted, layingOut, wholeChange;
 
         public RecyclerView(Context context) : base(context)
         {
@@ -41,6 +49,10 @@ namespace AndroidX.RecyclerView.Widget
         {
         }
 
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
+
+        public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new LayoutParams(Context, attrs);
+
         public virtual Adapter GetAdapter() => adapter;
 
         public virtual void SetAdapter(Adapter adapter)
@@ -50,8 +62,7 @@ namespace AndroidX.RecyclerView.Widget
                 this.adapter.RecyclerViews.Remove(this);
                 this.adapter.OnDetachedFromRecyclerView(this);
             }
-            holders.Clear();
-            RemoveAllViews();
+            rows.Clear();
             this.adapter = adapter;
             if (adapter != null)
             {
@@ -60,10 +71,6 @@ namespace AndroidX.RecyclerView.Widget
             }
             DataSetChanged();
         }
-
-        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
-
-        public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new LayoutParams(Context, attrs);
 
         public virtual LayoutManager GetLayoutManager() => layout;
 
@@ -89,12 +96,12 @@ namespace AndroidX.RecyclerView.Widget
 
         public virtual void ClearOnScrollListeners() => scrollListeners.Clear();
 
-        public virtual ViewHolder GetChildViewHolder(View child) => holders.FirstOrDefault(h => h.ItemView == child) ??
+        public virtual ViewHolder GetChildViewHolder(View child) => rows.FirstOrDefault(r => r.Holder?.ItemView == child)?.Holder ??
             throw new Java.Lang.IllegalArgumentException($"View {child} is not a direct child of {this}");
 
-        public virtual int GetChildAdapterPosition(View child) => holders.FindIndex(h => h.ItemView == child);
+        public virtual int GetChildAdapterPosition(View child) => rows.FindIndex(r => r.Holder?.ItemView == child);
 
-        public virtual ViewHolder FindViewHolderForAdapterPosition(int position) => position >= 0 && position < holders.Count ? holders[position] : null;
+        public virtual ViewHolder FindViewHolderForAdapterPosition(int position) => position >= 0 && position < rows.Count && rows[position].Bound ? rows[position].Holder : null;
 
         /// <summary>Every row is laid out, so scrolling to a position moves nothing; the scroll listeners hear of it.</summary>
         public virtual void ScrollToPosition(int position) => Scrolled(0, 0);
@@ -105,116 +112,104 @@ namespace AndroidX.RecyclerView.Widget
 
         void Scrolled(int dx, int dy) => scrollListeners.ToList().ForEach(l => l.OnScrolled(this, dx, dy));
 
-        internal void DataSetChanged() => Update(() =>
+        internal void DataSetChanged() => Change(() => wholeChange = true);
+
+        internal void ItemRangeChanged(int start, int count) => Change(() => rows.Skip(start).Take(count).ToList().ForEach(r => r.Bound = false));
+
+        internal void ItemRangeInserted(int start, int count) => Change(() => rows.InsertRange(Math.Min(start, rows.Count), Enumerable.Range(0, count).Select(_ => new Row())));
+
+        internal void ItemRangeRemoved(int start, int count) => Change(() => rows.RemoveRange(Math.Min(start, rows.Count), Math.Max(0, Math.Min(count, rows.Count - start))));
+
+        internal void ItemMoved(int from, int to) => Change(() =>
         {
-            var pool = holders.ToList();
-            holders.Clear();
-            RemoveAllViews();
-            for (int i = 0, count = adapter?.ItemCount ?? 0; i < count; i++)
+            var row = rows[from];
+            rows.RemoveAt(from);
+            rows.Insert(to, row);
+        });
+
+        /// <summary>Notes a change to the rows and posts a layout pass; a change told while a pass binds makes the next pass a whole one.</summary>
+        void Change(Action note)
+        {
+            if (layingOut)
+                wholeChange = true;
+            else
+                note();
+            if (!posted)
             {
-                var viewType = adapter.GetItemViewType(i);
-                var holder = pool.FirstOrDefault(h => h.ItemViewType == viewType);
-                pool.Remove(holder);
-                Insert(i, holder ?? Create(viewType));
+                posted = true;
+                Post(LayOut);
             }
-        });
+        }
 
-        internal void ItemRangeChanged(int start, int count) => Update(() =>
+        void LayOut()
         {
-            for (var i = start; i < start + count && i < holders.Count; i++)
-            {
-                var viewType = adapter.GetItemViewType(i);
-                if (holders[i].ItemViewType == viewType)
-                {
-                    Bind(holders[i], i);
-                    continue;
-                }
-                Remove(i);
-                Insert(i, Create(viewType));
-            }
-        });
-
-        internal void ItemRangeInserted(int start, int count) => Update(() =>
-        {
-            for (var i = start; i < start + count; i++)
-                Insert(i, Create(adapter.GetItemViewType(i)));
-        });
-
-        internal void ItemRangeRemoved(int start, int count) => Update(() =>
-        {
-            for (var i = 0; i < count && start < holders.Count; i++)
-                Remove(start);
-        });
-
-        internal void ItemMoved(int from, int to) => Update(() =>
-        {
-            var holder = holders[from];
-            Remove(from);
-            Insert(to, holder);
-        });
-
-        /// <summary>
-        /// Runs a change; one that comes while another runs (from a bind), or that leaves the rows
-        /// out of step with the adapter's ItemCount, has all the rows made again.
-        /// </summary>
-        void Update(Action change)
-        {
-            if (updating)
-            {
-                stale = true;
+            if (layingOut)
                 return;
-            }
-            updating = true;
+            layingOut = true;
             try
             {
-                stale = false;
-                if (adapter != null)
-                    change();
-                if (stale || holders.Count != (adapter?.ItemCount ?? 0))
+                while (posted)
                 {
-                    holders.Clear();
-                    RemoveAllViews();
-                    for (int i = 0, count = adapter?.ItemCount ?? 0; i < count; i++)
-                        Insert(i, Create(adapter.GetItemViewType(i)));
+                    posted = false;
+                    var count = adapter?.ItemCount ?? 0;
+                    if (wholeChange || rows.Count != count)
+                    {
+                        var pool = rows.Where(r => r.Holder != null).Select(r => r.Holder).ToList();
+                        rows.Clear();
+                        for (var i = 0; i < count; i++)
+                        {
+                            var viewType = adapter.GetItemViewType(i);
+                            var holder = pool.FirstOrDefault(h => h.ItemViewType == viewType);
+                            pool.Remove(holder);
+                            rows.Add(new Row { Holder = holder });
+                        }
+                        wholeChange = false;
+                    }
+                    for (var i = 0; i < rows.Count; i++)
+                    {
+                        rows[i].Holder?.Position = i;
+                        if (rows[i].Bound)
+                            continue;
+                        var viewType = adapter.GetItemViewType(i);
+                        if (rows[i].Holder?.ItemViewType != viewType)
+                            rows[i].Holder = Create(viewType, i);
+                        adapter.OnBindViewHolder(rows[i].Holder, i);
+                        rows[i].Bound = true;
+                    }
+                    PlaceChildren();
                 }
             }
             finally
             {
-                updating = false;
+                layingOut = false;
             }
         }
 
-        ViewHolder Create(int viewType)
+        ViewHolder Create(int viewType, int position)
         {
             var holder = adapter.OnCreateViewHolder(this, viewType);
             holder.ItemViewType = viewType;
+            holder.Position = position;
+            if (holder.ItemView.LayoutParameters is ViewGroup.LayoutParams given && given is not LayoutParams)
+                holder.ItemView.LayoutParameters = new LayoutParams(given);
             return holder;
         }
 
-        void Insert(int position, ViewHolder holder)
+        /// <summary>Makes the children the rows' item views in order, moving as few as it can.</summary>
+        void PlaceChildren()
         {
-            holders.Insert(position, holder);
-            for (var i = position; i < holders.Count; i++)
-                holders[i].Position = i;
-            if (holder.ItemView.LayoutParameters is ViewGroup.LayoutParams given && given is not LayoutParams)
-                holder.ItemView.LayoutParameters = new LayoutParams(given);
-            Bind(holder, position);
-            AddView(holder.ItemView, position);
-        }
-
-        void Bind(ViewHolder holder, int position)
-        {
-            holder.Position = position;
-            adapter.OnBindViewHolder(holder, position);
-        }
-
-        void Remove(int position)
-        {
-            RemoveView(holders[position].ItemView);
-            holders[position].Position = -1;
-            holders.RemoveAt(position);
-            for (var i = position; i < holders.Count; i++)
-                holders[i].Position = i;
+            var views = rows.Select(r => r.Holder.ItemView).ToList();
+            for (var i = ChildCount - 1; i >= 0; i--)
+                if (!views.Contains(GetChildAt(i)))
+                    RemoveViewAt(i);
+            for (var i = 0; i < views.Count; i++)
+            {
+                if (GetChildAt(i) == views[i])
+                    continue;
+                if (IndexOfChild(views[i]) >= 0)
+                    RemoveView(views[i]);
+                AddView(views[i], i);
+            }
         }
 
         [Register("androidx/recyclerview/widget/RecyclerView$LayoutManager", DoNotGenerateAcw = true)]
