@@ -3,6 +3,7 @@ using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using Android.Runtime;
+using Android.Views;
 
 namespace Android.App
 {
@@ -12,6 +13,7 @@ namespace Android.App
 
         int _state = -1;
         bool _stopped;
+        ContentWindow _window;
 
         public Activity()
         {
@@ -30,6 +32,25 @@ namespace Android.App
         public bool IsFinishing { get; private set; }
 
         public bool IsDestroyed { get; private set; }
+
+        /// <summary>The activity's window; its DecorView holds the content view.</summary>
+        public Window Window => ContentWindow;
+
+        ContentWindow ContentWindow => _window ??= new ContentWindow(this);
+
+        public LayoutInflater LayoutInflater => LayoutInflater.From(this);
+
+        public virtual void SetContentView(int layoutResID) => ContentWindow.SetContentView(layoutResID);
+
+        public virtual void SetContentView(View view) => ContentWindow.SetContentView(view, null);
+
+        public virtual void SetContentView(View view, ViewGroup.LayoutParams @params) => ContentWindow.SetContentView(view, @params);
+
+        public View FindViewById(int id) => ContentWindow.DecorView.FindViewById(id);
+
+        public T FindViewById<T>(int id) where T : View => ContentWindow.DecorView.FindViewById<T>(id);
+
+        public override Java.Lang.Object GetSystemService(string name) => name == LayoutInflaterService ? LayoutInflater : base.GetSystemService(name);
 
         internal Activity Caller { get; set; }
 
@@ -170,6 +191,7 @@ namespace Android.App
                         OnResume();
                         OnPostResume();
                         _state = Resumed;
+                        ContentWindow.Attach(true);
                         break;
                     case Resumed:
                         OnPause();
@@ -181,6 +203,7 @@ namespace Android.App
                         _state = Created;
                         break;
                     default:
+                        ContentWindow.Attach(false);
                         OnDestroy();
                         IsDestroyed = true;
                         _state = Destroyed;

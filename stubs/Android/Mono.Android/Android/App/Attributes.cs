@@ -1,6 +1,7 @@
 // Stand-in for the manifest attributes of Android.App: what the app declares of its activities,
 // application, services and intent filters (see stubs/Android/README.md).
 using Android.Content.PM;
+using Android.Views;
 
 namespace Android.App
 {
@@ -24,6 +25,8 @@ namespace Android.App
         public LaunchMode LaunchMode { get; set; }
 
         public ScreenOrientation ScreenOrientation { get; set; }
+
+        public SoftInput WindowSoftInputMode { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly)]

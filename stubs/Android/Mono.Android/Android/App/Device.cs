@@ -70,7 +70,7 @@ namespace Android.App
         public static void Back()
         {
             if (ShownDialogs.Count > 0)
-                ShownDialogs[^1].OnBackPressed();
+                ShownDialogs[^1].DispatchBack();
             else
                 TopActivity?.OnBackPressed();
         }
@@ -90,11 +90,14 @@ namespace Android.App
             {
                 case Context.NotificationService: return NotificationManager.Instance;
                 case Context.ClipboardService: return Clipboard;
+                case Context.InputMethodService: return InputMethods;
+                case Context.LayoutInflaterService: return Android.Views.LayoutInflater.From(context);
                 default: return null;
             }
         }
 
         static readonly ClipboardManager Clipboard = new ClipboardManager();
+        static readonly Android.Views.InputMethods.InputMethodManager InputMethods = new Android.Views.InputMethods.InputMethodManager();
 
         static List<(Type Type, ActivityAttribute Activity, IntentFilterAttribute[] Filters)> Manifest => _manifest ??=
             (Android.Content.Res.Resources.AppAssembly?.GetTypes() ?? Type.EmptyTypes)

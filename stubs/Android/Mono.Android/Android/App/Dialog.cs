@@ -1,6 +1,7 @@
 // Stand-in for Android.App.Dialog: a layer over the activity that the stand-in device lists while it shows (see stubs/Android/README.md).
 using Android.Content;
 using Android.OS;
+using Android.Views;
 
 namespace Android.App
 {
@@ -9,6 +10,8 @@ namespace Android.App
         bool _created;
         IDialogInterfaceOnDismissListener _dismissListener;
         IDialogInterfaceOnCancelListener _cancelListener;
+        IDialogInterfaceOnKeyListener _keyListener;
+        ContentWindow _window;
 
         public Dialog(Context context) : this(context, 0)
         {
@@ -27,6 +30,25 @@ namespace Android.App
 
         /// <summary>The title set on the dialog, as the host reads it.</summary>
         public string Title { get; private set; }
+
+        /// <summary>The dialog's window; its DecorView holds the content view.</summary>
+        public Window Window => ContentWindow;
+
+        ContentWindow ContentWindow => _window ??= new ContentWindow(Context);
+
+        public LayoutInflater LayoutInflater => LayoutInflater.From(Context);
+
+        public void SetContentView(int layoutResID) => ContentWindow.SetContentView(layoutResID);
+
+        public void SetContentView(View view) => ContentWindow.SetContentView(view, null);
+
+        public void SetContentView(View view, ViewGroup.LayoutParams @params) => ContentWindow.SetContentView(view, @params);
+
+        public View FindViewById(int id) => ContentWindow.DecorView.FindViewById(id);
+
+        public T FindViewById<T>(int id) where T : View => ContentWindow.DecorView.FindViewById<T>(id);
+
+        public void SetOnKeyListener(IDialogInterfaceOnKeyListener onKeyListener) => _keyListener = onKeyListener;
 
         public event EventHandler ShowEvent;
 
@@ -75,6 +97,7 @@ namespace Android.App
             Create();
             IsShowing = true;
             Device.ShownDialogs.Add(this);
+            ContentWindow.Attach(true);
             OnStart();
             ShowEvent?.Invoke(this, EventArgs.Empty);
         }
@@ -85,6 +108,7 @@ namespace Android.App
                 return;
             IsShowing = false;
             Device.ShownDialogs.Remove(this);
+            ContentWindow.Attach(false);
             OnStop();
             // As on a device, the dismiss listeners hear of it from the main queue, after what dismissed it.
             new Handler(Looper.MainLooper).Post(() =>
@@ -102,6 +126,19 @@ namespace Android.App
                 _cancelListener?.OnCancel(this);
             });
             Dismiss();
+        }
+
+        /// <summary>The back key pressed and released: the key listener may take it, else OnBackPressed.</summary>
+        internal void DispatchBack()
+        {
+            if (_keyListener != null)
+            {
+                var down = _keyListener.OnKey(this, Keycode.Back, new KeyEvent(KeyEventActions.Down, Keycode.Back));
+                var up = _keyListener.OnKey(this, Keycode.Back, new KeyEvent(KeyEventActions.Up, Keycode.Back));
+                if (down || up)
+                    return;
+            }
+            OnBackPressed();
         }
 
         /// <summary>The back key: cancels the dialog if it is cancelable.</summary>

@@ -48,6 +48,8 @@ namespace Android.Content
         public string GetString(int resId) => Resources.GetString(resId);
 
         public ColorStateList GetColorStateList(int id) => Resources.GetColorStateList(id, Theme);
+
+        public Android.Graphics.Drawables.Drawable GetDrawable(int id) => Resources.GetDrawable(id, Theme);
     }
 
     public partial class ContextWrapper : Context

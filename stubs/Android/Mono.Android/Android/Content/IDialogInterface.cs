@@ -1,5 +1,6 @@
 // Stand-in for Android.Content.IDialogInterface and its listeners (see stubs/Android/README.md).
 using Android.Runtime;
+using Android.Views;
 
 namespace Android.Content
 {
@@ -18,6 +19,11 @@ namespace Android.Content
     public partial interface IDialogInterfaceOnDismissListener : IJavaObject
     {
         void OnDismiss(IDialogInterface dialog);
+    }
+
+    public partial interface IDialogInterfaceOnKeyListener : IJavaObject
+    {
+        bool OnKey(IDialogInterface dialog, [GeneratedEnum] Keycode keyCode, KeyEvent e);
     }
 
     public partial interface IDialogInterfaceOnCancelListener : IJavaObject

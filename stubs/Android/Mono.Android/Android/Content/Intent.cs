@@ -212,7 +212,7 @@ namespace Android.Content
         NoHistory = 0x40000000,
     }
 
-    public partial class ActivityNotFoundException : Exception
+    public partial class ActivityNotFoundException : Java.Lang.RuntimeException
     {
         public ActivityNotFoundException(string message) : base(message)
         {

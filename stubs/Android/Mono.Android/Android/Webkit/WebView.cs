@@ -142,7 +142,7 @@ namespace Android.Webkit
                 return;
             Url = url;
             IsLoading = true;
-            PageStarted(url);
+            WebViewClient.OnPageStarted(this, url, null);
             var html = "";
             try
             {
@@ -188,7 +188,6 @@ namespace Android.Webkit
             WebViewClient.OnPageFinished(this, url);
         }
 
-        partial void PageStarted(string url);
     }
 
     public partial class WebViewClient : Java.Lang.Object
@@ -196,6 +195,10 @@ namespace Android.Webkit
         public virtual bool ShouldOverrideUrlLoading(WebView view, IWebResourceRequest request) => ShouldOverrideUrlLoading(view, request.Url.ToString());
 
         public virtual bool ShouldOverrideUrlLoading(WebView view, string url) => false;
+
+        public virtual void OnPageStarted(WebView view, string url, Android.Graphics.Bitmap favicon)
+        {
+        }
 
         public virtual void OnPageFinished(WebView view, string url)
         {
@@ -208,6 +211,7 @@ namespace Android.Webkit
 
     public partial class WebChromeClient : Java.Lang.Object
     {
+        public virtual Android.Graphics.Bitmap DefaultVideoPoster => null;
     }
 
     public partial class WebSettings : Java.Lang.Object

@@ -45,7 +45,7 @@ namespace Android.Content.PM
             public static ApplicationInfoFlags Of(long value) => new ApplicationInfoFlags(value);
         }
 
-        public partial class NameNotFoundException : Exception
+        public partial class NameNotFoundException : Java.Lang.Exception
         {
             public NameNotFoundException(string name) : base(name)
             {

@@ -107,7 +107,12 @@ namespace Android.Content.Res
         /// <summary>The colour (ARGB) the resource gives; a selector gives its default colour.</summary>
         public virtual int GetColor(int id, Theme theme) => GetColorStateList(id, theme).DefaultColor;
 
-        public virtual ColorStateList GetColorStateList(int id, Theme theme) => ColorStateList.ValueOf(ParseColor(ColorValue(Name(id).Name)));
+        public virtual ColorStateList GetColorStateList(int id, Theme theme) => ColorStateList.ValueOf(new Android.Graphics.Color(ParseColor(ColorValue(Name(id).Name))));
+
+        /// <summary>A colour resource gives a ColorDrawable; any other drawable keeps its resource id.</summary>
+        public virtual Android.Graphics.Drawables.Drawable GetDrawable(int id, Theme theme) => Name(id).Type == "color"
+            ? new Android.Graphics.Drawables.ColorDrawable(new Android.Graphics.Color(GetColor(id, theme)))
+            : new Android.Graphics.Drawables.ResourceDrawable(id);
 
         /// <summary>The app's resource file (layout, menu, raw …) that the id names; null if none.</summary>
         public virtual Stream OpenRawResource(int id)
@@ -186,7 +191,7 @@ namespace Android.Content.Res
         {
         }
 
-        public partial class NotFoundException : Exception
+        public partial class NotFoundException : Java.Lang.RuntimeException
         {
             public NotFoundException(string name) : base(name)
             {
@@ -208,6 +213,6 @@ namespace Android.Content.Res
 
         public int DefaultColor { get; }
 
-        public static ColorStateList ValueOf(int color) => new ColorStateList(color);
+        public static ColorStateList ValueOf(Android.Graphics.Color color) => new ColorStateList(color);
     }
 }
