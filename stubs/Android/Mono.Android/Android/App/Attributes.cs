@@ -73,6 +73,8 @@ namespace Android.App
 
         public string[] DataHosts { get; set; }
 
+        public string DataPort { get; set; }
+
         public string DataPath { get; set; }
 
         public string DataPathPrefix { get; set; }

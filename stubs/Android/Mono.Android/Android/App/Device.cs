@@ -145,6 +145,7 @@ namespace Android.App
             var prefixes = (filter.DataPathPrefixes ?? Array.Empty<string>()).Append(filter.DataPathPrefix).Where(p => p != null).ToList();
             return data != null && schemes.Contains(data.Scheme)
                 && (hosts.Count == 0 || hosts.Contains(data.Host))
+                && (filter.DataPort == null || data.Port.ToString() == filter.DataPort)
                 && (prefixes.Count == 0 || prefixes.Any(p => (data.Path ?? "").StartsWith(p)))
                 && (filter.DataPath == null || data.Path == filter.DataPath);
         }

@@ -29,8 +29,8 @@ namespace Android.Content
 
         public virtual Resources.Theme Theme => AppTheme;
 
-        /// <summary>The app's package: its assembly's name.</summary>
-        public virtual string PackageName => Resources.AppAssembly?.GetName().Name;
+        /// <summary>The app's package: its assembly's name in lower case.</summary>
+        public virtual string PackageName => Resources.AppAssembly?.GetName().Name.ToLowerInvariant();
 
         public virtual PackageManager PackageManager => PackageManager.Instance;
 

@@ -179,7 +179,7 @@ namespace Android.Content
             ClassName = cls;
         }
 
-        public ComponentName(Context pkg, Type cls) : this(pkg?.PackageName ?? Res.Resources.AppAssembly?.GetName().Name, cls)
+        public ComponentName(Context pkg, Type cls) : this(pkg?.PackageName ?? Res.Resources.AppAssembly?.GetName().Name.ToLowerInvariant(), cls)
         {
         }
 

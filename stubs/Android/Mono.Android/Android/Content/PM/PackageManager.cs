@@ -9,7 +9,7 @@ namespace Android.Content.PM
         public virtual PackageInfo GetPackageInfo(string packageName, PM.PackageInfoFlags flags)
         {
             var assembly = Res.Resources.AppAssembly;
-            if (assembly == null || packageName != assembly.GetName().Name)
+            if (assembly == null || packageName != assembly.GetName().Name.ToLowerInvariant())
                 throw new NameNotFoundException(packageName);
             var version = assembly.GetName().Version ?? new Version(1, 0);
             return new PackageInfo { PackageName = packageName, VersionName = $"{version.Major}.{version.Minor}.{Math.Max(0, version.Build)}", LongVersionCode = Math.Max(1, version.Major * 10000 + version.Minor * 100 + Math.Max(0, version.Build)) };

@@ -83,7 +83,7 @@ namespace Android.Content.Res
 
         public string GetResourceTypeName(int resid) => Name(resid).Type;
 
-        public string GetResourceName(int resid) => $"{AppAssembly?.GetName().Name}:{Name(resid).Type}/{Name(resid).Name}";
+        public string GetResourceName(int resid) => $"{AppAssembly?.GetName().Name.ToLowerInvariant()}:{Name(resid).Type}/{Name(resid).Name}";
 
         public virtual string GetString(int id) => Unescape(Value(id, "string"));
 
