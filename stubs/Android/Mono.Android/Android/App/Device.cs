@@ -20,7 +20,8 @@ namespace Android.App
 
         static readonly List<Activity> TaskStack = new List<Activity>();
         static readonly Handler MainHandler = new Handler(Looper.MainLooper);
-        static List<(Type Type, ActivityAttribute Activity, IntentFilterAttribute[] Filters)> _manifest;
+        static List<(Type Type, ActivityAttribute Activity, IntentFilterAttribute[] Filters)> _manifest = new();
+        static Assembly _manifestAssembly;
         static Application _application;
 
         internal static readonly List<Dialog> ShownDialogs = new List<Dialog>();
@@ -99,8 +100,20 @@ namespace Android.App
         static readonly ClipboardManager Clipboard = new ClipboardManager();
         static readonly Android.Views.InputMethods.InputMethodManager InputMethods = new Android.Views.InputMethods.InputMethodManager();
 
-        static List<(Type Type, ActivityAttribute Activity, IntentFilterAttribute[] Filters)> Manifest => _manifest ??=
-            (Android.Content.Res.Resources.AppAssembly?.GetTypes() ?? Type.EmptyTypes)
+        /// <summary>The app's activities with what their attributes declare, read from the app's assembly.</summary>
+        static List<(Type Type, ActivityAttribute Activity, IntentFilterAttribute[] Filters)> Manifest
+        {
+            get
+            {
+                var assembly = Android.Content.Res.Resources.AppAssembly;
+                if (assembly != _manifestAssembly)
+                    (_manifest, _manifestAssembly) = (ReadManifest(assembly), assembly);
+                return _manifest;
+            }
+        }
+
+        static List<(Type Type, ActivityAttribute Activity, IntentFilterAttribute[] Filters)> ReadManifest(Assembly assembly) =>
+            (assembly?.GetTypes() ?? Type.EmptyTypes)
                 .Where(t => typeof(Activity).IsAssignableFrom(t) && t.GetCustomAttribute<ActivityAttribute>() != null)
                 .Select(t => (t, t.GetCustomAttribute<ActivityAttribute>(), t.GetCustomAttributes<IntentFilterAttribute>().ToArray()))
                 .ToList();

@@ -47,6 +47,8 @@ namespace Android.Content
 
         public string GetString(int resId) => Resources.GetString(resId);
 
+        public Android.Graphics.Color GetColor(int id) => Resources.GetColor(id, Theme);
+
         public ColorStateList GetColorStateList(int id) => Resources.GetColorStateList(id, Theme);
 
         public Android.Graphics.Drawables.Drawable GetDrawable(int id) => Resources.GetDrawable(id, Theme);

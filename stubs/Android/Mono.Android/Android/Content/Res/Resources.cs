@@ -32,7 +32,7 @@ namespace Android.Content.Res
         }
 
         /// <summary>The app's resources, read once from AppAssembly.</summary>
-        internal static Resources App => _app ??= new Resources(AppAssembly);
+        internal static Resources App => _app ?? (AppAssembly != null ? _app = new Resources(AppAssembly) : new Resources(null));
 
         Resources(Assembly assembly)
         {
@@ -105,13 +105,13 @@ namespace Android.Content.Res
         public virtual int GetDimensionPixelOffset(int id) => (int)GetDimension(id);
 
         /// <summary>The colour (ARGB) the resource gives; a selector gives its default colour.</summary>
-        public virtual int GetColor(int id, Theme theme) => GetColorStateList(id, theme).DefaultColor;
+        public virtual Android.Graphics.Color GetColor(int id, Theme theme) => new Android.Graphics.Color(GetColorStateList(id, theme).DefaultColor);
 
         public virtual ColorStateList GetColorStateList(int id, Theme theme) => ColorStateList.ValueOf(new Android.Graphics.Color(ParseColor(ColorValue(Name(id).Name))));
 
         /// <summary>A colour resource gives a ColorDrawable; any other drawable keeps its resource id.</summary>
         public virtual Android.Graphics.Drawables.Drawable GetDrawable(int id, Theme theme) => Name(id).Type == "color"
-            ? new Android.Graphics.Drawables.ColorDrawable(new Android.Graphics.Color(GetColor(id, theme)))
+            ? new Android.Graphics.Drawables.ColorDrawable(GetColor(id, theme))
             : new Android.Graphics.Drawables.ResourceDrawable(id);
 
         /// <summary>The app's resource file (layout, menu, raw …) that the id names; null if none.</summary>
