@@ -119,6 +119,14 @@ namespace Android.Views
 
         public virtual float Elevation { get; set; }
 
+        public int ScrollX { get; set; }
+
+        public int ScrollY { get; set; }
+
+        public virtual void ScrollTo(int x, int y) => (ScrollX, ScrollY) = (x, y);
+
+        public void ScrollBy(int x, int y) => ScrollTo(ScrollX + x, ScrollY + y);
+
         public float GetX() => Left + TranslationX;
 
         public void SetX(float x) => TranslationX = x - Left;
@@ -209,6 +217,8 @@ namespace Android.Views
         }
 
         IOnClickListener _clickListener;
+
+        internal IOnClickListener ClickListener => _clickListener;
 
         /// <summary>A tap: raises Click (and the click listener) when the view is enabled; true when something handled it.</summary>
         public virtual bool PerformClick()

@@ -185,6 +185,27 @@ namespace Android.Graphics.Drawables
         public override void SetColorFilter(ColorFilter colorFilter) => KeepColorFilter(colorFilter);
     }
 
+    public partial class BitmapDrawable : Drawable
+    {
+        public BitmapDrawable(Bitmap bitmap) => Bitmap = bitmap;
+
+        public Bitmap Bitmap { get; }
+
+        public override int IntrinsicWidth => Bitmap?.Width ?? -1;
+
+        public override int IntrinsicHeight => Bitmap?.Height ?? -1;
+
+        public override int Opacity => (int)Format.Translucent;
+
+        public override void Draw(Canvas canvas)
+        {
+        }
+
+        public override void SetAlpha(int alpha) => Alpha = alpha;
+
+        public override void SetColorFilter(ColorFilter colorFilter) => KeepColorFilter(colorFilter);
+    }
+
     public partial interface IAnimatable : IJavaObject
     {
         bool IsRunning { get; }

@@ -1,0 +1,135 @@
+// Stand-in for Android.Widget.CompoundButton, CheckBox and RadioButton: a tap toggles, checking raises CheckedChange (see stubs/Android/README.md).
+using Android.Content;
+using Android.Runtime;
+using Android.Util;
+
+namespace Android.Widget
+{
+    public abstract partial class CompoundButton : Button, ICheckable
+    {
+        bool _checked;
+        bool _broadcasting;
+        IOnCheckedChangeListener _listener;
+
+        protected CompoundButton(Context context) : this(context, null)
+        {
+        }
+
+        protected CompoundButton(Context context, IAttributeSet attrs) : this(context, attrs, 0)
+        {
+        }
+
+        protected CompoundButton(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs, defStyleAttr, 0)
+        {
+        }
+
+        protected CompoundButton(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes)
+        {
+        }
+
+        protected CompoundButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        public event EventHandler<CheckedChangeEventArgs> CheckedChange;
+
+        public virtual bool Checked
+        {
+            get => _checked;
+            set
+            {
+                if (_checked == value)
+                    return;
+                _checked = value;
+                RefreshDrawableState();
+                if (_broadcasting)
+                    return;
+                _broadcasting = true;
+                _listener?.OnCheckedChanged(this, value);
+                CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
+                _broadcasting = false;
+            }
+        }
+
+        public virtual void Toggle() => Checked = !Checked;
+
+        public void SetOnCheckedChangeListener(IOnCheckedChangeListener listener) => _listener = listener;
+
+        /// <summary>A tap toggles the button, then raises Click.</summary>
+        public override bool PerformClick()
+        {
+            if (!Enabled)
+                return false;
+            Toggle();
+            base.PerformClick();
+            return true;
+        }
+
+        public partial class CheckedChangeEventArgs : EventArgs
+        {
+            public CheckedChangeEventArgs(bool isChecked)
+            {
+                IsChecked = isChecked;
+            }
+
+            public bool IsChecked { get; private set; }
+        }
+
+        public partial interface IOnCheckedChangeListener : IJavaObject
+        {
+            void OnCheckedChanged(CompoundButton buttonView, bool isChecked);
+        }
+    }
+
+    public partial interface ICheckable : IJavaObject
+    {
+        bool Checked { get; set; }
+
+        void Toggle();
+    }
+
+    public partial class CheckBox : CompoundButton
+    {
+        public CheckBox(Context context) : this(context, null)
+        {
+        }
+
+        public CheckBox(Context context, IAttributeSet attrs) : this(context, attrs, 0)
+        {
+        }
+
+        public CheckBox(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs, defStyleAttr, 0)
+        {
+        }
+
+        public CheckBox(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes)
+        {
+        }
+
+        protected CheckBox(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+
+    /// <summary>A tap checks it; only its group unchecks it.</summary>
+    public partial class RadioButton : CompoundButton
+    {
+        public RadioButton(Context context) : this(context, null)
+        {
+        }
+
+        public RadioButton(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        protected RadioButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        public override void Toggle()
+        {
+            if (!Checked)
+                base.Toggle();
+        }
+    }
+}

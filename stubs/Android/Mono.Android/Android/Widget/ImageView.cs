@@ -1,0 +1,112 @@
+// Stand-in for Android.Widget.ImageView and ImageButton: the image set is kept (see stubs/Android/README.md).
+using Android.Content;
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+
+namespace Android.Widget
+{
+    public partial class ImageView : View
+    {
+        public ImageView(Context context) : this(context, null)
+        {
+        }
+
+        public ImageView(Context context, IAttributeSet attrs) : this(context, attrs, 0)
+        {
+        }
+
+        public ImageView(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs, defStyleAttr, 0)
+        {
+        }
+
+        public ImageView(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes)
+        {
+        }
+
+        protected ImageView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        public virtual Drawable Drawable { get; private set; }
+
+        /// <summary>The resource id last set by SetImageResource (0 when the image came otherwise).</summary>
+        public int ImageResource { get; private set; }
+
+        public virtual void SetImageResource(int resId)
+        {
+            ImageResource = resId;
+            Drawable = resId == 0 ? null : new ResourceDrawable(resId);
+        }
+
+        public virtual void SetImageDrawable(Drawable drawable)
+        {
+            ImageResource = (drawable as ResourceDrawable)?.ResourceId ?? 0;
+            Drawable = drawable;
+        }
+
+        public virtual void SetImageBitmap(Bitmap bm) => SetImageDrawable(bm == null ? null : new BitmapDrawable(bm));
+
+        public ScaleType GetScaleType() => _scaleType;
+
+        public void SetScaleType(ScaleType scaleType) => _scaleType = scaleType;
+
+        ScaleType _scaleType = ScaleType.FitCenter;
+
+        public bool AdjustViewBounds { get; set; }
+
+        public ColorFilter ColorFilter { get; private set; }
+
+        public void SetColorFilter(ColorFilter cf) => ColorFilter = cf;
+
+        public void SetColorFilter(Color color) => ColorFilter = new PorterDuffColorFilter(color, PorterDuff.Mode.SrcAtop);
+
+        public void ClearColorFilter() => ColorFilter = null;
+
+        public sealed partial class ScaleType : Java.Lang.Object
+        {
+            ScaleType(string name) => Name = name;
+
+            public string Name { get; }
+
+            public static ScaleType Center { get; } = new ScaleType("CENTER");
+
+            public static ScaleType CenterCrop { get; } = new ScaleType("CENTER_CROP");
+
+            public static ScaleType CenterInside { get; } = new ScaleType("CENTER_INSIDE");
+
+            public static ScaleType FitCenter { get; } = new ScaleType("FIT_CENTER");
+
+            public static ScaleType FitXy { get; } = new ScaleType("FIT_XY");
+
+            public static ScaleType Matrix { get; } = new ScaleType("MATRIX");
+        }
+    }
+
+    public partial class ImageButton : ImageView
+    {
+        public ImageButton(Context context) : this(context, null)
+        {
+        }
+
+        public ImageButton(Context context, IAttributeSet attrs) : this(context, attrs, 0)
+        {
+        }
+
+        public ImageButton(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs, defStyleAttr, 0)
+        {
+        }
+
+        public ImageButton(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes)
+        {
+            Clickable = true;
+            Focusable = true;
+        }
+
+        protected ImageButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+}

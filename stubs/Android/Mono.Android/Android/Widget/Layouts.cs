@@ -1,0 +1,376 @@
+// Stand-in for Android.Widget's layouts (FrameLayout, LinearLayout, RelativeLayout, ScrollView, TableLayout, ViewAnimator ...): child lists with their layout parameters kept (see stubs/Android/README.md).
+using Android.Content;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+
+namespace Android.Widget
+{
+    public partial class FrameLayout : ViewGroup
+    {
+        public FrameLayout(Context context) : this(context, null)
+        {
+        }
+
+        public FrameLayout(Context context, IAttributeSet attrs) : this(context, attrs, 0)
+        {
+        }
+
+        public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs, defStyleAttr, 0)
+        {
+        }
+
+        public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes)
+        {
+        }
+
+        protected FrameLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        public virtual GravityFlags ForegroundGravity { get; set; }
+
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
+
+        public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new LayoutParams(Context, attrs);
+
+        public new partial class LayoutParams : MarginLayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height)
+            {
+            }
+
+            public LayoutParams(int width, int height, GravityFlags gravity) : base(width, height)
+            {
+                Gravity = gravity;
+            }
+
+            public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs)
+            {
+            }
+
+            public LayoutParams(ViewGroup.LayoutParams source) : base(source)
+            {
+            }
+
+            public GravityFlags Gravity { get; set; } = (GravityFlags)(-1);
+        }
+    }
+
+    public enum Orientation
+    {
+        Horizontal = 0,
+        Vertical = 1,
+    }
+
+    public partial class LinearLayout : ViewGroup
+    {
+        public LinearLayout(Context context) : this(context, null)
+        {
+        }
+
+        public LinearLayout(Context context, IAttributeSet attrs) : this(context, attrs, 0)
+        {
+        }
+
+        public LinearLayout(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs, defStyleAttr, 0)
+        {
+        }
+
+        public LinearLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes)
+        {
+        }
+
+        protected LinearLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        public virtual Orientation Orientation { get; set; }
+
+        public GravityFlags Gravity { get; private set; } = GravityFlags.Start | GravityFlags.Top;
+
+        public virtual void SetGravity(GravityFlags gravity) => Gravity = gravity;
+
+        public float WeightSum { get; set; } = -1;
+
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => Orientation == Orientation.Horizontal
+            ? new LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent)
+            : new LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
+
+        public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new LayoutParams(Context, attrs);
+
+        public new partial class LayoutParams : MarginLayoutParams
+        {
+            public LayoutParams(int width, int height) : base(width, height)
+            {
+            }
+
+            public LayoutParams(int width, int height, float weight) : base(width, height)
+            {
+                Weight = weight;
+            }
+
+            public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs)
+            {
+            }
+
+            public LayoutParams(ViewGroup.LayoutParams source) : base(source)
+            {
+            }
+
+            public float Weight { get; set; }
+
+            public GravityFlags Gravity { get; set; } = (GravityFlags)(-1);
+        }
+    }
+
+    public enum LayoutRules
+    {
+        LeftOf = 0,
+        RightOf = 1,
+        Above = 2,
+        Below = 3,
+        AlignBaseline = 4,
+        AlignLeft = 5,
+        AlignTop = 6,
+        AlignRight = 7,
+        AlignBottom = 8,
+        AlignParentLeft = 9,
+        AlignParentTop = 10,
+        AlignParentRight = 11,
+        AlignParentBottom = 12,
+        CenterInParent = 13,
+        CenterHorizontal = 14,
+        CenterVertical = 15,
+        StartOf = 16,
+        EndOf = 17,
+        AlignStart = 18,
+        AlignEnd = 19,
+        AlignParentStart = 20,
+        AlignParentEnd = 21,
+    }
+
+    public partial class RelativeLayout : ViewGroup
+    {
+        public const int True = -1;
+
+        public RelativeLayout(Context context) : this(context, null)
+        {
+        }
+
+        public RelativeLayout(Context context, IAttributeSet attrs) : this(context, attrs, 0)
+        {
+        }
+
+        public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs, defStyleAttr, 0)
+        {
+        }
+
+        public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes)
+        {
+        }
+
+        protected RelativeLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        public GravityFlags Gravity { get; private set; }
+
+        public void SetGravity(GravityFlags gravity) => Gravity = gravity;
+
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
+
+        public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new LayoutParams(Context, attrs);
+
+        public new partial class LayoutParams : MarginLayoutParams
+        {
+            readonly Dictionary<LayoutRules, int> _rules = new Dictionary<LayoutRules, int>();
+
+            public LayoutParams(int width, int height) : base(width, height)
+            {
+            }
+
+            public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs)
+            {
+            }
+
+            public LayoutParams(ViewGroup.LayoutParams source) : base(source)
+            {
+            }
+
+            public void AddRule(LayoutRules verb) => _rules[verb] = True;
+
+            public void AddRule(LayoutRules verb, int subject) => _rules[verb] = subject;
+
+            public void RemoveRule(LayoutRules verb) => _rules.Remove(verb);
+
+            public int GetRule(LayoutRules verb) => _rules.TryGetValue(verb, out var subject) ? subject : 0;
+        }
+    }
+
+    public partial class ScrollView : FrameLayout
+    {
+        public ScrollView(Context context) : this(context, null)
+        {
+        }
+
+        public ScrollView(Context context, IAttributeSet attrs) : this(context, attrs, 0)
+        {
+        }
+
+        public ScrollView(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs, defStyleAttr, 0)
+        {
+        }
+
+        public ScrollView(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes)
+        {
+        }
+
+        protected ScrollView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        public bool FillViewport { get; set; }
+
+        public void SmoothScrollTo(int x, int y) => ScrollTo(x, y);
+
+        public bool FullScroll(FocusSearchDirection direction)
+        {
+            ScrollTo(ScrollX, direction == FocusSearchDirection.Up ? 0 : Math.Max(0, (GetChildAt(0)?.Height ?? 0) - Height));
+            return true;
+        }
+    }
+
+    public partial class HorizontalScrollView : FrameLayout
+    {
+        public HorizontalScrollView(Context context) : this(context, null)
+        {
+        }
+
+        public HorizontalScrollView(Context context, IAttributeSet attrs) : this(context, attrs, 0)
+        {
+        }
+
+        public HorizontalScrollView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        protected HorizontalScrollView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        public void SmoothScrollTo(int x, int y) => ScrollTo(x, y);
+    }
+
+    public partial class TableLayout : LinearLayout
+    {
+        public TableLayout(Context context) : this(context, null)
+        {
+        }
+
+        public TableLayout(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+            Orientation = Orientation.Vertical;
+        }
+
+        protected TableLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+
+    public partial class TableRow : LinearLayout
+    {
+        public TableRow(Context context) : this(context, null)
+        {
+        }
+
+        public TableRow(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+            Orientation = Orientation.Horizontal;
+        }
+
+        protected TableRow(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+
+    public partial class Space : View
+    {
+        public Space(Context context) : this(context, null)
+        {
+        }
+
+        public Space(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        protected Space(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+
+    /// <summary>Shows one child at a time: the others are gone.</summary>
+    public partial class ViewAnimator : FrameLayout
+    {
+        int _displayedChild;
+
+        public ViewAnimator(Context context) : this(context, null)
+        {
+        }
+
+        public ViewAnimator(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        protected ViewAnimator(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        public virtual int DisplayedChild
+        {
+            get => _displayedChild;
+            set
+            {
+                _displayedChild = value >= ChildCount ? 0 : value < 0 ? Math.Max(0, ChildCount - 1) : value;
+                for (var i = 0; i < ChildCount; i++)
+                    GetChildAt(i).Visibility = i == _displayedChild ? ViewStates.Visible : ViewStates.Gone;
+            }
+        }
+
+        public View CurrentView => GetChildAt(_displayedChild);
+
+        public virtual void ShowNext() => DisplayedChild = _displayedChild + 1;
+
+        public virtual void ShowPrevious() => DisplayedChild = _displayedChild - 1;
+
+        public Android.Views.Animations.Animation InAnimation { get; set; }
+
+        public Android.Views.Animations.Animation OutAnimation { get; set; }
+
+        public override void AddView(View child, int index, ViewGroup.LayoutParams @params)
+        {
+            base.AddView(child, index, @params);
+            child.Visibility = ChildCount == 1 ? ViewStates.Visible : ViewStates.Gone;
+            if (index >= 0 && index <= _displayedChild && ChildCount > 1)
+                DisplayedChild = _displayedChild + 1;
+        }
+
+        public override void RemoveViewAt(int index)
+        {
+            base.RemoveViewAt(index);
+            if (ChildCount > 0)
+                DisplayedChild = Math.Min(_displayedChild, ChildCount - 1);
+        }
+    }
+
+    public partial class ViewFlipper : ViewAnimator
+    {
+        public ViewFlipper(Context context) : this(context, null)
+        {
+        }
+
+        public ViewFlipper(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+    }
+}

@@ -1,0 +1,43 @@
+// Stand-in for Android.Widget.ProgressBar: progress kept within its range (see stubs/Android/README.md).
+using Android.Content;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+
+namespace Android.Widget
+{
+    public partial class ProgressBar : View
+    {
+        int _progress;
+
+        public ProgressBar(Context context) : this(context, null)
+        {
+        }
+
+        public ProgressBar(Context context, IAttributeSet attrs) : this(context, attrs, 0)
+        {
+        }
+
+        public ProgressBar(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        protected ProgressBar(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        public virtual int Max { get; set; } = 100;
+
+        public virtual int Min { get; set; }
+
+        public virtual int Progress
+        {
+            get => _progress;
+            set => _progress = Math.Clamp(value, Min, Max);
+        }
+
+        public void SetProgress(int progress, bool animate) => Progress = progress;
+
+        public virtual bool Indeterminate { get; set; }
+    }
+}
