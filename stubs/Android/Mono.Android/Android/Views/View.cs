@@ -1,11 +1,11 @@
 // Stand-in for Android.Views.View and ViewGroup (see stubs/Android/README.md).
 using Android.Content;
+using Android.Content.Res;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.OS;
 using Android.Runtime;
 using Android.Util;
-using Android.Views.Animations;
 
 namespace Android.Views
 {
@@ -48,6 +48,8 @@ namespace Android.Views
         }
 
         public Context Context { get; private set; }
+
+        public Resources Resources => Context?.Resources;
 
         public virtual int Id { get; set; }
 
@@ -185,18 +187,20 @@ namespace Android.Views
 
         // Main thread
 
-        /// <summary>Runs the action on the main thread's queue (the host sets how until the Looper lands).</summary>
-        public static Action<Action, long> PostToMainThread { get; set; } = (action, delayMillis) => action();
+        static Handler _mainHandler;
 
-        public bool Post(Action action)
-        {
-            PostToMainThread(action, 0);
-            return true;
-        }
+        static Handler MainHandler => _mainHandler ??= new Handler(Looper.MainLooper);
 
-        public bool PostDelayed(Action action, long delayMillis)
+        /// <summary>Queues the action on the main thread, after the work queued before it.</summary>
+        public bool Post(Action action) => MainHandler.Post(action);
+
+        public bool Post(Java.Lang.IRunnable action) => MainHandler.Post(action.Run);
+
+        public bool PostDelayed(Action action, long delayMillis) => MainHandler.PostDelayed(action, delayMillis);
+
+        public bool RemoveCallbacks(Action action)
         {
-            PostToMainThread(action, delayMillis);
+            MainHandler.RemoveCallbacks(action);
             return true;
         }
 
@@ -469,10 +473,10 @@ namespace Android.Views
 
         public ViewPropertyAnimator Animate() => _animator ??= new ViewPropertyAnimator(this);
 
-        public Animation Animation { get; private set; }
+        public Animations.Animation Animation { get; private set; }
 
         /// <summary>Runs the animation at once: it jumps to its end and its listeners hear of it.</summary>
-        public void StartAnimation(Animation animation)
+        public void StartAnimation(Animations.Animation animation)
         {
             Animation = animation;
             animation.RunToEnd();

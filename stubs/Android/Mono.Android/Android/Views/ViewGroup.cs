@@ -166,9 +166,13 @@ namespace Android.Views
                 Height = height;
             }
 
-            public LayoutParams(Context c, IAttributeSet attrs) : this(WrapContent, WrapContent)
+            /// <summary>The android:layout_width and layout_height of a layout element.</summary>
+            public LayoutParams(Context c, IAttributeSet attrs) : this(Size(c, attrs, "layout_width"), Size(c, attrs, "layout_height"))
             {
             }
+
+            internal static int Size(Context c, IAttributeSet attrs, string name, int defaultValue = WrapContent) =>
+                XmlAttributeSet.Dimension(c.Resources, attrs?.GetAttributeValue(XmlAttributeSet.AndroidNamespace, name), defaultValue);
 
             public LayoutParams(LayoutParams source) : this(source.Width, source.Height)
             {
@@ -187,6 +191,13 @@ namespace Android.Views
 
             public MarginLayoutParams(Context c, IAttributeSet attrs) : base(c, attrs)
             {
+                var margin = Size(c, attrs, "layout_margin", 0);
+                int horizontal = Size(c, attrs, "layout_marginHorizontal", margin), vertical = Size(c, attrs, "layout_marginVertical", margin);
+                SetMargins(
+                    Size(c, attrs, "layout_marginStart", Size(c, attrs, "layout_marginLeft", horizontal)),
+                    Size(c, attrs, "layout_marginTop", vertical),
+                    Size(c, attrs, "layout_marginEnd", Size(c, attrs, "layout_marginRight", horizontal)),
+                    Size(c, attrs, "layout_marginBottom", vertical));
             }
 
             public MarginLayoutParams(LayoutParams source) : base(source)

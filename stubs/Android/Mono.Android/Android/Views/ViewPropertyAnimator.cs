@@ -62,9 +62,9 @@ namespace Android.Views
 
         public void Cancel() => _endActions.Clear();
 
-        internal ViewPropertyAnimator WithEndAction(Action action)
+        public ViewPropertyAnimator WithEndAction(Java.Lang.IRunnable runnable)
         {
-            _endActions.Add(action);
+            _endActions.Add(runnable.Run);
             return this;
         }
     }

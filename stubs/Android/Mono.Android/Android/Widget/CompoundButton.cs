@@ -53,6 +53,13 @@ namespace Android.Widget
 
         public virtual void Toggle() => Checked = !Checked;
 
+        internal override void ApplyAttributes(XmlAttributeSet attrs)
+        {
+            base.ApplyAttributes(attrs);
+            if (XmlAttributeSet.Boolean(attrs.Android("checked")) is bool isChecked)
+                Checked = isChecked;
+        }
+
         public void SetOnCheckedChangeListener(IOnCheckedChangeListener listener) => _listener = listener;
 
         /// <summary>A tap toggles the button, then raises Click.</summary>

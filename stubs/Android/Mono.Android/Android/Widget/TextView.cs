@@ -1,9 +1,12 @@
 // Stand-in for Android.Widget.TextView, EditText and Button: text kept, change events raised when it changes (see stubs/Android/README.md).
 using Android.Content;
 using Android.Graphics;
+using Android.Content.Res;
 using Android.Graphics.Drawables;
 using Android.Runtime;
 using Android.Text;
+using Android.Text.Method;
+using Java.Lang;
 using Android.Util;
 using Android.Views;
 using Android.Views.InputMethods;
@@ -12,7 +15,7 @@ namespace Android.Widget
 {
     public partial class TextView : View
     {
-        string _text = string.Empty;
+        ICharSequence _text = new Java.Lang.String(string.Empty);
 
         public TextView(Context context) : this(context, null)
         {
@@ -45,20 +48,69 @@ namespace Android.Widget
         /// <summary>Setting the text raises BeforeTextChanged, TextChanged and AfterTextChanged (and the text watchers) as Android does.</summary>
         public string Text
         {
-            get => _text;
-            set => ReplaceText(value ?? string.Empty);
+            get => _text.ToString();
+            set => TextFormatted = new Java.Lang.String(value);
         }
 
-        public int Length() => _text.Length;
+        public ICharSequence TextFormatted
+        {
+            get => _text;
+            set => ReplaceText(value ?? new Java.Lang.String(string.Empty));
+        }
 
-        void ReplaceText(string text)
+        public int Length() => _text.Length();
+
+        void ReplaceText(ICharSequence text)
         {
             var old = _text;
-            BeforeTextChanged?.Invoke(this, new TextChangedEventArgs(old, 0, old.Length, text.Length));
-            _text = text;
-            OnTextChanged(text, 0, old.Length, text.Length);
-            TextChanged?.Invoke(this, new TextChangedEventArgs(text, 0, old.Length, text.Length));
-            AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs(null));
+            int before = old.Length(), after = text.Length();
+            foreach (var watcher in _watchers.ToArray())
+                watcher.BeforeTextChanged(old, 0, before, after);
+            BeforeTextChanged?.Invoke(this, new TextChangedEventArgs(old, 0, before, after));
+            _text = this is EditText ? new Editable(text) : text;
+            OnTextChanged(_text, 0, before, after);
+            foreach (var watcher in _watchers.ToArray())
+                watcher.OnTextChanged(_text, 0, before, after);
+            TextChanged?.Invoke(this, new TextChangedEventArgs(_text, 0, before, after));
+            var editable = _text as IEditable ?? new Editable(_text);
+            foreach (var watcher in _watchers.ToArray())
+                watcher.AfterTextChanged(editable);
+            AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs(editable));
+        }
+
+        readonly List<ITextWatcher> _watchers = new List<ITextWatcher>();
+
+        public void AddTextChangedListener(ITextWatcher watcher) => _watchers.Add(watcher);
+
+        public void RemoveTextChangedListener(ITextWatcher watcher) => _watchers.Remove(watcher);
+
+        public void SetText(ICharSequence text, BufferType type) => TextFormatted = text;
+
+        public void SetText(int resid) => Text = Context.GetString(resid);
+
+        public void SetHint(int resid) => Hint = Context.GetString(resid);
+
+        public ColorStateList TextColors { get; private set; }
+
+        public void SetTextColor(ColorStateList colors)
+        {
+            TextColors = colors;
+            CurrentTextColor = colors?.DefaultColor ?? CurrentTextColor;
+        }
+
+        public IMovementMethod MovementMethod { get; set; }
+
+        public ITransformationMethod TransformationMethod { get; set; }
+
+        public TextUtils.TruncateAt Ellipsize { get; set; }
+
+        internal override void ApplyAttributes(XmlAttributeSet attrs)
+        {
+            base.ApplyAttributes(attrs);
+            if (attrs.Android("text") is string text)
+                Text = XmlAttributeSet.Text(Context.Resources, text);
+            if (attrs.Android("hint") is string hint)
+                Hint = XmlAttributeSet.Text(Context.Resources, hint);
         }
 
         protected virtual void OnTextChanged(IEnumerable<char> text, int start, int lengthBefore, int lengthAfter)
@@ -119,7 +171,7 @@ namespace Android.Widget
 
         public virtual ImeAction ImeOptions { get; set; }
 
-        public int LineCount => string.IsNullOrEmpty(_text) ? 0 : _text.Split('\n').Length;
+        public int LineCount => string.IsNullOrEmpty(Text) ? 0 : Text.Split('\n').Length;
 
         public Drawable[] CompoundDrawablesRelative { get; private set; } = new Drawable[4];
 
