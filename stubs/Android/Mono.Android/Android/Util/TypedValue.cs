@@ -10,4 +10,18 @@ namespace Android.Util
         In = 4,
         Mm = 5,
     }
+
+    public partial class TypedValue : Java.Lang.Object
+    {
+        /// <summary>The value in pixels for the screen's metrics.</summary>
+        public static float ApplyDimension(ComplexUnitType unit, float value, DisplayMetrics metrics) => unit switch
+        {
+            ComplexUnitType.Dip => value * metrics.Density,
+            ComplexUnitType.Sp => value * metrics.ScaledDensity,
+            ComplexUnitType.Pt => value * metrics.Xdpi / 72,
+            ComplexUnitType.In => value * metrics.Xdpi,
+            ComplexUnitType.Mm => value * metrics.Xdpi / 25.4f,
+            _ => value,
+        };
+    }
 }

@@ -57,6 +57,8 @@ namespace Android.Widget
 
         public bool AdjustViewBounds { get; set; }
 
+        public Android.Content.Res.ColorStateList ImageTintList { get; set; }
+
         public ColorFilter ColorFilter { get; private set; }
 
         public void SetColorFilter(ColorFilter cf) => ColorFilter = cf;

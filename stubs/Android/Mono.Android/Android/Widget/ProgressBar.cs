@@ -39,5 +39,7 @@ namespace Android.Widget
         public void SetProgress(int progress, bool animate) => Progress = progress;
 
         public virtual bool Indeterminate { get; set; }
+
+        public virtual Android.Content.Res.ColorStateList ProgressTintList { get; set; }
     }
 }
