@@ -53,6 +53,11 @@ namespace Android.Views
 
         public virtual int Id { get; set; }
 
+        static int _nextGeneratedId;
+
+        /// <summary>An id for a view made in code, unused by the app's R (whose ids start at 0x7f000000).</summary>
+        public static int GenerateViewId() => Interlocked.Increment(ref _nextGeneratedId);
+
         public virtual Java.Lang.Object Tag { get; set; }
 
         public Java.Lang.Object GetTag(int key) => _keyedTags != null && _keyedTags.TryGetValue(key, out var tag) ? tag : null;
