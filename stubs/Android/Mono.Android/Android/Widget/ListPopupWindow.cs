@@ -39,7 +39,7 @@ namespace Android.Widget
 
         public GravityFlags DropDownGravity { get; private set; }
 
-        public void SetDropDownGravity(GravityFlags gravity) => DropDownGravity = gravity;
+        public void SetDropDownGravity(int gravity) => DropDownGravity = (GravityFlags)gravity;
 
         public bool IsShowing => _showing.Contains(this);
 
