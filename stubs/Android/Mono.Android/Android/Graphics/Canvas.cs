@@ -307,6 +307,10 @@ namespace Android.Graphics
 
     public partial class Shader : Java.Lang.Object
     {
+        public Matrix LocalMatrix { get; private set; }
+
+        public void SetLocalMatrix(Matrix localM) => LocalMatrix = localM;
+
         public sealed partial class TileMode : Java.Lang.Object
         {
             TileMode(string name) => Name = name;
