@@ -1,0 +1,50 @@
+// Stand-in for AndroidX.Activity.OnBackPressedDispatcher and OnBackPressedCallback (see stubs/Android/README.md).
+namespace AndroidX.Activity
+{
+    public sealed partial class OnBackPressedDispatcher : Java.Lang.Object
+    {
+        readonly Action _fallback;
+        readonly List<OnBackPressedCallback> _callbacks = new List<OnBackPressedCallback>();
+
+        internal OnBackPressedDispatcher(Action fallback)
+        {
+            _fallback = fallback;
+        }
+
+        public bool HasEnabledCallbacks => _callbacks.Any(c => c.Enabled);
+
+        public void AddCallback(OnBackPressedCallback onBackPressedCallback)
+        {
+            _callbacks.Add(onBackPressedCallback);
+            onBackPressedCallback.Dispatcher = this;
+        }
+
+        internal void Remove(OnBackPressedCallback callback) => _callbacks.Remove(callback);
+
+        // The callback added last that is enabled handles the press; with none, the activity's own back acts.
+        public void OnBackPressed()
+        {
+            var callback = _callbacks.LastOrDefault(c => c.Enabled);
+            if (callback != null)
+                callback.HandleOnBackPressed();
+            else
+                _fallback?.Invoke();
+        }
+    }
+
+    public abstract partial class OnBackPressedCallback : Java.Lang.Object
+    {
+        internal OnBackPressedDispatcher Dispatcher;
+
+        protected OnBackPressedCallback(bool enabled)
+        {
+            Enabled = enabled;
+        }
+
+        public bool Enabled { get; set; }
+
+        public abstract void HandleOnBackPressed();
+
+        public void Remove() => Dispatcher?.Remove(this);
+    }
+}

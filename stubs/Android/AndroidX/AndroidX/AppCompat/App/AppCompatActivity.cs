@@ -1,0 +1,54 @@
+// Stand-in for AndroidX.AppCompat.App.AppCompatActivity and ActionBar (see stubs/Android/README.md): the action bar is the toolbar it is given.
+using Android.Runtime;
+using AndroidX.AppCompat.Widget;
+using AndroidX.Fragment.App;
+
+namespace AndroidX.AppCompat.App
+{
+    public partial class AppCompatActivity : FragmentActivity
+    {
+        public AppCompatActivity()
+        {
+        }
+
+        protected AppCompatActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        public ActionBar SupportActionBar { get; private set; }
+
+        public void SetSupportActionBar(Toolbar toolbar)
+        {
+            SupportActionBar = toolbar == null ? null : new ToolbarActionBar(toolbar);
+        }
+    }
+
+    public abstract partial class ActionBar : Java.Lang.Object
+    {
+        public abstract bool IsShowing { get; }
+
+        public abstract void SetDisplayHomeAsUpEnabled(bool showHomeAsUp);
+
+        public abstract void Show();
+
+        public abstract void Hide();
+    }
+
+    internal sealed class ToolbarActionBar : ActionBar
+    {
+        readonly Toolbar _toolbar;
+
+        internal ToolbarActionBar(Toolbar toolbar)
+        {
+            _toolbar = toolbar;
+        }
+
+        public override bool IsShowing => _toolbar.Visibility == Android.Views.ViewStates.Visible;
+
+        public override void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => _toolbar.ShowsNavigation = showHomeAsUp;
+
+        public override void Show() => _toolbar.Visibility = Android.Views.ViewStates.Visible;
+
+        public override void Hide() => _toolbar.Visibility = Android.Views.ViewStates.Gone;
+    }
+}

@@ -1,0 +1,72 @@
+// Stand-in for AndroidX.AppCompat.Widget's AppCompatImageView, AppCompatTextView, AppCompatButton and SwitchCompat (see stubs/Android/README.md): the framework widgets as they are.
+using Android.Content;
+using Android.Runtime;
+using Android.Util;
+using Android.Widget;
+
+namespace AndroidX.AppCompat.Widget
+{
+    public partial class AppCompatImageView : ImageView
+    {
+        public AppCompatImageView(Context context) : base(context)
+        {
+        }
+
+        public AppCompatImageView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public AppCompatImageView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
+        {
+        }
+
+        protected AppCompatImageView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+
+    public partial class AppCompatTextView : TextView
+    {
+        public AppCompatTextView(Context context) : base(context)
+        {
+        }
+
+        public AppCompatTextView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        protected AppCompatTextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+
+    public partial class AppCompatButton : Button
+    {
+        public AppCompatButton(Context context) : base(context)
+        {
+        }
+
+        public AppCompatButton(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        protected AppCompatButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+
+    public partial class SwitchCompat : CompoundButton
+    {
+        public SwitchCompat(Context context) : base(context)
+        {
+        }
+
+        public SwitchCompat(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        protected SwitchCompat(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+}

@@ -1,0 +1,28 @@
+// Stand-in for AndroidX.Biometric.BiometricManager (see stubs/Android/README.md): the device has a strong fingerprint enrolled.
+using Android.Content;
+
+namespace AndroidX.Biometric
+{
+    public partial class BiometricManager : Java.Lang.Object
+    {
+        public const int BiometricSuccess = 0;
+        public const int BiometricErrorHwUnavailable = 1;
+        public const int BiometricErrorNoneEnrolled = 11;
+        public const int BiometricErrorNoHardware = 12;
+
+        BiometricManager()
+        {
+        }
+
+        public static BiometricManager From(Context context) => new BiometricManager();
+
+        public int CanAuthenticate(int authenticators) => BiometricSuccess;
+
+        public static partial class Authenticators
+        {
+            public const int BiometricStrong = 15;
+            public const int BiometricWeak = 255;
+            public const int DeviceCredential = 32768;
+        }
+    }
+}

@@ -1,0 +1,172 @@
+// Stand-in for AndroidX.ViewPager.Widget's ViewPager and PagerAdapter (see stubs/Android/README.md): the current page and its neighbours are instantiated; page changes raise the events.
+using Android.Content;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+
+namespace AndroidX.ViewPager.Widget
+{
+    public partial class ViewPager : FrameLayout
+    {
+        readonly Dictionary<int, Java.Lang.Object> _items = new Dictionary<int, Java.Lang.Object>();
+        PagerAdapter _adapter;
+        int _currentItem;
+
+        public ViewPager(Context context) : base(context)
+        {
+        }
+
+        public ViewPager(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        protected ViewPager(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        public event EventHandler<PageSelectedEventArgs> PageSelected;
+
+        public event EventHandler<PageScrolledEventArgs> PageScrolled;
+
+        public event EventHandler<PageScrollStateChangedEventArgs> PageScrollStateChanged;
+
+        public int OffscreenPageLimit { get; set; } = 1;
+
+        public PagerAdapter Adapter
+        {
+            get => _adapter;
+            set
+            {
+                if (_adapter != null)
+                {
+                    _adapter.Changed -= Populate;
+                    foreach (var item in _items)
+                        _adapter.DestroyItem(this, item.Key, item.Value);
+                    _items.Clear();
+                }
+                _adapter = value;
+                _currentItem = 0;
+                if (_adapter != null)
+                {
+                    _adapter.Changed += Populate;
+                    Populate();
+                }
+            }
+        }
+
+        public int CurrentItem
+        {
+            get => _currentItem;
+            set => SetCurrentItem(value, false);
+        }
+
+        public void SetCurrentItem(int item, bool smoothScroll)
+        {
+            if (_adapter == null || _adapter.Count <= 0)
+                return;
+            item = Math.Clamp(item, 0, _adapter.Count - 1);
+            var changed = item != _currentItem;
+            _currentItem = item;
+            Populate();
+            if (changed)
+                PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
+            PageScrolled?.Invoke(this, new PageScrolledEventArgs(item, 0f, 0));
+        }
+
+        // Keeps the pages within OffscreenPageLimit of the current one, asking the adapter again for those it no longer knows.
+        void Populate()
+        {
+            var count = _adapter?.Count ?? 0;
+            if (_currentItem >= count)
+                _currentItem = Math.Max(0, count - 1);
+            foreach (var item in _items.ToList())
+            {
+                var position = _adapter.GetItemPosition(item.Value);
+                if (position == PagerAdapter.POSITION_UNCHANGED && item.Key < count && Math.Abs(item.Key - _currentItem) <= OffscreenPageLimit)
+                    continue;
+                _items.Remove(item.Key);
+                _adapter.DestroyItem(this, item.Key, item.Value);
+            }
+            for (var position = Math.Max(0, _currentItem - OffscreenPageLimit); position < Math.Min(count, _currentItem + OffscreenPageLimit + 1); position++)
+                if (!_items.ContainsKey(position))
+                {
+                    var item = _adapter.InstantiateItem(this, position);
+                    if (item != null)
+                        _items[position] = item;
+                }
+            for (var i = 0; i < ChildCount; i++)
+            {
+                var child = GetChildAt(i);
+                var current = _items.TryGetValue(_currentItem, out var item) && _adapter.IsViewFromObject(child, item);
+                child.Visibility = current ? ViewStates.Visible : ViewStates.Gone;
+            }
+        }
+
+        public partial class PageSelectedEventArgs : EventArgs
+        {
+            public PageSelectedEventArgs(int position)
+            {
+                Position = position;
+            }
+
+            public int Position { get; }
+        }
+
+        public partial class PageScrolledEventArgs : EventArgs
+        {
+            public PageScrolledEventArgs(int position, float positionOffset, int positionOffsetPixels)
+            {
+                Position = position;
+                PositionOffset = positionOffset;
+                PositionOffsetPixels = positionOffsetPixels;
+            }
+
+            public int Position { get; }
+
+            public float PositionOffset { get; }
+
+            public int PositionOffsetPixels { get; }
+        }
+
+        public partial class PageScrollStateChangedEventArgs : EventArgs
+        {
+            public PageScrollStateChangedEventArgs(int state)
+            {
+                State = state;
+            }
+
+            public int State { get; }
+        }
+    }
+
+    public abstract partial class PagerAdapter : Java.Lang.Object
+    {
+        public const int POSITION_UNCHANGED = -1;
+        public const int POSITION_NONE = -2;
+
+        protected PagerAdapter()
+        {
+        }
+
+        protected PagerAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        internal event Action Changed;
+
+        public abstract int Count { get; }
+
+        public abstract bool IsViewFromObject(View view, Java.Lang.Object @object);
+
+        public virtual Java.Lang.Object InstantiateItem(ViewGroup container, int position) => throw new NotSupportedException("Required method InstantiateItem was not overridden");
+
+        public virtual void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object) => throw new NotSupportedException("Required method DestroyItem was not overridden");
+
+        public virtual int GetItemPosition(Java.Lang.Object @object) => POSITION_UNCHANGED;
+
+        public virtual Java.Lang.ICharSequence GetPageTitleFormatted(int position) => null;
+
+        public virtual void NotifyDataSetChanged() => Changed?.Invoke();
+    }
+}

@@ -1,0 +1,129 @@
+// Stand-in for AndroidX.ViewPager2.Widget.ViewPager2 (see stubs/Android/README.md): shows the current page's fragment, created through the adapter, in a page container of its own.
+using Android.Content;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+using AndroidX.ViewPager2.Adapter;
+
+namespace AndroidX.ViewPager2.Widget
+{
+    public sealed partial class ViewPager2 : FrameLayout
+    {
+        readonly Dictionary<long, FrameLayout> _pages = new Dictionary<long, FrameLayout>();
+        readonly List<OnPageChangeCallback> _callbacks = new List<OnPageChangeCallback>();
+        FragmentStateAdapter _adapter;
+        int _currentItem;
+
+        public ViewPager2(Context context) : base(context)
+        {
+        }
+
+        public ViewPager2(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        internal event Action AdapterChanged;
+
+        public bool UserInputEnabled { get; set; } = true;
+
+        public int OffscreenPageLimit { get; set; } = -1;
+
+        public FragmentStateAdapter Adapter
+        {
+            get => _adapter;
+            set
+            {
+                if (_adapter != null)
+                    _adapter.Changed -= OnDataSetChanged;
+                RemoveAllViews();
+                _pages.Clear();
+                _adapter = value;
+                _currentItem = 0;
+                if (_adapter != null)
+                {
+                    _adapter.Changed += OnDataSetChanged;
+                    ShowCurrent();
+                }
+                AdapterChanged?.Invoke();
+            }
+        }
+
+        public int CurrentItem
+        {
+            get => _currentItem;
+            set => SetCurrentItem(value, true);
+        }
+
+        public void SetCurrentItem(int item, bool smoothScroll)
+        {
+            if (_adapter == null || _adapter.ItemCount <= 0)
+                return;
+            item = Math.Clamp(item, 0, _adapter.ItemCount - 1);
+            if (item == _currentItem)
+                return;
+            _currentItem = item;
+            ShowCurrent();
+            foreach (var callback in _callbacks.ToList())
+            {
+                callback.OnPageScrolled(item, 0f, 0);
+                callback.OnPageSelected(item);
+            }
+        }
+
+        public void RegisterOnPageChangeCallback(OnPageChangeCallback callback) => _callbacks.Add(callback);
+
+        public void UnregisterOnPageChangeCallback(OnPageChangeCallback callback) => _callbacks.Remove(callback);
+
+        void OnDataSetChanged()
+        {
+            foreach (var page in _pages.ToList())
+                if (!_adapter.ContainsItem(page.Key))
+                {
+                    var fragment = _adapter.Manager.FindFragmentByTag("f" + page.Key);
+                    if (fragment != null)
+                        _adapter.Manager.BeginTransaction().Remove(fragment).CommitNowAllowingStateLoss();
+                    RemoveView(page.Value);
+                    _pages.Remove(page.Key);
+                }
+            _currentItem = Math.Clamp(_currentItem, 0, Math.Max(0, _adapter.ItemCount - 1));
+            ShowCurrent();
+            AdapterChanged?.Invoke();
+        }
+
+        // The current page's fragment is added (tag "f" + item id) into its own container; the other pages are gone from view.
+        void ShowCurrent()
+        {
+            if (_adapter.ItemCount > 0)
+            {
+                var itemId = _adapter.GetItemId(_currentItem);
+                if (!_pages.ContainsKey(itemId))
+                {
+                    var page = new FrameLayout(Context) { Id = GenerateViewId() };
+                    _pages[itemId] = page;
+                    AddView(page);
+                    var fragment = _adapter.CreateFragment(_currentItem);
+                    if (fragment != null)
+                        _adapter.Manager.BeginTransaction().Add(page.Id, fragment, "f" + itemId).CommitNowAllowingStateLoss();
+                }
+            }
+            foreach (var page in _pages)
+                page.Value.Visibility = _adapter.ItemCount > 0 && page.Key == _adapter.GetItemId(_currentItem) ? ViewStates.Visible : ViewStates.Gone;
+        }
+
+        public abstract partial class OnPageChangeCallback : Java.Lang.Object
+        {
+            public virtual void OnPageScrollStateChanged(int state)
+            {
+            }
+
+            public virtual void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels)
+            {
+            }
+
+            public virtual void OnPageSelected(int position)
+            {
+            }
+        }
+    }
+}

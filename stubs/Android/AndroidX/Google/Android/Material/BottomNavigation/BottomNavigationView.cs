@@ -1,0 +1,31 @@
+// Stand-in for Google.Android.Material.BottomNavigation's BottomNavigationView and LabelVisibilityMode (see stubs/Android/README.md).
+using Android.Content;
+using Android.Runtime;
+using Android.Util;
+using Google.Android.Material.Navigation;
+
+namespace Google.Android.Material.BottomNavigation
+{
+    public partial class BottomNavigationView : NavigationBarView
+    {
+        public BottomNavigationView(Context context) : base(context)
+        {
+        }
+
+        public BottomNavigationView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        protected BottomNavigationView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+    }
+
+    public static partial class LabelVisibilityMode
+    {
+        public const int LabelVisibilityAuto = -1;
+        public const int LabelVisibilitySelected = 0;
+        public const int LabelVisibilityLabeled = 1;
+        public const int LabelVisibilityUnlabeled = 2;
+    }
+}

@@ -1,0 +1,104 @@
+// Stand-in for Google.Android.Material.BottomSheet: BottomSheetDialog, BottomSheetDialogFragment and BottomSheetBehavior (see stubs/Android/README.md).
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+using AndroidX.AppCompat.App;
+using AndroidX.CoordinatorLayout.Widget;
+
+namespace Google.Android.Material.BottomSheet
+{
+    // The content sits in a sheet (a FrameLayout with the behaviour in its CoordinatorLayout.LayoutParams) inside a CoordinatorLayout.
+    public partial class BottomSheetDialog : AppCompatDialog
+    {
+        public BottomSheetDialog(Context context) : this(context, 0)
+        {
+        }
+
+        public BottomSheetDialog(Context context, int theme) : base(context, theme)
+        {
+            Behavior = new BottomSheetBehavior();
+            Behavior.StateChanged += state =>
+            {
+                if (state == BottomSheetBehavior.StateHidden)
+                    Cancel();
+            };
+        }
+
+        public BottomSheetBehavior Behavior { get; }
+
+        public override void SetContentView(View view)
+        {
+            var coordinator = new CoordinatorLayout(Context);
+            var sheet = new FrameLayout(Context) { LayoutParameters = new CoordinatorLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent) { Behavior = Behavior } };
+            coordinator.AddView(sheet);
+            sheet.AddView(view);
+            base.SetContentView(coordinator);
+        }
+
+        public override void SetContentView(int layoutResID) => SetContentView(LayoutInflater.From(Context).Inflate(layoutResID, null));
+    }
+
+    public partial class BottomSheetDialogFragment : AppCompatDialogFragment
+    {
+        public BottomSheetDialogFragment()
+        {
+        }
+
+        protected BottomSheetDialogFragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        public override global::Android.App.Dialog OnCreateDialog(Bundle savedInstanceState) => new BottomSheetDialog(Context, Theme);
+    }
+
+    public partial class BottomSheetBehavior : CoordinatorLayout.Behavior
+    {
+        public const int StateDragging = 1;
+        public const int StateSettling = 2;
+        public const int StateExpanded = 3;
+        public const int StateCollapsed = 4;
+        public const int StateHidden = 5;
+        public const int StateHalfExpanded = 6;
+
+        int _state = StateCollapsed;
+
+        public BottomSheetBehavior()
+        {
+        }
+
+        public BottomSheetBehavior(Context context, IAttributeSet attrs)
+        {
+        }
+
+        internal event Action<int> StateChanged;
+
+        public int State
+        {
+            get => _state;
+            set
+            {
+                if (_state == value)
+                    return;
+                _state = value;
+                StateChanged?.Invoke(value);
+            }
+        }
+
+        public bool SkipCollapsed { get; set; }
+
+        public bool Hideable { get; set; } = true;
+
+        public int MaxWidth { get; set; } = -1;
+
+        public int MaxHeight { get; set; } = -1;
+
+        public int PeekHeight { get; set; }
+
+        public static BottomSheetBehavior From(View view)
+            => (view?.LayoutParameters as CoordinatorLayout.LayoutParams)?.Behavior as BottomSheetBehavior
+               ?? throw new ArgumentException("The view is not associated with BottomSheetBehavior");
+    }
+}

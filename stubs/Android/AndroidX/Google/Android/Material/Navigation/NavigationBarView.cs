@@ -1,0 +1,121 @@
+// Stand-in for Google.Android.Material.Navigation.NavigationBarView (see stubs/Android/README.md): one tappable item view a menu item, with the item's id; selection raises ItemSelected or ItemReselected.
+using Android.Content;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+using AndroidX.AppCompat.View.Menu;
+
+namespace Google.Android.Material.Navigation
+{
+    public abstract partial class NavigationBarView : FrameLayout
+    {
+        readonly LinearLayout _itemsView;
+        MenuBuilder _menu;
+        int _selectedItemId;
+
+        protected NavigationBarView(Context context) : this(context, null)
+        {
+        }
+
+        protected NavigationBarView(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+            _itemsView = new LinearLayout(context) { Orientation = Orientation.Horizontal };
+            AddView(_itemsView);
+        }
+
+        protected NavigationBarView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        public event EventHandler<ItemSelectedEventArgs> ItemSelected;
+
+        public event EventHandler<ItemReselectedEventArgs> ItemReselected;
+
+        public int LabelVisibilityMode { get; set; } = -1;
+
+        public IMenu Menu
+        {
+            get
+            {
+                if (_menu == null)
+                {
+                    _menu = new MenuBuilder(Context);
+                    _menu.Changed += ShowItems;
+                }
+                return _menu;
+            }
+        }
+
+        public int SelectedItemId
+        {
+            get => _selectedItemId;
+            set => Select(value);
+        }
+
+        public void InflateMenu(int resId)
+        {
+            new MenuInflater(Context).Inflate(resId, Menu);
+            var first = _menu.Items.FirstOrDefault(i => i.IsVisible);
+            if (_selectedItemId == 0 && first != null)
+            {
+                _selectedItemId = first.ItemId;
+                first.SetChecked(true);
+            }
+        }
+
+        // As a tap on the item's view: a new item is offered to ItemSelected, the selected one to ItemReselected.
+        void Select(int itemId)
+        {
+            var item = _menu?.FindItem(itemId);
+            if (item == null)
+                return;
+            if (itemId == _selectedItemId)
+            {
+                ItemReselected?.Invoke(this, new ItemReselectedEventArgs(item));
+                return;
+            }
+            var args = new ItemSelectedEventArgs(true, item);
+            ItemSelected?.Invoke(this, args);
+            if (!args.Handled)
+                return;
+            _menu.FindItem(_selectedItemId)?.SetChecked(false);
+            _selectedItemId = itemId;
+            item.SetChecked(true);
+        }
+
+        void ShowItems()
+        {
+            _itemsView.RemoveAllViews();
+            foreach (var item in _menu.Items.Where(i => i.IsVisible))
+            {
+                var view = new TextView(Context) { Id = item.ItemId, Text = item.TitleFormatted?.ToString(), Enabled = item.IsEnabled, Selected = item.IsChecked };
+                view.Click += (sender, e) => Select(item.ItemId);
+                _itemsView.AddView(view);
+            }
+        }
+
+        public partial class ItemSelectedEventArgs : EventArgs
+        {
+            public ItemSelectedEventArgs(bool handled, IMenuItem item)
+            {
+                Handled = handled;
+                Item = item;
+            }
+
+            public bool Handled { get; set; }
+
+            public IMenuItem Item { get; }
+        }
+
+        public partial class ItemReselectedEventArgs : EventArgs
+        {
+            public ItemReselectedEventArgs(IMenuItem item)
+            {
+                Item = item;
+            }
+
+            public IMenuItem Item { get; }
+        }
+    }
+}

@@ -1,0 +1,188 @@
+// Stand-in for Google.Android.Material.Tabs.TabLayout (see stubs/Android/README.md): each tab is a tappable view holding its text; selecting a tab raises the events.
+using Android.Content;
+using Android.Graphics.Drawables;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+using AndroidX.ViewPager.Widget;
+
+namespace Google.Android.Material.Tabs
+{
+    public partial class TabLayout : FrameLayout
+    {
+        readonly List<Tab> _tabs = new List<Tab>();
+        readonly LinearLayout _strip;
+        Tab _selected;
+
+        public TabLayout(Context context) : this(context, null)
+        {
+        }
+
+        public TabLayout(Context context, IAttributeSet attrs) : base(context, attrs)
+        {
+            _strip = new LinearLayout(context) { Orientation = Orientation.Horizontal };
+            AddView(_strip);
+        }
+
+        protected TabLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        {
+        }
+
+        public event EventHandler<TabSelectedEventArgs> TabSelected;
+
+        public event EventHandler<TabUnselectedEventArgs> TabUnselected;
+
+        public event EventHandler<TabReselectedEventArgs> TabReselected;
+
+        public int TabCount => _tabs.Count;
+
+        public int SelectedTabPosition => _selected?.Position ?? -1;
+
+        public Tab NewTab() => new Tab(this);
+
+        public void AddTab(Tab tab) => AddTab(tab, _tabs.Count == 0);
+
+        public void AddTab(Tab tab, bool setSelected)
+        {
+            _tabs.Add(tab);
+            _strip.AddView(tab.View);
+            if (setSelected)
+                tab.Select();
+        }
+
+        public Tab GetTabAt(int index) => index >= 0 && index < _tabs.Count ? _tabs[index] : null;
+
+        public void RemoveAllTabs()
+        {
+            _tabs.Clear();
+            _strip.RemoveAllViews();
+            _selected = null;
+        }
+
+        public void SelectTab(Tab tab)
+        {
+            if (tab == _selected)
+            {
+                if (tab != null)
+                    TabReselected?.Invoke(this, new TabReselectedEventArgs(tab));
+                return;
+            }
+            var old = _selected;
+            _selected = tab;
+            if (old != null)
+            {
+                old.View.Selected = false;
+                TabUnselected?.Invoke(this, new TabUnselectedEventArgs(old));
+            }
+            if (tab != null)
+            {
+                tab.View.Selected = true;
+                TabSelected?.Invoke(this, new TabSelectedEventArgs(tab));
+            }
+        }
+
+        // A tab for each page, titled by the adapter; the tabs and the pager follow each other.
+        public void SetupWithViewPager(ViewPager viewPager, bool autoRefresh)
+        {
+            void Populate()
+            {
+                RemoveAllTabs();
+                var adapter = viewPager.Adapter;
+                for (var i = 0; i < (adapter?.Count ?? 0); i++)
+                    AddTab(NewTab().SetText(adapter.GetPageTitleFormatted(i)), i == viewPager.CurrentItem);
+            }
+            Populate();
+            if (autoRefresh && viewPager.Adapter != null)
+                viewPager.Adapter.Changed += Populate;
+            viewPager.PageSelected += (sender, e) => GetTabAt(e.Position)?.Select();
+            TabSelected += (sender, e) => viewPager.SetCurrentItem(e.Tab.Position, true);
+        }
+
+        public partial class Tab : Java.Lang.Object
+        {
+            readonly TabLayout _parent;
+            readonly TextView _text;
+
+            internal Tab(TabLayout parent)
+            {
+                _parent = parent;
+                View = new TabView(parent.Context);
+                _text = new TextView(parent.Context);
+                View.AddView(_text);
+                View.Click += (sender, e) => Select();
+            }
+
+            public TabView View { get; }
+
+            public Drawable Icon { get; private set; }
+
+            public Java.Lang.ICharSequence TextFormatted => _text.TextFormatted;
+
+            public string Text => _text.Text;
+
+            public int Position => _parent._tabs.IndexOf(this);
+
+            public bool IsSelected => _parent._selected == this;
+
+            public Tab SetText(Java.Lang.ICharSequence text)
+            {
+                _text.TextFormatted = text;
+                return this;
+            }
+
+            public Tab SetText(string text)
+            {
+                _text.Text = text;
+                return this;
+            }
+
+            public Tab SetIcon(int resId) => SetIcon(_parent.Context.GetDrawable(resId));
+
+            public Tab SetIcon(Drawable icon)
+            {
+                Icon = icon;
+                return this;
+            }
+
+            public void Select() => _parent.SelectTab(this);
+        }
+
+        public sealed partial class TabView : LinearLayout
+        {
+            public TabView(Context context) : base(context)
+            {
+            }
+        }
+
+        public partial class TabSelectedEventArgs : EventArgs
+        {
+            public TabSelectedEventArgs(Tab tab)
+            {
+                Tab = tab;
+            }
+
+            public Tab Tab { get; }
+        }
+
+        public partial class TabUnselectedEventArgs : EventArgs
+        {
+            public TabUnselectedEventArgs(Tab tab)
+            {
+                Tab = tab;
+            }
+
+            public Tab Tab { get; }
+        }
+
+        public partial class TabReselectedEventArgs : EventArgs
+        {
+            public TabReselectedEventArgs(Tab tab)
+            {
+                Tab = tab;
+            }
+
+            public Tab Tab { get; }
+        }
+    }
+}
