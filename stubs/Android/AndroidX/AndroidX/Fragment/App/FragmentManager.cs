@@ -183,7 +183,6 @@ namespace AndroidX.Fragment.App
                         break;
                     case BackStackRecord.Command.Remove:
                         _added.Remove(f);
-                        f.Added = false;
                         if (PrimaryNavigationFragment == f)
                             PrimaryNavigationFragment = null;
                         break;
@@ -211,8 +210,7 @@ namespace AndroidX.Fragment.App
                             PrimaryNavigationFragment = null;
                         break;
                 }
-                if (_added.Contains(f))
-                    f.Added = true;
+                f.Added = _added.Contains(f);
             }
             MoveAll();
         }
