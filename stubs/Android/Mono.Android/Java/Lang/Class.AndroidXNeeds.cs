@@ -1,25 +1,24 @@
 // Stand-in members the AndroidX stand-in needs until the owning area lands them (see stubs/Android/README.md).
 namespace Java.Lang
 {
-    public sealed partial class Class : Object
+    public sealed partial class Class
     {
-        Type _type;
-        public static Class FromType(Type type) => new Class { _type = type };
-        public string Name => _type.FullName;
-        public Object NewInstance() => (Object)Activator.CreateInstance(_type, true);
+        public string Name => Type.FullName;
+
+        public Object NewInstance() => (Object)Activator.CreateInstance(Type, true);
     }
 
     public sealed partial class Boolean : Object
     {
-        public Boolean(bool value) { }
-    }
+        readonly bool _value;
 
-    public partial interface ICharSequence : Android.Runtime.IJavaObject
-    {
-    }
+        public Boolean(bool value)
+        {
+            _value = value;
+        }
 
-    public sealed partial class String : Object, ICharSequence
-    {
-        public String(string value) { }
+        public bool BooleanValue() => _value;
+
+        public override string ToString() => _value ? "true" : "false";
     }
 }

@@ -19,14 +19,9 @@ namespace AndroidX.Core.App
         {
             readonly Context _context;
             readonly string _channelId;
-            readonly List<Notification.Action> _actions = new List<Notification.Action>();
-            int _smallIcon, _priority, _defaults, _color;
             string _title, _text;
-            Bitmap _largeIcon;
             bool _autoCancel;
             PendingIntent _contentIntent;
-            Style _style;
-            RemoteViews _contentView, _headsUpContentView;
 
             public Builder(Context context, string channelId)
             {
@@ -34,31 +29,31 @@ namespace AndroidX.Core.App
                 _channelId = channelId;
             }
 
-            public Builder SetSmallIcon(int icon) => Set(() => _smallIcon = icon);
+            public Builder SetSmallIcon(int icon) => this;
 
             public Builder SetContentTitle(string title) => Set(() => _title = title);
 
             public Builder SetContentText(string text) => Set(() => _text = text);
 
-            public Builder SetLargeIcon(Bitmap icon) => Set(() => _largeIcon = icon);
+            public Builder SetLargeIcon(Bitmap icon) => this;
 
             public Builder SetAutoCancel(bool autoCancel) => Set(() => _autoCancel = autoCancel);
 
-            public Builder SetPriority(int pri) => Set(() => _priority = pri);
+            public Builder SetPriority(int pri) => this;
 
-            public Builder SetDefaults(int defaults) => Set(() => _defaults = defaults);
+            public Builder SetDefaults(int defaults) => this;
 
-            public Builder SetColor(int argb) => Set(() => _color = argb);
+            public Builder SetColor(int argb) => this;
 
             public Builder SetContentIntent(PendingIntent intent) => Set(() => _contentIntent = intent);
 
-            public Builder AddAction(int icon, string title, PendingIntent intent) => Set(() => _actions.Add(new Notification.Action(icon, title, intent)));
+            public Builder AddAction(int icon, string title, PendingIntent intent) => this;
 
-            public Builder SetStyle(Style style) => Set(() => _style = style);
+            public Builder SetStyle(Style style) => this;
 
-            public Builder SetCustomContentView(RemoteViews contentView) => Set(() => _contentView = contentView);
+            public Builder SetCustomContentView(RemoteViews contentView) => this;
 
-            public Builder SetCustomHeadsUpContentView(RemoteViews contentView) => Set(() => _headsUpContentView = contentView);
+            public Builder SetCustomHeadsUpContentView(RemoteViews contentView) => this;
 
             public Notification Build()
             {
@@ -68,16 +63,8 @@ namespace AndroidX.Core.App
                 return new Notification
                 {
                     ChannelId = _channelId,
-                    Icon = _smallIcon,
-                    Priority = _priority,
-                    Defaults = (NotificationDefaults)_defaults,
-                    Color = _color,
-                    LargeIcon = _largeIcon ?? (_style as BigPictureStyle)?.Picture,
                     Flags = _autoCancel ? NotificationFlags.AutoCancel : 0,
                     ContentIntent = _contentIntent,
-                    ContentView = _contentView,
-                    HeadsUpContentView = _headsUpContentView,
-                    Actions = _actions.ToArray(),
                     Extras = extras,
                 };
             }
@@ -95,19 +82,9 @@ namespace AndroidX.Core.App
 
         public partial class BigPictureStyle : Style
         {
-            internal Bitmap Picture, LargeIcon;
+            public BigPictureStyle BigPicture(Bitmap b) => this;
 
-            public BigPictureStyle BigPicture(Bitmap b)
-            {
-                Picture = b;
-                return this;
-            }
-
-            public BigPictureStyle BigLargeIcon(Bitmap b)
-            {
-                LargeIcon = b;
-                return this;
-            }
+            public BigPictureStyle BigLargeIcon(Bitmap b) => this;
         }
 
         public partial class DecoratedCustomViewStyle : Style

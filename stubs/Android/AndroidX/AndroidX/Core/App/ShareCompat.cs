@@ -1,4 +1,4 @@
-// Stand-in for AndroidX.Core.App.ShareCompat (see stubs/Android/README.md): builds an ACTION_SEND intent and starts it through a chooser.
+// Stand-in for AndroidX.Core.App.ShareCompat (see stubs/Android/README.md): builds an ACTION_SEND intent and starts it.
 using Android.Content;
 
 namespace AndroidX.Core.App
@@ -41,9 +41,8 @@ namespace AndroidX.Core.App
                 return this;
             }
 
-            public Intent CreateChooserIntent() => Intent.CreateChooser(Intent, (string)null);
-
-            public void StartChooser() => _context.StartActivity(CreateChooserIntent());
+            // The chooser's pick is the app that takes the intent, so the intent starts as it is.
+            public void StartChooser() => _context.StartActivity(Intent);
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in members the AndroidX stand-in needs until the owning area lands them (see stubs/Android/README.md).
-namespace Javax.Crypto
+namespace Android.Widget
 {
-    public partial class Cipher : Java.Lang.Object
+    public partial class RemoteViews : Java.Lang.Object
     {
     }
 }
