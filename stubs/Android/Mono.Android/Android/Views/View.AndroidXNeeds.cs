@@ -3,8 +3,10 @@ namespace Android.Views
 {
     public partial class View
     {
+        static int _nextGeneratedId;
+
         public virtual void ScrollTo(int x, int y) { }
 
-        public static int GenerateViewId() => 0;
+        public static int GenerateViewId() => Interlocked.Increment(ref _nextGeneratedId);
     }
 }
