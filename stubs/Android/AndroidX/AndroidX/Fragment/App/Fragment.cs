@@ -16,6 +16,7 @@ namespace AndroidX.Fragment.App
         internal const int Initializing = 0, Attached = 1, Created = 2, ViewCreated = 3, Started = 4, Resumed = 5;
 
         internal int State;
+        internal int MaxState = Resumed;
         internal int ContainerId;
         internal bool Added, Detached, Hidden;
         internal FragmentManager Manager;
@@ -113,6 +114,12 @@ namespace AndroidX.Fragment.App
         public virtual void OnSaveInstanceState(Bundle outState) { }
 
         public virtual void OnHiddenChanged(bool hidden) { }
+
+        internal void PerformSaveInstanceState(Bundle outState)
+        {
+            OnSaveInstanceState(outState);
+            _childFragmentManager?.DispatchSaveInstanceState();
+        }
 
         public override string ToString() => $"{GetType().Name}{{{GetHashCode():x}}}" + (Tag != null ? $" tag={Tag}" : "");
 

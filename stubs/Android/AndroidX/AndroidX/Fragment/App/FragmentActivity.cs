@@ -52,6 +52,12 @@ namespace AndroidX.Fragment.App
             base.OnStop();
         }
 
+        protected override void OnSaveInstanceState(Bundle outState)
+        {
+            base.OnSaveInstanceState(outState);
+            SupportFragmentManager.DispatchSaveInstanceState();
+        }
+
         protected override void OnDestroy()
         {
             SupportFragmentManager.DispatchState(Fragment.Initializing);

@@ -223,6 +223,18 @@ namespace AndroidX.Fragment.App
                 ExecutePendingTransactions();
         }
 
+        internal void SetMaxState(Fragment f, int state)
+        {
+            f.MaxState = state;
+            MoveAll();
+        }
+
+        internal void DispatchSaveInstanceState()
+        {
+            foreach (var f in _active.Where(f => f.State >= Fragment.Created).ToList())
+                f.PerformSaveInstanceState(new Bundle());
+        }
+
         internal bool HandleBack()
         {
             foreach (var child in _added.AsEnumerable().Reverse())
@@ -257,7 +269,7 @@ namespace AndroidX.Fragment.App
         int TargetState(Fragment f)
         {
             if (_added.Contains(f))
-                return HostState;
+                return Math.Min(HostState, f.MaxState);
             if (f.Detached && _active.Contains(f) || IsHeld(f))
                 return Math.Min(HostState, Fragment.Created);
             return Fragment.Initializing;

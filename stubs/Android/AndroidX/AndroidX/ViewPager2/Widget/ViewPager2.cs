@@ -91,24 +91,37 @@ namespace AndroidX.ViewPager2.Widget
             AdapterChanged?.Invoke();
         }
 
-        // The current page's fragment is added (tag "f" + item id) into its own container; the other pages are gone from view.
+        // The current page's fragment is added (tag "f" + item id) into its own container and is the one resumed, as
+        // FragmentStateAdapter does; the other pages are gone from view and stay started.
         void ShowCurrent()
         {
-            if (_adapter.ItemCount > 0)
+            var currentId = _adapter.ItemCount > 0 ? _adapter.GetItemId(_currentItem) : -1;
+            foreach (var page in _pages.Where(p => p.Key != currentId))
             {
-                var itemId = _adapter.GetItemId(_currentItem);
-                if (!_pages.ContainsKey(itemId))
-                {
-                    var page = new FrameLayout(Context) { Id = GenerateViewId() };
-                    _pages[itemId] = page;
-                    AddView(page);
-                    var fragment = _adapter.CreateFragment(_currentItem);
-                    if (fragment != null)
-                        _adapter.Manager.BeginTransaction().Add(page.Id, fragment, "f" + itemId).CommitNowAllowingStateLoss();
-                }
+                page.Value.Visibility = ViewStates.Gone;
+                MaxState(page.Key, AndroidX.Fragment.App.Fragment.Started);
             }
-            foreach (var page in _pages)
-                page.Value.Visibility = _adapter.ItemCount > 0 && page.Key == _adapter.GetItemId(_currentItem) ? ViewStates.Visible : ViewStates.Gone;
+            if (currentId < 0)
+                return;
+            if (_pages.TryGetValue(currentId, out var current))
+            {
+                current.Visibility = ViewStates.Visible;
+                MaxState(currentId, AndroidX.Fragment.App.Fragment.Resumed);
+                return;
+            }
+            current = new FrameLayout(Context) { Id = GenerateViewId() };
+            _pages[currentId] = current;
+            AddView(current);
+            var fragment = _adapter.CreateFragment(_currentItem);
+            if (fragment != null)
+                _adapter.Manager.BeginTransaction().Add(current.Id, fragment, "f" + currentId).CommitNowAllowingStateLoss();
+        }
+
+        void MaxState(long itemId, int state)
+        {
+            var fragment = _adapter.Manager.FindFragmentByTag("f" + itemId);
+            if (fragment != null)
+                _adapter.Manager.SetMaxState(fragment, state);
         }
 
         public abstract partial class OnPageChangeCallback : Java.Lang.Object

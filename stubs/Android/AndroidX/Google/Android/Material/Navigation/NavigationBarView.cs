@@ -63,15 +63,15 @@ namespace Google.Android.Material.Navigation
             }
         }
 
-        // As a tap on the item's view: a new item is offered to ItemSelected, the selected one to ItemReselected.
+        // As a tap on the item's view: the selected item goes to ItemReselected while it has handlers, any other to ItemSelected, which may refuse it.
         void Select(int itemId)
         {
             var item = _menu?.FindItem(itemId);
             if (item == null)
                 return;
-            if (itemId == _selectedItemId)
+            if (itemId == _selectedItemId && ItemReselected != null)
             {
-                ItemReselected?.Invoke(this, new ItemReselectedEventArgs(item));
+                ItemReselected(this, new ItemReselectedEventArgs(item));
                 return;
             }
             var args = new ItemSelectedEventArgs(true, item);
