@@ -86,7 +86,7 @@ namespace RenleMex.BuyerApp.Droid.Activities
         {
             var intent = new Intent(context, typeof(HomeActivity));
             intent.PutAsSerializedJson(InputKey, searchResultsInput);
-            intent.PutExtra("HomeActivityDeepLinkType", (int)HomeActivityDeepLink.SearchResults);
+            intent.PutExtra("HomeActivityDeepLinkType", (int)HomeActivityDeepLinkType.SearchResultsDeepLinking);
 
             return intent;
         }
@@ -94,7 +94,7 @@ namespace RenleMex.BuyerApp.Droid.Activities
         public static Intent CreateIntentForNotification(Context context)
         {
             var intent = new Intent(context, typeof(HomeActivity));
-            intent.PutExtra("HomeActivityDeepLinkType", (int)HomeActivityDeepLink.Notification);
+            intent.PutExtra("HomeActivityDeepLinkType", (int)HomeActivityDeepLinkType.Notification);
 
             return intent;
         }
@@ -102,7 +102,7 @@ namespace RenleMex.BuyerApp.Droid.Activities
         public static Intent CreateIntentForSuspendedProxyNotification(Context context, ProxyBidsViewModel.Input input)
         {
             var intent = new Intent(context, typeof(HomeActivity));
-            intent.PutExtra("HomeActivityDeepLinkType", (int)HomeActivityDeepLink.SuspendedProxyLost);
+            intent.PutExtra("HomeActivityDeepLinkType", (int)HomeActivityDeepLinkType.SuspendedProxyNotification);
             intent.PutAsSerializedJson(ProxyBidsInputKey, input);
 
             return intent;
@@ -293,21 +293,21 @@ namespace RenleMex.BuyerApp.Droid.Activities
             // When the extra is absent the type defaults to SearchResults. An intent carrying only
             // InputKey is therefore still treated as a search-results link, while a plain launch
             // with neither extra does nothing here.
-            var deepLink = intent.GetIntExtra("HomeActivityDeepLinkType", (int)HomeActivityDeepLink.SearchResults);
+            var deepLink = intent.GetIntExtra("HomeActivityDeepLinkType", (int)HomeActivityDeepLinkType.SearchResultsDeepLinking);
             // Deep link, we want to go to the result with id
-            if (intent.HasExtra(InputKey) && deepLink == (int)HomeActivityDeepLink.SearchResults)
+            if (intent.HasExtra(InputKey) && deepLink == (int)HomeActivityDeepLinkType.SearchResultsDeepLinking)
             {
                 var input = intent.GetFromSerializedJson<SearchResultsInput>(InputKey);
                 OnHomeActivityOpenedThroughDeepLink(new EventArgs());
                 OpenSearchResults(input);
             }
 
-            if (deepLink == (int)HomeActivityDeepLink.Notification)
+            if (deepLink == (int)HomeActivityDeepLinkType.Notification)
             {
                 _bottomNavigationView.SelectedItemId = Resource.Id.action_up_next;
             }
 
-            if (deepLink == (int)HomeActivityDeepLink.SuspendedProxyLost)
+            if (deepLink == (int)HomeActivityDeepLinkType.SuspendedProxyNotification)
             {
                 _bottomNavigationView.SelectedItemId = Resource.Id.raltemex;
                 var navigationFragment = SupportFragmentManager.FindFragmentById(Resource.Id.fragmentContainer) as NavigationFragment;

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using AndroidX.ViewPager.Widget;
 using Android.Views;
 using RenleMex.BuyerApp.Core.Helpers;
-using RenleMex.BuyerApp.Core.Logger;
 
 namespace RenleMex.BuyerApp.Droid.Adapters
 {

@@ -1,7 +1,6 @@
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using RenleMex.BuyerApp.Core.Resources;
 using RenleMex.BuyerApp.Droid.Extensions;
 using Java.Lang;
 

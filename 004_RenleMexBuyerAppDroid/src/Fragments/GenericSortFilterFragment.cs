@@ -13,12 +13,11 @@ using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Core;
 using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Droid.Extensions;
-using RenleMex.BuyerApp.Droid.Interfaces;
 using RenleMex.BuyerApp.Droid.ViewHolders;
 using RenleMex.BuyerApp.Droid.ViewHolders.Claims;
 using RenleMex.BuyerApp.Droid.Views;
 using GalaSoft.MvvmLight.Helpers;
-using Org.Ixretix.Stickyheaders.SectioningAdapter;
+using static Org.Ixretix.Stickyheaders.SectioningAdapter;
 
 namespace RenleMex.BuyerApp.Droid.Fragments
 {

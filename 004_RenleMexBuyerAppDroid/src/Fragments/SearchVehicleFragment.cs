@@ -166,7 +166,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments
             _bindings.Add(this.SetBinding(() => _viewModel.IsSearchFieldFocused).WhenSourceChanges(EditTextFocusChanged));
             // The search bar is disabled while a request is running.
             _bindings.Add(this.SetBinding(() => _viewModel.ConnectionInProgress, () => _searchVehicleView.Enabled)
-                .ConvertSourceToTarget(BindingConverters.BooleanNegationConverter));
+                .ConvertSourceToTarget(Core.Helpers.BindingConverters.BooleanNegationConverter));
             _bindings.Add(this.SetBinding(() => _viewModel.ErrorMessage).WhenSourceChanges(HandleErrorMessageVisibility));
 
             _eventToCommandInfo.Add(_searchVehicleView.SetDetachableCommand(_viewModel.SearchCommand, nameof(_searchVehicleView.DoneButtonPressed)));

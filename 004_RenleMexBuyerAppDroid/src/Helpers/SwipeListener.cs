@@ -8,7 +8,7 @@ namespace RenleMex.BuyerApp.Droid.Helpers;
 /// <summary>
 /// Passes open, close and start-open events for one tracked-vehicle cell to the lifecycle listener.
 /// </summary>
-public class SwipeListener : Object, SwipeLayout.ISwipeListener
+public class SwipeListener : Java.Lang.Object, SwipeLayout.ISwipeListener
 {
     private readonly TrackedVehicleViewHolder _viewHolder;
     private readonly ISwipeableCellLifecycleListener _swipeableCellLifecycleListener;

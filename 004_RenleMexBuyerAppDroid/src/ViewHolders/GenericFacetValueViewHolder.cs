@@ -7,7 +7,7 @@ using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
 using GalaSoft.MvvmLight.Helpers;
-using Org.Ixretix.Stickyheaders.SectioningAdapter;
+using static Org.Ixretix.Stickyheaders.SectioningAdapter;
 
 namespace RenleMex.BuyerApp.Droid.ViewHolders
 {

@@ -9,7 +9,7 @@ using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
 using GalaSoft.MvvmLight.Helpers;
-using Org.Ixretix.Stickyheaders.SectioningAdapter;
+using static Org.Ixretix.Stickyheaders.SectioningAdapter;
 
 namespace RenleMex.BuyerApp.Droid.ViewHolders
 {
@@ -88,7 +88,7 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders
         {
             // Invisible rather than gone keeps the tick's space, so the label does not shift when
             // the selection changes.
-            _selectionImageView.Visibility = BindingConverters.VisibilityInvisibleConverter(_viewModel.IsSelected);
+            _selectionImageView.Visibility = Helpers.BindingConverters.VisibilityInvisibleConverter(_viewModel.IsSelected);
             _sortOptionName.SetTypeface(null, _viewModel.IsSelected ? TypefaceStyle.Bold : TypefaceStyle.Normal);
         }
     }

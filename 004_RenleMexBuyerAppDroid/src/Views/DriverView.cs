@@ -93,7 +93,7 @@ namespace RenleMex.BuyerApp.Droid.Views
             _collectorNameLabel.Text = _viewModel.CollectorOrCompanyText;
             // The mandatory marker inside the label text is recoloured; this must run after the
             // label text is set, or it would act on stale text.
-            _collectorNameLabel.ColorSubstring(_viewModel.MandatorySymbolPlaceholder, BehaviourConstants.CalendarEventLocationColor);
+            _collectorNameLabel.ColorSubstring(_viewModel.MandatorySymbolPlaceholder, Resource.Color.redApple);
             
             _collectorEmailLabel.Text = _viewModel.EmailText;
             _collectorNoteLabel.Text = _viewModel.NotesText;
@@ -107,7 +107,7 @@ namespace RenleMex.BuyerApp.Droid.Views
             // Invisible rather than gone keeps the layout height fixed when the error message
             // appears or disappears.
             _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayInvalidEmailAddressMessage, () => _collectorEmailErrorText.Visibility)
-                .ConvertSourceToTarget(BindingConverters.VisibilityInvisibleConverter));
+                .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityInvisibleConverter));
 
             // The same flag drives the container's error state, so the message and the container
             // styling always change together.

@@ -103,7 +103,7 @@ namespace RenleMex.BuyerApp.Droid.Views
             // Colour and typeface are applied only to the placeholder part of the title, after the
             // text is set.
             _chipsClearAllButton.ColorSubstring(_viewModel.ClearAllPlaceholder, Resource.Color.primaryLight);
-            _chipsClearAllButton.TypefaceSubstring(Constants.StyleSansSerifMedium, _viewModel.ClearAllPlaceholder);
+            _chipsClearAllButton.TypefaceSubstring("sans-serif-medium", _viewModel.ClearAllPlaceholder);
         }
 
         private void ConfigureChipsRecyclerView()

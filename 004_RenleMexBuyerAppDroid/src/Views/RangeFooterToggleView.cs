@@ -4,7 +4,6 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.AppCompat.Widget;
 using RenleMex.BuyerApp.Core.Helpers;
-using RenleMex.BuyerApp.Core.Interfaces;
 using RenleMex.BuyerApp.Core.ViewModels.Search;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
@@ -61,7 +60,7 @@ namespace RenleMex.BuyerApp.Droid.Views
             // A false value hides the hint with Gone, so it frees its space in the layout.
             _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayBottomText,
                 () => _bottomInfoTextView.Visibility)
-                .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+                .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
         }
 
         private void Initialize()

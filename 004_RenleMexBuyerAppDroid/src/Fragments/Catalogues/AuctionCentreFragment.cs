@@ -6,7 +6,6 @@ using AndroidX.Lifecycle;
 using AndroidX.ViewPager2.Adapter;
 using AndroidX.ViewPager2.Widget;
 using RenleMex.BuyerApp.Core;
-using RenleMex.BuyerApp.Core.Services.Analytics;
 using RenleMex.BuyerApp.Core.ViewModels.Catalogues;
 using RenleMex.BuyerApp.Droid.Activities;
 using RenleMex.BuyerApp.Droid.Extensions;

@@ -5,7 +5,7 @@ using AndroidX.Fragment.App;
 using AndroidX.RecyclerView.Widget;
 using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.ViewModels.Catalogues;
-using RenleMex.BuyerApp.Core.Views.ViewState;
+using static RenleMex.BuyerApp.Core.Views.ViewState;
 using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.ItemDecoration;
@@ -72,8 +72,8 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Catalogues
 
             _salesAdapter = _viewModel.Sales
                 .GetRecyclerViewAdapter(
-                    createNewViewHolder: CreateViewHolder,
-                    bindViewHolder: BindViewHolder);
+                    CreateViewHolder,
+                    BindViewHolder);
 
             var saleListRecyclerView = view.FindViewById<RecyclerView>(Resource.Id.recyclerViewSaleLists);
             saleListRecyclerView.SetLayoutManager(new LinearLayoutManager(Context));
@@ -124,7 +124,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Catalogues
                 case State.NoContent:
                     _viewAnimator.SetDisplayedChildById(Resource.Id.contentNoMatchingSalesHolderView);
                     break;
-                case State.Normal:
+                case State.Content:
                     _viewAnimator.SetDisplayedChildById(Resource.Id.recyclerViewSaleLists);
                     break;
             }

@@ -233,7 +233,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Claims
         private void OnBottomSectionStateChanged()
         {
             _bottomSectionLoadingLayout.Loading = _viewModel.BottomSectionViewState.Loading;
-            _errorLayout.Visibility = BindingConverters.VisibilityGoneConverter(_viewModel.BottomSectionViewState.Error);
+            _errorLayout.Visibility = Helpers.BindingConverters.VisibilityGoneConverter(_viewModel.BottomSectionViewState.Error);
         }
     }
 }

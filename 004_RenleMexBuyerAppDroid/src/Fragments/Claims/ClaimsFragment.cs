@@ -20,7 +20,6 @@ using RenleMex.BuyerApp.Droid.Views;
 using static RenleMex.BuyerApp.Core.ViewModels.Claims.ClaimDetailsViewModel;
 using static RenleMex.BuyerApp.Core.ViewModels.Claims.ClaimFiltersViewModel;
 using AndroidX.Fragment.App;
-using RenleMex.BuyerApp.Core.Services.Analytics;
 
 namespace RenleMex.BuyerApp.Droid.Fragments.Claims
 {
@@ -257,7 +256,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Claims
             }));
             _bindings.Add(this.SetBinding(() => _viewModel.NoContentText, () => _noContentView.Text));
             _bindings.Add(this.SetBinding(() => _viewModel.FilterChipCellsViewModel.HasAppliedFilters, () => _filterChipsView.Visibility)
-                                .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+                                .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
             // Each state binding only acts when its own flag becomes true, so the last flag to
             // turn true decides the displayed child.
             _bindings.Add(this.SetBinding(() => _viewModel.ViewState.NoContent).WhenSourceChanges(HandleNoClaimsVisibilityChanged));

@@ -9,7 +9,6 @@ using AndroidX.RecyclerView.Widget;
 using Autofac;
 using RenleMex.BuyerApp.Core;
 using RenleMex.BuyerApp.Core.Helpers;
-using RenleMex.BuyerApp.Core.Models;
 using RenleMex.BuyerApp.Core.ViewModels.Collections;
 using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;

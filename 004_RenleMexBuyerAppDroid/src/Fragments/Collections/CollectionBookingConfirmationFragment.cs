@@ -178,7 +178,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Collections
 
                 //Booking Request Failure
                 this.SetBinding(() => ViewModel.ShouldDisplayBookingRequestErrorDisclaimer, () => _confirmationErrorLayout.Visibility)
-                    .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter)
+                    .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter)
                     
             });
 

@@ -177,7 +177,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Collections
 
                 // Timeslot expiration disclaimer bindings
                 this.SetBinding(() => ViewModel.ShouldDisplayTimerMessageDisclaimer, () => _timerWarningLayout.Visibility)
-                    .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter),
+                    .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter),
 
                 this.SetBinding(() => ViewModel.TimeslotExpirationMessage)
                     .WhenSourceChanges(UpdateTimerMessage),

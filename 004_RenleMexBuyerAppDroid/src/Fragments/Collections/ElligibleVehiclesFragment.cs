@@ -7,7 +7,6 @@ using AndroidX.Activity.Result;
 using AndroidX.Activity.Result.Contract;
 using AndroidX.Fragment.App;
 using AndroidX.RecyclerView.Widget;
-using RenleMex.BuyerApp.Core.Services.Navigation;
 using RenleMex.BuyerApp.Core.ViewModels.Collections;
 using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;

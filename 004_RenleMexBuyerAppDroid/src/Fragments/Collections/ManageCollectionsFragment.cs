@@ -11,7 +11,6 @@ using AndroidX.Core.Content;
 using AndroidX.Fragment.App;
 using AndroidX.RecyclerView.Widget;
 using RenleMex.BuyerApp.Core;
-using RenleMex.BuyerApp.Core.Services.Navigation;
 using RenleMex.BuyerApp.Core.ViewModels;
 using RenleMex.BuyerApp.Core.ViewModels.Collections;
 using RenleMex.BuyerApp.Droid.Activities;
@@ -212,8 +211,8 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Collections
             // OnCancelUnavailableLinkPressed.
             _cancelUnavailableBranchText.AddLink(_viewModel.CancelUnavailableLinkPlaceholder, _viewModel.CancelUnavailableLink, OnCancelUnavailableLinkPressed);
             _backButton.Text = _viewModel.BackButtonTitle;
-            _multiBookingWarning.Visibility = BindingConverters.VisibilityGoneConverter(_viewModel.ShouldDisplayMultiBookingWarning);
-            _cancelUnavailableSection.Visibility = BindingConverters.VisibilityGoneConverter(_viewModel.ShouldDisplayCancelUnavailable);
+            _multiBookingWarning.Visibility = Helpers.BindingConverters.VisibilityGoneConverter(_viewModel.ShouldDisplayMultiBookingWarning);
+            _cancelUnavailableSection.Visibility = Helpers.BindingConverters.VisibilityGoneConverter(_viewModel.ShouldDisplayCancelUnavailable);
 
             _eventToCommandInfo.Add(_backButton.SetDetachableCommand(_viewModel.BackCommand));
         }

@@ -5,7 +5,6 @@ using Android.OS;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
-using AndroidSwipeLayout.Sample.Views;
 using AndroidX.Fragment.App;
 using RenleMex.BuyerApp.Core;
 using RenleMex.BuyerApp.Core.ViewModels.Deliveries;

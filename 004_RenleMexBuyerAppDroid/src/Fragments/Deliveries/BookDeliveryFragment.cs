@@ -7,6 +7,7 @@ using RenleMex.BuyerApp.Core.ViewModels.Deliveries;
 using RenleMex.BuyerApp.Droid.Activities;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Droid.Views;
 using GalaSoft.MvvmLight.Helpers;
 using System.Collections.Generic;

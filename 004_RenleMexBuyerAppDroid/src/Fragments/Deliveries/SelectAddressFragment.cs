@@ -24,7 +24,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Deliveries
     /// Address picker that reports its outcome to the parent fragment through
     /// ISelectAddressFragmentListener.
     /// </summary>
-    public class SelectAddressFragment : Fragment, INavigationService
+    public class SelectAddressFragment : Fragment, SelectAddressViewModel.INavigationService
     {
         /// <summary>
         /// Bundle key under which NewInstance stores the serialized Input for OnCreate.

@@ -18,7 +18,7 @@ using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.ViewModels.Home;
 using RenleMex.BuyerApp.Droid.ViewHolders.Home;
 using RenleMex.BuyerApp.Core.Views.Navigation;
-using RenleMex.BuyerApp.Core.Views.ViewState;
+using static RenleMex.BuyerApp.Core.Views.ViewState;
 using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.ItemDecoration;
@@ -492,7 +492,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Home
 
             // Any state other than the three listed leaves the ViewAnimator on whichever child it
             // last displayed.
-            if (_viewModel.HomeViewState.CurrentState == State.HasContent)
+            if (_viewModel.HomeViewState.CurrentState == State.Content)
             {
                 _viewAnimator.SetDisplayedChildById(Resource.Id.home_screen_swipe_refresh_layout);
             }

@@ -124,8 +124,8 @@ namespace RenleMex.BuyerApp.Droid.Fragments.ProxyBids
             _changesRecyclerView = view.FindViewById<RecyclerView>(Resource.Id.recyclerViewChanges);
             _changesRecyclerView.SetLayoutManager(new LinearLayoutManager(Context));
             _changesRecyclerViewAdapter = _viewModel.ChangeItems.GetRecyclerViewAdapter(
-                    createNewViewHolder: CreateChangeViewHolder,
-                    bindViewHolder: BindChangeViewHolder);
+                    CreateChangeViewHolder,
+                    BindChangeViewHolder);
             _changesRecyclerView.SetAdapter(_changesRecyclerViewAdapter);
 
             _editBidButton = view.FindViewById<Button>(Resource.Id.editBidButton);
@@ -216,9 +216,9 @@ namespace RenleMex.BuyerApp.Droid.Fragments.ProxyBids
             _errorText.Text = _viewModel.ErrorText;
 
             _bindings.Add(this.SetBinding(() => _viewModel.ConfirmBidButtonTitle, () => _confirmBidButton.Text));
-            _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayLoadingView, () => _loadingOverlay.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
-            _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayErrorView, () => _errorLayout.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
-            _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayEditBidButton, () => _editBidButton.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+            _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayLoadingView, () => _loadingOverlay.Visibility).ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
+            _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayErrorView, () => _errorLayout.Visibility).ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
+            _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayEditBidButton, () => _editBidButton.Visibility).ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
 
             _eventToCommandInfo.Add(_confirmBidButton.SetDetachableCommand(_viewModel.ConfirmBidCommand));
             _eventToCommandInfo.Add(_editBidButton.SetDetachableCommand(_viewModel.EditBidCommand));

@@ -220,8 +220,8 @@ public class ProxyBidsFragment : NavigationChildFragment, ProxyBidsViewModel.INa
 
         _recyclerViewAdapter = _viewModel.ProxyBidVehicleCells.GetRecyclerViewAdapter(
 
-            viewHolderFactory: CreateCellViewHolder,
-            viewHolderBinder: BindCellViewHolder);
+            CreateCellViewHolder,
+            BindCellViewHolder);
         _proxyBidsRecyclerView.SetAdapter(_recyclerViewAdapter);
         _proxyBidsRecyclerView.AddItemDecoration(new TransparentVerticalItemDecoration());
 
@@ -313,7 +313,7 @@ public class ProxyBidsFragment : NavigationChildFragment, ProxyBidsViewModel.INa
 
         _bindings.Add(this.SetBinding(() => _viewModel.FilterChipCellsViewModel.HasAppliedFilters,
             () => _filterChipsView.Visibility)
-            .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+            .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
 
         _bindings.Add(this.SetBinding(() => _viewModel.HasPaginationError, () => _footerViewHolder.HasError));
 

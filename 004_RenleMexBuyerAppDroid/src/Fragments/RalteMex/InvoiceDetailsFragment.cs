@@ -12,20 +12,18 @@ using AndroidX.Fragment.App;
 using AndroidX.RecyclerView.Widget;
 using RenleMex.BuyerApp.Core;
 using RenleMex.BuyerApp.Core.Helpers;
-using RenleMex.BuyerApp.Core.Mocks;
-using RenleMex.BuyerApp.Core.Services.Interfaces;
 using RenleMex.BuyerApp.Core.ViewModels.Deliveries;
 using RenleMex.BuyerApp.Core.ViewModels.RalteMex;
 using RenleMex.BuyerApp.Droid.Activities;
 using RenleMex.BuyerApp.Droid.Adapters;
-using RenleMex.BuyerApp.Droid.CustomViews;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Fragments.Deliveries;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Droid.ViewHolders.RalteMex;
 using Google.Android.Material.BottomSheet;
 using GalaSoft.MvvmLight.Helpers;
-using Color = RenleMex.BuyerApp.Core.Helpers.Color;
+using Color = Android.Graphics.Color;
 
 namespace RenleMex.BuyerApp.Droid.Fragments.RalteMex
 {

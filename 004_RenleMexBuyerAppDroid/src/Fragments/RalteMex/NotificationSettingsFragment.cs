@@ -70,7 +70,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.RalteMex
         {
             Intent intent = new Intent();
             intent.SetAction(Android.Provider.Settings.ActionApplicationDetailsSettings);
-            Uri packageUri = Uri.FromParts("package", Activity.PackageName, null);
+            Android.Net.Uri packageUri = Android.Net.Uri.FromParts("package", Activity.PackageName, null);
             intent.SetData(packageUri);
             intent.AddFlags(ActivityFlags.NewTask);
 
@@ -213,7 +213,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.RalteMex
             _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayNoPermissionScreen).WhenSourceChanges(UpdatePermissionVisibility));
             _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayLoading).WhenSourceChanges(UpdateLoadingVisibility));
             // The overlay is Gone when no request is running.
-            _bindings.Add(this.SetBinding(() => _viewModel.RequestInProgress, () => _requestInProgressOverlay.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+            _bindings.Add(this.SetBinding(() => _viewModel.RequestInProgress, () => _requestInProgressOverlay.Visibility).ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
             _eventToCommandInfo.Add(_openSettingsButton.SetDetachableClickCommand(_viewModel.OpenSettingsCommand));
             // Bound to the click rather than to the checked change, so assigning Checked from code
             // does not run the command.

@@ -19,7 +19,6 @@ using Android.Content;
 using Android.Net;
 using RenleMex.BuyerApp.Core.Views.Navigation;
 using RenleMex.BuyerApp.Droid.ViewHolders.RalteMex;
-using RenleMex.BuyerApp.Core.Managers;
 using AndroidX.Lifecycle;
 using RenleMex.BuyerApp.Droid.ViewHolders.Search;
 using Google.Android.Material.BottomSheet;
@@ -280,7 +279,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.RalteMex
 			_bindings.Add(this.SetBinding(() => _recyclerViewAdapter.SelectedItem, () => _viewModel.SelectedItem));
 
 			_bindings.Add(this.SetBinding(() => _viewModel.FilterChipCellsViewModel.HasAppliedFilters, () => _filterChipsView.Visibility)
-				.ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+				.ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
 
 			// Each handler below acts only when its own flag becomes true. The animator therefore
 			// shows whichever state was set last.

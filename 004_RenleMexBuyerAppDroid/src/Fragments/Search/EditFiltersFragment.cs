@@ -12,7 +12,6 @@ using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
 using RenleMex.BuyerApp.Droid.ItemDecoration;
-using RenleMex.BuyerApp.Droid.Utilities;
 using RenleMex.BuyerApp.Droid.ViewHolders.Search;
 using RenleMex.BuyerApp.Droid.Views;
 using GalaSoft.MvvmLight.Helpers;

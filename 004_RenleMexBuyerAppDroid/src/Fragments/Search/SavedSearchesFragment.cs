@@ -5,17 +5,14 @@ using Android.Widget;
 using AndroidX.Fragment.App;
 using AndroidX.RecyclerView.Widget;
 using RenleMex.BuyerApp.Core.Data;
-using RenleMex.BuyerApp.Core.Exceptions;
 using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.ViewModels.Search;
 using RenleMex.BuyerApp.Core.Views;
 using RenleMex.BuyerApp.Core.Views.Navigation;
-using RenleMex.BuyerApp.Core.Views.ViewState;
+using static RenleMex.BuyerApp.Core.Views.ViewState;
 using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
-using RenleMex.BuyerApp.Droid.Logging;
-using RenleMex.BuyerApp.Droid.Resources.Fonts;
 using RenleMex.BuyerApp.Droid.ViewHolders.Search;
 using RenleMex.BuyerApp.Droid.Views;
 using GalaSoft.MvvmLight.Helpers;
@@ -246,7 +243,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Search
             {
                 _viewAnimator.SetDisplayedChildById(Resource.Id.errorView);
             }
-            else if (_viewModel.ViewState.CurrentState == State.Empty)
+            else if (_viewModel.ViewState.CurrentState == State.NoContent)
             {
                 _viewAnimator.SetDisplayedChildById(Resource.Id.noContentView);
             }

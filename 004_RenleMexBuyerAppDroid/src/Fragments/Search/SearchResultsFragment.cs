@@ -10,7 +10,7 @@ using RenleMex.BuyerApp.Core;
 using RenleMex.BuyerApp.Core.Views.Navigation;
 using RenleMex.BuyerApp.Core.ViewModels.VehicleDetails;
 using RenleMex.BuyerApp.Core.ViewModels.Search;
-using RenleMex.BuyerApp.Core.Views.ViewState;
+using static RenleMex.BuyerApp.Core.Views.ViewState;
 using Google.Android.Material.Snackbar;
 using GalaSoft.MvvmLight.Helpers;
 using RenleMex.BuyerApp.Core.Helpers;
@@ -247,7 +247,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Search
             _bindings.Add(this.SetBinding(() => _viewModel.HasLoadedAllVehicles).WhenSourceChanges(SetupFooter));
             _bindings.Add(this.SetBinding(() => _viewModel.HeaderLeftLabelText).WhenSourceChanges(SetupCountLabel));
             _bindings.Add(this.SetBinding(() => _viewModel.SortButtonTitle, () => _sortButton.Text));
-            _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplaySortOptions, () => _sortButton.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+            _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplaySortOptions, () => _sortButton.Visibility).ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
             _bindings.Add(this.SetBinding(() => _viewModel.IsSavedSearch).WhenSourceChanges(HandleSaveSearchIconAppearance));
             _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplaySaveSearchButton).WhenSourceChanges(UpdateSavedSearchButtonVisibility));
             // Drives the footer between its loading spinner and the retry row when a later page
@@ -335,7 +335,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Search
             // count and sort bar never show over the loading, error or empty screens.
             AppBarAdditionalView = null;
 
-            if (_viewModel.ViewState.CurrentState == State.Busy)
+            if (_viewModel.ViewState.CurrentState == State.Loading)
             {
                 _viewAnimator.SetDisplayedChildById(Resource.Id.search_results_loading_view);
             }
@@ -343,7 +343,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Search
             {
                 _viewAnimator.SetDisplayedChildById(Resource.Id.search_results_error_view);
             }
-            else if (_viewModel.ViewState.CurrentState == State.None)
+            else if (_viewModel.ViewState.CurrentState == State.NoContent)
             {
                 _viewAnimator.SetDisplayedChildById(Resource.Id.search_results_no_content);
             }

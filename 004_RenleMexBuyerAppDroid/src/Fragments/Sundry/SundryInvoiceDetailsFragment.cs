@@ -10,7 +10,7 @@ using AndroidX.Activity.Result.Contract;
 using RenleMex.BuyerApp.Core;
 using RenleMex.BuyerApp.Core.ViewModels.RalteMex;
 using RenleMex.BuyerApp.Core.ViewModels.Sundry;
-using RenleMex.BuyerApp.Core.Views.ViewState;
+using static RenleMex.BuyerApp.Core.Views.ViewState;
 using RenleMex.BuyerApp.Droid.Activities;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
@@ -310,7 +310,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Sundry
             // Gone rather than invisible, so the pay area takes no space when payment is not
             // offered.
             _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayPaymentButton, () => _invoicePayLayout.Visibility, BindingMode.Default, false)
-                              .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+                              .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
 
             // command bindings
             _eventToCommandInfo.Add(_invoiceItemsVatSwitchButton.SetDetachableClickCommand(_viewModel.VatButtonTappedCommand));

@@ -10,7 +10,7 @@ using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.ViewHolders.Sundry;
 using Google.Android.Material.BottomSheet;
 using GalaSoft.MvvmLight.Helpers;
-using Org.Ixretix.Stickyheaders.SectioningAdapter;
+using static Org.Ixretix.Stickyheaders.SectioningAdapter;
 using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.ViewModels.Sundry;
 

@@ -26,6 +26,7 @@ using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Fragments.RalteMex;
 using RenleMex.BuyerApp.Droid.Fragments.ProxyBids;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Droid.ViewHolders;
 using RenleMex.BuyerApp.Droid.ViewHolders.VehicleDetails;
 using RenleMex.BuyerApp.Droid.Views;
@@ -36,10 +37,11 @@ using RenleMex.BuyerApp.Core.ViewModels;
 using Task = System.Threading.Tasks.Task;
 using AndroidX.Core.App;
 using AndroidX.Activity.Result;
-using BuyerApp = RenleMex.BuyerApp.Core.BuyerApp;
-using static RenleMex.BuyerApp.Droid.Views.BiddingInfoView;
+using BuyerApp = RenleMex.BuyerApp.Droid.BuyerApp;
+using static RenleMex.BuyerApp.Droid.Views.VehicleDetails.Bidding.BiddingInfoView;
+using RenleMex.BuyerApp.Droid.Views.VehicleDetails.Bidding;
 using RenleMex.BuyerApp.Api.Data.BuyerApi;
-using RenleMex.BuyerApp.Core.Views.ViewState;
+using static RenleMex.BuyerApp.Core.Views.ViewState;
 using RenleMex.BuyerApp.Core.Services;
 using RenleMex.BuyerApp.Core.Resx;
 using AndroidX.CoordinatorLayout.Widget;
@@ -508,7 +510,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.VehicleDetails
 
         public void NavigateToUpgradeAccount(string upgradeAccountLink)
         {
-            Core.BuyerApp.Current.OpenUrl(upgradeAccountLink);
+            BuyerApp.Current.OpenUrl(upgradeAccountLink);
         }
 
         public void NavigateToListingChanges(ListingChangesViewModel.Input input)

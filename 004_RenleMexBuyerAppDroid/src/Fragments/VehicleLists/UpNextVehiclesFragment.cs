@@ -6,7 +6,7 @@ using RenleMex.BuyerApp.Core.ViewModels.VehicleLists;
 using RenleMex.BuyerApp.Core.Views;
 using RenleMex.BuyerApp.Core.Views.Navigation;
 using RenleMex.BuyerApp.Droid.Activities;
-using RenleMex.BuyerApp.Droid.Activities.HomeActivity;
+using static RenleMex.BuyerApp.Droid.Activities.HomeActivity;
 using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;

@@ -16,7 +16,7 @@ using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.ItemDecoration;
 using RenleMex.BuyerApp.Droid.Views;
 using Square.Picasso;
-using Grade = RenleMex.BuyerApp.Api.Data.BuyerApi.Grade;
+using Grade = RenleMex.BuyerApp.Core.ViewModels.VehicleDetails.Grade;
 
 namespace RenleMex.BuyerApp.Droid.ViewHolders.Bids
 {

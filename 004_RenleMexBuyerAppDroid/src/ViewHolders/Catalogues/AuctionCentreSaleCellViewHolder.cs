@@ -9,13 +9,10 @@ using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.ViewModels.Catalogues;
-using RenleMex.BuyerApp.Core.ViewModels.Common;
-using RenleMex.BuyerApp.Core.ViewModels.PickLocation;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
 using RenleMex.BuyerApp.Droid.ItemDecoration;
 using RenleMex.BuyerApp.Droid.Views;
-using BuyerApp.Droid;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Helpers;
 
@@ -204,11 +201,11 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.Catalogues
 
             _bindings.Add(
                 this.SetBinding(() => _viewModel.ShouldDisplayEnterSaleButton, () => _enterSaleButton.Visibility)
-                    .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+                    .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
 
             _bindings.Add(
                 this.SetBinding(() => _viewModel.ShouldDisplayMultiVendorInfo, () => _multiVendorInfoLayout.Visibility)
-                    .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+                    .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
 
             _bindings.Add(
                 this.SetBinding(() => _viewModel.LotsAvailable, () => _lotCountTextView.Text));

@@ -9,7 +9,6 @@ using RenleMex.BuyerApp.Api.Data.BuyerApi;
 using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.ViewModels.Claims;
 using RenleMex.BuyerApp.Droid.Extensions;
-using BuyerApp.Droid;
 using GalaSoft.MvvmLight.Helpers;
 
 namespace RenleMex.BuyerApp.Droid.ViewHolders.Claims

@@ -7,10 +7,8 @@ using Android.Widget;
 using RenleMex.BuyerApp.Api.Data.BuyerApi;
 using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.ViewModels.Claims;
-using RenleMex.BuyerApp.Core.ViewModels.Common;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
-using BuyerApp.Droid;
 
 namespace RenleMex.BuyerApp.Droid.ViewHolders.Claims
 {

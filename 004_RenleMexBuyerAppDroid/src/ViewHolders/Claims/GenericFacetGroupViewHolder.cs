@@ -1,6 +1,6 @@
 using Android.Widget;
 using RenleMex.BuyerApp.Core.ViewModels.Filters;
-using Org.Ixretix.Stickyheaders.SectioningAdapter;
+using static Org.Ixretix.Stickyheaders.SectioningAdapter;
 using View = Android.Views.View;
 
 namespace RenleMex.BuyerApp.Droid.ViewHolders.Claims

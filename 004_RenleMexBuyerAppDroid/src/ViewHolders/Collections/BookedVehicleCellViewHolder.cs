@@ -4,7 +4,7 @@ using Android.Views;
 using Android.Widget;
 using RenleMex.BuyerApp.Core.ViewModels.Collections;
 using RenleMex.BuyerApp.Droid.Adapters;
-using Org.Ixretix.Stickyheaders.SectioningAdapter;
+using static Org.Ixretix.Stickyheaders.SectioningAdapter;
 using Square.Picasso;
 using System;
 using System.Collections.Generic;

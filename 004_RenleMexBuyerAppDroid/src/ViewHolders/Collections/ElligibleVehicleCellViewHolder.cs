@@ -7,7 +7,7 @@ using RenleMex.BuyerApp.Core.ViewModels.Collections;
 using RenleMex.BuyerApp.Droid.Extensions;
 using GalaSoft.MvvmLight.Helpers;
 using Google.Android.Material.Card;
-using Org.Ixretix.Stickyheaders.SectioningAdapter;
+using static Org.Ixretix.Stickyheaders.SectioningAdapter;
 using Square.Picasso;
 using static RenleMex.BuyerApp.Droid.Extensions.BindingsExtensions;
 

@@ -4,7 +4,7 @@ using Android.Widget;
 using RenleMex.BuyerApp.Core.ViewModels.Collections;
 using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Core.Helpers;
-using Org.Ixretix.Stickyheaders.SectioningAdapter;
+using static Org.Ixretix.Stickyheaders.SectioningAdapter;
 using GalaSoft.MvvmLight.Helpers;
 using RenleMex.BuyerApp.Droid.Extensions;
 using static RenleMex.BuyerApp.Droid.Extensions.BindingsExtensions;

@@ -7,7 +7,6 @@ using AndroidX.CardView.Widget;
 using AndroidX.RecyclerView.Widget;
 using RenleMex.BuyerApp.Core.Extensions;
 using RenleMex.BuyerApp.Core.Helpers;
-using RenleMex.BuyerApp.Core.ViewModels.Invoices;
 using RenleMex.BuyerApp.Core.ViewModels.RalteMex;
 using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;
@@ -92,7 +91,7 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.RalteMex
             _purchaseDescriptionTextView.Text = _viewModel.Description;
             _purchaseInfoTextView.Text = _viewModel.SaleInformation;
             _purchasePriceTextView.Text = _viewModel.PurchasePrice;
-            _viewInvoiceButton.Visibility = BindingConverters.VisibilityGoneConverter(_viewModel.ShouldDisplayViewInvoiceButton);
+            _viewInvoiceButton.Visibility = Helpers.BindingConverters.VisibilityGoneConverter(_viewModel.ShouldDisplayViewInvoiceButton);
             _viewInvoiceButton.Text = _viewModel.ViewInvoiceButtonText;
 
             _purchaseInvoiceTypeTextView.Text = _viewModel.InvoiceTypeText;

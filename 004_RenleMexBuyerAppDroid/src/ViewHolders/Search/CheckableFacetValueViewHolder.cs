@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using Android.Views;
 using Android.Widget;
-using Org.Ixretix.Stickyheaders.SectioningAdapter;
+using static Org.Ixretix.Stickyheaders.SectioningAdapter;
 using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.ViewModels.Search;
 using RenleMex.BuyerApp.Droid.Adapters;

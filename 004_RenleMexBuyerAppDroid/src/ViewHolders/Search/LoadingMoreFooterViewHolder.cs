@@ -94,7 +94,7 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.Search
         /// Overloads cover both command libraries. The returned info must be detached by the
         /// caller, because this holder does not track it.
         /// </summary>
-        public EventToCommandInfo SetDetachableRetryCommand(RelayCommand command)
+        public EventToCommandInfo SetDetachableRetryCommand(GalaSoft.MvvmLight.Command.RelayCommand command)
         {
             return _retryButton.SetDetachableClickCommand(command);
         }

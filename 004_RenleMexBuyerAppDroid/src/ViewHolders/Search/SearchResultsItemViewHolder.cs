@@ -14,7 +14,7 @@ using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.ItemDecoration;
 using RenleMex.BuyerApp.Droid.ViewHolders.VehicleDetails;
 using RenleMex.BuyerApp.Droid.Views;
-using RenleMex.BuyerApp.Resources;
+using _Microsoft.Android.Resource.Designer;
 using GalaSoft.MvvmLight.Helpers;
 using Google.Android.Material.Tabs;
 using static Android.Views.View;

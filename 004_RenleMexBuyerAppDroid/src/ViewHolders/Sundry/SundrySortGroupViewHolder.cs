@@ -1,6 +1,6 @@
 using Android.Views;
 using Android.Widget;
-using Org.Ixretix.Stickyheaders.SectioningAdapter;
+using static Org.Ixretix.Stickyheaders.SectioningAdapter;
 using RenleMex.BuyerApp.Core.ViewModels.Sundry;
 
 namespace RenleMex.BuyerApp.Droid.ViewHolders.Sundry

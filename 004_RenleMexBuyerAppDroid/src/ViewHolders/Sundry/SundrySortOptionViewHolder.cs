@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Android.Graphics;
 using Android.Views;
 using Android.Widget;
-using Org.Ixretix.Stickyheaders.SectioningAdapter;
+using static Org.Ixretix.Stickyheaders.SectioningAdapter;
 using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.ViewModels.Sundry;
 using RenleMex.BuyerApp.Droid.Adapters;
@@ -59,7 +59,7 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.Sundry
         {
             // Invisible rather than Gone, so the row width and title layout stay the same whether
             // or not the option is selected.
-            _sortOptionCheckmark.Visibility = BindingConverters.VisibilityInvisibleConverter(_viewModel.IsSelected);
+            _sortOptionCheckmark.Visibility = Helpers.BindingConverters.VisibilityInvisibleConverter(_viewModel.IsSelected);
         }
         
         private void OnItemSelected(object sender, EventArgs e)

@@ -7,7 +7,7 @@ using RenleMex.BuyerApp.Core.ViewModels.RalteMex;
 using RenleMex.BuyerApp.Core.ViewModels.VehicleDetails;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.ItemDecoration;
-using RenleMex.BuyerApp.Resources;
+using _Microsoft.Android.Resource.Designer;
 using GalaSoft.MvvmLight.Helpers;
 
 namespace RenleMex.BuyerApp.Droid.ViewHolders.VehicleDetails

@@ -151,15 +151,15 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.VehicleDetails
 
             _bindings.Add(this
                 .SetBinding(() => _viewModel.HasBuyNow, () => _buyNowSection.Visibility)
-                .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+                .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
 
             _bindings.Add(this
                 .SetBinding(() => _viewModel.HasBidNow, () => _bidNowSection.Visibility)
-                .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+                .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
 
             _bindings.Add(this
                 .SetBinding(() => _viewModel.ShouldDisplayBidWarningMessage, () => _bidWarningTextView.Visibility)
-                .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+                .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
 
             // Commands
 

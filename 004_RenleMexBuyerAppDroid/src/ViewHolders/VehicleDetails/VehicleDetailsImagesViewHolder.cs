@@ -113,10 +113,10 @@ public class VehicleDetailsImagesViewHolder : RecyclerView.ViewHolder, IVehicleD
         _bindings.Add(this.SetBinding(() => _viewModel.ImageIndexLabel, () => _pageIndexTextView!.Text));
         _bindings.Add(this
             .SetBinding(() => _viewModel.ShouldDisplayImageIndexLabel, () => _pageIndexTextView.Visibility)
-            .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+            .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
         _bindings.Add(this
             .SetBinding(() => _viewModel.ShouldDisplayVideo, () => _videoPlayer.Visibility)
-            .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+            .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
         // Prefetch runs each time the index-label flag changes, not once per bind.
         _bindings.Add(this
             .SetBinding(() => _viewModel.ShouldDisplayImageIndexLabel)

@@ -118,7 +118,7 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.VehicleDetails
             _errorViewRetryButton.Text = _viewModel.ErrorStateActionButtonTitle;
             // Evaluated once per Bind, so the retry button's visibility does not follow later
             // changes to ShouldDisplayRetryMessageOnErrorState.
-            _errorViewRetryButton.Visibility = BindingConverters.VisibilityGoneConverter(_viewModel.ShouldDisplayRetryMessageOnErrorState);
+            _errorViewRetryButton.Visibility = Helpers.BindingConverters.VisibilityGoneConverter(_viewModel.ShouldDisplayRetryMessageOnErrorState);
 
             _buyingOptionsTitle.Text = _viewModel.Title;
 
@@ -156,11 +156,11 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.VehicleDetails
 
             _bindings.Add(
                 this.SetBinding(() => _viewModel.ShouldDisplayBidWarningMessage, () => _placeBidErrorNotification.Visibility)
-                    .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+                    .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
 
             _bindings.Add(
                 this.SetBinding(() => _viewModel.ShouldDisplayBidWarningMessage, () => _editBidErrorNotification.Visibility)
-                    .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+                    .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
 
             // Commands
 

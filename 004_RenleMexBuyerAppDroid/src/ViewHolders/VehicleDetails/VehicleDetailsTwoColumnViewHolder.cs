@@ -7,6 +7,7 @@ using RenleMex.BuyerApp.Core.ViewModels.VehicleDetails;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.ItemDecoration;
 using RenleMex.BuyerApp.Droid.Views;
+using RenleMex.BuyerApp.Droid.Views.VehicleDetails;
 
 namespace RenleMex.BuyerApp.Droid.ViewHolders.VehicleDetails
 {

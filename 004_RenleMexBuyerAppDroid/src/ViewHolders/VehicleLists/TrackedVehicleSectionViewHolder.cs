@@ -5,7 +5,7 @@ using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.ViewModels.VehicleLists;
 using RenleMex.BuyerApp.Droid.Extensions;
 using GalaSoft.MvvmLight.Helpers;
-using Org.Ixretix.Stickyheaders.SectioningAdapter;
+using static Org.Ixretix.Stickyheaders.SectioningAdapter;
 
 namespace RenleMex.BuyerApp.Droid.ViewHolders.VehicleLists
 {

@@ -11,7 +11,7 @@ using RenleMex.BuyerApp.Droid.Helpers;
 using RenleMex.BuyerApp.Droid.ItemDecoration;
 using Com.Daimajia.Swipe;
 using GalaSoft.MvvmLight.Helpers;
-using Org.Ixretix.Stickyheaders.SectioningAdapter;
+using static Org.Ixretix.Stickyheaders.SectioningAdapter;
 using Square.Picasso;
 using Task = System.Threading.Tasks.Task;
 

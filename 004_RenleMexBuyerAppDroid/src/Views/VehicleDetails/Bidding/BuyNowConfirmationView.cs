@@ -73,7 +73,7 @@ namespace RenleMex.BuyerApp.Droid.Views.VehicleDetails.Bidding
 
             //Visibility
             _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayError, () => _errorText.Visibility)
-                .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+                .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
 
             // Commands
             _eventToCommandInfo.DetachAll();
