@@ -1,0 +1,42 @@
+using Android.Content;
+using Android.OS;
+using AndroidX.AppCompat.App;
+using RenleMex.BuyerApp.Core;
+using RenleMex.BuyerApp.Droid.Extensions;
+using GalaSoft.MvvmLight.Helpers;
+
+namespace RenleMex.BuyerApp.Droid.Activities
+{
+    /// <summary>
+    /// Base of the app's activities. When Android restarts the process straight into one of them,
+    /// the app's registrations are missing: AppRestarted is then true, the activity finishes and
+    /// the app starts again from its launcher (the splash screen), with a fresh task.
+    /// </summary>
+    public class BaseActivity : AppCompatActivity
+    {
+        protected bool AppRestarted { get; private set; }
+
+        protected List<Binding> Bindings { get; } = new List<Binding>();
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+
+            AppRestarted = !DependencyLocator.Current.IsRegistered;
+            if (AppRestarted)
+            {
+                StartActivity(new Intent(Intent.ActionMain)
+                    .AddCategory(Intent.CategoryLauncher)
+                    .SetPackage(PackageName)
+                    .AddFlags(ActivityFlags.NewTask | ActivityFlags.ClearTask));
+                Finish();
+            }
+        }
+
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            Bindings.DetachAll();
+        }
+    }
+}
