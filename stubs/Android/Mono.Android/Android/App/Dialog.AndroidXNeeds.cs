@@ -1,14 +1,8 @@
 // Stand-in members the AndroidX stand-in needs until the owning area lands them (see stubs/Android/README.md).
-using Android.Views;
-
 namespace Android.App
 {
     public partial class Dialog
     {
-        public virtual void SetContentView(View view) { }
-
-        public virtual void SetContentView(int layoutResID) { }
-
         public virtual void Hide() { }
     }
 }
