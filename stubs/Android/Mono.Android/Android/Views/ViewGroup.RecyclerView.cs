@@ -1,5 +1,4 @@
 // Stand-in for Android.Views.ViewGroup's layout animation listener, which the app sets on a RecyclerView (see stubs/Android/README.md).
-
 namespace Android.Views
 {
     public abstract partial class ViewGroup

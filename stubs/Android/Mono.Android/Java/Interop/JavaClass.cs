@@ -3,7 +3,6 @@ using System.Reflection;
 using Android.Runtime;
 
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("AndroidX.StandIn")]
-[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("ThirdParty.StandIn")]
 
 namespace Java.Interop
 {

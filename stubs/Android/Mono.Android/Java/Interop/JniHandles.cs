@@ -17,6 +17,9 @@ namespace Java.Interop
             lock (gate)
             {
                 var handle = new IntPtr(next += 8);
+                if (peers.Count % 4096 == 4095)
+                    foreach (var gone in peers.Where(p => !p.Value.TryGetTarget(out _)).Select(p => p.Key).ToList())
+                        peers.Remove(gone);
                 peers[handle] = new WeakReference<object>(peer);
                 return handle;
             }
