@@ -43,10 +43,11 @@ namespace Java.Interop
             var args = new List<object>();
             for (int i = 1, n = 0; i < signature.Length && signature[i] != ')'; i++, n++)
             {
+                var array = signature[i] == '[';
                 while (signature[i] == '[')
                     i++;
                 var v = parameters[n];
-                args.Add(signature[i] switch { 'Z' => v.z, 'I' or 'B' or 'C' or 'S' => v.i, 'J' => v.j, _ => JniHandles.Get(v.l) });
+                args.Add(array ? JniHandles.Get(v.l) : signature[i] switch { 'Z' => v.z, 'I' or 'B' or 'C' or 'S' => v.i, 'J' => v.j, _ => JniHandles.Get(v.l) });
                 if (signature[i] == 'L')
                     i = signature.IndexOf(';', i);
             }
