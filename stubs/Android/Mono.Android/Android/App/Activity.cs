@@ -38,7 +38,7 @@ namespace Android.App
 
         ContentWindow ContentWindow => _window ??= new ContentWindow(this);
 
-        public LayoutInflater LayoutInflater => LayoutInflater.From(this);
+        public virtual LayoutInflater LayoutInflater => LayoutInflater.From(this);
 
         public virtual void SetContentView(int layoutResID) => ContentWindow.SetContentView(layoutResID);
 
@@ -46,7 +46,7 @@ namespace Android.App
 
         public virtual void SetContentView(View view, ViewGroup.LayoutParams @params) => ContentWindow.SetContentView(view, @params);
 
-        public View FindViewById(int id) => ContentWindow.DecorView.FindViewById(id);
+        public virtual View FindViewById(int id) => ContentWindow.DecorView.FindViewById(id);
 
         public T FindViewById<T>(int id) where T : View => ContentWindow.DecorView.FindViewById<T>(id);
 

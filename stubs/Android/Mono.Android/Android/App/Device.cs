@@ -16,7 +16,7 @@ namespace Android.App
     /// </summary>
     public static partial class Device
     {
-        const string Browser = "standin.browser", Dialer = "standin.dialer", SystemSettings = "standin.settings";
+        const string Browser = "standin.browser", Dialer = "standin.dialer", SystemSettings = "standin.settings", Chooser = "standin.chooser";
 
         static readonly List<Activity> TaskStack = new List<Activity>();
         static readonly Handler MainHandler = new Handler(Looper.MainLooper);
@@ -45,7 +45,7 @@ namespace Android.App
         /// <summary>The http(s) addresses that were opened in the browser, in order.</summary>
         public static List<string> BrowserUrls { get; } = new List<string>();
 
-        /// <summary>The intents handed to other apps (browser, dialer, system settings), in order.</summary>
+        /// <summary>The intents handed to other apps (browser, dialer, system settings, the chooser), in order.</summary>
         public static List<Intent> ExternalIntents { get; } = new List<Intent>();
 
         public static Application Application => _application ??= new Application();
@@ -139,6 +139,8 @@ namespace Android.App
                 return new ComponentName(Browser, "Browser");
             if ((intent.Action == Intent.ActionDial || intent.Action == Intent.ActionCall) && scheme == "tel")
                 return new ComponentName(Dialer, "Dialer");
+            if (intent.Action == Intent.ActionChooser)
+                return new ComponentName(Chooser, "Chooser");
             if (intent.Action?.StartsWith("android.settings.") == true)
                 return new ComponentName(SystemSettings, "Settings");
             return null;

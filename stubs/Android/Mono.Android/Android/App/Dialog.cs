@@ -8,6 +8,7 @@ namespace Android.App
     public partial class Dialog : Java.Lang.Object, IDialogInterface
     {
         bool _created;
+        bool _hidden;
         IDialogInterfaceOnDismissListener _dismissListener;
         IDialogInterfaceOnCancelListener _cancelListener;
         IDialogInterfaceOnKeyListener _keyListener;
@@ -38,11 +39,11 @@ namespace Android.App
 
         public LayoutInflater LayoutInflater => LayoutInflater.From(Context);
 
-        public void SetContentView(int layoutResID) => ContentWindow.SetContentView(layoutResID);
+        public virtual void SetContentView(int layoutResID) => ContentWindow.SetContentView(layoutResID);
 
-        public void SetContentView(View view) => ContentWindow.SetContentView(view, null);
+        public virtual void SetContentView(View view) => ContentWindow.SetContentView(view, null);
 
-        public void SetContentView(View view, ViewGroup.LayoutParams @params) => ContentWindow.SetContentView(view, @params);
+        public virtual void SetContentView(View view, ViewGroup.LayoutParams @params) => ContentWindow.SetContentView(view, @params);
 
         public View FindViewById(int id) => ContentWindow.DecorView.FindViewById(id);
 
@@ -94,19 +95,37 @@ namespace Android.App
         {
             if (IsShowing)
                 return;
-            Create();
             IsShowing = true;
             Device.ShownDialogs.Add(this);
+            if (_hidden)
+            {
+                _hidden = false;
+                ContentWindow.DecorView.Visibility = ViewStates.Visible;
+                return;
+            }
+            Create();
             ContentWindow.Attach(true);
             OnStart();
             ShowEvent?.Invoke(this, EventArgs.Empty);
         }
 
-        public virtual void Dismiss()
+        /// <summary>Hides the dialog without dismissing it; Show brings it back.</summary>
+        public virtual void Hide()
         {
             if (!IsShowing)
                 return;
             IsShowing = false;
+            _hidden = true;
+            Device.ShownDialogs.Remove(this);
+            ContentWindow.DecorView.Visibility = ViewStates.Gone;
+        }
+
+        public virtual void Dismiss()
+        {
+            if (!IsShowing && !_hidden)
+                return;
+            IsShowing = false;
+            _hidden = false;
             Device.ShownDialogs.Remove(this);
             ContentWindow.Attach(false);
             OnStop();

@@ -12,6 +12,12 @@ namespace Android.Content
         public const string ActionCall = "android.intent.action.CALL";
         public const string ActionSend = "android.intent.action.SEND";
         public const string ActionSendto = "android.intent.action.SENDTO";
+        public const string ActionChooser = "android.intent.action.CHOOSER";
+        public const string ExtraIntent = "android.intent.extra.INTENT";
+        public const string ExtraTitle = "android.intent.extra.TITLE";
+        public const string ExtraEmail = "android.intent.extra.EMAIL";
+        public const string ExtraSubject = "android.intent.extra.SUBJECT";
+        public const string ExtraText = "android.intent.extra.TEXT";
         public const string CategoryDefault = "android.intent.category.DEFAULT";
         public const string CategoryLauncher = "android.intent.category.LAUNCHER";
         public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
@@ -47,7 +53,19 @@ namespace Android.Content
             Flags = o.Flags;
             Categories = o.Categories == null ? null : new List<string>(o.Categories);
             _extras = o._extras == null ? null : new Bundle(o._extras);
+            Target = o.Target;
         }
+
+        /// <summary>The system's chooser for the target intent; it shows even when no app can take the target.</summary>
+        public static Intent CreateChooser(Intent target, string title)
+        {
+            var chooser = new Intent(ActionChooser).PutExtra(ExtraTitle, title);
+            chooser.Target = target;
+            return chooser;
+        }
+
+        /// <summary>The intent a chooser offers to the apps.</summary>
+        internal Intent Target { get; private set; }
 
         public string Action { get; set; }
 
@@ -147,6 +165,8 @@ namespace Android.Content
 
         public Intent PutExtra(string name, int[] value) => Put(b => b.PutIntArray(name, value));
 
+        public Intent PutExtra(string name, string[] value) => Put(b => b.PutStringArray(name, value));
+
         public Intent PutExtra(string name, Bundle value) => Put(b => b.PutBundle(name, value));
 
         public Intent PutExtras(Bundle extras) => Put(b => b.PutAll(extras));
@@ -162,6 +182,8 @@ namespace Android.Content
         public bool GetBooleanExtra(string name, bool defaultValue) => _extras?.GetBoolean(name, defaultValue) ?? defaultValue;
 
         public int[] GetIntArrayExtra(string name) => _extras?.GetIntArray(name);
+
+        public string[] GetStringArrayExtra(string name) => _extras?.GetStringArray(name);
 
         public Bundle GetBundleExtra(string name) => _extras?.GetBundle(name);
 

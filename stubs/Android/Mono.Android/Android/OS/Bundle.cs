@@ -44,6 +44,8 @@ namespace Android.OS
 
         public void PutIntArray(string key, int[] value) => _values[key] = value;
 
+        public void PutStringArray(string key, string[] value) => _values[key] = value;
+
         public void PutBundle(string key, Bundle value) => _values[key] = value;
 
         public bool GetBoolean(string key) => GetBoolean(key, false);
@@ -63,6 +65,8 @@ namespace Android.OS
         public string GetString(string key, string defaultValue) => _values.TryGetValue(key, out var value) && value is string s ? s : defaultValue;
 
         public int[] GetIntArray(string key) => _values.TryGetValue(key, out var value) ? value as int[] : null;
+
+        public string[] GetStringArray(string key) => _values.TryGetValue(key, out var value) ? value as string[] : null;
 
         public Bundle GetBundle(string key) => _values.TryGetValue(key, out var value) ? value as Bundle : null;
     }
