@@ -204,6 +204,7 @@ namespace Android.App
                         break;
                     default:
                         ContentWindow.Attach(false);
+                        Device.RemoveDialogsOf(this);
                         OnDestroy();
                         IsDestroyed = true;
                         _state = Destroyed;

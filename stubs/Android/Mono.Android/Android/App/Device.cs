@@ -214,6 +214,7 @@ namespace Android.App
             below?.Pause();
             var activity = (Activity)Activator.CreateInstance(type);
             activity.Intent = intent;
+            activity.Title = declared?.Label;
             activity.Caller = caller;
             activity.RequestCode = requestCode;
             TaskStack.Add(activity);
@@ -233,6 +234,9 @@ namespace Android.App
             activity.NewIntent(intent);
             activity.MoveTo(Activity.Resumed);
         }
+
+        /// <summary>The dialogs of a destroyed activity go with its window, as on a device (their listeners are not told).</summary>
+        internal static void RemoveDialogsOf(Activity activity) => ShownDialogs.RemoveAll(d => d.Context == activity);
 
         static void Remove(Activity activity)
         {

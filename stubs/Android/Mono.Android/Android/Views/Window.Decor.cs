@@ -36,7 +36,7 @@ namespace Android.Views
 
         public void Attach(bool attached) => DecorView.DispatchAttachedToWindow(attached);
 
-        sealed class Decor : ViewGroup
+        sealed class Decor : Android.Widget.FrameLayout
         {
             public Decor(Context context) : base(context)
             {
