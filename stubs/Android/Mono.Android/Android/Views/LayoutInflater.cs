@@ -135,8 +135,11 @@ namespace Android.Views
                 if (Constructors.TryGetValue(name, out var found))
                     return found;
                 var candidates = name.Contains('.') ? new[] { name } : FrameworkPrefixes.Select(prefix => prefix + name).ToArray();
+                var assemblies = AppDomain.CurrentDomain.GetAssemblies()
+                    .Concat(Resources.AppAssembly?.GetReferencedAssemblies().Select(Assembly.Load) ?? Enumerable.Empty<Assembly>())
+                    .Distinct();
                 var type = candidates
-                    .SelectMany(candidate => AppDomain.CurrentDomain.GetAssemblies().Select(assembly => assembly.GetType(candidate)))
+                    .SelectMany(candidate => assemblies.Select(assembly => assembly.GetType(candidate)))
                     .FirstOrDefault(t => t != null && typeof(View).IsAssignableFrom(t))
                     ?? throw new InflateException($"Error inflating class {name}: no such view class");
                 var constructor = type.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, new[] { typeof(Context), typeof(IAttributeSet) })
