@@ -189,20 +189,12 @@ namespace Android.Widget
 
         public virtual int CompoundDrawablePadding { get; set; }
 
-        /// <summary>The keyboard's action key: the listener and EditorAction handlers hear of it; true when handled.</summary>
+        /// <summary>The keyboard's action key (the host's user pressing it): the listener, then the EditorAction handlers hear of it.</summary>
         public virtual void OnEditorAction(ImeAction actionCode)
         {
             if (_editorActionListener?.OnEditorAction(this, actionCode, null) == true)
                 return;
-            if (EditorAction != null)
-            {
-                var args = new EditorActionEventArgs(true, actionCode, null);
-                EditorAction(this, args);
-                if (args.Handled)
-                    return;
-            }
-            if (actionCode == ImeAction.Done)
-                ClearFocus();
+            EditorAction?.Invoke(this, new EditorActionEventArgs(true, actionCode, null));
         }
 
         IOnEditorActionListener _editorActionListener;
