@@ -29,8 +29,8 @@ namespace Android.Content
 
         public virtual Resources.Theme Theme => AppTheme;
 
-        /// <summary>The app's package: its assembly's name.</summary>
-        public virtual string PackageName => Resources.AppAssembly?.GetName().Name;
+        /// <summary>The app's package: its assembly's name in lower case.</summary>
+        public virtual string PackageName => Resources.AppAssembly?.GetName().Name.ToLowerInvariant();
 
         public virtual PackageManager PackageManager => PackageManager.Instance;
 
@@ -47,7 +47,11 @@ namespace Android.Content
 
         public string GetString(int resId) => Resources.GetString(resId);
 
+        public Android.Graphics.Color GetColor(int id) => Resources.GetColor(id, Theme);
+
         public ColorStateList GetColorStateList(int id) => Resources.GetColorStateList(id, Theme);
+
+        public Android.Graphics.Drawables.Drawable GetDrawable(int id) => Resources.GetDrawable(id, Theme);
     }
 
     public partial class ContextWrapper : Context
