@@ -8,11 +8,6 @@ namespace Android
             public const int StateActivated = 16843518;
         }
 
-        public sealed partial class Id
-        {
-            public const int Content = 16908290;
-        }
-
         public sealed partial class Integer
         {
             public const int ConfigShortAnimTime = 17694720;

@@ -5,9 +5,7 @@ namespace Android.App
 {
     public partial class Dialog
     {
-        public virtual void SetContentView(View view) { }
 
-        public virtual void SetContentView(int layoutResID) { }
 
         public virtual void Hide() { }
     }

@@ -38,9 +38,9 @@ namespace Android.App
 
         public LayoutInflater LayoutInflater => LayoutInflater.From(Context);
 
-        public void SetContentView(int layoutResID) => ContentWindow.SetContentView(layoutResID);
+        public virtual void SetContentView(int layoutResID) => ContentWindow.SetContentView(layoutResID);
 
-        public void SetContentView(View view) => ContentWindow.SetContentView(view, null);
+        public virtual void SetContentView(View view) => ContentWindow.SetContentView(view, null);
 
         public void SetContentView(View view, ViewGroup.LayoutParams @params) => ContentWindow.SetContentView(view, @params);
 

@@ -86,6 +86,120 @@ namespace Android.Views
         public static IMenuItem SetTitle(this IMenuItem menuItem, string title) => menuItem.SetTitle(new Java.Lang.String(title));
     }
 
+    /// <summary>A plain menu: its items in order, as a toolbar or a navigation bar holds them; Changed tells of any change.</summary>
+    public partial class MenuBuilder : Java.Lang.Object, IMenu
+    {
+        readonly List<IMenuItem> _items = new List<IMenuItem>();
+
+        public MenuBuilder(Context context)
+        {
+            Context = context;
+        }
+
+        public Context Context { get; }
+
+        /// <summary>Raised when an item is added or removed, or its title, icon, visibility, enabled, checked state or action view changes.</summary>
+        public event EventHandler Changed;
+
+        void OnChanged() => Changed?.Invoke(this, EventArgs.Empty);
+
+        public int Size() => _items.Count;
+
+        public IMenuItem GetItem(int index) => _items[index];
+
+        public IMenuItem FindItem(int id) => _items.FirstOrDefault(i => i.ItemId == id);
+
+        public bool HasVisibleItems() => _items.Any(i => i.IsVisible);
+
+        public IMenuItem Add(ICharSequence title) => Add(0, 0, 0, title);
+
+        public IMenuItem Add(int titleRes) => Add(0, 0, 0, titleRes);
+
+        public IMenuItem Add(int groupId, int itemId, int order, int titleRes) => Add(groupId, itemId, order, new Java.Lang.String(Context.GetString(titleRes)));
+
+        public IMenuItem Add(int groupId, int itemId, int order, ICharSequence title)
+        {
+            var item = new MenuItem(this, groupId, itemId, order, title);
+            _items.Add(item);
+            OnChanged();
+            return item;
+        }
+
+        public void RemoveItem(int id)
+        {
+            _items.RemoveAll(i => i.ItemId == id);
+            OnChanged();
+        }
+
+        public void Clear()
+        {
+            _items.Clear();
+            OnChanged();
+        }
+
+        public void Close()
+        {
+        }
+
+        sealed class MenuItem : Java.Lang.Object, IMenuItem
+        {
+            readonly MenuBuilder _menu;
+
+            public MenuItem(MenuBuilder menu, int groupId, int itemId, int order, ICharSequence title)
+            {
+                _menu = menu;
+                (GroupId, ItemId, Order, TitleFormatted) = (groupId, itemId, order, title);
+            }
+
+            public int ItemId { get; }
+
+            public int GroupId { get; }
+
+            public int Order { get; }
+
+            public ICharSequence TitleFormatted { get; private set; }
+
+            public bool IsVisible { get; private set; } = true;
+
+            public bool IsEnabled { get; private set; } = true;
+
+            public bool IsChecked { get; private set; }
+
+            public bool IsCheckable { get; private set; }
+
+            public View ActionView { get; private set; }
+
+            public Drawable Icon { get; private set; }
+
+            IMenuItem Change(Action change)
+            {
+                change();
+                _menu.OnChanged();
+                return this;
+            }
+
+            public IMenuItem SetTitle(ICharSequence title) => Change(() => TitleFormatted = title);
+
+            public IMenuItem SetTitle(int title) => SetTitle(new Java.Lang.String(_menu.Context.GetString(title)));
+
+            public IMenuItem SetVisible(bool visible) => Change(() => IsVisible = visible);
+
+            public IMenuItem SetEnabled(bool enabled) => Change(() => IsEnabled = enabled);
+
+            public IMenuItem SetChecked(bool @checked) => Change(() => IsChecked = @checked);
+
+            public IMenuItem SetCheckable(bool checkable) => Change(() => IsCheckable = checkable);
+
+            public IMenuItem SetActionView(View view) => Change(() => ActionView = view);
+
+            public IMenuItem SetIcon(int iconRes) => SetIcon(iconRes == 0 ? null : _menu.Context.GetDrawable(iconRes));
+
+            public IMenuItem SetIcon(Drawable icon) => Change(() => Icon = icon);
+
+            public override string ToString() => TitleFormatted?.ToString();
+        }
+    }
+
     /// <summary>Adds the items of a Resources/menu file (id, title, visible, enabled, checkable, checked, icon, orderInCategory) to a menu.</summary>
     public partial class MenuInflater : Java.Lang.Object
     {
