@@ -155,6 +155,10 @@ namespace Android.Widget
 
         public virtual void SetTypeface(Typeface tf, TypefaceStyle style) => Typeface = Typeface.Create(tf, style);
 
+        public virtual int MinWidth { get; set; }
+
+        public void SetMinWidth(int minPixels) => MinWidth = minPixels;
+
         public virtual int MaxLines { get; set; } = int.MaxValue;
 
         public void SetMaxLines(int maxLines) => MaxLines = maxLines;
