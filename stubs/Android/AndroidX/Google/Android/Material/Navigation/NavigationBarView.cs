@@ -4,6 +4,7 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
+using AndroidX.AppCompat.View.Menu;
 
 namespace Google.Android.Material.Navigation
 {
@@ -40,7 +41,7 @@ namespace Google.Android.Material.Navigation
                 if (_menu == null)
                 {
                     _menu = new MenuBuilder(Context);
-                    _menu.Changed += (sender, e) => ShowItems();
+                    _menu.Changed += ShowItems;
                 }
                 return _menu;
             }
@@ -55,7 +56,7 @@ namespace Google.Android.Material.Navigation
         public void InflateMenu(int resId)
         {
             new MenuInflater(Context).Inflate(resId, Menu);
-            var first = Items.FirstOrDefault(i => i.IsVisible);
+            var first = _menu.Items.FirstOrDefault(i => i.IsVisible);
             if (_selectedItemId == 0 && first != null)
             {
                 _selectedItemId = first.ItemId;
@@ -83,12 +84,10 @@ namespace Google.Android.Material.Navigation
             item.SetChecked(true);
         }
 
-        IEnumerable<IMenuItem> Items => Enumerable.Range(0, _menu.Size()).Select(_menu.GetItem);
-
         void ShowItems()
         {
             _itemsView.RemoveAllViews();
-            foreach (var item in Items.Where(i => i.IsVisible))
+            foreach (var item in _menu.Items.Where(i => i.IsVisible))
             {
                 var view = new TextView(Context) { Id = item.ItemId, Text = item.TitleFormatted?.ToString(), Enabled = item.IsEnabled, Selected = item.IsChecked };
                 view.Click += (sender, e) => Select(item.ItemId);
