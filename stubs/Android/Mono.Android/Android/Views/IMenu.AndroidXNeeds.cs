@@ -8,40 +8,29 @@ namespace Android.Views
 {
     public partial interface IMenu : IJavaObject
     {
-        IMenuItem Add(ICharSequence title);
-        IMenuItem Add(int titleRes);
-        IMenuItem Add(int groupId, int itemId, int order, int titleRes);
-        IMenuItem Add(int groupId, int itemId, int order, ICharSequence title);
-        void Clear();
-        void Close();
-        IMenuItem FindItem(int id);
-        IMenuItem GetItem(int index);
-        bool HasVisibleItems();
-        void RemoveItem(int id);
         int Size();
+        IMenuItem GetItem(int index);
+        IMenuItem FindItem(int id);
     }
 
     public partial interface IMenuItem : IJavaObject
     {
-        int GroupId { get; }
         int ItemId { get; }
-        int Order { get; }
         ICharSequence TitleFormatted { get; }
-        Drawable Icon { get; }
-        View ActionView { get; }
         bool IsVisible { get; }
         bool IsEnabled { get; }
-        bool IsCheckable { get; }
         bool IsChecked { get; }
-        IMenuItem SetTitle(ICharSequence title);
-        IMenuItem SetTitle(int title);
-        IMenuItem SetIcon(Drawable icon);
-        IMenuItem SetIcon(int iconRes);
-        IMenuItem SetActionView(View view);
-        IMenuItem SetVisible(bool visible);
-        IMenuItem SetEnabled(bool enabled);
-        IMenuItem SetCheckable(bool checkable);
+        View ActionView { get; }
         IMenuItem SetChecked(bool @checked);
+    }
+
+    public partial class MenuBuilder : Java.Lang.Object, IMenu
+    {
+        public MenuBuilder(Context context) { }
+        public event EventHandler Changed;
+        public int Size() => 0;
+        public IMenuItem GetItem(int index) => null;
+        public IMenuItem FindItem(int id) => null;
     }
 
     public partial class MenuInflater : Java.Lang.Object

@@ -5,7 +5,6 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using AndroidX.AppCompat.View.Menu;
 
 namespace AndroidX.AppCompat.Widget
 {
@@ -78,7 +77,7 @@ namespace AndroidX.AppCompat.Widget
                 if (_menu == null)
                 {
                     _menu = new MenuBuilder(Context);
-                    _menu.Changed += ShowMenu;
+                    _menu.Changed += (sender, e) => ShowMenu();
                 }
                 return _menu;
             }
@@ -106,7 +105,7 @@ namespace AndroidX.AppCompat.Widget
         {
             foreach (var view in Enumerable.Range(0, _menuView.ChildCount).Select(_menuView.GetChildAt).ToList())
                 _menuView.RemoveView(view);
-            foreach (var item in _menu.Items.Where(i => i.IsVisible))
+            foreach (var item in Enumerable.Range(0, _menu.Size()).Select(_menu.GetItem).Where(i => i.IsVisible))
             {
                 var view = item.ActionView;
                 if (view == null)

@@ -4,7 +4,6 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using AndroidX.AppCompat.View.Menu;
 
 namespace Google.Android.Material.Navigation
 {
@@ -41,7 +40,7 @@ namespace Google.Android.Material.Navigation
                 if (_menu == null)
                 {
                     _menu = new MenuBuilder(Context);
-                    _menu.Changed += ShowItems;
+                    _menu.Changed += (sender, e) => ShowItems();
                 }
                 return _menu;
             }
@@ -56,7 +55,7 @@ namespace Google.Android.Material.Navigation
         public void InflateMenu(int resId)
         {
             new MenuInflater(Context).Inflate(resId, Menu);
-            var first = _menu.Items.FirstOrDefault(i => i.IsVisible);
+            var first = Items.FirstOrDefault(i => i.IsVisible);
             if (_selectedItemId == 0 && first != null)
             {
                 _selectedItemId = first.ItemId;
@@ -84,10 +83,12 @@ namespace Google.Android.Material.Navigation
             item.SetChecked(true);
         }
 
+        IEnumerable<IMenuItem> Items => Enumerable.Range(0, _menu.Size()).Select(_menu.GetItem);
+
         void ShowItems()
         {
             _itemsView.RemoveAllViews();
-            foreach (var item in _menu.Items.Where(i => i.IsVisible))
+            foreach (var item in Items.Where(i => i.IsVisible))
             {
                 var view = new TextView(Context) { Id = item.ItemId, Text = item.TitleFormatted?.ToString(), Enabled = item.IsEnabled, Selected = item.IsChecked };
                 view.Click += (sender, e) => Select(item.ItemId);
