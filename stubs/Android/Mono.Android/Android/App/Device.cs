@@ -20,7 +20,8 @@ namespace Android.App
 
         static readonly List<Activity> TaskStack = new List<Activity>();
         static readonly Handler MainHandler = new Handler(Looper.MainLooper);
-        static List<(Type Type, ActivityAttribute Activity, IntentFilterAttribute[] Filters)> _manifest;
+        static List<(Type Type, ActivityAttribute Activity, IntentFilterAttribute[] Filters)> _manifest = new();
+        static Assembly _manifestAssembly;
         static Application _application;
 
         internal static readonly List<Dialog> ShownDialogs = new List<Dialog>();
@@ -70,7 +71,7 @@ namespace Android.App
         public static void Back()
         {
             if (ShownDialogs.Count > 0)
-                ShownDialogs[^1].OnBackPressed();
+                ShownDialogs[^1].DispatchBack();
             else
                 TopActivity?.OnBackPressed();
         }
@@ -90,14 +91,29 @@ namespace Android.App
             {
                 case Context.NotificationService: return NotificationManager.Instance;
                 case Context.ClipboardService: return Clipboard;
+                case Context.InputMethodService: return InputMethods;
+                case Context.LayoutInflaterService: return Android.Views.LayoutInflater.From(context);
                 default: return null;
             }
         }
 
         static readonly ClipboardManager Clipboard = new ClipboardManager();
+        static readonly Android.Views.InputMethods.InputMethodManager InputMethods = new Android.Views.InputMethods.InputMethodManager();
 
-        static List<(Type Type, ActivityAttribute Activity, IntentFilterAttribute[] Filters)> Manifest => _manifest ??=
-            (Android.Content.Res.Resources.AppAssembly?.GetTypes() ?? Type.EmptyTypes)
+        /// <summary>The app's activities with what their attributes declare, read from the app's assembly.</summary>
+        static List<(Type Type, ActivityAttribute Activity, IntentFilterAttribute[] Filters)> Manifest
+        {
+            get
+            {
+                var assembly = Android.Content.Res.Resources.AppAssembly;
+                if (assembly != _manifestAssembly)
+                    (_manifest, _manifestAssembly) = (ReadManifest(assembly), assembly);
+                return _manifest;
+            }
+        }
+
+        static List<(Type Type, ActivityAttribute Activity, IntentFilterAttribute[] Filters)> ReadManifest(Assembly assembly) =>
+            (assembly?.GetTypes() ?? Type.EmptyTypes)
                 .Where(t => typeof(Activity).IsAssignableFrom(t) && t.GetCustomAttribute<ActivityAttribute>() != null)
                 .Select(t => (t, t.GetCustomAttribute<ActivityAttribute>(), t.GetCustomAttributes<IntentFilterAttribute>().ToArray()))
                 .ToList();
@@ -142,6 +158,7 @@ namespace Android.App
             var prefixes = (filter.DataPathPrefixes ?? Array.Empty<string>()).Append(filter.DataPathPrefix).Where(p => p != null).ToList();
             return data != null && schemes.Contains(data.Scheme)
                 && (hosts.Count == 0 || hosts.Contains(data.Host))
+                && (filter.DataPort == null || data.Port.ToString() == filter.DataPort)
                 && (prefixes.Count == 0 || prefixes.Any(p => (data.Path ?? "").StartsWith(p)))
                 && (filter.DataPath == null || data.Path == filter.DataPath);
         }
