@@ -53,7 +53,7 @@ namespace Java.Security
     }
 
     /// <summary>An RSA public key; its encoded form is X.509 SubjectPublicKeyInfo.</summary>
-    internal sealed class RsaPublicKey : Java.Lang.Object, IPublicKey
+    internal sealed partial class RsaPublicKey : Java.Lang.Object, IPublicKey
     {
         public RsaPublicKey(RSA rsa)
         {
@@ -70,7 +70,7 @@ namespace Java.Security
     }
 
     /// <summary>A keystore RSA private key; like the keystore's, it does not export its material.</summary>
-    internal sealed class RsaPrivateKey : Java.Lang.Object, IPrivateKey
+    internal sealed partial class RsaPrivateKey : Java.Lang.Object, IPrivateKey
     {
         public RsaPrivateKey(RSA rsa)
         {
