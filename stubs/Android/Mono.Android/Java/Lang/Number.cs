@@ -9,9 +9,10 @@ namespace Java.Lang
 
         public static implicit operator Object(float value) => new Float(value);
 
-        public static explicit operator int(Object value) => ((Number)value).IntValue();
+        /// <summary>A boxed number unboxes; another object (a stand-in's own boxed value) by its text.</summary>
+        public static explicit operator int(Object value) => value is Number number ? number.IntValue() : int.Parse(value.ToString(), System.Globalization.CultureInfo.InvariantCulture);
 
-        public static explicit operator float(Object value) => ((Number)value).FloatValue();
+        public static explicit operator float(Object value) => value is Number number ? number.FloatValue() : float.Parse(value.ToString(), System.Globalization.CultureInfo.InvariantCulture);
 
         public static explicit operator string(Object value) => value == null ? null : value is String text ? text.ToString() :
             throw new InvalidCastException($"Unable to convert instance of type '{value.GetType().FullName}' to type 'java.lang.String'.");
