@@ -40,7 +40,14 @@ namespace Android.App
         public static IReadOnlyList<Toast> Toasts => ShownToasts;
 
         /// <summary>The notifications posted and not cancelled, in order.</summary>
-        public static IReadOnlyList<Notification> Notifications => PostedNotifications.Select(n => n.Notification).ToList();
+        public static IReadOnlyList<Notification> Notifications
+        {
+            get
+            {
+                lock (PostedNotifications)
+                    return PostedNotifications.Select(n => n.Notification).ToList();
+            }
+        }
 
         /// <summary>The http(s) addresses that were opened in the browser, in order.</summary>
         public static List<string> BrowserUrls { get; } = new List<string>();
@@ -79,9 +86,13 @@ namespace Android.App
         /// <summary>Taps the n-th posted notification: sends its content intent, and cancels it if it auto-cancels.</summary>
         public static void TapNotification(int index)
         {
-            var posted = PostedNotifications[index];
-            if ((posted.Notification.Flags & NotificationFlags.AutoCancel) != 0)
-                PostedNotifications.RemoveAt(index);
+            (string Tag, int Id, Notification Notification) posted;
+            lock (PostedNotifications)
+            {
+                posted = PostedNotifications[index];
+                if ((posted.Notification.Flags & NotificationFlags.AutoCancel) != 0)
+                    PostedNotifications.RemoveAt(index);
+            }
             posted.Notification.ContentIntent?.Send();
         }
 
@@ -253,7 +264,7 @@ namespace Android.App
                     return;
                 activity.Pause();
                 TaskStack.RemoveAt(index);
-                if (activity.Caller != null && activity.RequestCode >= 0)
+                if (activity.Caller != null && activity.RequestCode >= 0 && !activity.Caller.IsDestroyed)
                     activity.Caller.DeliverResult(activity.RequestCode, activity.ResultCode, activity.ResultData);
                 if (index == TaskStack.Count)
                     TopActivity?.MoveTo(Activity.Resumed);

@@ -87,17 +87,29 @@ namespace Android.App
 
         public void Notify(int id, Notification notification) => Notify(null, id, notification);
 
+        /// <summary>Posts the notification (from any thread), replacing one with the same tag and id.</summary>
         public void Notify(string tag, int id, Notification notification)
         {
-            Cancel(tag, id);
-            Device.PostedNotifications.Add((tag, id, notification));
+            lock (Device.PostedNotifications)
+            {
+                Cancel(tag, id);
+                Device.PostedNotifications.Add((tag, id, notification));
+            }
         }
 
         public void Cancel(int id) => Cancel(null, id);
 
-        public void Cancel(string tag, int id) => Device.PostedNotifications.RemoveAll(n => n.Tag == tag && n.Id == id);
+        public void Cancel(string tag, int id)
+        {
+            lock (Device.PostedNotifications)
+                Device.PostedNotifications.RemoveAll(n => n.Tag == tag && n.Id == id);
+        }
 
-        public void CancelAll() => Device.PostedNotifications.Clear();
+        public void CancelAll()
+        {
+            lock (Device.PostedNotifications)
+                Device.PostedNotifications.Clear();
+        }
     }
 
     public sealed partial class PendingIntent : Java.Lang.Object
