@@ -29,7 +29,7 @@ namespace Android.App
 
         public virtual string Title { get; set; }
 
-        public bool IsFinishing { get; private set; }
+        public bool IsFinishing { get; internal set; }
 
         public bool IsDestroyed { get; private set; }
 
@@ -201,6 +201,9 @@ namespace Android.App
                         OnStop();
                         _stopped = true;
                         _state = Created;
+                        // As from API 28: the state is saved after the stop of an activity that is not finishing.
+                        if (!IsFinishing)
+                            OnSaveInstanceState(new Bundle());
                         break;
                     default:
                         ContentWindow.Attach(false);

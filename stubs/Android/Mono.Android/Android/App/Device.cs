@@ -251,6 +251,7 @@ namespace Android.App
 
         static void Remove(Activity activity)
         {
+            activity.IsFinishing = true;
             TaskStack.Remove(activity);
             activity.MoveTo(Activity.Destroyed);
         }
