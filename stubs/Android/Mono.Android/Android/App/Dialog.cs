@@ -83,7 +83,7 @@ namespace Android.App
 
         public void SetOnCancelListener(IDialogInterfaceOnCancelListener listener) => _cancelListener = listener;
 
-        internal void Create()
+        public void Create()
         {
             if (_created)
                 return;
