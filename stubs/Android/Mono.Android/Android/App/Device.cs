@@ -124,10 +124,22 @@ namespace Android.App
         }
 
         static List<(Type Type, ActivityAttribute Activity, IntentFilterAttribute[] Filters)> ReadManifest(Assembly assembly) =>
-            (assembly?.GetTypes() ?? Type.EmptyTypes)
+            Types(assembly)
                 .Where(t => typeof(Activity).IsAssignableFrom(t) && t.GetCustomAttribute<ActivityAttribute>() != null)
                 .Select(t => (t, t.GetCustomAttribute<ActivityAttribute>(), t.GetCustomAttributes<IntentFilterAttribute>().ToArray()))
                 .ToList();
+
+        static IEnumerable<Type> Types(Assembly assembly)
+        {
+            try
+            {
+                return assembly?.GetTypes() ?? Type.EmptyTypes;
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                return e.Types.Where(t => t != null);
+            }
+        }
 
         internal static ComponentName Resolve(Intent intent)
         {
