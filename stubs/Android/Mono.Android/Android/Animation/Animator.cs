@@ -215,7 +215,7 @@ namespace Android.Animation
 
         object Current(PropertyValuesHolder holder) => _fraction >= 1 || holder.Values.Length < 2 ? holder.EndValue : holder.Values[0];
 
-        static Java.Lang.Object Box(object value) => new AnimatedNumber(value);
+        static Java.Lang.Object Box(object value) => value is int i ? i : (float)value;
 
         public void AddUpdateListener(IAnimatorUpdateListener listener) => _updateListeners.Add(listener);
 
@@ -337,15 +337,5 @@ namespace Android.Animation
                 animator.Cancel();
             base.Cancel();
         }
-    }
-
-    /// <summary>An animated number as a Java object.</summary>
-    sealed class AnimatedNumber : Java.Lang.Object
-    {
-        public AnimatedNumber(object value) => Value = value;
-
-        public object Value { get; }
-
-        public override string ToString() => Convert.ToString(Value, System.Globalization.CultureInfo.InvariantCulture);
     }
 }
