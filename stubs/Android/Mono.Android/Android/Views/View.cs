@@ -152,7 +152,7 @@ namespace Android.Views
 
         public void SetBackgroundColor(Color color) => Background = new ColorDrawable(color);
 
-        public virtual void SetBackgroundResource(int resid) => Background = resid == 0 ? null : new ResourceDrawable(resid);
+        public virtual void SetBackgroundResource(int resid) => Background = resid == 0 ? null : Context.GetDrawable(resid);
 
         public void SetBackgroundDrawable(Drawable background) => Background = background;
 

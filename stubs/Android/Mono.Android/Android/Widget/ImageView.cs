@@ -38,7 +38,7 @@ namespace Android.Widget
         public virtual void SetImageResource(int resId)
         {
             ImageResource = resId;
-            Drawable = resId == 0 ? null : new ResourceDrawable(resId);
+            Drawable = resId == 0 ? null : Context.GetDrawable(resId);
         }
 
         public virtual void SetImageDrawable(Drawable drawable)

@@ -183,7 +183,7 @@ namespace Android.Widget
             CompoundDrawablesRelative = new[] { start, top, end, bottom };
 
         public void SetCompoundDrawablesRelativeWithIntrinsicBounds(int start, int top, int end, int bottom) =>
-            CompoundDrawablesRelative = new[] { start, top, end, bottom }.Select(id => id == 0 ? null : (Drawable)new ResourceDrawable(id)).ToArray();
+            CompoundDrawablesRelative = new[] { start, top, end, bottom }.Select(id => id == 0 ? null : Context.GetDrawable(id)).ToArray();
 
         public void SetCompoundDrawablesWithIntrinsicBounds(int left, int top, int right, int bottom) =>
             SetCompoundDrawablesRelativeWithIntrinsicBounds(left, top, right, bottom);
