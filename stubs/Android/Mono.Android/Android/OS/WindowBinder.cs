@@ -7,7 +7,7 @@ namespace Android.OS
     {
     }
 
-    sealed class WindowBinder : Java.Lang.Object, IBinder
+    sealed partial class WindowBinder : Java.Lang.Object, IBinder
     {
         public static WindowBinder Instance { get; } = new WindowBinder();
     }

@@ -183,7 +183,7 @@ namespace Android.Text
     }
 
     /// <summary>The text of an EditText as watchers see it.</summary>
-    sealed class Editable : SpannableString, IEditable
+    sealed partial class Editable : SpannableString, IEditable
     {
         public Editable(ICharSequence source) : base(source)
         {

@@ -8,7 +8,7 @@ using Android.Content.Res;
 namespace Android.Util
 {
     /// <summary>The attributes of one element of the app's layout or menu XML.</summary>
-    sealed class XmlAttributeSet : Java.Lang.Object, IAttributeSet
+    sealed partial class XmlAttributeSet : Java.Lang.Object, IAttributeSet
     {
         public const string AndroidNamespace = "http://schemas.android.com/apk/res/android";
 

@@ -228,7 +228,7 @@ namespace Android.Widget
             }
         }
 
-        sealed class RowsObserver : DataSetObserver
+        sealed partial class RowsObserver : DataSetObserver
         {
             readonly ListView _list;
 
@@ -239,7 +239,7 @@ namespace Android.Widget
             public override void OnInvalidated() => _list.FillRows();
         }
 
-        sealed class RowClick : Java.Lang.Object, IOnClickListener
+        sealed partial class RowClick : Java.Lang.Object, IOnClickListener
         {
             readonly Action _click;
 
