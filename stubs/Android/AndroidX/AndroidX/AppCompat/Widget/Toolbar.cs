@@ -83,6 +83,8 @@ namespace AndroidX.AppCompat.Widget
             }
         }
 
+        public void SetTitleTextColor(int color) => _titleView.SetTextColor(new Android.Graphics.Color(color));
+
         public void SetNavigationIcon(int resId) => NavigationIcon = resId == 0 ? null : Context.GetDrawable(resId);
 
         public void SetNavigationIcon(Drawable icon) => NavigationIcon = icon;
