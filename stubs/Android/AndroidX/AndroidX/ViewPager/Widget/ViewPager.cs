@@ -29,8 +29,6 @@ namespace AndroidX.ViewPager.Widget
 
         public event EventHandler<PageScrolledEventArgs> PageScrolled;
 
-        public event EventHandler<PageScrollStateChangedEventArgs> PageScrollStateChanged;
-
         public int OffscreenPageLimit { get; set; } = 1;
 
         public PagerAdapter Adapter
@@ -127,16 +125,6 @@ namespace AndroidX.ViewPager.Widget
             public float PositionOffset { get; }
 
             public int PositionOffsetPixels { get; }
-        }
-
-        public partial class PageScrollStateChangedEventArgs : EventArgs
-        {
-            public PageScrollStateChangedEventArgs(int state)
-            {
-                State = state;
-            }
-
-            public int State { get; }
         }
     }
 
