@@ -3,6 +3,13 @@ namespace Android.App
 {
     public partial class Dialog
     {
-        public virtual void Hide() { }
+        // Out of sight without being dismissed (a DialogFragment whose activity stops); Show brings it back.
+        public virtual void Hide()
+        {
+            if (!IsShowing)
+                return;
+            IsShowing = false;
+            Device.ShownDialogs.Remove(this);
+        }
     }
 }
