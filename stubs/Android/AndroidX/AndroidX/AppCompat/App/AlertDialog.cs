@@ -29,8 +29,9 @@ namespace AndroidX.AppCompat.App
             base.SetContentView(_layout);
         }
 
-        public new void SetTitle(string title)
+        public override void SetTitle(string title)
         {
+            base.SetTitle(title);
             _title.Text = title;
             _title.Visibility = string.IsNullOrEmpty(title) ? ViewStates.Gone : ViewStates.Visible;
         }

@@ -37,6 +37,7 @@ namespace Google.Android.Material.Snackbar
 
         public bool IsShown => View.Parent != null;
 
+        // As Material does: the nearest CoordinatorLayout, else the window's content (here the root of an attached view), else the outermost FrameLayout.
         public static Snackbar Make(global::Android.Views.View view, string text, int duration)
         {
             ViewGroup fallback = null;
@@ -50,8 +51,8 @@ namespace Google.Android.Material.Snackbar
                         return new Snackbar(frame, text, duration);
                     fallback = frame;
                 }
-                if (v.Parent == null && fallback == null)
-                    fallback = v as ViewGroup;
+                if (v.Parent == null && v.IsAttachedToWindow && v is ViewGroup content)
+                    return new Snackbar(content, text, duration);
             }
             return new Snackbar(fallback ?? throw new ArgumentException("No suitable parent found from the given view. Please provide a valid view."), text, duration);
         }
