@@ -4,6 +4,7 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.Fragment.App;
 using Java.Lang;
+using Java.Util.Concurrent;
 using Javax.Crypto;
 
 namespace AndroidX.Biometric
@@ -17,19 +18,30 @@ namespace AndroidX.Biometric
         public const int AuthenticationResultTypeBiometric = 2;
 
         readonly Func<FragmentActivity> _activity;
+        readonly IExecutor _executor;
         readonly AuthenticationCallback _callback;
         Dialog _dialog;
         CryptoObject _crypto;
 
-        public BiometricPrompt(FragmentActivity activity, AuthenticationCallback callback)
+        public BiometricPrompt(FragmentActivity activity, AuthenticationCallback callback) : this(activity, null, callback)
+        {
+        }
+
+        public BiometricPrompt(FragmentActivity activity, IExecutor executor, AuthenticationCallback callback)
         {
             _activity = () => activity;
+            _executor = executor;
             _callback = callback;
         }
 
-        public BiometricPrompt(AndroidX.Fragment.App.Fragment fragment, AuthenticationCallback callback)
+        public BiometricPrompt(AndroidX.Fragment.App.Fragment fragment, AuthenticationCallback callback) : this(fragment, null, callback)
+        {
+        }
+
+        public BiometricPrompt(AndroidX.Fragment.App.Fragment fragment, IExecutor executor, AuthenticationCallback callback)
         {
             _activity = () => fragment.Activity;
+            _executor = executor;
             _callback = callback;
         }
 
@@ -77,7 +89,7 @@ namespace AndroidX.Biometric
         public void Fail()
         {
             if (_dialog != null)
-                _callback.OnAuthenticationFailed();
+                Report(_callback.OnAuthenticationFailed);
         }
 
         // For the host: the user dismisses the prompt.
@@ -92,7 +104,16 @@ namespace AndroidX.Biometric
             if (Current == this)
                 Current = null;
             dialog.Dismiss();
-            report();
+            Report(report);
+        }
+
+        // The callback runs on the given executor, else on the main thread.
+        void Report(Action report)
+        {
+            if (_executor != null)
+                _executor.Execute(new Runnable(report));
+            else
+                new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(report);
         }
 
         public abstract partial class AuthenticationCallback : Java.Lang.Object

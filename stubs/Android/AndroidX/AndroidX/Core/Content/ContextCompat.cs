@@ -3,6 +3,9 @@ using Android.Content;
 using Android.Content.PM;
 using Android.Content.Res;
 using Android.Graphics.Drawables;
+using Android.OS;
+using Java.Lang;
+using Java.Util.Concurrent;
 
 namespace AndroidX.Core.Content
 {
@@ -19,5 +22,12 @@ namespace AndroidX.Core.Content
         public static Drawable GetDrawable(Context context, int id) => context.Resources.GetDrawable(id, context.Theme);
 
         public static Permission CheckSelfPermission(Context context, string permission) => context.CheckSelfPermission(permission);
+
+        public static IExecutor GetMainExecutor(Context context) => new MainExecutor();
+
+        sealed class MainExecutor : Java.Lang.Object, IExecutor
+        {
+            public void Execute(IRunnable command) => new Handler(Looper.MainLooper).Post(command.Run);
+        }
     }
 }
