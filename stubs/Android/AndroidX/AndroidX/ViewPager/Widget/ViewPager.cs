@@ -38,7 +38,7 @@ namespace AndroidX.ViewPager.Widget
             {
                 if (_adapter != null)
                 {
-                    _adapter.Changed -= Populate;
+                    _adapter.Changed -= DataSetChanged;
                     foreach (var item in _items)
                         _adapter.DestroyItem(this, item.Key, item.Value);
                     _items.Clear();
@@ -47,8 +47,8 @@ namespace AndroidX.ViewPager.Widget
                 _currentItem = 0;
                 if (_adapter != null)
                 {
-                    _adapter.Changed += Populate;
-                    Populate();
+                    _adapter.Changed += DataSetChanged;
+                    Populate(false);
                 }
             }
         }
@@ -64,23 +64,25 @@ namespace AndroidX.ViewPager.Widget
             if (_adapter == null || _adapter.Count <= 0)
                 return;
             item = Math.Clamp(item, 0, _adapter.Count - 1);
-            var changed = item != _currentItem;
+            if (item == _currentItem && _items.Count > 0)
+                return;
             _currentItem = item;
-            Populate();
-            if (changed)
-                PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
+            Populate(false);
+            PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
             PageScrolled?.Invoke(this, new PageScrolledEventArgs(item, 0f, 0));
         }
 
-        // Keeps the pages within OffscreenPageLimit of the current one, asking the adapter again for those it no longer knows.
-        void Populate()
+        void DataSetChanged() => Populate(true);
+
+        // Keeps the pages within OffscreenPageLimit of the current one; after a data set change, the adapter says which pages are still there.
+        void Populate(bool dataSetChanged)
         {
             var count = _adapter?.Count ?? 0;
             if (_currentItem >= count)
                 _currentItem = Math.Max(0, count - 1);
             foreach (var item in _items.ToList())
             {
-                var position = _adapter.GetItemPosition(item.Value);
+                var position = dataSetChanged ? _adapter.GetItemPosition(item.Value) : PagerAdapter.POSITION_UNCHANGED;
                 if (position == PagerAdapter.POSITION_UNCHANGED && item.Key < count && Math.Abs(item.Key - _currentItem) <= OffscreenPageLimit)
                     continue;
                 _items.Remove(item.Key);
