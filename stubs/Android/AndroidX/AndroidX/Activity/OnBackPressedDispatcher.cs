@@ -11,15 +11,7 @@ namespace AndroidX.Activity
             _fallback = fallback;
         }
 
-        public bool HasEnabledCallbacks => _callbacks.Any(c => c.Enabled);
-
-        public void AddCallback(OnBackPressedCallback onBackPressedCallback)
-        {
-            _callbacks.Add(onBackPressedCallback);
-            onBackPressedCallback.Dispatcher = this;
-        }
-
-        internal void Remove(OnBackPressedCallback callback) => _callbacks.Remove(callback);
+        public void AddCallback(OnBackPressedCallback onBackPressedCallback) => _callbacks.Add(onBackPressedCallback);
 
         // The callback added last that is enabled handles the press; with none, the activity's own back acts.
         public void OnBackPressed()
@@ -34,8 +26,6 @@ namespace AndroidX.Activity
 
     public abstract partial class OnBackPressedCallback : Java.Lang.Object
     {
-        internal OnBackPressedDispatcher Dispatcher;
-
         protected OnBackPressedCallback(bool enabled)
         {
             Enabled = enabled;
@@ -44,7 +34,5 @@ namespace AndroidX.Activity
         public bool Enabled { get; set; }
 
         public abstract void HandleOnBackPressed();
-
-        public void Remove() => Dispatcher?.Remove(this);
     }
 }

@@ -6,9 +6,6 @@ namespace AndroidX.Biometric
     public partial class BiometricManager : Java.Lang.Object
     {
         public const int BiometricSuccess = 0;
-        public const int BiometricErrorHwUnavailable = 1;
-        public const int BiometricErrorNoneEnrolled = 11;
-        public const int BiometricErrorNoHardware = 12;
 
         BiometricManager()
         {
@@ -21,8 +18,6 @@ namespace AndroidX.Biometric
         public static partial class Authenticators
         {
             public const int BiometricStrong = 15;
-            public const int BiometricWeak = 255;
-            public const int DeviceCredential = 32768;
         }
     }
 }

@@ -12,7 +12,6 @@ namespace AndroidX.Biometric
     public partial class BiometricPrompt : Java.Lang.Object
     {
         public const int ErrorCanceled = 5;
-        public const int ErrorLockout = 7;
         public const int ErrorUserCanceled = 10;
         public const int ErrorNegativeButton = 13;
         public const int AuthenticationResultTypeBiometric = 2;

@@ -7,8 +7,6 @@ namespace AndroidX.Transitions
     {
         readonly List<View> _targets = new List<View>();
 
-        public IList<View> Targets => _targets;
-
         public Transition AddTarget(View target)
         {
             _targets.Add(target);
@@ -22,10 +20,6 @@ namespace AndroidX.Transitions
 
     public partial class TransitionManager : Java.Lang.Object
     {
-        public static void BeginDelayedTransition(ViewGroup sceneRoot)
-        {
-        }
-
         public static void BeginDelayedTransition(ViewGroup sceneRoot, Transition transition)
         {
         }

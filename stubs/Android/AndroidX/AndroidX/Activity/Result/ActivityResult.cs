@@ -38,12 +38,6 @@ namespace AndroidX.Activity.Result
             _callback = callback;
         }
 
-        public ActivityResultContract Contract => _contract;
-
         public void Launch(Java.Lang.Object input) => _activity().Launch(_contract, _callback, input);
-
-        public void Unregister()
-        {
-        }
     }
 }

@@ -25,13 +25,7 @@ namespace AndroidX.AppCompat.App
 
     public abstract partial class ActionBar : Java.Lang.Object
     {
-        public abstract bool IsShowing { get; }
-
         public abstract void SetDisplayHomeAsUpEnabled(bool showHomeAsUp);
-
-        public abstract void Show();
-
-        public abstract void Hide();
     }
 
     internal sealed class ToolbarActionBar : ActionBar
@@ -43,12 +37,6 @@ namespace AndroidX.AppCompat.App
             _toolbar = toolbar;
         }
 
-        public override bool IsShowing => _toolbar.Visibility == Android.Views.ViewStates.Visible;
-
         public override void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => _toolbar.ShowsNavigation = showHomeAsUp;
-
-        public override void Show() => _toolbar.Visibility = Android.Views.ViewStates.Visible;
-
-        public override void Hide() => _toolbar.Visibility = Android.Views.ViewStates.Gone;
     }
 }

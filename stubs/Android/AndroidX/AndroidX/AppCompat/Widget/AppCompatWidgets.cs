@@ -1,4 +1,4 @@
-// Stand-in for AndroidX.AppCompat.Widget's AppCompatImageView, AppCompatTextView, AppCompatButton and SwitchCompat (see stubs/Android/README.md): the framework widgets as they are.
+// Stand-in for AndroidX.AppCompat.Widget's AppCompatImageView, AppCompatButton and SwitchCompat (see stubs/Android/README.md): the framework widgets as they are.
 using Android.Content;
 using Android.Runtime;
 using Android.Util;
@@ -21,21 +21,6 @@ namespace AndroidX.AppCompat.Widget
         }
 
         protected AppCompatImageView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-    }
-
-    public partial class AppCompatTextView : TextView
-    {
-        public AppCompatTextView(Context context) : base(context)
-        {
-        }
-
-        public AppCompatTextView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected AppCompatTextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
     }

@@ -33,12 +33,8 @@ namespace AndroidX.ConstraintLayout.Widget
 
     public partial class ConstraintSet : Java.Lang.Object
     {
-        public const int ParentId = 0;
-        public const int Left = 1;
-        public const int Right = 2;
         public const int Top = 3;
         public const int Bottom = 4;
-        public const int Baseline = 5;
         public const int Start = 6;
         public const int End = 7;
 

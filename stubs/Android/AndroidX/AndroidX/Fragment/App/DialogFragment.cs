@@ -9,11 +9,6 @@ namespace AndroidX.Fragment.App
 {
     public partial class DialogFragment : Fragment, IDialogInterfaceOnCancelListener, IDialogInterfaceOnDismissListener
     {
-        public const int StyleNormal = 0;
-        public const int StyleNoTitle = 1;
-        public const int StyleNoFrame = 2;
-        public const int StyleNoInput = 3;
-
         bool _cancelable = true;
         bool _dismissed = true;
         bool _viewDestroyed;
@@ -28,9 +23,7 @@ namespace AndroidX.Fragment.App
 
         public Dialog Dialog { get; private set; }
 
-        public bool ShowsDialog { get; set; } = true;
-
-        public int Theme { get; private set; }
+        public int Theme => 0;
 
         public bool Cancelable
         {
@@ -42,11 +35,6 @@ namespace AndroidX.Fragment.App
             }
         }
 
-        public void SetStyle(int style, int theme)
-        {
-            Theme = theme;
-        }
-
         public virtual void Show(FragmentManager manager, string tag)
         {
             _dismissed = false;
@@ -54,8 +42,6 @@ namespace AndroidX.Fragment.App
         }
 
         public virtual void Dismiss() => DismissInternal(false);
-
-        public virtual void DismissAllowingStateLoss() => DismissInternal(false);
 
         public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(RequireContext(), Theme);
 
@@ -72,7 +58,7 @@ namespace AndroidX.Fragment.App
         public override LayoutInflater OnGetLayoutInflater(Bundle savedInstanceState)
         {
             var inflater = base.OnGetLayoutInflater(savedInstanceState);
-            if (!ShowsDialog || State < Created)
+            if (State < Created)
                 return inflater;
             if (Dialog == null)
             {

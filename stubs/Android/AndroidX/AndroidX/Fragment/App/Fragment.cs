@@ -39,8 +39,6 @@ namespace AndroidX.Fragment.App
 
         public string Tag { get; internal set; }
 
-        public int Id => ContainerId;
-
         public View View { get; private set; }
 
         public FragmentActivity Activity => Manager?.HostActivity;
@@ -64,21 +62,15 @@ namespace AndroidX.Fragment.App
 
         public bool IsAdded => Manager != null && Added;
 
-        public bool IsDetached => Detached;
-
-        public bool IsHidden => Hidden;
-
-        public bool IsVisible => IsAdded && !Hidden && View != null && View.Visibility == ViewStates.Visible;
-
         public bool IsResumed => State == Resumed;
 
         public LayoutInflater LayoutInflater => _layoutInflater ??= OnGetLayoutInflater(null);
 
         public virtual LayoutInflater OnGetLayoutInflater(Bundle savedInstanceState) => Activity.LayoutInflater;
 
-        public Context RequireContext() => Context ?? throw new InvalidOperationException($"Fragment {this} not attached to a context.");
+        internal Context RequireContext() => Context ?? throw new InvalidOperationException($"Fragment {this} not attached to a context.");
 
-        public FragmentActivity RequireActivity() => Activity ?? throw new InvalidOperationException($"Fragment {this} not attached to an activity.");
+        internal FragmentActivity RequireActivity() => Activity ?? throw new InvalidOperationException($"Fragment {this} not attached to an activity.");
 
         public string GetString(int resId) => Resources.GetString(resId);
 
@@ -112,8 +104,6 @@ namespace AndroidX.Fragment.App
         public virtual void OnDetach() { }
 
         public virtual void OnSaveInstanceState(Bundle outState) { }
-
-        public virtual void OnHiddenChanged(bool hidden) { }
 
         internal void PerformSaveInstanceState(Bundle outState)
         {

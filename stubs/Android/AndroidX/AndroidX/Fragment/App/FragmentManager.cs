@@ -200,7 +200,6 @@ namespace AndroidX.Fragment.App
                         f.Hidden = op.Command == BackStackRecord.Command.Hide;
                         if (f.View != null)
                             f.View.Visibility = f.Hidden ? ViewStates.Gone : ViewStates.Visible;
-                        f.OnHiddenChanged(f.Hidden);
                         break;
                     case BackStackRecord.Command.SetPrimaryNav:
                         PrimaryNavigationFragment = f;

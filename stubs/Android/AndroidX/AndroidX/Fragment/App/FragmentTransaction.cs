@@ -3,10 +3,7 @@ namespace AndroidX.Fragment.App
 {
     public abstract partial class FragmentTransaction : Java.Lang.Object
     {
-        public const int TransitNone = 0;
         public const int TransitFragmentOpen = 4097;
-        public const int TransitFragmentClose = 8194;
-        public const int TransitFragmentFade = 4099;
 
         internal readonly List<BackStackRecord.Op> Ops = new List<BackStackRecord.Op>();
         internal bool AddToBackStackRequested;
@@ -44,10 +41,6 @@ namespace AndroidX.Fragment.App
         public FragmentTransaction SetReorderingAllowed(bool reorderingAllowed) => this;
 
         public FragmentTransaction SetTransition(int transit) => this;
-
-        public FragmentTransaction SetCustomAnimations(int enter, int exit) => this;
-
-        public FragmentTransaction SetCustomAnimations(int enter, int exit, int popEnter, int popExit) => this;
 
         public abstract int Commit();
 

@@ -29,7 +29,7 @@ namespace AndroidX.ViewPager.Widget
 
         public event EventHandler<PageScrolledEventArgs> PageScrolled;
 
-        public int OffscreenPageLimit { get; set; } = 1;
+        const int OffscreenPageLimit = 1;
 
         public PagerAdapter Adapter
         {

@@ -8,14 +8,6 @@ namespace AndroidX.ViewPager2.Adapter
     {
         internal readonly FragmentManager Manager;
 
-        protected FragmentStateAdapter(FragmentActivity fragmentActivity) : this(fragmentActivity.SupportFragmentManager, fragmentActivity.Lifecycle)
-        {
-        }
-
-        protected FragmentStateAdapter(AndroidX.Fragment.App.Fragment fragment) : this(fragment.ChildFragmentManager, fragment.Lifecycle)
-        {
-        }
-
         protected FragmentStateAdapter(FragmentManager fragmentManager, AndroidX.Lifecycle.Lifecycle lifecycle)
         {
             Manager = fragmentManager;

@@ -25,10 +25,6 @@ namespace AndroidX.ViewPager2.Widget
 
         internal event Action AdapterChanged;
 
-        public bool UserInputEnabled { get; set; } = true;
-
-        public int OffscreenPageLimit { get; set; } = -1;
-
         public FragmentStateAdapter Adapter
         {
             get => _adapter;
@@ -72,8 +68,6 @@ namespace AndroidX.ViewPager2.Widget
         }
 
         public void RegisterOnPageChangeCallback(OnPageChangeCallback callback) => _callbacks.Add(callback);
-
-        public void UnregisterOnPageChangeCallback(OnPageChangeCallback callback) => _callbacks.Remove(callback);
 
         void OnDataSetChanged()
         {

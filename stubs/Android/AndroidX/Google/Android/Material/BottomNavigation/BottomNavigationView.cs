@@ -23,9 +23,6 @@ namespace Google.Android.Material.BottomNavigation
 
     public static partial class LabelVisibilityMode
     {
-        public const int LabelVisibilityAuto = -1;
-        public const int LabelVisibilitySelected = 0;
         public const int LabelVisibilityLabeled = 1;
-        public const int LabelVisibilityUnlabeled = 2;
     }
 }

@@ -56,22 +56,11 @@ namespace Google.Android.Material.BottomSheet
 
     public partial class BottomSheetBehavior : CoordinatorLayout.Behavior
     {
-        public const int StateDragging = 1;
-        public const int StateSettling = 2;
         public const int StateExpanded = 3;
-        public const int StateCollapsed = 4;
         public const int StateHidden = 5;
-        public const int StateHalfExpanded = 6;
 
-        int _state = StateCollapsed;
-
-        public BottomSheetBehavior()
-        {
-        }
-
-        public BottomSheetBehavior(Context context, IAttributeSet attrs)
-        {
-        }
+        // STATE_COLLAPSED, where a sheet starts.
+        int _state = 4;
 
         internal event Action<int> StateChanged;
 
@@ -89,13 +78,7 @@ namespace Google.Android.Material.BottomSheet
 
         public bool SkipCollapsed { get; set; }
 
-        public bool Hideable { get; set; } = true;
-
         public int MaxWidth { get; set; } = -1;
-
-        public int MaxHeight { get; set; } = -1;
-
-        public int PeekHeight { get; set; }
 
         public static BottomSheetBehavior From(View view)
             => (view?.LayoutParameters as CoordinatorLayout.LayoutParams)?.Behavior as BottomSheetBehavior

@@ -9,7 +9,6 @@ namespace Google.Android.Material.Snackbar
 {
     public sealed partial class Snackbar : Java.Lang.Object
     {
-        public const int LengthIndefinite = -2;
         public const int LengthShort = -1;
         public const int LengthLong = 0;
 
@@ -79,8 +78,6 @@ namespace Google.Android.Material.Snackbar
         {
             if (View.Parent == null)
                 _parent.AddView(View);
-            if (Duration == LengthIndefinite)
-                return;
             _handler = new Handler(Looper.MainLooper);
             _handler.PostDelayed(Dismiss, Duration == LengthShort ? 1500 : Duration == LengthLong ? 2750 : Duration);
         }

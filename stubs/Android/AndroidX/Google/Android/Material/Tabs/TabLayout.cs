@@ -31,10 +31,6 @@ namespace Google.Android.Material.Tabs
 
         public event EventHandler<TabSelectedEventArgs> TabSelected;
 
-        public event EventHandler<TabUnselectedEventArgs> TabUnselected;
-
-        public event EventHandler<TabReselectedEventArgs> TabReselected;
-
         public int TabCount => _tabs.Count;
 
         public int SelectedTabPosition => _selected?.Position ?? -1;
@@ -63,18 +59,10 @@ namespace Google.Android.Material.Tabs
         public void SelectTab(Tab tab)
         {
             if (tab == _selected)
-            {
-                if (tab != null)
-                    TabReselected?.Invoke(this, new TabReselectedEventArgs(tab));
                 return;
-            }
-            var old = _selected;
+            if (_selected != null)
+                _selected.View.Selected = false;
             _selected = tab;
-            if (old != null)
-            {
-                old.View.Selected = false;
-                TabUnselected?.Invoke(this, new TabUnselectedEventArgs(old));
-            }
             if (tab != null)
             {
                 tab.View.Selected = true;
@@ -158,26 +146,6 @@ namespace Google.Android.Material.Tabs
         public partial class TabSelectedEventArgs : EventArgs
         {
             public TabSelectedEventArgs(Tab tab)
-            {
-                Tab = tab;
-            }
-
-            public Tab Tab { get; }
-        }
-
-        public partial class TabUnselectedEventArgs : EventArgs
-        {
-            public TabUnselectedEventArgs(Tab tab)
-            {
-                Tab = tab;
-            }
-
-            public Tab Tab { get; }
-        }
-
-        public partial class TabReselectedEventArgs : EventArgs
-        {
-            public TabReselectedEventArgs(Tab tab)
             {
                 Tab = tab;
             }
