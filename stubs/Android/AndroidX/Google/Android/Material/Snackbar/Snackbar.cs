@@ -9,7 +9,6 @@ namespace Google.Android.Material.Snackbar
 {
     public sealed partial class Snackbar : Java.Lang.Object
     {
-        public const int LengthIndefinite = -2;
         public const int LengthShort = -1;
         public const int LengthLong = 0;
 
@@ -37,6 +36,7 @@ namespace Google.Android.Material.Snackbar
 
         public bool IsShown => View.Parent != null;
 
+        // As Material does: the nearest CoordinatorLayout, else the window's content (here the root of an attached view), else the outermost FrameLayout.
         public static Snackbar Make(global::Android.Views.View view, string text, int duration)
         {
             ViewGroup fallback = null;
@@ -50,8 +50,8 @@ namespace Google.Android.Material.Snackbar
                         return new Snackbar(frame, text, duration);
                     fallback = frame;
                 }
-                if (v.Parent == null && fallback == null)
-                    fallback = v as ViewGroup;
+                if (v.Parent == null && v.IsAttachedToWindow && v is ViewGroup content)
+                    return new Snackbar(content, text, duration);
             }
             return new Snackbar(fallback ?? throw new ArgumentException("No suitable parent found from the given view. Please provide a valid view."), text, duration);
         }
@@ -78,8 +78,6 @@ namespace Google.Android.Material.Snackbar
         {
             if (View.Parent == null)
                 _parent.AddView(View);
-            if (Duration == LengthIndefinite)
-                return;
             _handler = new Handler(Looper.MainLooper);
             _handler.PostDelayed(Dismiss, Duration == LengthShort ? 1500 : Duration == LengthLong ? 2750 : Duration);
         }
