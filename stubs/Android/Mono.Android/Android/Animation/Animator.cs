@@ -1,130 +1,48 @@
-// Stand-in for Android.Animation: an animator jumps to its end values, tells its update listeners once, and ends (see stubs/Android/README.md).
+// Stand-in for Android.Animation: an animator jumps to its end values, tells its update handlers once, and ends (see stubs/Android/README.md).
 using Android.Runtime;
 
 namespace Android.Animation
 {
     public abstract partial class Animator : Java.Lang.Object
     {
-        readonly List<IAnimatorListener> _listeners = new List<IAnimatorListener>();
-
-        protected Animator()
-        {
-        }
-
-        protected Animator(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        public event EventHandler AnimationStart;
-
         public event EventHandler AnimationEnd;
 
-        public event EventHandler AnimationCancel;
-
-        public event EventHandler AnimationRepeat;
-
-        public virtual long Duration { get; protected set; } = 300;
-
-        public virtual long StartDelay { get; set; }
-
-        public virtual bool IsRunning { get; protected set; }
+        public virtual bool IsRunning { get; private set; }
 
         public virtual bool IsStarted => IsRunning;
 
-        public bool IsPaused { get; private set; }
-
-        public virtual Animator SetDuration(long duration)
-        {
-            Duration = duration;
-            return this;
-        }
-
-        public void AddListener(IAnimatorListener listener) => _listeners.Add(listener);
-
-        public void RemoveListener(IAnimatorListener listener) => _listeners.Remove(listener);
-
-        public void RemoveAllListeners() => _listeners.Clear();
+        public virtual Animator SetDuration(long duration) => this;
 
         public virtual void SetTarget(Java.Lang.Object target)
         {
         }
 
-        /// <summary>Starts and, unless it repeats forever, ends at once.</summary>
+        /// <summary>Starts and ends at once.</summary>
         public virtual void Start()
         {
-            if (IsRunning)
-                Cancel();
             IsRunning = true;
-            IsPaused = false;
-            foreach (var listener in _listeners.ToArray())
-                listener.OnAnimationStart(this);
-            AnimationStart?.Invoke(this, EventArgs.Empty);
-            if (JumpToEnd())
-                Finish();
+            JumpToEnd();
+            End();
         }
 
-        /// <summary>Applies the end values; false when the animator runs until cancelled.</summary>
-        internal virtual bool JumpToEnd() => true;
+        /// <summary>Applies the end values.</summary>
+        internal virtual void JumpToEnd()
+        {
+        }
 
         public virtual void Cancel()
         {
-            if (!IsRunning)
-                return;
-            foreach (var listener in _listeners.ToArray())
-                listener.OnAnimationCancel(this);
-            AnimationCancel?.Invoke(this, EventArgs.Empty);
-            Finish();
+            if (IsRunning)
+                End();
         }
 
-        public virtual void End()
-        {
-            if (!IsRunning)
-                Start();
-            else
-                Finish();
-        }
-
-        void Finish()
+        void End()
         {
             IsRunning = false;
-            foreach (var listener in _listeners.ToArray())
-                listener.OnAnimationEnd(this);
             AnimationEnd?.Invoke(this, EventArgs.Empty);
         }
 
-        public virtual void Pause() => IsPaused = IsRunning;
-
-        public virtual void Resume() => IsPaused = false;
-
-        internal void RaiseRepeat() => AnimationRepeat?.Invoke(this, EventArgs.Empty);
-
-        public partial interface IAnimatorListener : IJavaObject
-        {
-            void OnAnimationCancel(Animator animation);
-
-            void OnAnimationEnd(Animator animation);
-
-            void OnAnimationRepeat(Animator animation);
-
-            void OnAnimationStart(Animator animation);
-        }
-    }
-
-    public abstract partial class AnimatorListenerAdapter : Java.Lang.Object, Animator.IAnimatorListener
-    {
-        public virtual void OnAnimationCancel(Animator animation)
-        {
-        }
-
-        public virtual void OnAnimationEnd(Animator animation)
-        {
-        }
-
-        public virtual void OnAnimationRepeat(Animator animation)
-        {
-        }
-
-        public virtual void OnAnimationStart(Animator animation)
+        public virtual void Pause()
         {
         }
     }
@@ -138,7 +56,7 @@ namespace Android.Animation
             Values = values;
         }
 
-        public string PropertyName { get; set; }
+        internal string PropertyName { get; }
 
         internal object[] Values { get; }
 
@@ -151,61 +69,25 @@ namespace Android.Animation
 
     public partial class ValueAnimator : Animator
     {
-        public const int Infinite = -1;
-
         PropertyValuesHolder[] _values = Array.Empty<PropertyValuesHolder>();
-        readonly List<IAnimatorUpdateListener> _updateListeners = new List<IAnimatorUpdateListener>();
-        float _fraction;
-
-        public ValueAnimator()
-        {
-        }
-
-        protected ValueAnimator(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
+        bool _atEnd;
 
         public event EventHandler<AnimatorUpdateEventArgs> Update;
-
-        public virtual int RepeatCount { get; set; }
-
-        public virtual ValueAnimatorRepeatMode RepeatMode { get; set; } = ValueAnimatorRepeatMode.Restart;
-
-        public virtual ITimeInterpolator Interpolator { get; set; }
-
-        public void SetInterpolator(ITimeInterpolator value) => Interpolator = value;
-
-        public virtual long CurrentPlayTime { get; set; }
-
-        public float AnimatedFraction => _fraction;
 
         public static ValueAnimator OfFloat(params float[] values)
         {
             var animator = new ValueAnimator();
-            animator.SetFloatValues(values);
+            animator.SetValues(PropertyValuesHolder.OfFloat(string.Empty, values));
             return animator;
         }
-
-        public static ValueAnimator OfInt(params int[] values)
-        {
-            var animator = new ValueAnimator();
-            animator.SetIntValues(values);
-            return animator;
-        }
-
-        public override Animator SetDuration(long duration) => base.SetDuration(duration);
-
-        public virtual void SetFloatValues(params float[] values) => SetValues(PropertyValuesHolder.OfFloat(string.Empty, values));
-
-        public virtual void SetIntValues(params int[] values) => SetValues(PropertyValuesHolder.OfInt(string.Empty, values));
 
         public virtual void SetValues(params PropertyValuesHolder[] values)
         {
             _values = values;
-            _fraction = 0;
+            _atEnd = false;
         }
 
-        public PropertyValuesHolder[] GetValues() => _values;
+        internal PropertyValuesHolder[] Values => _values;
 
         /// <summary>The first property's current value (its end value once run).</summary>
         public Java.Lang.Object AnimatedValue => _values.Length == 0 ? null : Box(Current(_values[0]));
@@ -213,32 +95,20 @@ namespace Android.Animation
         public Java.Lang.Object GetAnimatedValue(string propertyName) =>
             _values.FirstOrDefault(v => v.PropertyName == propertyName) is PropertyValuesHolder holder ? Box(Current(holder)) : null;
 
-        object Current(PropertyValuesHolder holder) => _fraction >= 1 || holder.Values.Length < 2 ? holder.EndValue : holder.Values[0];
+        object Current(PropertyValuesHolder holder) => _atEnd || holder.Values.Length < 2 ? holder.EndValue : holder.Values[0];
 
         static Java.Lang.Object Box(object value) => value is int i ? i : (float)value;
 
-        public void AddUpdateListener(IAnimatorUpdateListener listener) => _updateListeners.Add(listener);
-
-        public void RemoveAllUpdateListeners() => _updateListeners.Clear();
-
-        internal override bool JumpToEnd()
+        internal override void JumpToEnd()
         {
-            _fraction = 1;
+            _atEnd = true;
             ApplyValues();
-            foreach (var listener in _updateListeners.ToArray())
-                listener.OnAnimationUpdate(this);
             Update?.Invoke(this, new AnimatorUpdateEventArgs(this));
-            return RepeatCount != Infinite;
         }
 
         /// <summary>Sets the target's properties to the current values (ObjectAnimator).</summary>
         internal virtual void ApplyValues()
         {
-        }
-
-        public partial interface IAnimatorUpdateListener : IJavaObject
-        {
-            void OnAnimationUpdate(ValueAnimator animation);
         }
 
         public partial class AnimatorUpdateEventArgs : EventArgs
@@ -252,90 +122,23 @@ namespace Android.Animation
         }
     }
 
-    public enum ValueAnimatorRepeatMode
-    {
-        Restart = 1,
-        Reverse = 2,
-    }
-
-    public partial interface ITimeInterpolator : IJavaObject
-    {
-        float GetInterpolation(float input);
-    }
-
     /// <summary>A ValueAnimator that sets its values on its target's properties, by name (progress sets Progress).</summary>
     public sealed partial class ObjectAnimator : ValueAnimator
     {
-        public ObjectAnimator()
-        {
-        }
+        Java.Lang.Object _target;
 
-        public Java.Lang.Object Target { get; private set; }
-
-        public string PropertyName
-        {
-            get => GetValues().FirstOrDefault()?.PropertyName;
-            set => GetValues().FirstOrDefault()?.PropertyName = value;
-        }
-
-        public override void SetTarget(Java.Lang.Object target) => Target = target;
-
-        public static ObjectAnimator OfFloat(Java.Lang.Object target, string propertyName, params float[] values)
-        {
-            var animator = new ObjectAnimator { Target = target };
-            animator.SetValues(PropertyValuesHolder.OfFloat(propertyName, values));
-            return animator;
-        }
-
-        public static ObjectAnimator OfInt(Java.Lang.Object target, string propertyName, params int[] values)
-        {
-            var animator = new ObjectAnimator { Target = target };
-            animator.SetValues(PropertyValuesHolder.OfInt(propertyName, values));
-            return animator;
-        }
-
-        public new ObjectAnimator SetDuration(long duration)
-        {
-            base.SetDuration(duration);
-            return this;
-        }
+        public override void SetTarget(Java.Lang.Object target) => _target = target;
 
         internal override void ApplyValues()
         {
-            foreach (var holder in GetValues())
+            foreach (var holder in Values)
             {
-                if (Target == null || string.IsNullOrEmpty(holder.PropertyName) || holder.EndValue == null)
+                if (_target == null || string.IsNullOrEmpty(holder.PropertyName) || holder.EndValue == null)
                     continue;
                 var name = char.ToUpperInvariant(holder.PropertyName[0]) + holder.PropertyName.Substring(1);
-                var property = Target.GetType().GetProperty(name) ?? throw new InvalidOperationException($"{Target.GetType().Name} has no property {name}");
-                property.SetValue(Target, Convert.ChangeType(holder.EndValue, property.PropertyType));
+                var property = _target.GetType().GetProperty(name) ?? throw new InvalidOperationException($"{_target.GetType().Name} has no property {name}");
+                property.SetValue(_target, Convert.ChangeType(holder.EndValue, property.PropertyType));
             }
-        }
-    }
-
-    /// <summary>Runs its animators together or one after the other: all jump to their ends.</summary>
-    public sealed partial class AnimatorSet : Animator
-    {
-        readonly List<Animator> _animators = new List<Animator>();
-
-        public IList<Animator> ChildAnimations => _animators;
-
-        public void PlayTogether(params Animator[] items) => _animators.AddRange(items);
-
-        public void PlaySequentially(params Animator[] items) => _animators.AddRange(items);
-
-        internal override bool JumpToEnd()
-        {
-            foreach (var animator in _animators)
-                animator.Start();
-            return true;
-        }
-
-        public override void Cancel()
-        {
-            foreach (var animator in _animators)
-                animator.Cancel();
-            base.Cancel();
         }
     }
 }

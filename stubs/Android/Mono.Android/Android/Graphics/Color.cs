@@ -12,21 +12,9 @@ namespace Android.Graphics
             _argb = argb;
         }
 
-        public Color(byte r, byte g, byte b) : this(r, g, b, (byte)255)
+        public Color(int r, int g, int b, int a)
         {
-        }
-
-        public Color(byte r, byte g, byte b, byte a)
-        {
-            _argb = (a << 24) | (r << 16) | (g << 8) | b;
-        }
-
-        public Color(int r, int g, int b) : this((byte)r, (byte)g, (byte)b)
-        {
-        }
-
-        public Color(int r, int g, int b, int a) : this((byte)r, (byte)g, (byte)b, (byte)a)
-        {
+            _argb = ((a & 0xff) << 24) | ((r & 0xff) << 16) | ((g & 0xff) << 8) | (b & 0xff);
         }
 
         public byte A => (byte)(_argb >> 24);
@@ -53,19 +41,7 @@ namespace Android.Graphics
 
         public override string ToString() => $"#{(uint)_argb:X8}";
 
-        public static Color Argb(int alpha, int red, int green, int blue) => new Color(red, green, blue, alpha);
-
-        public static Color Rgb(int red, int green, int blue) => new Color(red, green, blue);
-
-        public static int GetAlphaComponent(int color) => (color >> 24) & 0xff;
-
-        public static int GetRedComponent(int color) => (color >> 16) & 0xff;
-
-        public static int GetGreenComponent(int color) => (color >> 8) & 0xff;
-
-        public static int GetBlueComponent(int color) => color & 0xff;
-
-        /// <summary>Parses #RRGGBB, #AARRGGBB or a colour name.</summary>
+        /// <summary>Parses #RRGGBB, #AARRGGBB, black, white or transparent.</summary>
         public static Color ParseColor(string colorString)
         {
             if (colorString.StartsWith("#"))
@@ -83,10 +59,6 @@ namespace Android.Graphics
                 "black" => Black,
                 "white" => White,
                 "transparent" => Transparent,
-                "red" => Red,
-                "green" => Green,
-                "blue" => Blue,
-                "gray" or "grey" => Gray,
                 _ => throw new ArgumentException("Unknown color"),
             };
         }
@@ -96,17 +68,5 @@ namespace Android.Graphics
         public static Color Black => new Color(unchecked((int)0xff000000));
 
         public static Color White => new Color(unchecked((int)0xffffffff));
-
-        public static Color Red => new Color(unchecked((int)0xffff0000));
-
-        public static Color Green => new Color(unchecked((int)0xff00ff00));
-
-        public static Color Blue => new Color(unchecked((int)0xff0000ff));
-
-        public static Color Gray => new Color(unchecked((int)0xff888888));
-
-        public static Color LightGray => new Color(unchecked((int)0xffcccccc));
-
-        public static Color DarkGray => new Color(unchecked((int)0xff444444));
     }
 }

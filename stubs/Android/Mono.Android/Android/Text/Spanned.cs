@@ -1,9 +1,8 @@
-// Stand-in for Android.Text's spanned texts (ISpanned, ISpannable, SpannableString, IEditable), Html, TextUtils and InputTypes (see stubs/Android/README.md).
+// Stand-in for Android.Text's spanned texts (ISpanned, ISpannable, SpannableString), Html and TextUtils (see stubs/Android/README.md).
 using System.Collections;
 using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
-using Android.Runtime;
 using Java.Lang;
 
 namespace Android.Text
@@ -26,17 +25,10 @@ namespace Android.Text
         void RemoveSpan(Java.Lang.Object what);
     }
 
-    public partial interface IEditable : ISpannable
-    {
-    }
-
     [Flags]
     public enum SpanTypes
     {
-        InclusiveExclusive = 17,
-        InclusiveInclusive = 18,
         ExclusiveExclusive = 33,
-        ExclusiveInclusive = 34,
     }
 
     /// <summary>A text with the spans set on ranges of it, kept in order.</summary>
@@ -94,7 +86,6 @@ namespace Android.Text
     public enum FromHtmlOptions
     {
         ModeLegacy = 0,
-        ModeCompact = 63,
     }
 
     public static partial class Html
@@ -105,7 +96,6 @@ namespace Android.Text
             var text = new StringBuilder();
             var links = new List<(string Url, int Start, int End)>();
             var openLinks = new Stack<(string Url, int Start)>();
-            var paragraphBreak = flags == FromHtmlOptions.ModeLegacy ? "\n\n" : "\n";
             foreach (Match part in Regex.Matches(source ?? string.Empty, @"<(/?)(\w+)([^>]*)>|[^<]+|<"))
             {
                 if (!part.Groups[2].Success)
@@ -121,7 +111,7 @@ namespace Android.Text
                         break;
                     case "p" or "div" or "h1" or "h2" or "h3" or "h4" or "h5" or "h6" or "ul" or "ol":
                         if (text.Length > 0 && (closing || text[^1] != '\n'))
-                            text.Append(paragraphBreak);
+                            text.Append("\n\n");
                         break;
                     case "li":
                         if (!closing && text.Length > 0 && text[^1] != '\n')
@@ -142,51 +132,10 @@ namespace Android.Text
                 result.SetSpan(new Style.URLSpan(url), start, Math.Min(end, result.Length()), SpanTypes.ExclusiveExclusive);
             return result;
         }
-
-        public static ISpanned FromHtml(string source) => FromHtml(source, FromHtmlOptions.ModeLegacy);
     }
 
     public static partial class TextUtils
     {
         public static bool IsEmpty(string str) => string.IsNullOrEmpty(str);
-
-        public static bool IsEmpty(ICharSequence str) => str == null || str.Length() == 0;
-
-        public enum TruncateAt
-        {
-            Start = 0,
-            Middle = 1,
-            End = 2,
-            Marquee = 3,
-        }
-    }
-
-    [Flags]
-    public enum InputTypes
-    {
-        Null = 0,
-        ClassText = 1,
-        ClassNumber = 2,
-        ClassPhone = 3,
-        TextVariationEmailAddress = 32,
-        TextVariationPassword = 128,
-        NumberFlagDecimal = 8192,
-    }
-
-    public partial interface ITextWatcher : IJavaObject
-    {
-        void AfterTextChanged(IEditable s);
-
-        void BeforeTextChanged(ICharSequence s, int start, int count, int after);
-
-        void OnTextChanged(ICharSequence s, int start, int before, int count);
-    }
-
-    /// <summary>The text of an EditText as watchers see it.</summary>
-    sealed partial class Editable : SpannableString, IEditable
-    {
-        public Editable(ICharSequence source) : base(source)
-        {
-        }
     }
 }

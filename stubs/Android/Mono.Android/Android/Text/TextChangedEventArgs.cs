@@ -19,14 +19,4 @@ namespace Android.Text
 
         public int AfterCount { get; private set; }
     }
-
-    public partial class AfterTextChangedEventArgs : EventArgs
-    {
-        public AfterTextChangedEventArgs(IEditable editable)
-        {
-            Editable = editable;
-        }
-
-        public IEditable Editable { get; private set; }
-    }
 }

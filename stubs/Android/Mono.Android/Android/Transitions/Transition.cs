@@ -5,15 +5,7 @@ namespace Android.Transitions
 {
     public abstract partial class Transition : Java.Lang.Object
     {
-        readonly List<View> _targets = new List<View>();
-
-        public IList<View> Targets => _targets;
-
-        public virtual Transition AddTarget(View target)
-        {
-            _targets.Add(target);
-            return this;
-        }
+        public virtual Transition AddTarget(View target) => this;
     }
 
     public partial class ChangeBounds : Transition
@@ -22,10 +14,6 @@ namespace Android.Transitions
 
     public partial class TransitionManager : Java.Lang.Object
     {
-        public static void BeginDelayedTransition(ViewGroup sceneRoot)
-        {
-        }
-
         public static void BeginDelayedTransition(ViewGroup sceneRoot, Transition transition)
         {
         }

@@ -6,9 +6,6 @@ namespace Android.Util
         Px = 0,
         Dip = 1,
         Sp = 2,
-        Pt = 3,
-        In = 4,
-        Mm = 5,
     }
 
     public partial class TypedValue : Java.Lang.Object
@@ -18,9 +15,6 @@ namespace Android.Util
         {
             ComplexUnitType.Dip => value * metrics.Density,
             ComplexUnitType.Sp => value * metrics.ScaledDensity,
-            ComplexUnitType.Pt => value * metrics.Xdpi / 72,
-            ComplexUnitType.In => value * metrics.Xdpi,
-            ComplexUnitType.Mm => value * metrics.Xdpi / 25.4f,
             _ => value,
         };
     }

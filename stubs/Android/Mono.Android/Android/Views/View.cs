@@ -100,12 +100,6 @@ namespace Android.Views
 
         public virtual bool Clickable { get; set; }
 
-        public virtual bool LongClickable { get; set; }
-
-        public virtual bool Focusable { get; set; }
-
-        public virtual bool FocusableInTouchMode { get; set; }
-
         public virtual bool HapticFeedbackEnabled { get; set; } = true;
 
         public virtual bool ClipToOutline { get; set; }
@@ -124,23 +118,15 @@ namespace Android.Views
 
         public virtual float ScaleY { get; set; } = 1;
 
-        public virtual float Elevation { get; set; }
-
         public int ScrollX { get; set; }
 
         public int ScrollY { get; set; }
 
         public virtual void ScrollTo(int x, int y) => (ScrollX, ScrollY) = (x, y);
 
-        public void ScrollBy(int x, int y) => ScrollTo(ScrollX + x, ScrollY + y);
-
         public float GetX() => Left + TranslationX;
 
         public void SetX(float x) => TranslationX = x - Left;
-
-        public float GetY() => Top + TranslationY;
-
-        public void SetY(float y) => TranslationY = y - Top;
 
         public virtual ViewGroup.LayoutParams LayoutParameters { get; set; }
 
@@ -154,8 +140,6 @@ namespace Android.Views
 
         public virtual void SetBackgroundResource(int resid) => Background = resid == 0 ? null : Context.GetDrawable(resid);
 
-        public void SetBackgroundDrawable(Drawable background) => Background = background;
-
         public int PaddingLeft { get; private set; }
 
         public int PaddingTop { get; private set; }
@@ -163,10 +147,6 @@ namespace Android.Views
         public int PaddingRight { get; private set; }
 
         public int PaddingBottom { get; private set; }
-
-        public int PaddingStart => PaddingLeft;
-
-        public int PaddingEnd => PaddingRight;
 
         public virtual void SetPadding(int left, int top, int right, int bottom)
         {
@@ -176,17 +156,11 @@ namespace Android.Views
             PaddingBottom = bottom;
         }
 
-        public virtual void SetPaddingRelative(int start, int top, int end, int bottom) => SetPadding(start, top, end, bottom);
-
         public View FindViewById(int id) => id == NoId ? null : FindViewTraversal(id);
 
         public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
 
-        public View FindViewWithTag(Java.Lang.Object tag) => FindViewWithTagTraversal(tag);
-
         internal virtual View FindViewTraversal(int id) => Id == id ? this : null;
-
-        internal virtual View FindViewWithTagTraversal(Java.Lang.Object tag) => Equals(Tag, tag) ? this : null;
 
         public static View Inflate(Context context, int resource, ViewGroup root) => LayoutInflater.From(context).Inflate(resource, root);
 
@@ -199,25 +173,13 @@ namespace Android.Views
         /// <summary>Queues the action on the main thread, after the work queued before it.</summary>
         public bool Post(Action action) => MainHandler.Post(action);
 
-        public bool Post(Java.Lang.IRunnable action) => MainHandler.Post(action.Run);
-
         public bool PostDelayed(Action action, long delayMillis) => MainHandler.PostDelayed(action, delayMillis);
 
-        public bool RemoveCallbacks(Action action)
-        {
-            MainHandler.RemoveCallbacks(action);
-            return true;
-        }
-
-        // Click, long click, touch and keys
+        // Click and touch
 
         public event EventHandler Click;
 
-        public event EventHandler<LongClickEventArgs> LongClick;
-
         public event EventHandler<TouchEventArgs> Touch;
-
-        public event EventHandler<KeyEventArgs> KeyPress;
 
         public void SetOnClickListener(IOnClickListener listener)
         {
@@ -239,17 +201,6 @@ namespace Android.Views
             return true;
         }
 
-        public virtual bool CallOnClick() => PerformClick();
-
-        public virtual bool PerformLongClick()
-        {
-            if (!Enabled || LongClick == null)
-                return false;
-            var args = new LongClickEventArgs(true);
-            LongClick(this, args);
-            return args.Handled;
-        }
-
         public virtual bool DispatchTouchEvent(MotionEvent e)
         {
             if (Touch != null && Enabled)
@@ -269,24 +220,6 @@ namespace Android.Views
                 return PerformClick();
             return Clickable;
         }
-
-        public virtual bool DispatchKeyEvent(KeyEvent e)
-        {
-            if (KeyPress != null)
-            {
-                var args = new KeyEventArgs(true, e.KeyCode, e);
-                KeyPress(this, args);
-                if (args.Handled)
-                    return true;
-            }
-            return e.Action == KeyEventActions.Down ? OnKeyDown(e.KeyCode, e) : OnKeyUp(e.KeyCode, e);
-        }
-
-        public virtual bool OnKeyDown(Keycode keyCode, KeyEvent e) => false;
-
-        public virtual bool OnKeyUp(Keycode keyCode, KeyEvent e) => false;
-
-        public virtual bool PerformHapticFeedback(FeedbackConstants feedbackConstant) => HapticFeedbackEnabled;
 
         public virtual bool PerformHapticFeedback(FeedbackConstants feedbackConstant, FeedbackFlags flags) => true;
 
@@ -322,12 +255,7 @@ namespace Android.Views
         void SetFocused(bool focused)
         {
             IsFocused = focused;
-            OnFocusChanged(focused, FocusSearchDirection.Forward, null);
             FocusChange?.Invoke(this, new FocusChangeEventArgs(true, focused));
-        }
-
-        protected virtual void OnFocusChanged(bool gainFocus, FocusSearchDirection direction, Rect previouslyFocusedRect)
-        {
         }
 
         // Measure, layout and draw: kept sizes, no work
@@ -347,10 +275,6 @@ namespace Android.Views
         public int MeasuredWidth { get; private set; }
 
         public int MeasuredHeight { get; private set; }
-
-        public virtual int MinimumHeight { get; set; }
-
-        public virtual int MinimumWidth { get; set; }
 
         public event EventHandler<LayoutChangeEventArgs> LayoutChange;
 
@@ -397,31 +321,15 @@ namespace Android.Views
         {
         }
 
-        public virtual void ForceLayout()
-        {
-        }
-
         public void Invalidate()
         {
         }
-
-        public void PostInvalidate()
-        {
-        }
-
-        public virtual void Draw(Canvas canvas) => OnDraw(canvas);
 
         protected virtual void OnDraw(Canvas canvas)
         {
         }
 
-        public static int ResolveSize(int size, int measureSpec) => MeasureSpec.GetMode(measureSpec) == MeasureSpecMode.Unspecified ? size : Math.Min(size, MeasureSpec.GetSize(measureSpec));
-
-        public static int GetDefaultSize(int size, int measureSpec) => MeasureSpec.GetMode(measureSpec) == MeasureSpecMode.Unspecified ? size : MeasureSpec.GetSize(measureSpec);
-
         // Drawable state
-
-        public int[] GetDrawableState() => OnCreateDrawableState(0);
 
         public virtual int[] OnCreateDrawableState(int extraSpace) => new int[extraSpace];
 
@@ -434,9 +342,7 @@ namespace Android.Views
             return baseState;
         }
 
-        public void RefreshDrawableState() => DrawableStateChanged();
-
-        protected virtual void DrawableStateChanged()
+        public void RefreshDrawableState()
         {
         }
 
@@ -480,7 +386,7 @@ namespace Android.Views
 
         public Animations.Animation Animation { get; private set; }
 
-        /// <summary>Runs the animation at once: it jumps to its end and its listeners hear of it.</summary>
+        /// <summary>Runs the animation at once: it jumps to its end.</summary>
         public void StartAnimation(Animations.Animation animation)
         {
             Animation = animation;
@@ -516,16 +422,6 @@ namespace Android.Views
             public static int GetSize(int measureSpec) => measureSpec & ~ModeMask;
         }
 
-        public partial class LongClickEventArgs : EventArgs
-        {
-            public LongClickEventArgs(bool handled)
-            {
-                Handled = handled;
-            }
-
-            public bool Handled { get; set; }
-        }
-
         public partial class TouchEventArgs : EventArgs
         {
             public TouchEventArgs(bool handled, MotionEvent e)
@@ -537,22 +433,6 @@ namespace Android.Views
             public bool Handled { get; set; }
 
             public MotionEvent Event { get; private set; }
-        }
-
-        public partial class KeyEventArgs : EventArgs
-        {
-            public KeyEventArgs(bool handled, Keycode keyCode, KeyEvent e)
-            {
-                Handled = handled;
-                KeyCode = keyCode;
-                Event = e;
-            }
-
-            public bool Handled { get; set; }
-
-            public Keycode KeyCode { get; private set; }
-
-            public KeyEvent Event { get; private set; }
         }
 
         public partial class FocusChangeEventArgs : EventArgs

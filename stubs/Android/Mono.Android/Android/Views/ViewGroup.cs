@@ -26,15 +26,9 @@ namespace Android.Views
 
         public int IndexOfChild(View child) => _children.IndexOf(child);
 
-        public virtual bool ClipChildren { get; set; } = true;
-
-        public virtual bool ClipToPadding { get; set; } = true;
-
         public virtual void AddView(View child) => AddView(child, -1);
 
         public virtual void AddView(View child, int index) => AddView(child, index, child.LayoutParameters ?? GenerateDefaultLayoutParams());
-
-        public virtual void AddView(View child, int width, int height) => AddView(child, -1, new LayoutParams(width, height));
 
         public virtual void AddView(View child, LayoutParams @params) => AddView(child, -1, @params);
 
@@ -46,7 +40,6 @@ namespace Android.Views
             child.LayoutParameters = @params;
             _children.Insert(index < 0 || index > _children.Count ? _children.Count : index, child);
             child.Parent = this;
-            OnViewAdded(child);
             if (IsAttachedToWindow)
                 child.DispatchAttachedToWindow(true);
         }
@@ -66,25 +59,12 @@ namespace Android.Views
             _children.RemoveAt(index);
             child.Parent = null;
             child.DispatchAttachedToWindow(false);
-            OnViewRemoved(child);
         }
 
-        public virtual void RemoveViews(int start, int count)
+        public virtual void RemoveAllViews()
         {
-            for (var i = start + count - 1; i >= start; i--)
+            for (var i = _children.Count - 1; i >= 0; i--)
                 RemoveViewAt(i);
-        }
-
-        public virtual void RemoveAllViews() => RemoveViews(0, _children.Count);
-
-        public virtual void RemoveAllViewsInLayout() => RemoveAllViews();
-
-        public virtual void OnViewAdded(View child)
-        {
-        }
-
-        public virtual void OnViewRemoved(View child)
-        {
         }
 
         public virtual void BringChildToFront(View child)
@@ -99,16 +79,6 @@ namespace Android.Views
                 return this;
             foreach (var child in _children)
                 if (child.FindViewTraversal(id) is View found)
-                    return found;
-            return null;
-        }
-
-        internal override View FindViewWithTagTraversal(Java.Lang.Object tag)
-        {
-            if (Equals(Tag, tag))
-                return this;
-            foreach (var child in _children)
-                if (child.FindViewWithTagTraversal(tag) is View found)
                     return found;
             return null;
         }
@@ -138,16 +108,10 @@ namespace Android.Views
         /// <summary>A touch goes to the group's own handlers unless it intercepts it; there is no hit-testing of children.</summary>
         public virtual bool OnInterceptTouchEvent(MotionEvent ev) => false;
 
-        public virtual void RequestDisallowInterceptTouchEvent(bool disallowIntercept) => Parent?.RequestDisallowInterceptTouchEvent(disallowIntercept);
+        public virtual void RequestDisallowInterceptTouchEvent(bool disallowIntercept) => (Parent as ViewGroup)?.RequestDisallowInterceptTouchEvent(disallowIntercept);
 
         protected virtual void DispatchDraw(Canvas canvas)
         {
-        }
-
-        public override void Draw(Canvas canvas)
-        {
-            base.Draw(canvas);
-            DispatchDraw(canvas);
         }
 
         protected override void OnLayout(bool changed, int l, int t, int r, int b)
@@ -157,7 +121,6 @@ namespace Android.Views
         public partial class LayoutParams : Java.Lang.Object
         {
             public const int MatchParent = -1;
-            public const int FillParent = -1;
             public const int WrapContent = -2;
 
             public LayoutParams(int width, int height)
@@ -171,12 +134,12 @@ namespace Android.Views
             {
             }
 
-            internal static int Size(Context c, IAttributeSet attrs, string name, int defaultValue = WrapContent) =>
-                XmlAttributeSet.Dimension(c.Resources, attrs?.GetAttributeValue(XmlAttributeSet.AndroidNamespace, name), defaultValue);
-
             public LayoutParams(LayoutParams source) : this(source.Width, source.Height)
             {
             }
+
+            internal static int Size(Context c, IAttributeSet attrs, string name, int defaultValue = WrapContent) =>
+                XmlAttributeSet.Dimension(c.Resources, attrs?.GetAttributeValue(XmlAttributeSet.AndroidNamespace, name), defaultValue);
 
             public int Width { get; set; }
 
@@ -233,8 +196,6 @@ namespace Android.Views
 
     public partial interface IViewParent : IJavaObject
     {
-        IViewParent Parent { get; }
-
         void RequestDisallowInterceptTouchEvent(bool disallowIntercept);
     }
 }

@@ -11,43 +11,9 @@ namespace Android.Views
             _view = view;
         }
 
-        public long Duration { get; private set; } = 300;
-
-        public long StartDelay { get; private set; }
-
-        public ViewPropertyAnimator SetDuration(long duration)
+        public ViewPropertyAnimator Rotation(float value)
         {
-            Duration = duration;
-            return this;
-        }
-
-        public ViewPropertyAnimator SetStartDelay(long startDelay)
-        {
-            StartDelay = startDelay;
-            return this;
-        }
-
-        public ViewPropertyAnimator Alpha(float value) => Set(() => _view.Alpha = value);
-
-        public ViewPropertyAnimator Rotation(float value) => Set(() => _view.Rotation = value);
-
-        public ViewPropertyAnimator RotationBy(float value) => Set(() => _view.Rotation += value);
-
-        public ViewPropertyAnimator TranslationX(float value) => Set(() => _view.TranslationX = value);
-
-        public ViewPropertyAnimator TranslationY(float value) => Set(() => _view.TranslationY = value);
-
-        public ViewPropertyAnimator ScaleX(float value) => Set(() => _view.ScaleX = value);
-
-        public ViewPropertyAnimator ScaleY(float value) => Set(() => _view.ScaleY = value);
-
-        public ViewPropertyAnimator X(float value) => Set(() => _view.SetX(value));
-
-        public ViewPropertyAnimator Y(float value) => Set(() => _view.SetY(value));
-
-        ViewPropertyAnimator Set(Action jump)
-        {
-            jump();
+            _view.Rotation = value;
             return this;
         }
 
@@ -59,8 +25,6 @@ namespace Android.Views
             foreach (var action in actions)
                 action();
         }
-
-        public void Cancel() => _endActions.Clear();
 
         public ViewPropertyAnimator WithEndAction(Java.Lang.IRunnable runnable)
         {

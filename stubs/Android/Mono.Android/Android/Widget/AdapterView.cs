@@ -26,11 +26,7 @@ namespace Android.Widget
     {
     }
 
-    public partial interface ISpinnerAdapter : IAdapter
-    {
-    }
-
-    public abstract partial class BaseAdapter : Java.Lang.Object, IListAdapter, ISpinnerAdapter
+    public abstract partial class BaseAdapter : Java.Lang.Object, IListAdapter
     {
         readonly List<DataSetObserver> _observers = new List<DataSetObserver>();
 
@@ -50,14 +46,6 @@ namespace Android.Widget
 
         public abstract View GetView(int position, View convertView, ViewGroup parent);
 
-        public virtual bool HasStableIds => false;
-
-        public virtual bool IsEmpty => Count == 0;
-
-        public virtual int ViewTypeCount => 1;
-
-        public virtual int GetItemViewType(int position) => 0;
-
         public virtual void RegisterDataSetObserver(DataSetObserver observer) => _observers.Add(observer);
 
         public virtual void UnregisterDataSetObserver(DataSetObserver observer) => _observers.Remove(observer);
@@ -66,12 +54,6 @@ namespace Android.Widget
         {
             foreach (var observer in _observers.ToArray())
                 observer.OnChanged();
-        }
-
-        public virtual void NotifyDataSetInvalidated()
-        {
-            foreach (var observer in _observers.ToArray())
-                observer.OnInvalidated();
         }
     }
 
@@ -110,48 +92,24 @@ namespace Android.Widget
         {
         }
 
-        public event EventHandler<ItemClickEventArgs> ItemClick;
-
-        public void SetOnItemClickListener(IOnItemClickListener listener) => _itemClickListener = listener;
-
         public IOnItemClickListener OnItemClickListener
         {
             get => _itemClickListener;
             set => _itemClickListener = value;
         }
 
-        /// <summary>A tap on a row: the item-click listener and ItemClick hear of it.</summary>
+        /// <summary>A tap on a row: the item-click listener hears of it.</summary>
         public virtual bool PerformItemClick(View view, int position, long id)
         {
-            if (_itemClickListener == null && ItemClick == null)
+            if (_itemClickListener == null)
                 return false;
-            _itemClickListener?.OnItemClick(this, view, position, id);
-            ItemClick?.Invoke(this, new ItemClickEventArgs(this, view, position, id));
+            _itemClickListener.OnItemClick(this, view, position, id);
             return true;
         }
 
         public partial interface IOnItemClickListener : IJavaObject
         {
             void OnItemClick(AdapterView parent, View view, int position, long id);
-        }
-
-        public partial class ItemClickEventArgs : EventArgs
-        {
-            public ItemClickEventArgs(AdapterView parent, View view, int position, long id)
-            {
-                Parent = parent;
-                View = view;
-                Position = position;
-                Id = id;
-            }
-
-            public AdapterView Parent { get; private set; }
-
-            public View View { get; private set; }
-
-            public int Position { get; private set; }
-
-            public long Id { get; private set; }
         }
     }
 
@@ -235,8 +193,6 @@ namespace Android.Widget
             public RowsObserver(ListView list) => _list = list;
 
             public override void OnChanged() => _list.FillRows();
-
-            public override void OnInvalidated() => _list.FillRows();
         }
 
         sealed partial class RowClick : Java.Lang.Object, IOnClickListener

@@ -1,15 +1,14 @@
-// Stand-in for Android.Widget.CompoundButton, CheckBox and RadioButton: a tap toggles, checking raises CheckedChange (see stubs/Android/README.md).
+// Stand-in for Android.Widget.CompoundButton and CheckBox: a tap toggles, checking raises CheckedChange (see stubs/Android/README.md).
 using Android.Content;
 using Android.Runtime;
 using Android.Util;
 
 namespace Android.Widget
 {
-    public abstract partial class CompoundButton : Button, ICheckable
+    public abstract partial class CompoundButton : Button
     {
         bool _checked;
         bool _broadcasting;
-        IOnCheckedChangeListener _listener;
 
         protected CompoundButton(Context context) : this(context, null)
         {
@@ -45,7 +44,6 @@ namespace Android.Widget
                 if (_broadcasting)
                     return;
                 _broadcasting = true;
-                _listener?.OnCheckedChanged(this, value);
                 CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
                 _broadcasting = false;
             }
@@ -59,8 +57,6 @@ namespace Android.Widget
             if (XmlAttributeSet.Boolean(attrs.Android("checked")) is bool isChecked)
                 Checked = isChecked;
         }
-
-        public void SetOnCheckedChangeListener(IOnCheckedChangeListener listener) => _listener = listener;
 
         /// <summary>A tap toggles the button, then raises Click.</summary>
         public override bool PerformClick()
@@ -81,18 +77,6 @@ namespace Android.Widget
 
             public bool IsChecked { get; private set; }
         }
-
-        public partial interface IOnCheckedChangeListener : IJavaObject
-        {
-            void OnCheckedChanged(CompoundButton buttonView, bool isChecked);
-        }
-    }
-
-    public partial interface ICheckable : IJavaObject
-    {
-        bool Checked { get; set; }
-
-        void Toggle();
     }
 
     public partial class CheckBox : CompoundButton
@@ -115,28 +99,6 @@ namespace Android.Widget
 
         protected CheckBox(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
-        }
-    }
-
-    /// <summary>A tap checks it; only its group unchecks it.</summary>
-    public partial class RadioButton : CompoundButton
-    {
-        public RadioButton(Context context) : this(context, null)
-        {
-        }
-
-        public RadioButton(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected RadioButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        public override void Toggle()
-        {
-            if (!Checked)
-                base.Toggle();
         }
     }
 }

@@ -49,42 +49,7 @@ namespace Android.Widget
 
         public virtual void SetImageBitmap(Bitmap bm) => SetImageDrawable(bm == null ? null : new BitmapDrawable(bm));
 
-        public ScaleType GetScaleType() => _scaleType;
-
-        public void SetScaleType(ScaleType scaleType) => _scaleType = scaleType;
-
-        ScaleType _scaleType = ScaleType.FitCenter;
-
-        public bool AdjustViewBounds { get; set; }
-
         public Android.Content.Res.ColorStateList ImageTintList { get; set; }
-
-        public ColorFilter ColorFilter { get; private set; }
-
-        public void SetColorFilter(ColorFilter cf) => ColorFilter = cf;
-
-        public void SetColorFilter(Color color) => ColorFilter = new PorterDuffColorFilter(color, PorterDuff.Mode.SrcAtop);
-
-        public void ClearColorFilter() => ColorFilter = null;
-
-        public sealed partial class ScaleType : Java.Lang.Object
-        {
-            ScaleType(string name) => Name = name;
-
-            public string Name { get; }
-
-            public static ScaleType Center { get; } = new ScaleType("CENTER");
-
-            public static ScaleType CenterCrop { get; } = new ScaleType("CENTER_CROP");
-
-            public static ScaleType CenterInside { get; } = new ScaleType("CENTER_INSIDE");
-
-            public static ScaleType FitCenter { get; } = new ScaleType("FIT_CENTER");
-
-            public static ScaleType FitXy { get; } = new ScaleType("FIT_XY");
-
-            public static ScaleType Matrix { get; } = new ScaleType("MATRIX");
-        }
     }
 
     public partial class ImageButton : ImageView
@@ -104,7 +69,6 @@ namespace Android.Widget
         public ImageButton(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes)
         {
             Clickable = true;
-            Focusable = true;
         }
 
         protected ImageButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)

@@ -1,4 +1,4 @@
-// Stand-in for Android.Widget's layouts (FrameLayout, LinearLayout, RelativeLayout, ScrollView, TableLayout, ViewAnimator ...): child lists with their layout parameters kept (see stubs/Android/README.md).
+// Stand-in for Android.Widget's layouts (FrameLayout, LinearLayout, RelativeLayout, ScrollView, TableLayout, ViewAnimator): child lists with their layout parameters kept (see stubs/Android/README.md).
 using Android.Content;
 using Android.Runtime;
 using Android.Util;
@@ -28,8 +28,6 @@ namespace Android.Widget
         {
         }
 
-        public virtual GravityFlags ForegroundGravity { get; set; }
-
         protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
 
         public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new LayoutParams(Context, attrs);
@@ -40,16 +38,7 @@ namespace Android.Widget
             {
             }
 
-            public LayoutParams(int width, int height, GravityFlags gravity) : base(width, height)
-            {
-                Gravity = gravity;
-            }
-
             public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs)
-            {
-            }
-
-            public LayoutParams(ViewGroup.LayoutParams source) : base(source)
             {
             }
 
@@ -91,8 +80,6 @@ namespace Android.Widget
 
         public virtual void SetGravity(GravityFlags gravity) => Gravity = gravity;
 
-        public float WeightSum { get; set; } = -1;
-
         protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => Orientation == Orientation.Horizontal
             ? new LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent)
             : new LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
@@ -105,46 +92,16 @@ namespace Android.Widget
             {
             }
 
-            public LayoutParams(int width, int height, float weight) : base(width, height)
-            {
-                Weight = weight;
-            }
-
             public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs)
             {
             }
-
-            public LayoutParams(ViewGroup.LayoutParams source) : base(source)
-            {
-            }
-
-            public float Weight { get; set; }
-
-            public GravityFlags Gravity { get; set; } = (GravityFlags)(-1);
         }
     }
 
     public enum LayoutRules
     {
-        LeftOf = 0,
-        RightOf = 1,
-        Above = 2,
-        Below = 3,
-        AlignBaseline = 4,
-        AlignLeft = 5,
-        AlignTop = 6,
-        AlignRight = 7,
-        AlignBottom = 8,
-        AlignParentLeft = 9,
-        AlignParentTop = 10,
-        AlignParentRight = 11,
-        AlignParentBottom = 12,
-        CenterInParent = 13,
         CenterHorizontal = 14,
-        CenterVertical = 15,
-        StartOf = 16,
         EndOf = 17,
-        AlignStart = 18,
         AlignEnd = 19,
         AlignParentStart = 20,
         AlignParentEnd = 21,
@@ -174,10 +131,6 @@ namespace Android.Widget
         {
         }
 
-        public GravityFlags Gravity { get; private set; }
-
-        public void SetGravity(GravityFlags gravity) => Gravity = gravity;
-
         protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
 
         public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new LayoutParams(Context, attrs);
@@ -194,17 +147,9 @@ namespace Android.Widget
             {
             }
 
-            public LayoutParams(ViewGroup.LayoutParams source) : base(source)
-            {
-            }
-
             public void AddRule(LayoutRules verb) => _rules[verb] = True;
 
             public void AddRule(LayoutRules verb, int subject) => _rules[verb] = subject;
-
-            public void RemoveRule(LayoutRules verb) => _rules.Remove(verb);
-
-            public int GetRule(LayoutRules verb) => _rules.TryGetValue(verb, out var subject) ? subject : 0;
         }
     }
 
@@ -230,36 +175,6 @@ namespace Android.Widget
         {
         }
 
-        public bool FillViewport { get; set; }
-
-        public void SmoothScrollTo(int x, int y) => ScrollTo(x, y);
-
-        public bool FullScroll(FocusSearchDirection direction)
-        {
-            ScrollTo(ScrollX, direction == FocusSearchDirection.Up ? 0 : Math.Max(0, (GetChildAt(0)?.Height ?? 0) - Height));
-            return true;
-        }
-    }
-
-    public partial class HorizontalScrollView : FrameLayout
-    {
-        public HorizontalScrollView(Context context) : this(context, null)
-        {
-        }
-
-        public HorizontalScrollView(Context context, IAttributeSet attrs) : this(context, attrs, 0)
-        {
-        }
-
-        public HorizontalScrollView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
-        protected HorizontalScrollView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        public void SmoothScrollTo(int x, int y) => ScrollTo(x, y);
     }
 
     public partial class TableLayout : LinearLayout
@@ -294,21 +209,6 @@ namespace Android.Widget
         }
     }
 
-    public partial class Space : View
-    {
-        public Space(Context context) : this(context, null)
-        {
-        }
-
-        public Space(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected Space(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-    }
-
     /// <summary>Shows one child at a time: the others are gone.</summary>
     public partial class ViewAnimator : FrameLayout
     {
@@ -337,16 +237,6 @@ namespace Android.Widget
             }
         }
 
-        public View CurrentView => GetChildAt(_displayedChild);
-
-        public virtual void ShowNext() => DisplayedChild = _displayedChild + 1;
-
-        public virtual void ShowPrevious() => DisplayedChild = _displayedChild - 1;
-
-        public Android.Views.Animations.Animation InAnimation { get; set; }
-
-        public Android.Views.Animations.Animation OutAnimation { get; set; }
-
         public override void AddView(View child, int index, ViewGroup.LayoutParams @params)
         {
             base.AddView(child, index, @params);
@@ -360,17 +250,6 @@ namespace Android.Widget
             base.RemoveViewAt(index);
             if (ChildCount > 0)
                 DisplayedChild = Math.Min(_displayedChild, ChildCount - 1);
-        }
-    }
-
-    public partial class ViewFlipper : ViewAnimator
-    {
-        public ViewFlipper(Context context) : this(context, null)
-        {
-        }
-
-        public ViewFlipper(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
         }
     }
 }

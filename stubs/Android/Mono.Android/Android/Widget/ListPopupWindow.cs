@@ -13,11 +13,7 @@ namespace Android.Widget
         IListAdapter _adapter;
         AdapterView.IOnItemClickListener _itemClickListener;
 
-        public ListPopupWindow(Context context) : this(context, null)
-        {
-        }
-
-        public ListPopupWindow(Context context, Android.Util.IAttributeSet attrs)
+        public ListPopupWindow(Context context)
         {
             _context = context;
         }
@@ -60,8 +56,6 @@ namespace Android.Widget
                 ListView.OnItemClickListener = clickListener;
         }
 
-        public event EventHandler DismissEvent;
-
         public virtual void Show()
         {
             if (ListView == null)
@@ -75,8 +69,7 @@ namespace Android.Widget
 
         public virtual void Dismiss()
         {
-            if (_showing.Remove(this))
-                DismissEvent?.Invoke(this, EventArgs.Empty);
+            _showing.Remove(this);
         }
     }
 }

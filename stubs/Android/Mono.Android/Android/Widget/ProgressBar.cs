@@ -28,17 +28,11 @@ namespace Android.Widget
 
         public virtual int Max { get; set; } = 100;
 
-        public virtual int Min { get; set; }
-
         public virtual int Progress
         {
             get => _progress;
-            set => _progress = Math.Clamp(value, Min, Max);
+            set => _progress = Math.Clamp(value, 0, Max);
         }
-
-        public void SetProgress(int progress, bool animate) => Progress = progress;
-
-        public virtual bool Indeterminate { get; set; }
 
         public virtual Android.Content.Res.ColorStateList ProgressTintList { get; set; }
     }

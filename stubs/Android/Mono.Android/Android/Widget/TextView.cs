@@ -1,4 +1,4 @@
-// Stand-in for Android.Widget.TextView, EditText and Button: text kept, change events raised when it changes (see stubs/Android/README.md).
+// Stand-in for Android.Widget.TextView, EditText and Button: text kept, TextChanged raised when it is set (see stubs/Android/README.md).
 using Android.Content;
 using Android.Graphics;
 using Android.Content.Res;
@@ -37,15 +37,11 @@ namespace Android.Widget
         {
         }
 
-        public event EventHandler<TextChangedEventArgs> BeforeTextChanged;
-
         public event EventHandler<TextChangedEventArgs> TextChanged;
-
-        public event EventHandler<AfterTextChangedEventArgs> AfterTextChanged;
 
         public event EventHandler<EditorActionEventArgs> EditorAction;
 
-        /// <summary>Setting the text raises BeforeTextChanged, TextChanged and AfterTextChanged (and the text watchers) as Android does.</summary>
+        /// <summary>Setting the text raises TextChanged, as Android does.</summary>
         public string Text
         {
             get => _text.ToString();
@@ -55,71 +51,13 @@ namespace Android.Widget
         public ICharSequence TextFormatted
         {
             get => _text;
-            set => ReplaceText(value ?? new Java.Lang.String(string.Empty));
+            set
+            {
+                var before = _text.Length();
+                _text = value ?? new Java.Lang.String(string.Empty);
+                TextChanged?.Invoke(this, new TextChangedEventArgs(_text, 0, before, _text.Length()));
+            }
         }
-
-        public int Length() => _text.Length();
-
-        void ReplaceText(ICharSequence text)
-        {
-            var old = _text;
-            int before = old.Length(), after = text.Length();
-            foreach (var watcher in _watchers.ToArray())
-                watcher.BeforeTextChanged(old, 0, before, after);
-            BeforeTextChanged?.Invoke(this, new TextChangedEventArgs(old, 0, before, after));
-            _text = this is EditText ? new Editable(text) : text;
-            OnTextChanged(_text, 0, before, after);
-            foreach (var watcher in _watchers.ToArray())
-                watcher.OnTextChanged(_text, 0, before, after);
-            TextChanged?.Invoke(this, new TextChangedEventArgs(_text, 0, before, after));
-            var editable = _text as IEditable ?? new Editable(_text);
-            foreach (var watcher in _watchers.ToArray())
-                watcher.AfterTextChanged(editable);
-            AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs(editable));
-        }
-
-        readonly List<ITextWatcher> _watchers = new List<ITextWatcher>();
-
-        public void AddTextChangedListener(ITextWatcher watcher) => _watchers.Add(watcher);
-
-        public void RemoveTextChangedListener(ITextWatcher watcher) => _watchers.Remove(watcher);
-
-        public void SetText(ICharSequence text, BufferType type) => TextFormatted = text;
-
-        public void SetText(int resid) => Text = Context.GetString(resid);
-
-        public void SetHint(int resid) => Hint = Context.GetString(resid);
-
-        public ColorStateList TextColors { get; private set; }
-
-        public void SetTextColor(ColorStateList colors)
-        {
-            TextColors = colors;
-            CurrentTextColor = colors?.DefaultColor ?? CurrentTextColor;
-        }
-
-        public IMovementMethod MovementMethod { get; set; }
-
-        public ITransformationMethod TransformationMethod { get; set; }
-
-        public TextUtils.TruncateAt Ellipsize { get; set; }
-
-        internal override void ApplyAttributes(XmlAttributeSet attrs)
-        {
-            base.ApplyAttributes(attrs);
-            if (attrs.Android("text") is string text)
-                Text = XmlAttributeSet.Text(Context.Resources, text);
-            if (attrs.Android("hint") is string hint)
-                Hint = XmlAttributeSet.Text(Context.Resources, hint);
-        }
-
-        protected virtual void OnTextChanged(IEnumerable<char> text, int start, int lengthBefore, int lengthAfter)
-        {
-        }
-
-        public void SetText(string text, BufferType type) => Text = text;
-
-        public void SetText(char[] text, int start, int len) => Text = new string(text, start, len);
 
         public virtual string Hint { get; set; }
 
@@ -127,13 +65,9 @@ namespace Android.Widget
 
         public void SetTextColor(Color color) => CurrentTextColor = color;
 
-        public int CurrentHintTextColor { get; private set; }
+        public void SetTextColor(ColorStateList colors) => CurrentTextColor = colors?.DefaultColor ?? CurrentTextColor;
 
-        public void SetHintTextColor(Color color) => CurrentHintTextColor = color;
-
-        public virtual GravityFlags Gravity { get; set; } = GravityFlags.Top | GravityFlags.Start;
-
-        public float TextSize { get; set; } = 14;
+        public float TextSize { get; private set; } = 14;
 
         public void SetTextSize(ComplexUnitType unit, float size) => TextSize = size;
 
@@ -151,70 +85,31 @@ namespace Android.Widget
             set => Paint.Typeface = value;
         }
 
-        public virtual void SetTypeface(Typeface tf) => Typeface = tf;
-
         public virtual void SetTypeface(Typeface tf, TypefaceStyle style) => Typeface = Typeface.Create(tf, style);
 
-        public virtual int MinWidth { get; set; }
+        public virtual int MinWidth { get; private set; }
 
         public void SetMinWidth(int minPixels) => MinWidth = minPixels;
 
-        public virtual int MaxLines { get; set; } = int.MaxValue;
-
-        public void SetMaxLines(int maxLines) => MaxLines = maxLines;
-
-        public void SetLines(int lines) => MaxLines = lines;
-
-        public void SetSingleLine(bool singleLine) => MaxLines = singleLine ? 1 : int.MaxValue;
-
-        public virtual bool AllCaps { get; set; }
-
-        public void SetAllCaps(bool allCaps) => AllCaps = allCaps;
-
-        public virtual Android.Text.InputTypes InputType { get; set; }
-
         public virtual ImeAction ImeOptions { get; set; }
 
-        public int LineCount => string.IsNullOrEmpty(Text) ? 0 : Text.Split('\n').Length;
+        public IMovementMethod MovementMethod { get; set; }
 
         public Drawable[] CompoundDrawablesRelative { get; private set; } = new Drawable[4];
 
         public void SetCompoundDrawablesRelativeWithIntrinsicBounds(Drawable start, Drawable top, Drawable end, Drawable bottom) =>
             CompoundDrawablesRelative = new[] { start, top, end, bottom };
 
-        public void SetCompoundDrawablesRelativeWithIntrinsicBounds(int start, int top, int end, int bottom) =>
-            CompoundDrawablesRelative = new[] { start, top, end, bottom }.Select(id => id == 0 ? null : Context.GetDrawable(id)).ToArray();
+        /// <summary>The keyboard's action key (the host's user pressing it): the EditorAction handlers hear of it.</summary>
+        public virtual void OnEditorAction(ImeAction actionCode) => EditorAction?.Invoke(this, new EditorActionEventArgs(true, actionCode, null));
 
-        public void SetCompoundDrawablesWithIntrinsicBounds(int left, int top, int right, int bottom) =>
-            SetCompoundDrawablesRelativeWithIntrinsicBounds(left, top, right, bottom);
-
-        public void SetCompoundDrawablesWithIntrinsicBounds(Drawable left, Drawable top, Drawable right, Drawable bottom) =>
-            SetCompoundDrawablesRelativeWithIntrinsicBounds(left, top, right, bottom);
-
-        public virtual int CompoundDrawablePadding { get; set; }
-
-        /// <summary>The keyboard's action key (the host's user pressing it): the listener, then the EditorAction handlers hear of it.</summary>
-        public virtual void OnEditorAction(ImeAction actionCode)
+        internal override void ApplyAttributes(XmlAttributeSet attrs)
         {
-            if (_editorActionListener?.OnEditorAction(this, actionCode, null) == true)
-                return;
-            EditorAction?.Invoke(this, new EditorActionEventArgs(true, actionCode, null));
-        }
-
-        IOnEditorActionListener _editorActionListener;
-
-        public void SetOnEditorActionListener(IOnEditorActionListener l) => _editorActionListener = l;
-
-        public enum BufferType
-        {
-            Normal = 0,
-            Spannable = 1,
-            Editable = 2,
-        }
-
-        public partial interface IOnEditorActionListener : IJavaObject
-        {
-            bool OnEditorAction(TextView v, ImeAction actionId, KeyEvent e);
+            base.ApplyAttributes(attrs);
+            if (attrs.Android("text") is string text)
+                Text = XmlAttributeSet.Text(Context.Resources, text);
+            if (attrs.Android("hint") is string hint)
+                Hint = XmlAttributeSet.Text(Context.Resources, hint);
         }
 
         public partial class EditorActionEventArgs : EventArgs
@@ -250,23 +145,12 @@ namespace Android.Widget
 
         public EditText(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes)
         {
-            Focusable = true;
             Clickable = true;
         }
 
         protected EditText(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
-
-        public int SelectionStart { get; private set; }
-
-        public int SelectionEnd { get; private set; }
-
-        public void SetSelection(int index) => SelectionStart = SelectionEnd = index;
-
-        public void SetSelection(int start, int stop) => (SelectionStart, SelectionEnd) = (start, stop);
-
-        public void SelectAll() => (SelectionStart, SelectionEnd) = (0, Length());
     }
 
     public partial class Button : TextView
@@ -286,7 +170,6 @@ namespace Android.Widget
         public Button(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes)
         {
             Clickable = true;
-            Focusable = true;
         }
 
         protected Button(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)

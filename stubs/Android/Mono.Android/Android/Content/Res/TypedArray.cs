@@ -24,17 +24,7 @@ namespace Android.Content.Res
             return null;
         }
 
-        public int Length() => _values.Length;
-
-        public int IndexCount => _values.Count(v => v != null);
-
         public bool HasValue(int index) => _values[index] != null;
-
-        public string GetString(int index) => XmlAttributeSet.Text(_resources, _values[index]);
-
-        public string GetText(int index) => GetString(index);
-
-        public bool GetBoolean(int index, bool defValue) => XmlAttributeSet.Boolean(_values[index]) ?? defValue;
 
         public int GetInt(int index, int defValue)
         {
@@ -46,27 +36,9 @@ namespace Android.Content.Res
             return value.StartsWith("0x") ? int.Parse(value.Substring(2), NumberStyles.HexNumber) : int.Parse(value, CultureInfo.InvariantCulture);
         }
 
-        public int GetInteger(int index, int defValue) => GetInt(index, defValue);
-
-        public float GetFloat(int index, float defValue) => _values[index] == null ? defValue : float.Parse(_values[index], CultureInfo.InvariantCulture);
-
         public int GetDimensionPixelSize(int index, int defValue) => XmlAttributeSet.Dimension(_resources, _values[index], defValue);
 
-        public int GetDimensionPixelOffset(int index, int defValue) => GetDimensionPixelSize(index, defValue);
-
-        public int GetLayoutDimension(int index, int defValue) => GetDimensionPixelSize(index, defValue);
-
-        public float GetDimension(int index, float defValue) => _values[index] == null ? defValue : GetDimensionPixelSize(index, 0);
-
         public int GetResourceId(int index, int defValue) => _values[index] == null ? defValue : XmlAttributeSet.ResourceId(_resources, _values[index]) is var id && id != 0 ? id : defValue;
-
-        public int GetColor(int index, int defValue)
-        {
-            var value = _values[index];
-            if (value == null)
-                return defValue;
-            return value.StartsWith("@") ? _resources.GetColor(XmlAttributeSet.ResourceId(_resources, value), null) : Android.Graphics.Color.ParseColor(value);
-        }
 
         public void Recycle()
         {

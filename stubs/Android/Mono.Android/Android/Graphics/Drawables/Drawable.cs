@@ -10,10 +10,6 @@ namespace Android.Graphics.Drawables
         {
         }
 
-        protected Drawable(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
         public Rect Bounds { get; private set; } = new Rect();
 
         public virtual int IntrinsicWidth => -1;
@@ -34,28 +30,17 @@ namespace Android.Graphics.Drawables
 
         public abstract void SetColorFilter(ColorFilter colorFilter);
 
-        public void SetColorFilter(Color color, PorterDuff.Mode mode) => SetColorFilter(new PorterDuffColorFilter(color, mode));
-
         public virtual void SetTint(int tintColor) => Tint = tintColor;
 
         public void SetBounds(int left, int top, int right, int bottom)
         {
-            var bounds = new Rect(left, top, right, bottom);
-            if (bounds.Left == Bounds.Left && bounds.Top == Bounds.Top && bounds.Right == Bounds.Right && bounds.Bottom == Bounds.Bottom)
+            if (left == Bounds.Left && top == Bounds.Top && right == Bounds.Right && bottom == Bounds.Bottom)
                 return;
-            Bounds = bounds;
-            OnBoundsChange(bounds);
+            Bounds = new Rect(left, top, right, bottom);
+            OnBoundsChange(Bounds);
         }
-
-        public void SetBounds(Rect bounds) => SetBounds(bounds.Left, bounds.Top, bounds.Right, bounds.Bottom);
 
         protected virtual void OnBoundsChange(Rect bounds)
-        {
-        }
-
-        public virtual Drawable Mutate() => this;
-
-        public virtual void InvalidateSelf()
         {
         }
 
@@ -82,13 +67,9 @@ namespace Android.Graphics.Drawables
 
     public partial class ColorDrawable : Drawable
     {
-        public ColorDrawable()
-        {
-        }
-
         public ColorDrawable(Color color) => Color = color;
 
-        public Color Color { get; set; }
+        public Color Color { get; private set; }
 
         public override int Opacity => Color.A == 255 ? (int)Format.Opaque : Color.A == 0 ? (int)Format.Transparent : (int)Format.Translucent;
 
@@ -101,21 +82,15 @@ namespace Android.Graphics.Drawables
         public override void SetColorFilter(ColorFilter colorFilter) => KeepColorFilter(colorFilter);
     }
 
-    public partial class GradientDrawable : Drawable
+    public partial class ShapeDrawable : Drawable
     {
-        public Color Color { get; private set; }
+        public ShapeDrawable(Shape s) => Shape = s;
 
-        public float CornerRadius { get; set; }
+        public Shape Shape { get; }
+
+        public Paint Paint { get; } = new Paint();
 
         public override int Opacity => (int)Format.Translucent;
-
-        public void SetColor(int argb) => Color = new Color(argb);
-
-        public void SetCornerRadius(float radius) => CornerRadius = radius;
-
-        public void SetStroke(int width, Color color)
-        {
-        }
 
         public override void Draw(Canvas canvas)
         {
@@ -126,53 +101,12 @@ namespace Android.Graphics.Drawables
         public override void SetColorFilter(ColorFilter colorFilter) => KeepColorFilter(colorFilter);
     }
 
-    public partial class ShapeDrawable : Drawable
-    {
-        public ShapeDrawable()
-        {
-        }
-
-        public ShapeDrawable(Shape s) => Shape = s;
-
-        public Shape Shape { get; set; }
-
-        public Paint Paint { get; } = new Paint();
-
-        public override int Opacity => (int)Format.Translucent;
-
-        public override int IntrinsicWidth => IntrinsicWidthValue;
-
-        public override int IntrinsicHeight => IntrinsicHeightValue;
-
-        int IntrinsicWidthValue { get; set; } = -1;
-
-        int IntrinsicHeightValue { get; set; } = -1;
-
-        public void SetIntrinsicWidth(int width) => IntrinsicWidthValue = width;
-
-        public void SetIntrinsicHeight(int height) => IntrinsicHeightValue = height;
-
-        public override void Draw(Canvas canvas)
-        {
-        }
-
-        public override void SetAlpha(int alpha) => Paint.Alpha = alpha;
-
-        public override void SetColorFilter(ColorFilter colorFilter) => Paint.ColorFilter = colorFilter;
-    }
-
-    /// <summary>Keeps its states in order; the first whose state set matches is the current one.</summary>
+    /// <summary>Keeps its states in order.</summary>
     public partial class StateListDrawable : Drawable
     {
         readonly List<(int[] StateSet, Drawable Drawable)> _states = new List<(int[], Drawable)>();
 
         public void AddState(int[] stateSet, Drawable drawable) => _states.Add((stateSet, drawable));
-
-        public int StateCount => _states.Count;
-
-        public Drawable GetStateDrawable(int index) => _states[index].Drawable;
-
-        public int[] GetStateSet(int index) => _states[index].StateSet;
 
         public override int Opacity => (int)Format.Translucent;
 
@@ -191,10 +125,6 @@ namespace Android.Graphics.Drawables
 
         public Bitmap Bitmap { get; }
 
-        public override int IntrinsicWidth => Bitmap?.Width ?? -1;
-
-        public override int IntrinsicHeight => Bitmap?.Height ?? -1;
-
         public override int Opacity => (int)Format.Translucent;
 
         public override void Draw(Canvas canvas)
@@ -208,8 +138,6 @@ namespace Android.Graphics.Drawables
 
     public partial interface IAnimatable : IJavaObject
     {
-        bool IsRunning { get; }
-
         void Start();
 
         void Stop();

@@ -1,4 +1,4 @@
-// Stand-in for Android.Text.Method's movement and transformation methods (see stubs/Android/README.md).
+// Stand-in for Android.Text.Method's movement methods (see stubs/Android/README.md).
 using Android.Runtime;
 
 namespace Android.Text.Method
@@ -7,26 +7,9 @@ namespace Android.Text.Method
     {
     }
 
-    public partial interface ITransformationMethod : IJavaObject
-    {
-    }
-
-    public partial class BaseMovementMethod : Java.Lang.Object, IMovementMethod
-    {
-    }
-
-    public partial class ScrollingMovementMethod : BaseMovementMethod
-    {
-    }
-
     /// <summary>Makes a text's clickable spans tappable.</summary>
-    public partial class LinkMovementMethod : ScrollingMovementMethod
+    public partial class LinkMovementMethod : Java.Lang.Object, IMovementMethod
     {
         public static IMovementMethod Instance { get; } = new LinkMovementMethod();
-    }
-
-    public partial class PasswordTransformationMethod : Java.Lang.Object, ITransformationMethod
-    {
-        public static PasswordTransformationMethod Instance { get; } = new PasswordTransformationMethod();
     }
 }

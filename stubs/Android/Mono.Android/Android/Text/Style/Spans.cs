@@ -1,40 +1,18 @@
 // Stand-in for Android.Text.Style's spans: they keep what they were made with (see stubs/Android/README.md).
 using Android.Content;
 using Android.Graphics;
-using Android.Runtime;
 using Android.Views;
 
 namespace Android.Text.Style
 {
     public abstract partial class CharacterStyle : Java.Lang.Object
     {
-        protected CharacterStyle()
-        {
-        }
-
-        protected CharacterStyle(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
         public abstract void UpdateDrawState(TextPaint tp);
-    }
-
-    public abstract partial class MetricAffectingSpan : CharacterStyle
-    {
-        public virtual void UpdateMeasureState(TextPaint textPaint) => UpdateDrawState(textPaint);
     }
 
     /// <summary>A span a tap on the text runs: OnClick is called by the host's tap on it.</summary>
     public abstract partial class ClickableSpan : CharacterStyle
     {
-        protected ClickableSpan()
-        {
-        }
-
-        protected ClickableSpan(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
         public abstract void OnClick(View widget);
 
         public override void UpdateDrawState(TextPaint ds)
@@ -52,10 +30,6 @@ namespace Android.Text.Style
             URL = url;
         }
 
-        protected URLSpan(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
         public virtual string URL { get; }
 
         public override void OnClick(View widget) =>
@@ -71,7 +45,7 @@ namespace Android.Text.Style
         public override void UpdateDrawState(TextPaint tp) => tp.Color = new Color(ForegroundColor);
     }
 
-    public partial class RelativeSizeSpan : MetricAffectingSpan
+    public partial class RelativeSizeSpan : CharacterStyle
     {
         public RelativeSizeSpan(float proportion) => SizeChange = proportion;
 
@@ -80,7 +54,7 @@ namespace Android.Text.Style
         public override void UpdateDrawState(TextPaint ds) => ds.TextSize *= SizeChange;
     }
 
-    public partial class StyleSpan : MetricAffectingSpan
+    public partial class StyleSpan : CharacterStyle
     {
         public StyleSpan(TypefaceStyle style) => Style = style;
 
@@ -89,17 +63,13 @@ namespace Android.Text.Style
         public override void UpdateDrawState(TextPaint ds) => ds.SetTypeface(Typeface.Create(ds.Typeface, Style));
     }
 
-    public partial class TypefaceSpan : MetricAffectingSpan
+    public partial class TypefaceSpan : CharacterStyle
     {
         public TypefaceSpan(string family) => Family = family;
 
-        public TypefaceSpan(Typeface typeface) => Typeface = typeface;
-
         public string Family { get; }
 
-        public Typeface Typeface { get; }
-
-        public override void UpdateDrawState(TextPaint ds) => ds.SetTypeface(Typeface ?? Typeface.Create(Family, TypefaceStyle.Normal));
+        public override void UpdateDrawState(TextPaint ds) => ds.SetTypeface(Typeface.Create(Family, TypefaceStyle.Normal));
     }
 
     public partial class UnderlineSpan : CharacterStyle

@@ -5,11 +5,7 @@ namespace Android.Graphics.Drawables.Shapes
     {
     }
 
-    public partial class RectShape : Shape
-    {
-    }
-
-    public partial class OvalShape : RectShape
+    public partial class OvalShape : Shape
     {
     }
 }
