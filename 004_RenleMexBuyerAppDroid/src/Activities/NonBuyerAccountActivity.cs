@@ -7,6 +7,7 @@ using RenleMex.BuyerApp.Core;
 using RenleMex.BuyerApp.Core.ViewModels.LiveSale;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using GalaSoft.MvvmLight.Helpers;
 
 namespace RenleMex.BuyerApp.Droid.Activities
 {

@@ -81,7 +81,7 @@ namespace RenleMex.BuyerApp.Droid.Extensions
         /// Three spans cover the same range: a link, bold style and a colour resource. The URLSpan
         /// is drawn underlined by default.
         /// </summary>
-        public static void AddBoldUnderlineLink(this TextView textView, string placeholder, string link, int colorRes)
+        public static void AddBoldUnderlineLink(this TextView textView, string placeholder, string link, int colorRes = Resource.Color.text_link)
         {
             if (!textView.Text.Contains(placeholder))
                 return;

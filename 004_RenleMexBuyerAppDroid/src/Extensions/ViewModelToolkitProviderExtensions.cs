@@ -12,7 +12,7 @@ namespace RenleMex.BuyerApp.Droid.Extensions
         /// changes and gets cleaned up when the owner's scope ends.
         /// </summary>
         public static T Get<T>(this ViewModelProvider viewModelProvier, System.Func<T> viewModelFactory)
-            where T : ObservableObject
+            where T : class
         {
             // Only one holder type is requested, so each ViewModelProvider keeps a single view
             // model through this method.
@@ -22,6 +22,8 @@ namespace RenleMex.BuyerApp.Droid.Extensions
         partial class AndroidViewModelHolder : ViewModel
         {
             private object _viewModel;
+
+            public T GetViewModel<T>(System.Func<T> viewModelFactory) => (T)(_viewModel ??= viewModelFactory());
 
             protected override void OnCleared()
             {

@@ -41,6 +41,8 @@ namespace RenleMex.BuyerApp.Droid.Views
 
         public Drawable IconDrawable => _snackbarImageView.Drawable;
 
+        public void SetIconResource(int resId) => _snackbarImageView.SetImageResource(resId);
+
         public string Message
         {
             get => _snackbarMessageTextView.Text;

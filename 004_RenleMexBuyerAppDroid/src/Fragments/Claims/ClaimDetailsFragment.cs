@@ -12,6 +12,7 @@ using RenleMex.BuyerApp.Droid.Helpers;
 using RenleMex.BuyerApp.Droid.ViewHolders.Claims;
 using RenleMex.BuyerApp.Droid.Views;
 using System.Collections.Generic;
+using GalaSoft.MvvmLight.Helpers;
 
 namespace RenleMex.BuyerApp.Droid.Fragments.Claims
 {

@@ -53,7 +53,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Collections
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
         {
-            var view = LayoutInflater.From(Activity).Inflate(Resource.Layout.include_booking_time_has_elapsed, viewGroup: null);
+            var view = LayoutInflater.From(Activity).Inflate(Resource.Layout.include_booking_time_has_elapsed, root: null);
             _timeElapsedMessageTextView = view.FindViewById<TextView>(Resource.Id.booking_time_elapsed_text);
             _rebookButton = view.FindViewById<Button>(Resource.Id.booking_time_elapsed_button);
 

@@ -75,7 +75,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Collections
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
         {
-            var view = LayoutInflater.From(Activity).Inflate(Resource.Layout.fragment_cancel_bookings, viewGroup: null);
+            var view = LayoutInflater.From(Activity).Inflate(Resource.Layout.fragment_cancel_bookings, root: null);
 
             _cancelBookingFlowText = view.FindViewById<TextView>(Resource.Id.cancel_booking_flow_text);
             _cancelButton = view.FindViewById<Button>(Resource.Id.cancel_booking_flow_cancel_button);

@@ -90,7 +90,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Collections
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
         {
-            var view = LayoutInflater.From(Activity).Inflate(Resource.Layout.fragment_cancel_booking, viewGroup: null);
+            var view = LayoutInflater.From(Activity).Inflate(Resource.Layout.fragment_cancel_booking, root: null);
 
             _cancelAvailableLayout = view.FindViewById<ViewGroup>(Resource.Id.cancel_booking_available_layout);
 

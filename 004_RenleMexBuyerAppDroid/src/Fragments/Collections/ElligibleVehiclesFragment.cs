@@ -16,6 +16,7 @@ using RenleMex.BuyerApp.Droid.Views;
 using System.Collections.Generic;
 using AndroidX.Transitions;
 using ChangeBounds = AndroidX.Transitions.ChangeBounds;
+using GalaSoft.MvvmLight.Helpers;
 
 namespace RenleMex.BuyerApp.Droid.Fragments.Collections
 {

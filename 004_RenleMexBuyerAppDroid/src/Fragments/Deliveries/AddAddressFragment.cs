@@ -17,6 +17,7 @@ using Color = Android.Graphics.Color;
 using RenleMex.BuyerApp.Droid.Views;
 using static RenleMex.BuyerApp.Droid.Extensions.BindingsExtensions;
 using static RenleMex.BuyerApp.Core.ViewModels.Deliveries.AddressBookViewModel;
+using GalaSoft.MvvmLight.Helpers;
 
 namespace RenleMex.BuyerApp.Droid.Fragments.Deliveries
 {

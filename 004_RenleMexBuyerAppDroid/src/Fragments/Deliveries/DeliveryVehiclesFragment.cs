@@ -21,7 +21,6 @@ using RenleMex.BuyerApp.Droid.ViewHolders.RalteMex;
 using RenleMex.BuyerApp.Droid.ViewHolders.Search;
 using RenleMex.BuyerApp.Droid.Views;
 using GalaSoft.MvvmLight.Helpers;
-using GalaSoft.MvvmLight.Platform;
 using static AndroidX.Activity.Result.Contract.ActivityResultContracts;
 using static RenleMex.BuyerApp.Core.ViewModels.Deliveries.DeliveryVehiclesViewModel;
 using Fragment = AndroidX.Fragment.App.Fragment;

@@ -13,7 +13,6 @@ using RenleMex.BuyerApp.Droid.Helpers;
 using RenleMex.BuyerApp.Droid.ItemDecoration;
 using RenleMex.BuyerApp.Droid.ViewHolders.Deliveries;
 using GalaSoft.MvvmLight.Helpers;
-using GalaSoft.MvvmLight.Platform;
 using static RenleMex.BuyerApp.Core.ViewModels.Deliveries.AddressBookViewModel;
 using static RenleMex.BuyerApp.Core.ViewModels.Deliveries.SelectAddressViewModel;
 using Fragment = AndroidX.Fragment.App.Fragment;

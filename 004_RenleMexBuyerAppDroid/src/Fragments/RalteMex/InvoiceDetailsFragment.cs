@@ -231,7 +231,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.RalteMex
 
             // The navigation root's parent hosts the tab stack. This line assumes it is a
             // NavigationFragment and is not null.
-            var rootNavFragment = FindNavigationRootFragment().NavigationParent as NavigationFragment;
+            var rootNavFragment = this.FindNavigationRootFragment().NavigationParent as NavigationFragment;
 
             if (didSubmitRequest)
             {
@@ -263,13 +263,13 @@ namespace RenleMex.BuyerApp.Droid.Fragments.RalteMex
                 (result as ActivityResult)?.Data?.GetBooleanExtra("DidPressPurchasesButtonKey", false) ?? false;
             if (didPressPurchasesButton)
             {
-                var rootNavFragment = FindNavigationRootFragment().NavigationParent as NavigationFragment;
+                var rootNavFragment = this.FindNavigationRootFragment().NavigationParent as NavigationFragment;
                 // With flag 0, the stack is popped down to the "PurchasesFragment" entry, and that
                 // entry is kept.
                 rootNavFragment?.ChildFragmentManager.PopBackStack("PurchasesFragment", 0);
                 // The first match may be a PurchaseDetailsFragment; the cast then yields null, so
                 // the refresh is skipped.
-                var purchasesFragment = FindNavigationRootFragment().ParentFragmentManager.Fragments
+                var purchasesFragment = this.FindNavigationRootFragment().ParentFragmentManager.Fragments
                         .FirstOrDefault(it => it is PurchasesFragment || it is PurchaseDetailsFragment)
                     as PurchasesFragment;
                 if (purchasesFragment != null)

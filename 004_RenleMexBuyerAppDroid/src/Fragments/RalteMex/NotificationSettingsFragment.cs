@@ -153,7 +153,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.RalteMex
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            View view = inflater.Inflate(Resource.Layout.notification_settings_fragment, container, attachToParent: false);
+            View view = inflater.Inflate(Resource.Layout.notification_settings_fragment, container, attachToRoot: false);
 
             _contentView = view.FindViewById<ViewGroup>(Resource.Id.contentView);
             _loadingView = view.FindViewById<LoadingView>(Resource.Id.loadingView);

@@ -162,7 +162,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.RalteMex
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            View view = inflater.Inflate(Resource.Layout.raltemex_fragment, container, attachToParent: false);
+            View view = inflater.Inflate(Resource.Layout.raltemex_fragment, container, attachToRoot: false);
 
             _userNameTextView = view.FindViewById<TextView>(Resource.Id.userNameTextView);
             _companyNameTextView = view.FindViewById<TextView>(Resource.Id.companyNameTextView);

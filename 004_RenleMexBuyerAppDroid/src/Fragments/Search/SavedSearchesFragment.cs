@@ -134,7 +134,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Search
             _recyclerView.AddOnScrollListener(new OnScrollListener(
                 dy =>
                 {
-                    _swipeableCellLifecycleListener.CurrentlyOpenCell?.Close(animate: true);
+                    _swipeableCellLifecycleListener.CurrentlyOpenCell?.Close(animated: true);
                 }));
 
             SetBindings();

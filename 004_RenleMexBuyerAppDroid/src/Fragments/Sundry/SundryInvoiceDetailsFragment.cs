@@ -240,7 +240,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Sundry
             // OnPaymentActivityResult.
             var intent = PaymentActivity.NewIntent(Activity, input);
             _paymentResultLauncher.Launch(intent);
-            Activity.OverrideTransition(openAnim: Resource.Animation.slide_in_left, closeAnim: Resource.Animation.slide_out_right);
+            Activity.OverrideTransition(animationIn: Resource.Animation.slide_in_left, animationOut: Resource.Animation.slide_out_right);
         }
 
         private void OnPaymentActivityResult(Java.Lang.Object @object)

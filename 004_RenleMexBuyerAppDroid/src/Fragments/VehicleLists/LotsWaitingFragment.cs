@@ -102,7 +102,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.VehicleLists
             // Scrolling in either direction closes the open swiped row with animation.
             _vehiclesRecyclerView.AddOnScrollListener(new OnScrollListener(dy =>
             {
-                _swipeableCellLifecycleListener.CurrentlyOpenCell?.Close(animate: true);
+                _swipeableCellLifecycleListener.CurrentlyOpenCell?.Close(animated: true);
             }));
 
             SetBindings();

@@ -1,4 +1,5 @@
 using System;
+using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using RenleMex.BuyerApp.Core.Extensions;
