@@ -1,4 +1,4 @@
-// Stand-in for Android.Views.Window: the activity's window, keeping its soft-input mode (see stubs/Android/README.md).
+// Stand-in for Android.Views.Window: an activity's or dialog's window, keeping its soft-input mode (see stubs/Android/README.md).
 namespace Android.Views
 {
     public abstract partial class Window : Java.Lang.Object
