@@ -152,25 +152,6 @@ namespace RenleMex.BuyerApp.Droid.Activities
             _viewModel.ViewWillAppear();
         }
 
-        protected override void OnRestart()
-        {
-            base.OnRestart();
-
-            if (AppRestarted)
-                return;
-
-            _viewModel.WillEnterForeground();
-        }
-
-        protected override void OnStop()
-        {
-            base.OnStop();
-
-            // Out of sight the sale is left and joined again on return.
-            if (!AppRestarted && !IsFinishing)
-                _viewModel.DidEnterBackground();
-        }
-
         protected override void OnDestroy()
         {
             base.OnDestroy();
