@@ -1,0 +1,382 @@
+// Stand-in for the Android device that hosts the app: starts it as Android would, from its manifest,
+// prints the screen in front as text and takes the user's touches as commands (see README.md).
+using System.Diagnostics;
+using System.Reflection;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Views;
+using Android.Webkit;
+using Android.Widget;
+using AndroidX.AppCompat.Widget;
+using AndroidX.Biometric;
+using AndroidX.Fragment.App;
+using Firebase.Messaging;
+using Google.Android.Material.Navigation;
+
+namespace Android.Host
+{
+    public class AndroidHost
+    {
+        const string AndroidNs = "{http://schemas.android.com/apk/res/android}";
+
+        // The framework's ids (android.R.id) of the parts of an alert dialog.
+        static readonly Dictionary<int, string> FrameworkIds = new Dictionary<int, string>
+        {
+            [0x01020016] = "title", [0x0102000b] = "message", [0x01020019] = "button1", [0x0102001a] = "button2", [0x0102001b] = "button3",
+        };
+
+        readonly string _manifestPath;
+        int _toastsSeen, _browserSeen;
+
+        public AndroidHost(string manifestPath = null)
+        {
+            _manifestPath = manifestPath ?? Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml");
+        }
+
+        /// <summary>How long the main thread runs after a command at most, waiting for the app to settle.</summary>
+        public TimeSpan StepTimeout { get; set; } = TimeSpan.FromSeconds(20);
+
+        public bool Stopped { get; private set; }
+
+        /// <summary>Reads the manifest, creates the application and runs its OnCreate, starts the MAIN/LAUNCHER activity; returns the screen.</summary>
+        public string Start()
+        {
+            _ = HttpWatch.InFlight;
+            var manifest = XDocument.Load(_manifestPath).Root;
+            var application = manifest.Element("application");
+            var assembly = Assembly.Load("RenleMex.BuyerApp.Droid");
+            Android.Content.Res.Resources.AppAssembly = assembly;
+            var launcher = application.Elements("activity").Single(a => a.Elements("intent-filter").Any(f =>
+                f.Elements("action").Any(e => (string)e.Attribute(AndroidNs + "name") == Intent.ActionMain)
+                && f.Elements("category").Any(e => (string)e.Attribute(AndroidNs + "name") == Intent.CategoryLauncher)));
+            var applicationType = ManifestType(assembly, (string)application.Attribute(AndroidNs + "name"));
+            var launcherType = ManifestType(assembly, (string)launcher.Attribute(AndroidNs + "name"));
+            new Handler(Looper.MainLooper).Post(() =>
+            {
+                Device.StartApplication(applicationType);
+                Device.Application.StartActivity(new Intent(Device.Application, launcherType).SetAction(Intent.ActionMain)
+                    .AddCategory(Intent.CategoryLauncher).AddFlags(ActivityFlags.NewTask));
+            });
+            return Step(() => { });
+        }
+
+        /// <summary>A class of the manifest: the C# full name, with the namespace lower-cased as Android for .NET names it.</summary>
+        static Type ManifestType(Assembly assembly, string name) =>
+            assembly.GetTypes().SingleOrDefault(t => t.FullName == name || $"{t.Namespace?.ToLowerInvariant()}.{t.Name}" == name)
+                ?? throw new InvalidOperationException($"The manifest names {name}, which {assembly.GetName().Name} does not hold (yet).");
+
+        /// <summary>Runs one command line (see README.md) and returns the screen after it.</summary>
+        public string Send(string command)
+        {
+            var parts = command.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            var verb = parts.FirstOrDefault() ?? "screen";
+            var rest = parts.Length > 1 ? parts[1].Trim() : "";
+            switch (verb)
+            {
+                case "tap":
+                    var tap = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    return Step(() => Tap(tap[0], tap.Length > 1 ? int.Parse(tap[1]) : 0));
+                case "type":
+                    var type = rest.Split(' ', 2);
+                    return Step(() =>
+                    {
+                        var field = (TextView)Find(type[0], 0);
+                        field.RequestFocus();
+                        field.Text = type.Length > 1 ? type[1] : "";
+                    });
+                case "back":
+                    return Step(Device.Back);
+                case "menu":
+                    return Step(() => Menu(rest));
+                case "notification":
+                    return Step(() => Device.TapNotification(int.Parse(rest)));
+                case "push":
+                    var push = FirebaseMessagingService.DeliverMessage(Pairs(rest));
+                    Looper.MainLooper.RunUntil(() => push.IsCompleted, StepTimeout);
+                    return Step(() => push.GetAwaiter().GetResult());
+                case "open":
+                    return Step(() => Device.Open(rest));
+                case "web":
+                    return Step(() => WebView().FollowLink(rest));
+                case "form":
+                    return Step(() => WebView().SubmitForm(0, Pairs(rest)));
+                case "biometric":
+                    var prompt = BiometricPrompt.Current ?? throw new InvalidOperationException("No biometric prompt is showing.");
+                    return Step(rest switch { "pass" => prompt.Pass, "fail" => prompt.Fail, "cancel" => prompt.Cancel, _ => throw new ArgumentException("biometric pass|fail|cancel") });
+                case "quit":
+                    Stopped = true;
+                    return "";
+                case "screen":
+                    return Screen();
+                default:
+                    return $"unknown command: {command}\n";
+            }
+        }
+
+        /// <summary>Posts the action to the main thread and runs the queue until the app settles; returns the screen, or the error first.</summary>
+        string Step(Action action)
+        {
+            string error = null;
+            new Handler(Looper.MainLooper).Post(() =>
+            {
+                try
+                {
+                    action();
+                }
+                catch (Exception e)
+                {
+                    error = $"! {e.GetType().Name}: {e.Message}\n";
+                }
+            });
+            try
+            {
+                Settle();
+            }
+            catch (Exception e)
+            {
+                error += $"! the app failed: {e}\n";
+            }
+            return error + Screen();
+        }
+
+        /// <summary>Runs the main thread until nothing is due on it soon and no HTTP request is under way for a moment.</summary>
+        public void Settle()
+        {
+            var quiet = Stopwatch.StartNew();
+            Looper.MainLooper.RunUntil(() =>
+            {
+                if (!Looper.MainLooper.IsIdle(TimeSpan.FromMilliseconds(500)) || HttpWatch.InFlight > 0)
+                    quiet.Restart();
+                return quiet.ElapsedMilliseconds >= 250;
+            }, StepTimeout);
+        }
+
+        /// <summary>Runs the main thread, between commands, until the condition holds.</summary>
+        public void RunUntil(Func<bool> condition) => Looper.MainLooper.RunUntil(condition, Timeout.InfiniteTimeSpan);
+
+        static Dictionary<string, string> Pairs(string text) =>
+            Regex.Matches(text, @"([^\s=]+)=(?:""([^""]*)""|(\S*))").ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Success ? m.Groups[2].Value : m.Groups[3].Value);
+
+        // The layers of the screen, the front one last: the activity in front, its dialogs, the popups.
+        static List<(string Name, View Root, Dialog Dialog)> Layers()
+        {
+            var layers = new List<(string, View, Dialog)>();
+            var activity = Device.TopActivity;
+            if (activity != null)
+                layers.Add(($"activity {activity.GetType().Name}", activity.Window.DecorView, null));
+            foreach (var dialog in Device.Dialogs)
+            {
+                var fragment = Fragments().OfType<DialogFragment>().FirstOrDefault(f => f.Dialog == dialog);
+                var title = string.IsNullOrEmpty(dialog.Title) ? "" : $" \"{dialog.Title}\"";
+                layers.Add(($"dialog {(fragment ?? (object)dialog).GetType().Name}{title}", dialog.Window.DecorView, dialog));
+            }
+            foreach (var popup in ListPopupWindow.Showing)
+                layers.Add(("popup", popup.ListView, null));
+            return layers;
+        }
+
+        static IEnumerable<Fragment> Fragments()
+        {
+            IEnumerable<Fragment> All(FragmentManager manager) => manager.Fragments.SelectMany(f => All(f.ChildFragmentManager).Prepend(f));
+            return Device.TopActivity is FragmentActivity activity ? All(activity.SupportFragmentManager).ToList() : Enumerable.Empty<Fragment>();
+        }
+
+        static IEnumerable<View> Visible(View view)
+        {
+            if (view == null || view.Visibility != ViewStates.Visible)
+                yield break;
+            yield return view;
+            if (view is ViewGroup group)
+                for (var i = 0; i < group.ChildCount; i++)
+                    foreach (var child in Visible(group.GetChildAt(i)))
+                        yield return child;
+        }
+
+        static int Id(string name)
+        {
+            var id = Device.Application.Resources.GetIdentifier(name, "id", null);
+            if (id == 0)
+                id = FrameworkIds.FirstOrDefault(f => f.Value == name).Key;
+            return id != 0 ? id : throw new ArgumentException($"No id named {name}.");
+        }
+
+        static string IdName(int id)
+        {
+            if (id == View.NoId)
+                return "-";
+            if (FrameworkIds.TryGetValue(id, out var name))
+                return name;
+            try
+            {
+                return Device.Application.Resources.GetResourceEntryName(id);
+            }
+            catch (Android.Content.Res.Resources.NotFoundException)
+            {
+                return $"#{id}";
+            }
+        }
+
+        /// <summary>The n-th visible view with that id on the front layer, which alone takes touches.</summary>
+        static View Find(string idName, int n)
+        {
+            var layer = Layers().LastOrDefault();
+            var id = Id(idName);
+            return Visible(layer.Root).Where(v => v.Id == id).ElementAtOrDefault(n)
+                ?? throw new ArgumentException($"No visible view {idName} #{n} on the front layer ({layer.Name ?? "none"}).");
+        }
+
+        static void Tap(string idName, int n)
+        {
+            if (Device.Dialogs.LastOrDefault() is Android.App.AlertDialog alert && Regex.Match(idName, "^button([123])$") is { Success: true } button)
+            {
+                alert.TapButton(button.Groups[1].Value switch { "1" => DialogButtonType.Positive, "2" => DialogButtonType.Negative, _ => DialogButtonType.Neutral });
+                return;
+            }
+            Find(idName, n).PerformClick();
+        }
+
+        /// <summary>Picks the item with that id in a bottom navigation or toolbar menu on the front layer.</summary>
+        static void Menu(string idName)
+        {
+            var id = Id(idName);
+            foreach (var view in Visible(Layers().LastOrDefault().Root))
+            {
+                if (view is NavigationBarView navigation && navigation.Menu.FindItem(id) != null)
+                {
+                    navigation.SelectedItemId = id;
+                    return;
+                }
+                if (view is Toolbar toolbar && toolbar.Menu.FindItem(id) != null)
+                {
+                    toolbar.ClickMenuItem(id);
+                    return;
+                }
+            }
+            throw new ArgumentException($"No menu on the screen has an item {idName}.");
+        }
+
+        static WebView WebView() => Layers().SelectMany(l => Visible(l.Root)).OfType<WebView>().LastOrDefault()
+            ?? throw new InvalidOperationException("No web view is on the screen.");
+
+        /// <summary>The screen as text: each layer, front last, with its visible views; then what else the device shows.</summary>
+        public string Screen()
+        {
+            var text = new StringBuilder();
+            var layers = Layers();
+            if (layers.Count == 0)
+                text.AppendLine("home screen (no activity of the app in front)");
+            var fragments = Fragments().Where(f => f.View != null).GroupBy(f => f.View).ToDictionary(g => g.Key, g => g.First());
+            foreach (var layer in layers)
+            {
+                text.AppendLine(layer.Name);
+                if (layer.Root != null)
+                    Describe(layer.Root, 1, text, fragments);
+                if (layer.Dialog is Android.App.AlertDialog alert)
+                {
+                    if (!string.IsNullOrEmpty(alert.Message))
+                        text.AppendLine($"  message \"{alert.Message}\"");
+                    foreach (var (type, index) in new[] { (DialogButtonType.Positive, 1), (DialogButtonType.Negative, 2), (DialogButtonType.Neutral, 3) })
+                        if (alert.GetButtonText(type) is string label)
+                            text.AppendLine($"  button{index} Button \"{label}\"");
+                }
+            }
+            foreach (var toast in Device.Toasts.Skip(_toastsSeen))
+                text.AppendLine($"toast \"{toast.Text}\"");
+            _toastsSeen = Device.Toasts.Count;
+            foreach (var url in Device.BrowserUrls.Skip(_browserSeen))
+                text.AppendLine($"browser {url}");
+            _browserSeen = Device.BrowserUrls.Count;
+            var notifications = Device.Notifications;
+            for (var i = 0; i < notifications.Count; i++)
+                text.AppendLine($"notification {i} \"{notifications[i]}\"");
+            if (BiometricPrompt.Current != null)
+                text.AppendLine("biometric prompt showing");
+            return text.ToString();
+        }
+
+        // A view's line: id name, class, text (or hint), checked and enabled state; views without id, text or children of note are left out.
+        static void Describe(View view, int depth, StringBuilder text, Dictionary<View, Fragment> fragments)
+        {
+            if (view.Visibility != ViewStates.Visible)
+                return;
+            if (fragments.TryGetValue(view, out var fragment))
+                text.Append(' ', depth++ * 2).AppendLine($"fragment {fragment.GetType().Name}");
+            var line = new StringBuilder();
+            if (view is TextView textView)
+            {
+                line.Append($" \"{textView.Text?.Replace("\n", "\\n")}\"");
+                if (string.IsNullOrEmpty(textView.Text) && !string.IsNullOrEmpty(textView.Hint))
+                    line.Append($" hint \"{textView.Hint}\"");
+            }
+            if (view is ICheckable checkable)
+                line.Append(checkable.Checked ? " checked" : " unchecked");
+            if (view.Selected)
+                line.Append(" selected");
+            if (!view.Enabled)
+                line.Append(" disabled");
+            if (view is WebView web)
+            {
+                line.Append($" {web.Url} \"{web.Title}\"");
+                foreach (Match link in Regex.Matches(web.Html, @"<a\b[^>]*>(.*?)</a>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
+                    line.Append($"\n{new string(' ', depth * 2 + 2)}link \"{Regex.Replace(Regex.Replace(link.Groups[1].Value, "<[^>]*>", ""), @"\s+", " ").Trim()}\"");
+            }
+            var shown = view.Id != View.NoId || line.Length > 0;
+            if (shown)
+                text.Append(' ', depth * 2).Append(IdName(view.Id)).Append(' ').Append(view.GetType().Name).Append(line).AppendLine();
+            if (view is not ViewGroup group)
+                return;
+            var rows = view is AndroidX.RecyclerView.Widget.RecyclerView;
+            for (var i = 0; i < group.ChildCount; i++)
+            {
+                if (rows)
+                    text.Append(' ', (depth + 1) * 2).AppendLine($"row {i}");
+                Describe(group.GetChildAt(i), depth + (shown ? 1 : 0) + (rows ? 1 : 0), text, fragments);
+            }
+        }
+    }
+
+    /// <summary>Counts the app's HTTP requests under way (every HttpClient reports them through its diagnostic listener).</summary>
+    static class HttpWatch
+    {
+        static int _inFlight;
+        static readonly IDisposable Subscription = DiagnosticListener.AllListeners.Subscribe(new Listeners());
+
+        public static int InFlight
+        {
+            get
+            {
+                _ = Subscription;
+                return Volatile.Read(ref _inFlight);
+            }
+        }
+
+        sealed class Listeners : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
+        {
+            public void OnNext(DiagnosticListener listener)
+            {
+                if (listener.Name == "HttpHandlerDiagnosticListener")
+                    listener.Subscribe(this, (name, request, context) => true);
+            }
+
+            public void OnNext(KeyValuePair<string, object> e)
+            {
+                if (e.Key == "System.Net.Http.HttpRequestOut.Start")
+                    Interlocked.Increment(ref _inFlight);
+                else if (e.Key == "System.Net.Http.HttpRequestOut.Stop")
+                    Interlocked.Decrement(ref _inFlight);
+            }
+
+            public void OnCompleted()
+            {
+            }
+
+            public void OnError(Exception error)
+            {
+            }
+        }
+    }
+}
