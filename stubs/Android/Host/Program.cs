@@ -17,7 +17,10 @@ while (!host.Stopped && !commands.IsCompleted)
     try
     {
         if (commands.TryTake(out var command))
-            Console.Write($"> {command}\n{host.Send(command)}");
+        {
+            Console.WriteLine($"> {command}");
+            Console.Write(host.Send(command));
+        }
         else
             host.RunUntil(() => commands.Count > 0 || commands.IsAddingCompleted);
     }
