@@ -1,5 +1,6 @@
 // Stand-in for the Android device that hosts the app: starts it as Android would, from its manifest,
 // prints the screen in front as text and takes the user's touches as commands (see README.md).
+using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Reflection;
 using System.Text;
@@ -339,10 +340,13 @@ namespace Android.Host
         }
     }
 
-    /// <summary>Counts the app's HTTP requests under way (every HttpClient reports them through its diagnostic listener).</summary>
+    /// <summary>
+    /// Counts the app's HTTP requests under way (every HttpClient reports them through its diagnostic
+    /// listener), less those open for over 5 s: streams and long polls that settle only when closed.
+    /// </summary>
     static class HttpWatch
     {
-        static int _inFlight;
+        static readonly ConcurrentDictionary<object, Stopwatch> Requests = new ConcurrentDictionary<object, Stopwatch>();
         static readonly IDisposable Subscription = DiagnosticListener.AllListeners.Subscribe(new Listeners());
 
         public static int InFlight
@@ -350,7 +354,7 @@ namespace Android.Host
             get
             {
                 _ = Subscription;
-                return Volatile.Read(ref _inFlight);
+                return Requests.Values.Count(r => r.Elapsed < TimeSpan.FromSeconds(5));
             }
         }
 
@@ -364,10 +368,13 @@ namespace Android.Host
 
             public void OnNext(KeyValuePair<string, object> e)
             {
+                var request = e.Value?.GetType().GetProperty("Request")?.GetValue(e.Value);
+                if (request == null)
+                    return;
                 if (e.Key == "System.Net.Http.HttpRequestOut.Start")
-                    Interlocked.Increment(ref _inFlight);
+                    Requests[request] = Stopwatch.StartNew();
                 else if (e.Key == "System.Net.Http.HttpRequestOut.Stop")
-                    Interlocked.Decrement(ref _inFlight);
+                    Requests.TryRemove(request, out _);
             }
 
             public void OnCompleted()

@@ -4,7 +4,15 @@ using System.Collections.Concurrent;
 using Android.Host;
 
 var host = new AndroidHost();
-Console.Write(host.Start());
+try
+{
+    Console.Write(host.Start());
+}
+catch (Exception e)
+{
+    Console.WriteLine($"! the app did not start: {e.Message}");
+    return 1;
+}
 var commands = new BlockingCollection<string>();
 new Thread(() =>
 {
@@ -29,3 +37,4 @@ while (!host.Stopped && !commands.IsCompleted)
         Console.WriteLine($"! {e.GetType().Name}: {e.Message}");
     }
 }
+return 0;
