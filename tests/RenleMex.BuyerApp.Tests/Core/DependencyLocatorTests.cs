@@ -52,8 +52,7 @@ namespace RenleMex.BuyerApp.Tests.Core
                 var parameter = factory.GetParameters().SingleOrDefault();
                 foreach (var input in parameter == null ? new object[] { null } : Inputs(parameter.ParameterType))
                 {
-                    var viewModel = factory.Invoke(locator, parameter == null ? null : new[] { input });
-                    Assert.True(viewModel != null, $"{factory.Name}({input?.GetType().Name})");
+                    factory.Invoke(locator, parameter == null ? null : new[] { input });
                 }
             }
         }

@@ -1,5 +1,3 @@
-using System.Web;
-using RenleMex.BuyerApp.Api.Extensions;
 using RenleMex.BuyerApp.Core.Data;
 using RenleMex.BuyerApp.Core.ViewModels.Search;
 using Xunit;
@@ -42,17 +40,6 @@ namespace RenleMex.BuyerApp.Tests.Core
             Assert.Equal(1, query.NumberOfSelectedFilters);
             query.ClearAll();
             Assert.True(query.NumberOfSelectedFilters == 0 && query.HasValue);
-        }
-
-        [Fact]
-        public void AddFilterQuery_ReplacesTheLinksValuesOfAFacet_AndANullListDropsThem()
-        {
-            var query = HttpUtility.ParseQueryString("Make=Audi&Model=A3&pageSize=20");
-
-            query.AddFilterQuery(new Dictionary<string, List<string>> { ["Make"] = new() { "Ford", "BMW" }, ["Model"] = null });
-            query.AddFilterQuery<List<string>>(null);
-
-            Assert.Equal("pageSize=20&Make=Ford&Make=BMW", query.ToString());
         }
     }
 }

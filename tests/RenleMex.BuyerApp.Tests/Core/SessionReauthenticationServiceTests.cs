@@ -36,9 +36,7 @@ namespace RenleMex.BuyerApp.Tests.Core
             _fixture.Answers["GetPasswordAsync"] = storedPassword;
             try
             {
-                int mark;
-                lock (_fixture.Calls)
-                    mark = _fixture.Calls.Count;
+                var mark = _fixture.Mark();
                 if (signedIn)
                     _fixture.Resolve<IOAuthTokenRepository>().Token = new OAuthToken { Type = "Bearer", Value = "expired" };
 
@@ -46,10 +44,8 @@ namespace RenleMex.BuyerApp.Tests.Core
 
                 // The held request is cancelled just before the sign-out.
                 await Screen.Until(() => !users.IsUserLoggedIn && signedOut == (signedIn ? 1 : 0), "the sign-out");
-                List<string> told;
-                lock (_fixture.Calls)
-                    told = _fixture.Calls.Skip(mark).Where(c => c.Member == "ShowMessage").Select(c => (string)c.Args[1]).ToList();
-                Assert.Equal(enrolled ? new[] { AppResources.BiometricAuthenticationInvalidCredentials } : new string[0], told);
+                Assert.Equal(enrolled ? new[] { AppResources.BiometricAuthenticationInvalidCredentials } : new string[0],
+                    _fixture.CallsTo("ShowMessage", mark).Select(a => (string)a[1]));
             }
             finally
             {

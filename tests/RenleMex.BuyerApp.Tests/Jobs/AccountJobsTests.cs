@@ -1,4 +1,3 @@
-using System.Reflection;
 using RenleMex.ApiClient.OAuth;
 using RenleMex.BuyerApp.Core.Resx;
 using RenleMex.BuyerApp.Core.Services;
@@ -33,49 +32,43 @@ namespace RenleMex.BuyerApp.Tests.Jobs
                 return read(_fixture.Backend.State);
         }
 
-        /// <summary>A screen: its callbacks go to fixture.Calls, its answers come from fixture.Answers.</summary>
-        private T Screen<T>()
-        {
-            var screen = DispatchProxy.Create<T, AppFixture.HostDouble>();
-            ((AppFixture.HostDouble)(object)screen).Fixture = _fixture;
-            return screen;
-        }
-
-        private int Mark()
-        {
-            lock (_fixture.Calls)
-                return _fixture.Calls.Count;
-        }
-
-        private List<object[]> Since(int mark, string member)
-        {
-            lock (_fixture.Calls)
-                return _fixture.Calls.Skip(mark).Where(c => c.Member == member).Select(c => c.Args).ToList();
-        }
-
-        private LoginViewModel LoginScreen(string email, string password)
+        private LoginViewModel LoginScreen(string email, string password, out Screen screen)
         {
             var login = _fixture.Locator.CreateLoginViewModel();
-            login.NavigationService = Screen<LoginViewModel.INavigationService>();
+            login.NavigationService = Screen.Of<LoginViewModel.INavigationService>(out screen);
             login.EmailAddress = email;
             login.Password = password;
             return login;
         }
 
-        private void Start()
+        /// <summary>The app's start: the splash screen goes on to home or to the login screen.</summary>
+        private Screen Start()
         {
             var splash = _fixture.Locator.CreateSplashViewModel();
-            splash.NavigationService = Screen<SplashViewModel.INavigationService>();
+            splash.NavigationService = Screen.Of<SplashViewModel.INavigationService>(out var screen);
             splash.ViewDidAppear();
+            return screen;
         }
 
         [Fact]
-        public async Task SignIn_TradeBuyerGoesHomeAndStaysSignedIn_NonTradeAndWrongPasswordDoNot()
+        public async Task SignIn_TradeBuyerGoesHome_AndStaysSignedIn()
         {
-            var mark = Mark();
-            var login = LoginScreen(AppFixture.Trader, "");
-            Assert.False(login.LoginEnabled);
+            var login = LoginScreen(AppFixture.Trader, AppFixture.TraderPassword, out var screen);
+            await login.LoginAsync();
 
+            Assert.Null(login.ErrorMessage);
+            Assert.Equal("NavigateHome", Assert.Single(screen.Calls).Member);
+            var trader = Trader;
+            Assert.Equal((trader.Name, trader.Company, trader.CasNumber), (Users.User.UserName, Users.User.CompanyName, Users.User.CasNumber));
+            Assert.Contains(Read(s => s.Registrations.ToList()), r => r.User == trader && r.Token == DeviceToken);
+            Assert.True(Start().Went("NavigateHome"));
+        }
+
+        [Fact]
+        public async Task SignIn_WithAWrongPassword_IsToldTheCredentialsAreInvalid()
+        {
+            var login = LoginScreen(AppFixture.Trader, "", out var screen);
+            Assert.False(login.LoginEnabled);
             login.Password = "Not-The-Password";
             // Were the refusal told as an outage, its retry dialog would be cancelled, not looped.
             _fixture.Answers["ShowMessage"] = false;
@@ -87,43 +80,35 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             {
                 _fixture.Answers["ShowMessage"] = true;
             }
+
             Assert.Equal(AppResources.InvalidCredentialsErrorMessage, login.ErrorMessage);
+            Assert.Empty(screen.Calls);
+        }
 
-            login.EmailAddress = AppFixture.PublicUser;
-            login.Password = AppFixture.PublicUserPassword;
+        [Fact]
+        public async Task SignIn_OfANonTradeAccount_GoesToTheNoTradeScreen()
+        {
+            var login = LoginScreen(AppFixture.PublicUser, AppFixture.PublicUserPassword, out var screen);
             await login.LoginAsync();
-            Assert.Single(Since(mark, "NavigateToNoTradeView"));
-            Assert.Empty(Since(mark, "NavigateHome"));
 
-            login.EmailAddress = AppFixture.Trader;
-            login.Password = AppFixture.TraderPassword;
-            await login.LoginAsync();
-            Assert.Null(login.ErrorMessage);
-            Assert.Single(Since(mark, "NavigateHome"));
-            var trader = Trader;
-            Assert.Equal((trader.Name, trader.Company, trader.CasNumber), (Users.User.UserName, Users.User.CompanyName, Users.User.CasNumber));
-            Assert.Contains(Read(s => s.Registrations.ToList()), r => r.User == trader && r.Token == DeviceToken);
-
-            Start();
-            Assert.Equal(2, Since(mark, "NavigateHome").Count);
+            Assert.Equal("NavigateToNoTradeView", Assert.Single(screen.Calls).Member);
         }
 
         [Fact]
         public async Task SignOut_AfterConfirming_EndsTheSessionAndUnregistersTheDevice()
         {
             await _fixture.SignInAsync();
-            var mark = Mark();
+            var mark = _fixture.Mark();
             var account = _fixture.Locator.CreateRalteMexViewModel();
-            account.NavigationService = Screen<RalteMexViewModel.INavigationService>();
+            account.NavigationService = Screen.Of<RalteMexViewModel.INavigationService>(out var screen);
 
             account.SignOutCommand.Execute(null);
 
-            Assert.Equal(AppResources.LogOutConfirmationTitle, Assert.Single(Since(mark, "ShowMessage"))[0]);
-            Assert.Single(Since(mark, "NavigateToSplashScreen"));
+            Assert.Equal(AppResources.LogOutConfirmationTitle, Assert.Single(_fixture.CallsTo("ShowMessage", mark))[0]);
+            Assert.True(screen.Went("NavigateToSplashScreen"));
             Assert.False(Users.IsUserLoggedIn);
-            await Jobs.Screen.Until(() => Read(s => s.Registrations.All(r => r.Token != DeviceToken)), "the device unregistered");
-            Start();
-            Assert.Single(Since(mark, "NavigateToLogIn"));
+            await Screen.Until(() => Read(s => s.Registrations.All(r => r.Token != DeviceToken)), "the device unregistered");
+            Assert.True(Start().Went("NavigateToLogIn"));
         }
 
         [Fact]
@@ -138,16 +123,16 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             _fixture.Answers["GetPasswordAsync"] = AppFixture.TraderPassword;
             try
             {
-                var mark = Mark();
+                var mark = _fixture.Mark();
                 tokens.Token = new OAuthToken { Type = "Bearer", Value = "expired" };
 
                 var deletion = Users.GetAccountDeletionStatus();
                 var terms = _fixture.Resolve<ITermsAndConditionsService>().FetchTermsAndConditionsStatusAsync();
                 await Task.WhenAll(deletion, terms).WaitAsync(TimeSpan.FromSeconds(10));
 
-                Assert.Equal(AppFixture.Trader, Assert.Single(Since(mark, "GetPasswordAsync"))[0]);
+                Assert.Equal(AppFixture.Trader, Assert.Single(_fixture.CallsTo("GetPasswordAsync", mark))[0]);
                 // The event is raised after the held requests are replayed, so it may come just after they finish.
-                await Jobs.Screen.Until(() => renewed == 1, "the renewal event");
+                await Screen.Until(() => renewed == 1, "the renewal event");
                 Assert.NotEqual("expired", tokens.Token.Value);
                 Assert.True(Users.IsUserLoggedIn);
                 Assert.Equal(Trader.Name, Users.User.UserName);
@@ -166,32 +151,31 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             await _fixture.SignInAsync();
             List<int> Preferences() => Read(s => s.Registrations.SingleOrDefault(r => r.Token == DeviceToken)?.Preferences);
             Assert.Equal(new[] { Users.UpNextNotificationsLotsAway }, Preferences());
-            var mark = Mark();
             try
             {
                 var picker = _fixture.Locator.CreateNotificationUpNextFrequencyViewModel();
-                picker.Listener = Screen<NotificationUpNextFrequencyViewModel.ISelectionChangedListener>();
+                picker.Listener = Screen.Of<NotificationUpNextFrequencyViewModel.ISelectionChangedListener>(out var pickerScreen);
                 var fifteen = picker.FrequencyOptions.Single(o => o.FrequencyOptionValue == 15);
                 picker.ItemTappedCommand.Execute(fifteen);
-                await Jobs.Screen.Until(() => Since(mark, "OnSelectionChangeSuccessful").Count == 1, "the picker's success");
+                await Screen.Until(() => pickerScreen.Went("OnSelectionChangeSuccessful"), "the picker's success");
                 Assert.True(fifteen.IsSelected);
                 Assert.Equal(new[] { 15 }, Preferences());
 
                 var settings = _fixture.Locator.CreateNotificationSettingsViewModel();
-                settings.NavigationService = Screen<NotificationSettingsViewModel.INavigationService>();
+                settings.NavigationService = Screen.Of<NotificationSettingsViewModel.INavigationService>(out var screen);
                 settings.ViewWillAppear();
                 Assert.Equal(AppResources.FifteenLotsAwayTitle, settings.NotificationOptionDisplayValue);
                 Assert.True(settings.HasEnabledInAppNotifications);
 
                 settings.HasEnabledNotificationsCommand.Execute(null);
-                await Jobs.Screen.Until(() => Since(mark, "OnSelectionChangeSuccessful").Count == 2, "notifications off");
+                await Screen.Until(() => screen.Count("OnSelectionChangeSuccessful") == 1, "notifications off");
                 Assert.False(settings.HasEnabledInAppNotifications);
                 Assert.Null(Preferences());
 
                 settings.HasEnabledNotificationsCommand.Execute(null);
-                await Jobs.Screen.Until(() => Since(mark, "OnSelectionChangeSuccessful").Count == 3, "notifications on");
+                await Screen.Until(() => screen.Count("OnSelectionChangeSuccessful") == 2, "notifications on");
                 Assert.Equal(new[] { 15 }, Preferences());
-                Assert.Empty(Since(mark, "OnSelectionChangeFailed"));
+                Assert.False(pickerScreen.Went("OnSelectionChangeFailed") || screen.Went("OnSelectionChangeFailed"));
             }
             finally
             {
@@ -209,25 +193,25 @@ namespace RenleMex.BuyerApp.Tests.Jobs
                 trader.DeletionRequested = false;
             try
             {
-                var mark = Mark();
+                var mark = _fixture.Mark();
                 var screen = _fixture.Locator.CreateDeleteAccountViewModel();
-                screen.MessageHandler = Screen<DeleteAccountViewModel.IMessageHandler>();
+                screen.MessageHandler = Screen.Of<DeleteAccountViewModel.IMessageHandler>(out var messages);
                 screen.ViewWillAppear();
-                await Jobs.Screen.Until(() => screen.ViewState.HasContent, "the deletion status");
+                await Screen.Until(() => screen.ViewState.HasContent, "the deletion status");
                 Assert.Equal(AppResources.DeleteAccountInfoBeforeRequest, screen.Info);
 
                 screen.RequestDeletionCommand.Execute(null);
-                await Jobs.Screen.Until(() => !screen.DeletionNotRequested && screen.ViewState.HasContent, "the deletion request");
-                Assert.Equal(AppResources.DeleteAccountConfirmationTitle, Assert.Single(Since(mark, "ShowMessage"))[0]);
+                await Screen.Until(() => !screen.DeletionNotRequested && screen.ViewState.HasContent, "the deletion request");
+                Assert.Equal(AppResources.DeleteAccountConfirmationTitle, Assert.Single(_fixture.CallsTo("ShowMessage", mark))[0]);
                 Assert.Equal(AppResources.DeleteAccountInfoAfterRequest, screen.Info);
                 Assert.False(screen.RequestDeletionCommand.CanExecute(null));
                 Assert.True(Read(_ => trader.DeletionRequested));
 
                 var again = _fixture.Locator.CreateDeleteAccountViewModel();
                 again.ViewWillAppear();
-                await Jobs.Screen.Until(() => again.ViewState.HasContent, "the deletion status again");
+                await Screen.Until(() => again.ViewState.HasContent, "the deletion status again");
                 Assert.Equal(AppResources.DeleteAccountButtonAfterRequest, again.RequestDeletionButtonText);
-                Assert.Empty(Since(mark, "ShowError"));
+                Assert.False(messages.Went("ShowError"));
             }
             finally
             {
@@ -249,16 +233,15 @@ namespace RenleMex.BuyerApp.Tests.Jobs
                 var service = _fixture.Resolve<ITermsAndConditionsService>();
                 var status = await service.FetchTermsAndConditionsStatusAsync();
                 Assert.True(status.NeedAccepting);
-                var mark = Mark();
                 var terms = _fixture.Locator.CreateTermsAndConditionsViewModel();
                 terms.Input = new TermsAndConditionsViewInput(status.Link);
-                terms.NavigationService = Screen<TermsAndConditionsViewModel.INavigationService>();
+                terms.NavigationService = Screen.Of<TermsAndConditionsViewModel.INavigationService>(out var screen);
 
                 terms.ViewTermsCommand.Execute(null);
                 terms.AcceptTermsCommand.Execute(null);
 
-                Assert.Equal(status.Link, Assert.Single(Since(mark, "NavigateToTermsAndConditionsWebPage"))[0]);
-                await Jobs.Screen.Until(() => Since(mark, "OnTermsAndConditionsSuccessfullyAccepted").Count == 1, "the acceptance");
+                Assert.Equal(status.Link, screen.Arg<string>("NavigateToTermsAndConditionsWebPage"));
+                await Screen.Until(() => screen.Went("OnTermsAndConditionsSuccessfullyAccepted"), "the acceptance");
                 Assert.False((await service.FetchTermsAndConditionsStatusAsync()).NeedAccepting);
                 Assert.True(terms.AcceptTermsCommand.CanExecute(null));
             }
@@ -274,31 +257,33 @@ namespace RenleMex.BuyerApp.Tests.Jobs
         {
             await _fixture.SignInAsync();
             var latest = Read(s => s.LatestVersions["android"]);
-            var mark = Mark();
+            var mark = _fixture.Mark();
             List<VersionAcknowledgementInput> Prompts(bool mandatory) =>
-                Since(mark, "ShowDialog").Select(a => (VersionAcknowledgementInput)a[0]).Where(i => i.IsMandatory == mandatory).ToList();
+                _fixture.CallsTo("ShowDialog", mark).Select(a => (VersionAcknowledgementInput)a[0]).Where(i => i.IsMandatory == mandatory).ToList();
             try
             {
                 _fixture.Answers["get_VersionCode"] = latest.Code - 1;
                 var home = _fixture.Locator.CreateHomeViewModel(new HomeViewModel.Input());
-                home.NavigationService = Screen<HomeViewModel.INavigationService>();
+                home.NavigationService = Screen.Of<HomeViewModel.INavigationService>(out _);
                 home.ViewDidAppear();
-                await Jobs.Screen.Until(() => Prompts(false).Count == 1, "the optional prompt");
+                await Screen.Until(() => Prompts(false).Count == 1, "the optional prompt");
                 Assert.Equal(latest.Name, Prompts(false)[0].VersionName);
+                var reads = _fixture.CallsTo("get_VersionCode").Count;
                 home.CheckApplicationVersion();
-                await Task.Delay(300);
-                Assert.Single(Prompts(false));
+                // Having read the version on both branches, the check has passed the optional prompt by.
+                await Screen.Until(() => _fixture.CallsTo("get_VersionCode").Count >= reads + 2, "the second check");
 
                 _fixture.Answers["get_VersionCode"] = Read(s => s.MinimumVersions["android"]) - 1;
                 home.CheckApplicationVersion();
-                await Jobs.Screen.Until(() => Prompts(true).Count > 0, "the mandatory prompt");
+                await Screen.Until(() => Prompts(true).Count > 0, "the mandatory prompt");
+                Assert.Single(Prompts(false));
                 var prompt = _fixture.Locator.CreateVersionAcknowledgementViewModel();
                 prompt.Input = Prompts(true)[0];
-                prompt.NavigationService = Screen<IVersionAcknowledgementNavigationService>();
+                prompt.NavigationService = Screen.Of<IVersionAcknowledgementNavigationService>(out var promptScreen);
                 Assert.Equal(AppResources.VersionAcknowledgementMandatoryTitle, prompt.Title);
                 Assert.Equal(string.Format(AppResources.VersionAcknowledgementMandatorySubtitle, latest.Name), prompt.Subtitle);
                 prompt.UpdateCommand.Execute(null);
-                Assert.Single(Since(mark, "NavigateToStore"));
+                Assert.True(promptScreen.Went("NavigateToStore"));
             }
             finally
             {
@@ -315,37 +300,36 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             _fixture.Answers["SetPasswordAsync"] = true;
             try
             {
-                var mark = Mark();
-                await LoginScreen(AppFixture.Trader, AppFixture.TraderPassword).LoginAsync();
-                var offer = Assert.Single(Since(mark, "NavigateToBiometricEnrollment"));
-                Assert.Empty(Since(mark, "NavigateHome"));
+                var mark = _fixture.Mark();
+                await LoginScreen(AppFixture.Trader, AppFixture.TraderPassword, out var login).LoginAsync();
+                var offer = login.Args("NavigateToBiometricEnrollment");
+                Assert.False(login.Went("NavigateHome"));
                 var enrolment = _fixture.Locator.CreateBiometricEnrollmentViewModel();
                 enrolment.Input = new BiometricEnrollmentViewModel.BiometricEnrollmentInput((string)offer[0], (string)offer[1], (Dictionary<string, string>)offer[2]);
-                enrolment.NavigationService = Screen<BiometricEnrollmentViewModel.INavigationService>();
+                enrolment.NavigationService = Screen.Of<BiometricEnrollmentViewModel.INavigationService>(out var enrolmentScreen);
                 await enrolment.ConfirmSelected();
-                Assert.Equal(new object[] { AppFixture.Trader, AppFixture.TraderPassword }, Assert.Single(Since(mark, "SetPasswordAsync")));
+                Assert.Equal(new object[] { AppFixture.Trader, AppFixture.TraderPassword }, Assert.Single(_fixture.CallsTo("SetPasswordAsync", mark)));
                 Assert.Equal(AppFixture.Trader, Users.User.LoginEmail);
-                Assert.Single(Since(mark, "NavigateHome"));
+                Assert.True(enrolmentScreen.Went("NavigateHome"));
 
                 var home = _fixture.Locator.CreateHomeViewModel(new HomeViewModel.Input());
-                home.NavigationService = Screen<HomeViewModel.INavigationService>();
+                home.NavigationService = Screen.Of<HomeViewModel.INavigationService>(out var homeScreen);
                 home.ViewDidAppear();
-                Assert.Single(Since(mark, "NavigateToOnboardingScreen"));
+                Assert.True(homeScreen.Went("NavigateToOnboardingScreen"));
                 var tour = _fixture.Locator.CreateOnboardingViewModel();
-                tour.NavigationService = Screen<OnboardingViewModel.INavigationService>();
+                tour.NavigationService = Screen.Of<OnboardingViewModel.INavigationService>(out var tourScreen);
                 tour.ViewWillAppear();
                 Assert.True(tour.SkipCommand.CanExecute(null) && !tour.ConfirmationCommand.CanExecute(null));
                 tour.CurrentlyVisiblePage = tour.Pages.Count - 1;
                 Assert.True(!tour.SkipCommand.CanExecute(null) && tour.ConfirmationCommand.CanExecute(null));
                 tour.ConfirmationCommand.Execute(null);
-                Assert.Single(Since(mark, "Dismiss"));
+                Assert.True(tourScreen.Went("Dismiss"));
                 home.ViewDidAppear();
-                Assert.Single(Since(mark, "NavigateToOnboardingScreen"));
+                Assert.Equal(1, homeScreen.Count("NavigateToOnboardingScreen"));
 
                 enrolment.SkipCommand.Execute(null);
-                await LoginScreen(AppFixture.Trader, AppFixture.TraderPassword).LoginAsync();
-                Assert.Single(Since(mark, "NavigateToBiometricEnrollment"));
-                Assert.Equal(3, Since(mark, "NavigateHome").Count);
+                await LoginScreen(AppFixture.Trader, AppFixture.TraderPassword, out var again).LoginAsync();
+                Assert.Equal("NavigateHome", Assert.Single(again.Calls).Member);
             }
             finally
             {

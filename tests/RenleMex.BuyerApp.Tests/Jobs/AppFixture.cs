@@ -44,8 +44,18 @@ namespace RenleMex.BuyerApp.Tests.Jobs
         /// <summary>What a platform double answers, by member name (e.g. "ShowMessage", "get_VersionCode").</summary>
         public Dictionary<string, object> Answers { get; } = new();
 
-        public IEnumerable<object[]> CallsTo(string member) =>
-            Calls.ToList().Where(c => c.Member == member).Select(c => c.Args);
+        /// <summary>Where the calls made from now on start.</summary>
+        public int Mark()
+        {
+            lock (Calls)
+                return Calls.Count;
+        }
+
+        public List<object[]> CallsTo(string member, int since = 0)
+        {
+            lock (Calls)
+                return Calls.Skip(since).Where(c => c.Member == member).Select(c => c.Args).ToList();
+        }
 
         public async Task InitializeAsync()
         {
@@ -144,10 +154,15 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             {
                 lock (Fixture.Calls)
                     Fixture.Calls.Add((method.Name, args));
-                var type = method.ReturnType;
+                Fixture.Answers.TryGetValue(method.Name, out var answer);
+                return Answer(method.ReturnType, answer);
+            }
+
+            /// <summary>The answer as the method returns it: a value, or a task of it; the type's default where there is none.</summary>
+            public static object Answer(Type type, object answer)
+            {
                 var isTask = typeof(Task).IsAssignableFrom(type);
                 var resultType = isTask ? (type.IsGenericType ? type.GetGenericArguments()[0] : null) : type;
-                Fixture.Answers.TryGetValue(method.Name, out var answer);
                 if (answer == null && resultType != null && resultType.IsValueType && resultType != typeof(void))
                     answer = Activator.CreateInstance(resultType);
                 if (!isTask)
@@ -159,7 +174,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
         }
     }
 
-    /// <summary>A screen's navigation callbacks, recorded (any INavigationService of a view model).</summary>
+    /// <summary>A screen's navigation callbacks, recorded (any INavigationService of a view model, or several joined in one interface).</summary>
     public class Screen : DispatchProxy
     {
         public readonly List<(string Member, object[] Args)> Calls = new();
@@ -171,15 +186,19 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             return proxy;
         }
 
-        public T Arg<T>(string member) => (T)Calls.ToList().Last(c => c.Member == member).Args[0];
+        public object[] Args(string member) => Calls.ToList().Last(c => c.Member == member).Args;
 
-        public bool Went(string member) => Calls.ToList().Any(c => c.Member == member);
+        public T Arg<T>(string member) => (T)Args(member)[0];
+
+        public int Count(string member) => Calls.ToList().Count(c => c.Member == member);
+
+        public bool Went(string member) => Count(member) > 0;
 
         protected override object Invoke(MethodInfo method, object[] args)
         {
             lock (Calls)
                 Calls.Add((method.Name, args));
-            return null;
+            return AppFixture.HostDouble.Answer(method.ReturnType, null);
         }
 
         /// <summary>Waits for what the screen shows to come true (socket frames and replies arrive on other threads).</summary>

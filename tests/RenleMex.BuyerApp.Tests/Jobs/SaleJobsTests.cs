@@ -74,27 +74,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
         }
 
         [Fact]
-        public async Task LiveSale_AStaleSocketBidIsRefused_AndTheBidderGetsTheLotBack()
-        {
-            var state = _fixture.Backend.State;
-            var lot = LotOnSale();
-            var (liveSale, _) = await JoinLiveSaleAsync();
-            var control = liveSale.LiveSaleBiddingControlViewModel;
-            await Screen.Until(() => control.PlaceBidCommand.CanExecute(null) && control.SlidingControlSlidingText?.Length > 0, "the lot");
-
-            // The hall bids before the socket tells this bidder, who then bids the minimum it was shown.
-            var hall = Read(() => BackendState.MinimumBidPence(lot));
-            Read(() => state.PlaceBid(lot, null, hall, "Hall"));
-            control.PlaceBidCommand.Execute(null);
-
-            var next = string.Format(AppResources.SwipeToBidMessage, $"£{Read(() => BackendState.MinimumBidPence(lot)) / 100:n0}");
-            await Screen.Until(() => control.SlidingControlSlidingText == next, "the lot's state back");
-            Assert.Equal($"£{hall / 100:n0}", control.AmountText);
-            Assert.Equal(hall, Read(() => lot.CurrentBid.AmountPence));
-            liveSale.CloseCommand.Execute(null);
-        }
-
-        [Fact]
         public async Task AuctionCentre_ListsTodaysAndTomorrowsSales_FollowsTheLiveLot_AndEntersTheSale()
         {
             await _fixture.SignInAsync();

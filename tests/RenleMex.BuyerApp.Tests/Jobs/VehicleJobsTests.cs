@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using System.Reflection;
 using RenleMex.BuyerApp.Api.Data.BuyerApi;
 using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.Resx;
@@ -29,11 +28,14 @@ namespace RenleMex.BuyerApp.Tests.Jobs
     public class VehicleJobsTests
     {
         private readonly AppFixture _fixture;
-        private readonly IScreens _screens = DispatchProxy.Create<IScreens, Screens>();
+        private readonly IScreens _screens;
+        private readonly Screen _log;
 
-        public VehicleJobsTests(AppFixture fixture) => _fixture = fixture;
-
-        private Screens Log => (Screens)(object)_screens;
+        public VehicleJobsTests(AppFixture fixture)
+        {
+            _fixture = fixture;
+            _screens = Screen.Of<IScreens>(out _log);
+        }
 
         [Fact]
         public async Task VehicleDetails_ShowTheLotWithImagesPricesHpiSpecBatteryAndReports()
@@ -49,53 +51,61 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             Assert.Equal(string.Format(AppResources.CapCleanLabel, $"£{lot.CapClean}"), details.CapCleanCellTitle);
             details.GuidePricingCommand.Execute(null);
             var prices = _fixture.Locator.CreateVehicleDetailsAllPricesViewModel();
-            prices.Input = Log.Last<VehiclePricesViewInput>("NavigateToVehiclePrices");
+            prices.Input = _log.Arg<VehiclePricesViewInput>("NavigateToVehiclePrices");
             Assert.Contains(prices.PricesList.Single(), row => row.PriceValue == $"£{lot.CapClean}");
 
             Assert.Equal(lot.HpiRating.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture), details.HpiRating);
             details.HpiSpecCheckCommand.Execute(null);
             var hpi = _fixture.Locator.CreateVehicleDetailsHpiSpecViewModel();
-            hpi.Input = Log.Last<HpiInput>("NavigateToSpecCheck");
+            hpi.Input = _log.Arg<HpiInput>("NavigateToSpecCheck");
             Assert.Equal(MoneyAmountFormatter.FormatMoneyAmount(lot.CapClean + lot.HpiOptionsPrice), hpi.HpiDetailsVehicleTotalPrice);
 
             Assert.True(details.ShouldDisplayEVBatteryGrade);
             details.ViewEVDetailsCommand.Execute(null);
-            var battery = _fixture.Locator.CreateEVBatteryGradeDetailsViewModel(Log.Last<EVBatteryGradeDetailsViewModel.Input>("NavigateToEVDetails"));
+            var battery = _fixture.Locator.CreateEVBatteryGradeDetailsViewModel(_log.Arg<EVBatteryGradeDetailsViewModel.Input>("NavigateToEVDetails"));
             Assert.Single(battery.Grades, g => g.Score != null);
 
             details.ConditionReportCommand.Execute(null);
-            Assert.EndsWith($"/reports/{lot.InventoryId}/condition", Log.Last<VehicleDetailsReportViewInput>("NavigateToReport").ReportUri.AbsoluteUri);
+            Assert.EndsWith($"/reports/{lot.InventoryId}/condition", _log.Arg<VehicleDetailsReportViewInput>("NavigateToReport").ReportUri.AbsoluteUri);
         }
 
         [Fact]
-        public async Task BidNowAndBuyNow_AskForTheTerms_RefuseALowBid_AndBuyTheVehicle()
+        public async Task BidNowAndBuyNow_AskForTheTerms_AndBuyTheVehicle()
         {
             await _fixture.SignInAsync();
+            Server(s => Trader(s).TermsAccepted = false);
             var lot = Lot("NTH-T1", l => l.BuyNowPence != null);
             var details = await OpenAsync(lot.Vrm);
             Assert.True(details.HasBidNow && details.HasBuyNow);
             Assert.Equal(AppResources.UserBidStatusNoBids, details.CurrentBidStatus);
-            var amount = details.BuyingOptionsBidInputViewModel.Amount;
-            Assert.Equal(lot.StartPence / 100m, amount);
+            Assert.Equal(lot.StartPence / 100m, details.BuyingOptionsBidInputViewModel.Amount);
 
-            var asked = Log.Count("NavigateToTermsAndConditions");
             BidNow(details).OkCommand.Execute(null);
-            await AcceptTermsIfAskedAsync(asked, details.BiddingInfoViewModel.OnTermsAndConditionsAccepted,
+            await AcceptTermsAsync(details.BiddingInfoViewModel.OnTermsAndConditionsAccepted,
                 () => details.CurrentBidStatus == AppResources.UserBidStatusWithYou);
             Assert.Equal(lot.StartPence, Server(s => lot.CurrentBid.AmountPence));
 
-            // The same amount again is under the next step: the stand-in refuses it.
-            details.BuyingOptionsBidInputViewModel.Amount = amount;
-            var lowBid = BidNow(details);
-            lowBid.OkCommand.Execute(null);
-            await Until(() => lowBid.ShouldDisplayError);
-            Assert.Single(Server(s => lot.Bids.ToList()));
-
             details.BuyNowCommand.Execute(null);
-            Log.Last<BuyNowConfirmationViewModel>("NavigateToBuyNowConfirmationView").OkCommand.Execute(null);
-            await Until(() => details.HasPurchasedWithBuyNow);
+            _log.Arg<BuyNowConfirmationViewModel>("NavigateToBuyNowConfirmationView").OkCommand.Execute(null);
+            await Screen.Until(() => details.HasPurchasedWithBuyNow, "the purchase");
             Assert.False(details.HasBuyNow || details.HasBidNow);
             Assert.Equal(AppFixture.Trader, Server(s => lot.Buyer?.Email));
+        }
+
+        /// <summary>A bid the server refuses (another came in since the page was loaded) shows its error on the confirmation.</summary>
+        [Fact]
+        public async Task BidNow_RefusedByTheServer_ShowsTheError()
+        {
+            await _fixture.SignInAsync();
+            Server(s => Trader(s).TermsAccepted = true);
+            var lot = Lot("NTH-T1", l => l.LotNumber == "7");
+            var details = await OpenAsync(lot.Vrm);
+            Server(s => s.PlaceBid(lot, null, lot.StartPence, "Online"));
+
+            var bidNow = BidNow(details);
+            bidNow.OkCommand.Execute(null);
+
+            await Screen.Until(() => bidNow.ShouldDisplayError, "the refusal");
         }
 
         /// <summary>Rules of the bid-now input: too low, too high and off-step amounts warn and go nowhere.</summary>
@@ -120,7 +130,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
                 Assert.Equal(warning, details.BuyingOptionsBidWarningText);
                 Assert.False(details.BidNowCommand.CanExecute(null));
             }
-            Assert.Equal(0, Log.Count("NavigateToBidNowConfirmationView"));
+            Assert.Equal(0, _log.Count("NavigateToBidNowConfirmationView"));
             Assert.Empty(Server(s => lot.Bids.ToList()));
         }
 
@@ -147,7 +157,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
                 Assert.Equal(ViewState.State.Content, details.BiddingInfoViewModel.ViewState.CurrentState);
                 bidNow.OkCommand.Execute(null);
 
-                await Until(() => details.BiddingInfoViewModel.ViewState.CurrentState == ViewState.State.NoContent);
+                await Screen.Until(() => details.BiddingInfoViewModel.ViewState.CurrentState == ViewState.State.NoContent, "the bidding view closed");
                 lock (fetched)
                     Assert.Single(fetched, url => url.EndsWith($"/inventory/{lot.InventoryId}/biddinginfo"));
                 Assert.Empty(Server(s => lot.Bids.ToList()));
@@ -159,9 +169,10 @@ namespace RenleMex.BuyerApp.Tests.Jobs
         }
 
         [Fact]
-        public async Task ProxyBid_IsPlacedEditedAndDeleted_AfterATooLowBidIsRefused()
+        public async Task ProxyBid_IsPlacedEditedAndDeleted()
         {
             await _fixture.SignInAsync();
+            Server(s => Trader(s).TermsAccepted = true);
             var lot = Lot("NTH-P2", l => true);
             var suspended = Lot("NTH-P2", l => l.Changes.Count > 0);
             var details = await OpenAsync(lot.Vrm);
@@ -172,44 +183,56 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             var input = details.ProxyBiddingBidInputViewModel;
             var (start, step) = (lot.StartPence / 100m, input.Increment);
 
-            // Under the starting price: the stand-in refuses it and the page names the minimum.
-            input.Amount = start - step;
-            var asked = Log.Count("NavigateToTermsAndConditions");
-            Confirm(details.ProxyBidCommand);
-            var tooLow = string.Format(AppResources.ProxyBidTooLowErrorMessage, MoneyAmountFormatter.FormatMoneyAmount(start));
-            await AcceptTermsIfAskedAsync(asked, details.BiddingInfoViewModel.OnTermsAndConditionsAccepted, () => details.ProxyBiddingBidWarningText == tooLow);
-
             input.Amount = start;
-            var snackbars = Log.Count("ShowProxyBidModifiedSnackbar");
+            var snackbars = _log.Count("ShowProxyBidModifiedSnackbar");
             Confirm(details.ProxyBidCommand);
-            await Until(() => Log.Count("ShowProxyBidModifiedSnackbar") > snackbars && Server(s => Trader(s).Tracked.ContainsKey(lot.Vrm)));
-            Assert.Equal(AppResources.ProxyBidUpdatedSnackbarMessage, Log.Last<string>("ShowProxyBidModifiedSnackbar"));
+            await Screen.Until(() => _log.Count("ShowProxyBidModifiedSnackbar") > snackbars && Server(s => Trader(s).Tracked.ContainsKey(lot.Vrm)), "the proxy bid placed");
+            Assert.Equal(AppResources.ProxyBidUpdatedSnackbarMessage, _log.Arg<string>("ShowProxyBidModifiedSnackbar"));
             Assert.True(details.HasPlacedProxyBid);
             Assert.Equal(string.Format(AppResources.ProxyBidStatusCurrentBid, MoneyAmountFormatter.FormatMoneyAmount(start)), details.ProxyBidStatus);
             Assert.Equal(AppResources.UpdateProxyBidButton, details.ProxyBidButtonTitle);
 
             input.Amount = start + step;
-            snackbars = Log.Count("ShowProxyBidModifiedSnackbar");
+            snackbars = _log.Count("ShowProxyBidModifiedSnackbar");
             Confirm(details.ProxyBidCommand);
-            await Until(() => Log.Count("ShowProxyBidModifiedSnackbar") > snackbars);
+            await Screen.Until(() => _log.Count("ShowProxyBidModifiedSnackbar") > snackbars, "the proxy bid changed");
             Assert.Equal(lot.StartPence + step * 100, ServerProxyBid(lot).AmountPence);
 
-            snackbars = Log.Count("ShowProxyBidModifiedSnackbar");
+            snackbars = _log.Count("ShowProxyBidModifiedSnackbar");
             Confirm(details.DeleteProxyBidCommand);
-            await Until(() => Log.Count("ShowProxyBidModifiedSnackbar") > snackbars);
+            await Screen.Until(() => _log.Count("ShowProxyBidModifiedSnackbar") > snackbars, "the proxy bid deleted");
             Assert.False(details.HasPlacedProxyBid);
             Assert.Null(ServerProxyBid(lot));
-            Assert.Equal(AppResources.ProxyBidDeletedSnackbarMessage, Log.Last<string>("ShowProxyBidModifiedSnackbar"));
+            Assert.Equal(AppResources.ProxyBidDeletedSnackbarMessage, _log.Arg<string>("ShowProxyBidModifiedSnackbar"));
 
             // The bidding service's events reach only the page of their own vehicle.
             Assert.True(otherPage.HasPlacedProxyBid && otherPage.ShouldEnableBidControls);
             Assert.Equal(otherBanner, otherPage.ShouldDisplaySuspendedBidsBanner);
         }
 
+        /// <summary>A proxy bid under the starting price: the server refuses it and the page names the minimum.</summary>
+        [Fact]
+        public async Task ProxyBid_UnderTheStartingPrice_IsRefusedNamingTheMinimum()
+        {
+            await _fixture.SignInAsync();
+            Server(s => Trader(s).TermsAccepted = true);
+            var lot = Lot("NTH-P2", l => true);
+            var details = await OpenAsync(lot.Vrm);
+            var start = lot.StartPence / 100m;
+            details.ProxyBiddingBidInputViewModel.Amount = start - details.ProxyBiddingBidInputViewModel.Increment;
+
+            Confirm(details.ProxyBidCommand);
+
+            var tooLow = string.Format(AppResources.ProxyBidTooLowErrorMessage, MoneyAmountFormatter.FormatMoneyAmount(start));
+            await Screen.Until(() => details.ProxyBiddingBidWarningText == tooLow, "the refusal");
+            Assert.False(details.HasPlacedProxyBid);
+        }
+
         [Fact]
         public async Task ProxyBidsList_IsFiltered_AndASuspendedBidIsConfirmedAfterItsListingChanges()
         {
             await _fixture.SignInAsync();
+            Server(s => Trader(s).TermsAccepted = false);
             var suspended = Lot("NTH-P2", l => l.Changes.Count > 0);
             var details = await OpenAsync(suspended.Vrm);
             Assert.True(details.ShouldDisplaySuspendedBidsBanner);
@@ -223,28 +246,27 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             Assert.Equal(AppResources.SuspendedBidsTitleTextSingular, proxyBids.SuspendedBidsTitleText);
 
             proxyBids.FilterCommand.Execute(null);
-            var filters = _fixture.Locator.CreateFiltersViewModel(Log.Last<ProxyBidsFilterViewModel.BidsFiltersInput>("NavigateToFilters"));
+            var filters = _fixture.Locator.CreateFiltersViewModel(_log.Arg<ProxyBidsFilterViewModel.BidsFiltersInput>("NavigateToFilters"));
             filters.NavigationService = _screens;
             await filters.FetchFiltersAsync();
             Assert.Contains(filters.FacetViewModels.SelectMany(g => g).OfType<GenericFacetOptionViewModel>(), f => f.Key == "BidStatus");
             filters.OnFiltersApplied("Make", new List<string> { suspended.Make }, 1);
             filters.ApplyFiltersCommand.Execute(null);
-            var applied = Log.Args("OnFiltersApplied");
+            var applied = _log.Args("OnFiltersApplied");
             proxyBids.OnFiltersApplied((Dictionary<string, List<string>>)applied[0], (string)applied[1]);
             var sameMake = mine.Where(l => l.Make == suspended.Make).Select(l => l.Vrm).Order().ToList();
-            await Until(() => proxyBids.ViewState.HasContent && proxyBids.ProxyBidVehicleCells.Select(c => c.RegistrationNumber).Order().SequenceEqual(sameMake));
+            await Screen.Until(() => proxyBids.ViewState.HasContent && proxyBids.ProxyBidVehicleCells.Select(c => c.RegistrationNumber).Order().SequenceEqual(sameMake), "the filtered bids");
 
             proxyBids.ViewSuspendedBidsCommand.Execute(null);
-            await Until(() => proxyBids.ViewState.HasContent && !proxyBids.ShouldDisplayViewSuspendedBidsButton);
+            await Screen.Until(() => proxyBids.ViewState.HasContent && !proxyBids.ShouldDisplayViewSuspendedBidsButton, "the suspended bids");
             Assert.Equal(suspended.Vrm, Assert.Single(proxyBids.ProxyBidVehicleCells).RegistrationNumber);
             proxyBids.ProxyBidVehicleCells[0].NavigationButtonCommand.Execute(null);
-            var listingChanges = _fixture.Locator.CreateListingChangesViewModel(Log.Last<ListingChangesViewModel.Input>("NavigateToReviewBidPage"));
+            var listingChanges = _fixture.Locator.CreateListingChangesViewModel(_log.Arg<ListingChangesViewModel.Input>("NavigateToReviewBidPage"));
             listingChanges.NavigationService = _screens;
             Assert.StartsWith("1. Mileage changed from", Assert.Single(listingChanges.ChangeItems).ChangeText);
 
-            var asked = Log.Count("NavigateToTermsAndConditions");
             listingChanges.ConfirmBidCommand.Execute(null);
-            await AcceptTermsIfAskedAsync(asked, listingChanges.OnTermsAndConditionsAccepted, () => Log.Count("DismissWithConfirmation") > 0);
+            await AcceptTermsAsync(listingChanges.OnTermsAndConditionsAccepted, () => _log.Went("DismissWithConfirmation"));
             Assert.Equal("active", ServerProxyBid(suspended).Status);
             Assert.False(details.ShouldDisplaySuspendedBidsBanner);
         }
@@ -261,7 +283,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
 
             Assert.Equal(bids.Select(b => b.Vrm).Order(), provisionals.DisplayedProvisionalBidVehicleCells.Select(c => c.RegistrationNumber).Order());
             provisionals.FilterTappedCommand.Execute(null);
-            var counts = Log.Last<ProvisionalBidsFilterViewModelInput>("OnFilterTapped").FacetValues.Select(v => v.Count);
+            var counts = _log.Arg<ProvisionalBidsFilterViewModelInput>("OnFilterTapped").FacetValues.Select(v => v.Count);
             Assert.Equal(new[] { bids.Count(b => b.Status == "active"), bids.Count(b => b.Status == "unsuccessful") }, counts);
             Assert.DoesNotContain(0, counts);
             provisionals.OnFiltersApplied(new List<string> { AppResources.ProvisionalBidStatusUnsuccessful });
@@ -285,7 +307,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             Assert.Equal(Server(s => Trader(s).Tracked.Keys.Order().ToList()), cells.Select(c => c.RegistrationNumber).Order());
             var cell = cells.Single(c => c.RegistrationNumber == lot.Vrm);
             tracked.SelectedVehicle = cell;
-            Assert.Equal(lot.Vrm, Log.Last<VehicleDetailsViewInput>("NavigateToVehicleDetails").RegistrationNumber);
+            Assert.Equal(lot.Vrm, _log.Arg<VehicleDetailsViewInput>("NavigateToVehicleDetails").RegistrationNumber);
 
             await cell.UntrackTappedAsync();
             Assert.DoesNotContain(tracked.VehicleGroups.SelectMany(g => g), c => c.RegistrationNumber == lot.Vrm);
@@ -309,57 +331,53 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             Assert.Equal(timeline, upNext.VehicleList.Select(c => c.RegistrationNumber).Order());
             Assert.Equal(FooterState.AvailableVehiclesAndLotsWaiting, upNext.FooterState);
             upNext.LotsWaitingCommand.Execute(null);
-            Assert.Equal(1, Log.Count("NavigateToLotsWaiting"));
+            Assert.Equal(1, _log.Count("NavigateToLotsWaiting"));
             var lotsWaiting = _fixture.Locator.CreateLotsWaitingViewModel();
             lotsWaiting.NavigationService = _screens;
             Assert.Equal(today.Where(l => l.Status == "withdrawn").Select(l => l.Vrm), lotsWaiting.VehicleList.Select(c => c.RegistrationNumber));
             lotsWaiting.SelectedVehicle = lotsWaiting.VehicleList[0];
-            Assert.Equal(lotsWaiting.VehicleList[0].RegistrationNumber, Log.Last<VehicleDetailsViewInput>("NavigateToVehicleDetails").RegistrationNumber);
+            Assert.Equal(lotsWaiting.VehicleList[0].RegistrationNumber, _log.Arg<VehicleDetailsViewInput>("NavigateToVehicleDetails").RegistrationNumber);
         }
 
         [Fact]
-        public async Task VehicleNote_IsAddedChangedAndDeleted_AndATooLongNoteIsRefused()
+        public async Task VehicleNote_IsAddedChangedAndDeleted()
         {
             await _fixture.SignInAsync();
             var lot = Lot("NTH-T1", l => l.LotNumber == "8");
             var details = await OpenAsync(lot.Vrm);
             Assert.False(details.HasNote);
-
-            async Task SaveAsync(string text)
-            {
-                details.NotesCommand.Execute(null);
-                var note = _fixture.Locator.CreateVehicleNoteViewModel();
-                note.NavigationService = _screens;
-                note.Input = Log.Last<VehicleNoteViewInput>("NavigateToVehicleNote");
-                note.CurrentNote = text;
-                await note.SaveAsync();
-            }
             string ServerNote() => Server(s => Trader(s).Notes.GetValueOrDefault(lot.Vrm));
 
-            await SaveAsync("Check the tyres");
+            await SaveNoteAsync(details, "Check the tyres");
             Assert.Equal("Check the tyres", details.Note);
-            await SaveAsync("Tyres replaced");
+            await SaveNoteAsync(details, "Tyres replaced");
             Assert.Equal("Tyres replaced", ServerNote());
-            Assert.Equal(2, Log.Count("Dismiss"));
+            Assert.Equal(2, _log.Count("Dismiss"));
 
-            // Longer than the note screen's maximum: the stand-in refuses it and the error dialog offers a retry, declined.
-            var dialogs = _fixture.CallsTo("ShowMessage").Count();
+            await SaveNoteAsync(details, "");
+            Assert.False(details.HasNote);
+            Assert.Null(ServerNote());
+        }
+
+        /// <summary>A note longer than the note screen's maximum: the server refuses it, the error dialog offers a retry (declined) and the note screen stays open.</summary>
+        [Fact]
+        public async Task VehicleNote_TooLong_IsRefused_AndTheNoteScreenStaysOpen()
+        {
+            await _fixture.SignInAsync();
+            var details = await OpenAsync(Lot("NTH-T1", l => l.LotNumber == "8").Vrm);
+            var mark = _fixture.Mark();
             _fixture.Answers["ShowMessage"] = false;
             try
             {
-                await SaveAsync(new string('x', _fixture.Locator.CreateVehicleNoteViewModel().MaximumLength + 1));
+                await SaveNoteAsync(details, new string('x', _fixture.Locator.CreateVehicleNoteViewModel().MaximumLength + 1));
             }
             finally
             {
                 _fixture.Answers["ShowMessage"] = true;
             }
-            Assert.Equal(dialogs + 1, _fixture.CallsTo("ShowMessage").Count());
-            Assert.Equal(2, Log.Count("Dismiss"));
-            Assert.Equal("Tyres replaced", ServerNote());
 
-            await SaveAsync("");
-            Assert.False(details.HasNote);
-            Assert.Null(ServerNote());
+            Assert.Single(_fixture.CallsTo("ShowMessage", mark));
+            Assert.False(_log.Went("Dismiss"));
         }
 
         /// <summary>Searches the registration, as a user does, and opens the one vehicle found.</summary>
@@ -369,56 +387,58 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             search.NavigationService = _screens;
             search.SearchBarText = vrm;
             await search.SearchButtonTappedAsync();
-            var details = _fixture.Locator.CreateVehicleDetailsViewModel(Log.Last<VehicleDetailsViewInput>("NavigateToVehicleDetails"));
+            var details = _fixture.Locator.CreateVehicleDetailsViewModel(_log.Arg<VehicleDetailsViewInput>("NavigateToVehicleDetails"));
             details.NavigationService = _screens;
             details.BiddingInfoViewModel.NavigationService = _screens;
             await details.ViewWillAppear();
-            await Until(() => details.ViewState.HasContent && !details.BuyingOptionsViewState.Loading);
+            await Screen.Until(() => details.ViewState.HasContent && !details.BuyingOptionsViewState.Loading, "the vehicle");
             Assert.Equal(vrm, details.RegistrationNumber);
             return details;
         }
 
+        /// <summary>Opens the note screen from the vehicle's page and saves the text.</summary>
+        private async Task SaveNoteAsync(VehicleDetailsViewModel details, string text)
+        {
+            details.NotesCommand.Execute(null);
+            var note = _fixture.Locator.CreateVehicleNoteViewModel();
+            note.NavigationService = _screens;
+            note.Input = _log.Arg<VehicleNoteViewInput>("NavigateToVehicleNote");
+            note.CurrentNote = text;
+            await note.SaveAsync();
+        }
+
         private BidNowConfirmationViewModel BidNow(VehicleDetailsViewModel details)
         {
-            var shown = Log.Count("NavigateToBidNowConfirmationView");
+            var shown = _log.Count("NavigateToBidNowConfirmationView");
             details.BidNowCommand.Execute(null);
-            Assert.Equal(shown + 1, Log.Count("NavigateToBidNowConfirmationView"));
-            return Log.Last<BidNowConfirmationViewModel>("NavigateToBidNowConfirmationView");
+            Assert.Equal(shown + 1, _log.Count("NavigateToBidNowConfirmationView"));
+            return _log.Arg<BidNowConfirmationViewModel>("NavigateToBidNowConfirmationView");
         }
 
         /// <summary>Taps the proxy bid's place or delete button, then OK on the confirmation it opens.</summary>
         private void Confirm(GalaSoft.MvvmLight.Command.RelayCommand command)
         {
-            var shown = Log.Count("NavigateToBidConfirmationView");
+            var shown = _log.Count("NavigateToBidConfirmationView");
             command.Execute(null);
-            Assert.Equal(shown + 1, Log.Count("NavigateToBidConfirmationView"));
-            Log.Last<BidConfirmationViewModel>("NavigateToBidConfirmationView").OkCommand.Execute(null);
+            Assert.Equal(shown + 1, _log.Count("NavigateToBidConfirmationView"));
+            _log.Arg<BidConfirmationViewModel>("NavigateToBidConfirmationView").OkCommand.Execute(null);
         }
 
         /// <summary>
-        /// When the step just taken asked for the terms (the trader starts without them), accepts
-        /// them on the terms screen and lets the step go on; then waits for its outcome.
+        /// The step just taken asks for the terms (the test's trader has not accepted them): accepts
+        /// them on the terms screen, lets the step go on, and waits for its outcome.
         /// </summary>
-        private async Task AcceptTermsIfAskedAsync(int asked, Action resume, Func<bool> done)
+        private async Task AcceptTermsAsync(Action resume, Func<bool> done)
         {
-            await Until(() => done() || Log.Count("NavigateToTermsAndConditions") > asked);
-            if (!done())
-            {
-                var terms = _fixture.Locator.CreateTermsAndConditionsViewModel();
-                terms.Input = Log.Last<TermsAndConditionsViewInput>("NavigateToTermsAndConditions");
-                terms.NavigationService = _screens;
-                terms.AcceptTermsCommand.Execute(null);
-                await Until(() => Log.Count("OnTermsAndConditionsSuccessfullyAccepted") > 0);
-                resume();
-            }
-            await Until(done);
-        }
-
-        private static async Task Until(Func<bool> done)
-        {
-            for (var i = 0; i < 500 && !done(); i++)
-                await Task.Delay(20);
-            Assert.True(done());
+            await Screen.Until(() => _log.Went("NavigateToTermsAndConditions"), "the terms");
+            Assert.False(done());
+            var terms = _fixture.Locator.CreateTermsAndConditionsViewModel();
+            terms.Input = _log.Arg<TermsAndConditionsViewInput>("NavigateToTermsAndConditions");
+            terms.NavigationService = _screens;
+            terms.AcceptTermsCommand.Execute(null);
+            await Screen.Until(() => _log.Went("OnTermsAndConditionsSuccessfullyAccepted"), "the acceptance");
+            resume();
+            await Screen.Until(done, "the step after the terms");
         }
 
         private T Server<T>(Func<B.BackendState, T> read)
@@ -442,33 +462,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             ProxyBidsViewModel.INavigationService, ListingChangesViewModel.INavigationService, GenericSortFilterViewModel.INavigationService,
             ProvisionalBidsViewModel.INavigationService
         {
-        }
-
-        /// <summary>Records every navigation callback with its arguments.</summary>
-        public class Screens : DispatchProxy
-        {
-            private readonly List<(string Name, object[] Args)> _calls = new();
-
-            protected override object Invoke(MethodInfo method, object[] args)
-            {
-                lock (_calls)
-                    _calls.Add((method.Name, args));
-                return null;
-            }
-
-            public int Count(string name)
-            {
-                lock (_calls)
-                    return _calls.Count(c => c.Name == name);
-            }
-
-            public object[] Args(string name)
-            {
-                lock (_calls)
-                    return _calls.Last(c => c.Name == name).Args;
-            }
-
-            public T Last<T>(string name) => (T)Args(name)[0];
         }
     }
 }
