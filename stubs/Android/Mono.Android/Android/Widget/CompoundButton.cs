@@ -5,7 +5,7 @@ using Android.Util;
 
 namespace Android.Widget
 {
-    public abstract partial class CompoundButton : Button
+    public abstract partial class CompoundButton : Button, ICheckable
     {
         bool _checked;
         bool _broadcasting;
@@ -77,6 +77,13 @@ namespace Android.Widget
 
             public bool IsChecked { get; private set; }
         }
+    }
+
+    public partial interface ICheckable : IJavaObject
+    {
+        bool Checked { get; set; }
+
+        void Toggle();
     }
 
     public partial class CheckBox : CompoundButton
