@@ -21,7 +21,7 @@ namespace AndroidX.Fragment.App
         internal bool Added, Detached, Hidden;
         internal FragmentManager Manager;
         FragmentManager _childFragmentManager;
-        readonly LifecycleRegistry _lifecycle;
+        LifecycleRegistry _lifecycle;
         readonly ViewModelStore _viewModelStore = new ViewModelStore();
         LayoutInflater _layoutInflater;
 
@@ -132,6 +132,12 @@ namespace AndroidX.Fragment.App
             switch (State)
             {
                 case Initializing:
+                    // A fragment added again after it was destroyed starts over, as a new one would.
+                    if (_lifecycle.CurrentState == LifecycleState.Destroyed)
+                    {
+                        _lifecycle = new LifecycleRegistry(this);
+                        _childFragmentManager = null;
+                    }
                     State = Attached;
                     OnAttach(Activity);
                     break;
