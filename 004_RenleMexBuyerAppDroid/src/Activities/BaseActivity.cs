@@ -1,7 +1,7 @@
-using Android.Content;
 using Android.OS;
 using AndroidX.AppCompat.App;
 using RenleMex.BuyerApp.Core;
+using RenleMex.BuyerApp.Droid.Activities.Startup;
 using RenleMex.BuyerApp.Droid.Extensions;
 using GalaSoft.MvvmLight.Helpers;
 
@@ -10,7 +10,7 @@ namespace RenleMex.BuyerApp.Droid.Activities
     /// <summary>
     /// Base of the app's activities. When Android restarts the process straight into one of them,
     /// the app's registrations are missing: AppRestarted is then true, the activity finishes and
-    /// the app starts again from its launcher (the splash screen), with a fresh task.
+    /// the app starts again from the splash screen, with a fresh task.
     /// </summary>
     public class BaseActivity : AppCompatActivity
     {
@@ -23,12 +23,10 @@ namespace RenleMex.BuyerApp.Droid.Activities
             base.OnCreate(savedInstanceState);
 
             AppRestarted = !DependencyLocator.Current.IsRegistered;
-            if (AppRestarted)
+            // The splash screen itself only bails out, so it never restarts itself.
+            if (AppRestarted && this is not SplashActivity)
             {
-                StartActivity(new Intent(Intent.ActionMain)
-                    .AddCategory(Intent.CategoryLauncher)
-                    .SetPackage(PackageName)
-                    .AddFlags(ActivityFlags.NewTask | ActivityFlags.ClearTask));
+                StartActivity(SplashActivity.NewClearHistoryIntent(this));
                 Finish();
             }
         }
