@@ -3,6 +3,7 @@ using Android.Content;
 using Android.OS;
 using RenleMex.BuyerApp.Core;
 using RenleMex.BuyerApp.Core.DeepLink;
+using RenleMex.BuyerApp.Core.ViewModels;
 using RenleMex.BuyerApp.Core.ViewModels.Startup;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
@@ -54,8 +55,9 @@ namespace RenleMex.BuyerApp.Droid.Activities.Startup
 
         public void NavigateHome()
         {
+            // HomeActivity reads its input from the intent's extras, so an empty input goes along.
             if (!HandleActivation())
-                StartActivity(HomeActivity.NewIntent(this, null));
+                StartActivity(HomeActivity.NewIntent(this, new HomeViewModel.Input()));
 
             Finish();
         }
