@@ -226,12 +226,11 @@ namespace RenleMex.BuyerApp.Droid.Activities
             MessagePreviewButton.Text = _viewModel.MessagePreviewButtonTitle;
             MessagesCloseButton.Text = _viewModel.CloseClerkMessagesButtonTitle;
 
-            var state = _viewModel.LiveSaleViewState;
-            Bindings.Add(this.SetBinding(() => state.Loading, () => LoadingView.Visibility).ConvertSourceToTarget(Visible));
-            Bindings.Add(this.SetBinding(() => state.Error, () => ErrorView.Visibility).ConvertSourceToTarget(Visible));
-            Bindings.Add(this.SetBinding(() => state.Closed, () => ClosedView.Visibility).ConvertSourceToTarget(Visible));
-            Bindings.Add(this.SetBinding(() => state.Opened, () => CellsRecyclerView.Visibility).ConvertSourceToTarget(Visible));
-            Bindings.Add(this.SetBinding(() => state.Opened, () => BiddingControlView.Visibility).ConvertSourceToTarget(Visible));
+            Bindings.Add(this.SetBinding(() => _viewModel.LiveSaleViewState.Loading, () => LoadingView.Visibility).ConvertSourceToTarget(Visible));
+            Bindings.Add(this.SetBinding(() => _viewModel.LiveSaleViewState.Error, () => ErrorView.Visibility).ConvertSourceToTarget(Visible));
+            Bindings.Add(this.SetBinding(() => _viewModel.LiveSaleViewState.Closed, () => ClosedView.Visibility).ConvertSourceToTarget(Visible));
+            Bindings.Add(this.SetBinding(() => _viewModel.LiveSaleViewState.Opened, () => CellsRecyclerView.Visibility).ConvertSourceToTarget(Visible));
+            Bindings.Add(this.SetBinding(() => _viewModel.LiveSaleViewState.Opened, () => BiddingControlView.Visibility).ConvertSourceToTarget(Visible));
 
             Bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplaySnackBarView, () => SnackBarView.Visibility).ConvertSourceToTarget(Visible));
             Bindings.Add(this.SetBinding(() => _viewModel.SnackBarMessage, () => SnackBarTextView.Text));
