@@ -7,7 +7,7 @@ using Xunit;
 
 namespace RenleMex.BuyerApp.Tests.Core
 {
-    /// <summary>The collection timeslot rules: the picker's lead times and branches, slot capacity, and the reservation's booking timer.</summary>
+    /// <summary>The collection booking rules: the picker's lead times and branches, slot capacity, the reservation's booking timer, the drivers' emails.</summary>
     [Collection(AppCollection.Name)]
     public class CollectionTimeslotRulesTests
     {
@@ -98,6 +98,26 @@ namespace RenleMex.BuyerApp.Tests.Core
             Assert.Matches("^-?[01]sec$", book.TimeslotExpirationTime);
             Assert.Equal(AppResources.DateAndTimePlaceholderText, book.TimeslotText);
             Assert.False(book.ShouldDisplayTimerMessageDisclaimer);
+            Assert.False(book.CollectionDetailsPageContinueCommand.CanExecute(null));
+            book.SafeDispose();
+        }
+
+        [Fact]
+        public async Task ADriversInvalidEmail_IsWarnedOf_AndHoldsTheBooking()
+        {
+            await _fixture.SignInAsync();
+            var book = _fixture.Locator.CreateBookCollectionViewModel(new BookCollectionViewModel.BookCollectionInput
+            {
+                Location = "Blackmoor", Vehicles = new List<CollectionVehicle> { new CollectionVehicle { Vrm = "AB12 CDE" } }
+            });
+            book.Drivers[0].Name = "Jo Driver";
+            book.UpdateWithTimeslotResult(new TimeslotPickerViewModel.TimeslotResult(1, DateTime.Now.AddMinutes(5),
+                new Timeslot { StartDate = DateTime.Now.AddDays(1), EndDate = DateTime.Now.AddDays(1).AddHours(1) }));
+            Assert.True(book.CollectionDetailsPageContinueCommand.CanExecute(null));
+
+            book.Drivers[0].Email = "jo@trader.example";
+
+            Assert.True(book.Drivers[0].ShouldDisplayInvalidEmailAddressMessage);
             Assert.False(book.CollectionDetailsPageContinueCommand.CanExecute(null));
             book.SafeDispose();
         }

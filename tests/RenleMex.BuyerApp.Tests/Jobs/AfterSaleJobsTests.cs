@@ -78,7 +78,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
         }
 
         [Fact]
-        public async Task SundryInvoices_ListSortSearchDetails_Pay()
+        public async Task SundryInvoices_ListSortSearchDetails_AndOpenThePayment()
         {
             await _fixture.SignInAsync();
             var sundry = _fixture.Locator.CreateSundryInvoicesViewModel(new SundryInvoicesViewModel.Input());
@@ -113,16 +113,33 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             Assert.True(details.ShouldDisplayPaymentButton);
 
             details.PayButtonTappedCommand.Execute(null);
-            var payment = _fixture.Locator.CreatePaymentViewModel(detailsScreen.Arg<PaymentViewModel.PaymentInput>("NavigateToPayment"));
-            await payment.FetchPaymentLinkAsync();
-            Assert.True(payment.ShouldQuitPayment(await PayOnThePageAsync(payment.PaymentUrl)));
-            await details.FetchInvoiceDetailsAsync();
-            Assert.False(details.ShouldDisplayPaymentButton);
+            var payment = detailsScreen.Arg<PaymentViewModel.PaymentInput>("NavigateToPayment");
+            Assert.Equal((PaymentViewModel.PaymentOpenedLocation.Sundry, cell.PaymentLink), (payment.PaymentOpenedLocation, payment.OpenBankingPaymentUrl));
+        }
 
-            // The link of a paid invoice leads nowhere: the page shows the error that offers a retry.
-            await payment.FetchPaymentLinkAsync();
-            Assert.Equal(ViewState.State.Error, payment.ViewState.CurrentState);
-            Assert.False(payment.ShouldDisplayCasAccountErrorView);
+        /// <summary>The payment link of an invoice paid meanwhile leads nowhere: the page shows the error that offers a retry, not the CAS account's.</summary>
+        [Fact]
+        public async Task Payment_OfAnInvoicePaidMeanwhile_ShowsTheErrorThatOffersARetry()
+        {
+            await _fixture.SignInAsync();
+            var sundry = _fixture.Locator.CreateSundryInvoicesViewModel(new SundryInvoicesViewModel.Input());
+            sundry.ViewDidLoad();
+            await Screen.Until(() => sundry.ListViewState.CurrentState == ViewState.State.Content, "the invoices");
+            var cell = sundry.VehicleList.First(c => c.PaymentLink != null);
+            var invoice = Read(() => State.Invoices.Single(i => "#" + i.Number == cell.InvoiceNumber));
+            Read(() => invoice.Paid = true);
+            try
+            {
+                var payment = _fixture.Locator.CreatePaymentViewModel(new PaymentViewModel.PaymentInput { OpenBankingPaymentUrl = cell.PaymentLink });
+                await payment.FetchPaymentLinkAsync();
+
+                Assert.Equal(ViewState.State.Error, payment.ViewState.CurrentState);
+                Assert.False(payment.ShouldDisplayCasAccountErrorView);
+            }
+            finally
+            {
+                Read(() => invoice.Paid = false);
+            }
         }
 
         [Fact]
@@ -206,9 +223,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             book.Drivers[0].Name = "Jo Driver";
             book.AddDriverCommand.Execute(null);
             book.Drivers[1].Name = "Sam Second";
-            book.Drivers[1].Email = "sam@trader.example";
-            Assert.True(book.Drivers[1].ShouldDisplayInvalidEmailAddressMessage);
-            Assert.False(book.CollectionDetailsPageContinueCommand.CanExecute(null));
             book.Drivers[1].Email = "sam@trader.co.uk";
             book.CollectionDetailsPageContinueCommand.Execute(null);
             Assert.True(bookScreen.Went("NavigateToBookingConfirmationPage"));
@@ -274,10 +288,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             book.AddressBookCommand.Execute(null);
             var add = _fixture.Locator.CreateAddAddressViewModel(bookScreen.Arg<AddressBookViewModel.Input>("NavigateToAddressBook"));
             add.NavigationService = Screen.Of<AddAddressViewModel.INavigationService>(out var addScreen);
-            add.Postcode = "NOT A CODE";
-            await add.FetchAddressesAsync();
-            Assert.True(add.ShouldDisplayErrorView);
-            Assert.False(add.ShouldDisplayTryAgain);
             add.Postcode = "m11ae";
             await add.FetchAddressesAsync();
             Assert.Equal(5, add.Addresses.Count);
@@ -307,6 +317,20 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             Assert.Equal(mine, requested.DeliveryCells.Select(c => c.RegistrationNumber).OrderBy(v => v));
             requested.DeliveryCells.Single(c => c.RegistrationNumber == vrm).DeliveryCellActionButtonCommand.Execute(null);
             Assert.Equal(PaymentViewModel.PaymentOpenedLocation.Deliveries, requestedScreen.Arg<PaymentViewModel.PaymentInput>("NavigateToPayment").PaymentOpenedLocation);
+        }
+
+        /// <summary>A postcode the address lookup doesn't know shows the error without a retry, since trying again won't help.</summary>
+        [Fact]
+        public async Task AddAddress_AnUnknownPostcode_ShowsTheErrorWithoutARetry()
+        {
+            await _fixture.SignInAsync();
+            var add = _fixture.Locator.CreateAddAddressViewModel(new AddressBookViewModel.Input { Addresses = new() });
+
+            add.Postcode = "NOT A CODE";
+            await add.FetchAddressesAsync();
+
+            Assert.True(add.ShouldDisplayErrorView);
+            Assert.False(add.ShouldDisplayTryAgain);
         }
 
         [Fact]

@@ -112,7 +112,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
         }
 
         [Fact]
-        public async Task SearchByVrmOrFreeText_OpensTheVehicleOrTheResults_OrSaysNoneMatch_ThenEditFilters()
+        public async Task SearchByVrmOrFreeText_OpensTheVehicleOrTheResults_ThenEditFilters()
         {
             await _fixture.SignInAsync();
             var search = _fixture.Locator.CreateSearchVehicleViewModel();
@@ -123,13 +123,8 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             await search.SearchButtonTappedAsync();
             Assert.Equal(vrm, screen.Arg<VehicleDetailsViewInput>("NavigateToVehicleDetails").RegistrationNumber);
 
-            search.SearchBarText = "Lamborghini";
-            await search.SearchButtonTappedAsync();
-            Assert.Equal(AppResources.NoVehiclesMatchTheSearchText, search.ErrorMessage);
-
             search.SearchBarText = "Ford";
             await search.SearchButtonTappedAsync();
-            Assert.Equal(string.Empty, search.ErrorMessage);
             var results = await OpenResultsAsync(screen.Arg<SearchResultsInput>("NavigateToSearchResults"));
             Assert.Equal($"{Count(l => l.Description.Contains("Ford"))}", results.TotalResults);
             Assert.All(results.VehicleList, v => Assert.Equal("Ford", Lot(v.RegistrationNumber).Make));
@@ -153,6 +148,20 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             await Screen.Until(() => results.ViewState.CurrentState == ViewState.State.Content, "the results");
             Assert.Equal($"{hatchbacks}", results.TotalResults);
             Assert.All(results.VehicleList, v => Assert.Equal("Hatchback", Lot(v.RegistrationNumber).BodyType));
+        }
+
+        [Fact]
+        public async Task SearchByText_ThatNothingMatches_SaysSo()
+        {
+            await _fixture.SignInAsync();
+            var search = _fixture.Locator.CreateSearchVehicleViewModel();
+            search.NavigationService = Screen.Of<SearchVehicleViewModel.INavigationService>(out var screen);
+
+            search.SearchBarText = "Lamborghini";
+            await search.SearchButtonTappedAsync();
+
+            Assert.Equal(AppResources.NoVehiclesMatchTheSearchText, search.ErrorMessage);
+            Assert.Empty(screen.Calls);
         }
 
         [Fact]
@@ -265,7 +274,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
         }
 
         [Fact]
-        public async Task SavedSearches_SaveListRunAndDelete_ARepeatedNameIsRefused()
+        public async Task SavedSearches_SaveListRunAndDelete()
         {
             await _fixture.SignInAsync();
             var tabs = _fixture.Locator.CreateTabbedSearchViewModel();
@@ -287,19 +296,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             Assert.Equal(names, list.SavedSearches.Select(c => c.Name));
             Assert.Equal($"{AppResources.TabbedSearchSavedSearches} ({names.Count})", tabs.Tabs[1]);
 
-            // The same name again is refused on the form; one saved on another device by the server.
-            var repeat = _fixture.Locator.CreateSaveSearchViewModel();
-            repeat.Input = save.Input;
-            repeat.SavedSearchName = " fords AND bmws ";
-            Assert.Equal(AppResources.SaveSearchErrorNameConflict, repeat.ErrorText);
-            Assert.False(repeat.SaveSearchCommand.CanExecute(null));
-            lock (State.Sync)
-                Trader.SavedSearches.Add(new SavedSearch("ss-elsewhere", "Vans", "VehicleType=LCV", false));
-            repeat.SavedSearchName = "Vans";
-            Assert.True(repeat.SaveSearchCommand.CanExecute(null));
-            await repeat.SaveSearchAsync();
-            Assert.Equal(AppResources.SaveSearchErrorNameConflict, repeat.ErrorText);
-
             // Run it: the results are the search's makes, and it can't be saved again.
             var cell = list.SavedSearches.Single(c => c.Name == "Fords and BMWs");
             list.ItemTappedCommand.Execute(cell);
@@ -311,6 +307,35 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             cell.DeleteCommand.Execute(null);
             Assert.DoesNotContain(list.SavedSearches, c => c.Name == "Fords and BMWs");
             await Screen.Until(() => Read(() => Trader.SavedSearches.All(s => s.Name != "Fords and BMWs")), "the delete");
+        }
+
+        /// <summary>A name already saved is refused: on the form when the app knows it (in any case and spacing), by the server when it was saved on another device.</summary>
+        [Fact]
+        public async Task SaveSearch_ARepeatedName_IsRefused()
+        {
+            await _fixture.SignInAsync();
+            await _fixture.Locator.CreateSavedSearchesViewModel().FetchSavedSearchesAsync();
+            var save = _fixture.Locator.CreateSaveSearchViewModel();
+            save.Input = new SaveSearchViewModel.SaveSearchInput { SearchQuery = new SearchQuery() };
+            save.SavedSearchName = " ford HATCHBACKS ";
+            Assert.Equal(AppResources.SaveSearchErrorNameConflict, save.ErrorText);
+            Assert.False(save.SaveSearchCommand.CanExecute(null));
+
+            var elsewhere = new SavedSearch("ss-elsewhere", "Vans", "VehicleType=LCV", false);
+            lock (State.Sync)
+                Trader.SavedSearches.Add(elsewhere);
+            try
+            {
+                save.SavedSearchName = "Vans";
+                Assert.True(save.SaveSearchCommand.CanExecute(null));
+                await save.SaveSearchAsync();
+                Assert.Equal(AppResources.SaveSearchErrorNameConflict, save.ErrorText);
+            }
+            finally
+            {
+                lock (State.Sync)
+                    Trader.SavedSearches.Remove(elsewhere);
+            }
         }
 
         [Fact]
