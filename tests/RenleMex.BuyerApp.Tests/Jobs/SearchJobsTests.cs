@@ -68,8 +68,9 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             Assert.Equal(Read(() => Trader.SavedSearches.Select(s => s.Name).OrderBy(n => n).ToList()), home.SavedSearchCells.Select(c => c.Name));
             var upNext = Read(() => Trader.Tracked.Keys.Select(State.LotByVrm)
                 .Where(l => l.Sale.Clocked && l.Sale.IsToday && l.Status is not ("withdrawn" or "sold")).Select(l => l.Vrm).OrderBy(v => v).ToList());
+            Assert.NotEmpty(upNext);
             Assert.Equal(upNext, home.TrackedVehicleCells.Select(c => c.RegistrationNumber).OrderBy(v => v));
-            Assert.Equal(upNext.Any() ? ViewState.State.Content : ViewState.State.NoContent, home.TrackedVehiclesViewState.CurrentState);
+            Assert.Equal(ViewState.State.Content, home.TrackedVehiclesViewState.CurrentState);
             Assert.True(home.ShouldDisplayRecommendationsSection && home.RecommendedVehicleCells.Count > 1);
             Assert.All(home.RecommendedVehicleCells, c => Assert.False(Read(() => Trader.Tracked.ContainsKey(c.RegistrationNumber))));
 
