@@ -35,6 +35,8 @@ namespace RenleMex.BuyerApp.Tests.Jobs
         public const string PublicUser = "public@buyer.example";
         public const string PublicUserPassword = "Public-User-1";
 
+        private FileStream _backendLock;
+
         public BackendServer Backend { get; private set; }
         public DependencyLocator Locator => DependencyLocator.Current;
 
@@ -59,6 +61,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
 
         public async Task InitializeAsync()
         {
+            _backendLock = await TakeBackendLockAsync();
             var certificate = CreateCertificate();
             Backend = await BackendServer.StartAsync(new BackendOptions
             {
@@ -79,7 +82,27 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             _ = Locator.SessionReauthenticationService;
         }
 
-        public async Task DisposeAsync() => await Backend.DisposeAsync();
+        public async Task DisposeAsync()
+        {
+            await Backend.DisposeAsync();
+            _backendLock.Dispose();
+        }
+
+        /// <summary>The screen tests start the backend stand-in on the same ports: each test project holds this lock across processes while its backend runs.</summary>
+        private static async Task<FileStream> TakeBackendLockAsync()
+        {
+            while (true)
+            {
+                try
+                {
+                    return new FileStream(Path.Combine(Path.GetTempPath(), "renlemex-backend.lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+                }
+                catch (IOException)
+                {
+                    await Task.Delay(200);
+                }
+            }
+        }
 
         /// <summary>A service as the container joins it (what a screen's view model is handed).</summary>
         public T Resolve<T>() =>

@@ -1,0 +1,161 @@
+using System.Diagnostics;
+using Android.App;
+using Android.Host;
+using Android.OS;
+using BuyerBackend;
+using BuyerBackend.State;
+using RenleMex.BuyerApp.Core;
+using RenleMex.BuyerApp.Droid.Activities.Startup;
+using Xunit;
+
+namespace RenleMex.BuyerApp.ScreenTests
+{
+    [CollectionDefinition(Name)]
+    public class ScreenCollection : ICollectionFixture<HostFixture>
+    {
+        public const string Name = "Screens";
+    }
+
+    /// <summary>
+    /// The app as a user meets it: the backend stand-in on loopback (its sale clock stepped by the tests)
+    /// and the app started from its manifest on the stand-in Android host, driven through its screens.
+    /// </summary>
+    public class HostFixture : IAsyncLifetime
+    {
+        public const string Trader = "trader@buyer.example";
+        public const string TraderPassword = "Trade-Buyer-1";
+        public const string PublicUser = "public@buyer.example";
+        public const string PublicUserPassword = "Public-User-1";
+
+        private FileStream _backendLock;
+
+        public BackendServer Backend { get; private set; }
+        public AndroidHost Host { get; } = new AndroidHost();
+
+        public async Task InitializeAsync()
+        {
+            _backendLock = await TakeBackendLockAsync();
+            var certificate = CreateCertificate();
+            Backend = await BackendServer.StartAsync(new BackendOptions
+            {
+                ConfigPath = Path.Combine(Root(), "003_RenleMexBuyerAppCore", "src", "Configuration", "Resources", "AppConfiguration.json"),
+                CertificatePath = certificate,
+                CertificateKeyPath = Path.ChangeExtension(certificate, ".key"),
+                TickMilliseconds = 0,
+                SaleStartDelaySeconds = 0
+            });
+            Host.Start();
+        }
+
+        public async Task DisposeAsync()
+        {
+            Host.Send("quit");
+            await Backend.DisposeAsync();
+            _backendLock.Dispose();
+        }
+
+        /// <summary>
+        /// The test projects start the backend stand-in on the same fixed ports and run in parallel:
+        /// each holds this lock across processes while its backend runs.
+        /// </summary>
+        public static async Task<FileStream> TakeBackendLockAsync()
+        {
+            var path = Path.Combine(Path.GetTempPath(), "renlemex-backend.lock");
+            while (true)
+            {
+                try
+                {
+                    return new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
+                }
+                catch (IOException)
+                {
+                    await Task.Delay(200);
+                }
+            }
+        }
+
+        /// <summary>Reads the backend stand-in's state under its lock.</summary>
+        public T Read<T>(Func<BackendState, T> read)
+        {
+            lock (Backend.State.Sync)
+                return read(Backend.State);
+        }
+
+        public BuyerBackend.State.User User(string email = Trader) => Read(s => s.Users.Single(u => u.Email == email));
+
+        public string Send(string command) => Host.Send(command);
+
+        public string Screen() => Host.Screen();
+
+        /// <summary>Runs the main thread until the screen shows the text; fails with the screen if it does not within the time.</summary>
+        public string WaitFor(string text, int seconds = 20)
+        {
+            var end = Stopwatch.StartNew();
+            Host.RunUntil(() => Host.Screen().Contains(text) || end.Elapsed.TotalSeconds > seconds);
+            var screen = Host.Screen();
+            Assert.True(screen.Contains(text), $"The screen did not show {text}:\n{screen}");
+            return screen;
+        }
+
+        /// <summary>Does the work on the app's main thread, as the system would, and lets the app settle.</summary>
+        public string OnMainThread(Action action)
+        {
+            new Handler(Looper.MainLooper).Post(action);
+            Host.Settle();
+            return Host.Screen();
+        }
+
+        /// <summary>
+        /// The launcher state: every screen closed and the app started again from its launcher icon,
+        /// signed out unless <paramref name="signedIn"/> keeps the session of the test before.
+        /// </summary>
+        public string Launch(bool signedIn = false) => OnMainThread(() =>
+        {
+            var users = DependencyLocator.Current.UserService;
+            if (!signedIn && users.IsUserLoggedIn)
+                users.LogOut(false);
+            Device.Application.StartActivity(SplashActivity.NewClearHistoryIntent(Device.Application));
+        });
+
+        /// <summary>Signs in through the login screen's fields and button as a user would; returns the screen after it.</summary>
+        public string SignIn(string user = Trader, string password = TraderPassword)
+        {
+            Launch();
+            Send($"type login_email_edit_text {user}");
+            Send($"type login_password_edit_text {password}");
+            return Send("tap login_button");
+        }
+
+        /// <summary>Signs the trade buyer in and passes the offers made once (biometric login, the tour) by, to the home screen.</summary>
+        public string SignInHome()
+        {
+            var screen = SignIn();
+            if (screen.Contains("biometric_enrollment_skip_button"))
+                screen = Send("tap biometric_enrollment_skip_button");
+            if (screen.Contains("onboarding_skip_button"))
+                screen = Send("tap onboarding_skip_button");
+            return screen;
+        }
+
+        /// <summary>The start script makes (once) the certificate of the live-online port and has this machine trust it.</summary>
+        private static string CreateCertificate()
+        {
+            var start = new ProcessStartInfo("bash", $"\"{Path.Combine(Root(), "stubs", "BuyerBackend", "start.sh")}\" --cert-only")
+            {
+                RedirectStandardOutput = true
+            };
+            using var process = Process.Start(start);
+            var path = process.StandardOutput.ReadToEnd().Trim();
+            process.WaitForExit();
+            return path;
+        }
+
+        private static string Root([System.Runtime.CompilerServices.CallerFilePath] string source = "")
+        {
+            var root = Path.GetDirectoryName(source);
+            while (!File.Exists(Path.Combine(root, "RenleMex.BuyerApp.slnx")))
+                root = Path.GetDirectoryName(root);
+            return root;
+        }
+    }
+}
