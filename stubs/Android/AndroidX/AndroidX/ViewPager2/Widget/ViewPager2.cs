@@ -103,10 +103,12 @@ namespace AndroidX.ViewPager2.Widget
                 MaxState(currentId, AndroidX.Fragment.App.Fragment.Resumed);
                 return;
             }
-            current = new FrameLayout(Context) { Id = GenerateViewId() };
+            // A page fragment the manager still holds (its view gone with the pager's) comes back into a container of the same id.
+            var kept = _adapter.Manager.FindFragmentByTag("f" + currentId);
+            current = new FrameLayout(Context) { Id = kept?.ContainerId ?? GenerateViewId() };
             _pages[currentId] = current;
             AddView(current);
-            var fragment = _adapter.CreateFragment(_currentItem);
+            var fragment = kept == null ? _adapter.CreateFragment(_currentItem) : null;
             if (fragment != null)
                 _adapter.Manager.BeginTransaction().Add(current.Id, fragment, "f" + currentId).CommitNowAllowingStateLoss();
         }
