@@ -353,15 +353,14 @@ namespace RenleMex.BuyerApp.Droid.Fragments
 
         public void DismissScreenWithSelectedFacet(SelectedFacet selectedFacet)
         {
-            // The screen is popped before the result is set; the search screen receives the facet
-            // under the key "SelectedFacet" with request key "MultiSelectFacetFragment", and both
-            // strings must match its listener.
-            NavigationParent.Pop();
-
+            // The result is set before the screen is popped (a popped fragment has no activity); the
+            // search screen receives the facet under the key "SelectedFacet" with request key
+            // "MultiSelectFacetFragment", and both strings must match its listener.
             var bundle = new Bundle();
             bundle.PutAsSerializedJson("SelectedFacet", selectedFacet);
 
             Activity.SupportFragmentManager.SetFragmentResult("MultiSelectFacetFragment", bundle);
+            NavigationParent.Pop();
         }
     }
 }

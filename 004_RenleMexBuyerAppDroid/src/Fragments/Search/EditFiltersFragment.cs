@@ -90,14 +90,14 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Search
 
         public void NavigateToSearchResults(SearchResultsInput input)
         {
-            // The screen is popped before the result is posted. The results screen must listen on
+            // The result is posted before the screen is popped (a popped fragment has no activity). The results screen must listen on
             // the "EditFiltersFragment" key, and it receives both the search input and the range
             // display values.
-            NavigationParent.Pop();
             var bundle = new Bundle();
             bundle.PutAsSerializedJson("SearchResultsInput", input);
             bundle.PutAsSerializedJson(RangeFacetsKey, _viewModel.RangeFacetDisplayValues);
             Activity.SupportFragmentManager.SetFragmentResult("EditFiltersFragment", bundle);
+            NavigationParent.Pop();
         }
 
         public override void OnCreate(Bundle savedInstanceState)

@@ -59,20 +59,19 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Search
         }
 
         /// <summary>
-        /// The screen is popped before the result is posted. The listener registered on the
+        /// The result is posted before the screen is popped (a popped fragment has no activity). The listener registered on the
         /// activity's fragment manager receives the bundle under the key
         /// nameof(RangeFacetFragment), so that key and the SelectedFacet key must match what the
         /// caller reads.
         /// </summary>
         public void DismissScreenWithSelectedFacet(SelectedFacet selectedFacet)
         {
-            NavigationParent.Pop();
-
             var resultData = new Bundle();
 
             resultData.PutAsSerializedJson(nameof(SelectedFacet), selectedFacet);
 
             Activity.SupportFragmentManager.SetFragmentResult(nameof(RangeFacetFragment), resultData);
+            NavigationParent.Pop();
         }
 
         public void NavigateToFacet(SingleSelectFacetInput input)

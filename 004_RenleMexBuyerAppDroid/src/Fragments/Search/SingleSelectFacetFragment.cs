@@ -49,17 +49,17 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Search
         }
 
         /// <summary>
-        /// Pops this screen first, then posts the content id and the JSON-serialized extras under
+        /// Posts the content id and the JSON-serialized extras under
         /// the key nameof(SingleSelectFacetFragment); a listener must register for that exact key
-        /// to receive them.
+        /// to receive them; then pops this screen (a popped fragment has no activity).
         /// </summary>
         public void DismissScreenWithSelectedFacet(string contentId, IReadOnlyDictionary<string, string> extras)
         {
-            NavigationParent.Pop();
             var bundle = new Bundle();
             bundle.PutString("contentId", contentId);
             bundle.PutAsSerializedJson("extras", extras);
             Activity.SupportFragmentManager.SetFragmentResult(nameof(SingleSelectFacetFragment), bundle);
+            NavigationParent.Pop();
         }
 
         public override void OnCreate(Bundle savedInstanceState)
