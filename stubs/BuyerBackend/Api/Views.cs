@@ -36,11 +36,11 @@ public class Views(BackendConfig config, BackendState state)
         {
             assessmentType = new { type = "standard", subtype = "" },
             conditionSummaries = new[] { new { reportType = "standard", severityType = damage > 3 ? "red" : damage > 1 ? "amber" : "green", numberOfItems = damage } },
-            categoryMapping = new[]
+            // The six categories of the mechanical report, which the details page shows each in its place.
+            categoryMapping = new[] { "engine", "gearbox", "fluids", "warninglights", "other", "wheel&tyres" }.Select((key, i) => new
             {
-                new { key = "bodywork", label = "Bodywork", severityCode = damage > 2 ? "amber" : "green", numberOfGreen = 10 - damage, numberOfAmber = damage, numberOfRed = 0 },
-                new { key = "mechanical", label = "Mechanical", severityCode = "green", numberOfGreen = 12, numberOfAmber = 0, numberOfRed = 0 },
-            },
+                key, label = key, severityCode = i == 4 && damage > 2 ? "amber" : "green", numberOfGreen = 10, numberOfAmber = i == 4 ? damage : 0, numberOfRed = 0,
+            }),
         };
     }
 
