@@ -1,0 +1,79 @@
+using BuyerBackend.State;
+using Xunit;
+
+namespace RenleMex.BuyerApp.ScreenTests
+{
+    /// <summary>The vehicle's page, found by its registration on the Search tab: details, tracking, notes, bids.</summary>
+    [Collection(ScreenCollection.Name)]
+    public class VehicleScreenTests
+    {
+        private readonly HostFixture _app;
+
+        public VehicleScreenTests(HostFixture app) => _app = app;
+
+        private Lot Lot(string sale, string lotNumber) => _app.Read(s => s.Sales.Single(x => x.Code == sale).Lots.Single(l => l.LotNumber == lotNumber));
+
+        /// <summary>Signs in, types the registration in the Search tab's field and presses the keyboard's search key.</summary>
+        private string Open(string vrm)
+        {
+            _app.SignInHome();
+            _app.Send("menu action_search");
+            _app.Send($"type search_vehicle_edit_text {vrm}");
+            _app.PressSearch("search_vehicle_edit_text");
+            return _app.WaitFor($"vehicle_details_reg_num_text TextView \"{vrm}\"");
+        }
+
+        [Fact]
+        public void VehicleDetails_ShowTheLotFoundByItsRegistration()
+        {
+            var lot = Lot("NTH-T1", "2");
+
+            var screen = Open(lot.Vrm);
+
+            Assert.Contains($"vehicle_details_description_text TextView \"{lot.Make} {lot.Model} ", screen);
+            Assert.Contains($"vehicle_details_lot_num_text TextView \"{lot.LotNumber}\"", screen);
+            Assert.Contains($"vehicle_details_mileage_title_textview TextView \"{lot.Mileage:n0} miles", screen);
+            Assert.Contains($"view_vehicle_details_element_with_icon_value TextView \"{lot.Colour}\"", screen);
+            Assert.Contains($"vehicle_details_capclean_title_textview TextView \"Guide price (clean): £{lot.CapClean}\"", screen);
+        }
+
+        [Fact]
+        public void TrackAndUntrack_FromTheVehiclePage()
+        {
+            var lot = Lot("NTH-T1", "2");
+            Open(lot.Vrm);
+            bool Tracked() => _app.Read(s => _app.User().Tracked.ContainsKey(lot.Vrm));
+            var wasTracked = Tracked();
+
+            var screen = _app.Send("tap track_untrack_button");
+            Assert.Contains($"track_untrack_button_title TextView \"{(wasTracked ? "Track" : "Untrack")}\"", screen);
+            Assert.NotEqual(wasTracked, Tracked());
+
+            screen = _app.Send("tap track_untrack_button");
+            Assert.Contains($"track_untrack_button_title TextView \"{(wasTracked ? "Untrack" : "Track")}\"", screen);
+            Assert.Equal(wasTracked, Tracked());
+        }
+
+        [Fact]
+        public void VehicleNote_IsSavedAndShownOnThePage_ATooLongOneIsRefused()
+        {
+            var lot = Lot("NTH-T1", "8");
+            Open(lot.Vrm);
+
+            _app.Send("tap vehicle_details_add_edit_note");
+            _app.Send("type vehicle_note_edit_text Collect on Friday");
+            var screen = _app.Send("tap vehicle_note_save_button");
+            Assert.Contains("vehicle_details_notes_text TextView \"Collect on Friday\"", screen);
+            Assert.Equal("Collect on Friday", _app.Read(s => _app.User().Notes.GetValueOrDefault(lot.Vrm)));
+
+            _app.Send("tap vehicle_details_add_edit_note");
+            _app.Send($"type vehicle_note_edit_text {new string('x', 501)}");
+            screen = _app.Send("tap vehicle_note_save_button");
+            Assert.Contains("button2", screen);
+            screen = _app.Send("tap button2");
+            Assert.Contains("activity VehicleNoteActivity", screen);
+            Assert.Equal("Collect on Friday", _app.Read(s => _app.User().Notes.GetValueOrDefault(lot.Vrm)));
+            _app.Send("tap vehicle_note_cancel_button");
+        }
+    }
+}
