@@ -75,5 +75,36 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Equal("Collect on Friday", _app.Read(s => _app.User().Notes.GetValueOrDefault(lot.Vrm)));
             _app.Send("tap vehicle_note_cancel_button");
         }
+        [Fact]
+        public void UpNext_ListsTrackedLotsOfTodaysSales_AndTheWithdrawnOnesAsWaiting()
+        {
+            var today = _app.Read(s => _app.User().Tracked.Keys.Select(s.LotByVrm).Where(l => l.Sale.Clocked && l.Sale.IsToday).ToList());
+            var upNext = today.Where(l => l.Status is not ("withdrawn" or "sold")).Select(l => l.Vrm).Order().ToList();
+            var waiting = today.Where(l => l.Status == "withdrawn").Select(l => l.Vrm).ToList();
+            _app.SignInHome();
+
+            var screen = _app.Send("menu action_up_next");
+            Assert.True(upNext.Count > 1);
+            Assert.Equal(upNext, Touch.Values(screen, "WatchListVehicleCell_RegistrationNumberTextView").Order());
+
+            screen = _app.TapRow("UpNextVehiclesFooterLotsWaitingInfoTextView", $"{waiting.Count} lot waiting");
+            Assert.Equal(waiting, Touch.Values(screen, "WatchListVehicleCell_RegistrationNumberTextView"));
+        }
+
+        [Fact]
+        public void BuyNow_AsksForTheTerms_AndBuysTheVehicle()
+        {
+            var lot = Lot("NTH-T1", "3");
+            _app.Read(s => _app.User().TermsAccepted = false);
+            Open(lot.Vrm);
+
+            var screen = _app.Send("tap vehicle_details_buy_now_button");
+            Assert.Contains($"textview_conf_buynow_subtitle TextView \"Buy this vehicle for £{lot.BuyNowPence / 100:n0}?\"", screen);
+            screen = _app.Send("tap button_buynow_agreement_ok");
+            Assert.Contains("activity TermsAndConditionsActivity", screen);
+            screen = _app.Send("tap terms_and_conditions_accept_button");
+            Assert.Equal(HostFixture.Trader, _app.Read(s => lot.Buyer?.Email));
+            Assert.True(_app.Read(s => _app.User().TermsAccepted));
+        }
     }
 }
