@@ -122,6 +122,9 @@ namespace AndroidX.Fragment.App
             _childFragmentManager?.DispatchState(state);
         }
 
+        // Puts the view of a fragment added without a container where its host wants it (a ViewPager2 page).
+        internal Action<View> ViewPlacer;
+
         internal virtual void AfterViewCreated() { }
 
         internal virtual void BeforeViewDestroyed() { }
@@ -155,6 +158,8 @@ namespace AndroidX.Fragment.App
                     {
                         if (container != null)
                             container.AddView(View);
+                        else
+                            ViewPlacer?.Invoke(View);
                         if (Hidden)
                             View.Visibility = ViewStates.Gone;
                         OnViewCreated(View, null);

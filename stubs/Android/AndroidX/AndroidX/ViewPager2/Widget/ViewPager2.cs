@@ -85,7 +85,7 @@ namespace AndroidX.ViewPager2.Widget
             AdapterChanged?.Invoke();
         }
 
-        // The current page's fragment is added (tag "f" + item id) into its own container and is the one resumed, as
+        // The current page's fragment (tag "f" + item id) shows in a page of its own and is the one resumed, as
         // FragmentStateAdapter does; the other pages are gone from view and stay started.
         void ShowCurrent()
         {
@@ -106,9 +106,25 @@ namespace AndroidX.ViewPager2.Widget
             current = new FrameLayout(Context) { Id = GenerateViewId() };
             _pages[currentId] = current;
             AddView(current);
-            var fragment = _adapter.CreateFragment(_currentItem);
-            if (fragment != null)
-                _adapter.Manager.BeginTransaction().Add(current.Id, fragment, "f" + currentId).CommitNowAllowingStateLoss();
+            // As FragmentStateAdapter does, the page's fragment is added without a container and its view is put in the page;
+            // a fragment the manager still holds for this item (from this pager's earlier view) is the page again.
+            var fragment = _adapter.Manager.FindFragmentByTag("f" + currentId);
+            if (fragment == null)
+            {
+                fragment = _adapter.CreateFragment(_currentItem);
+                if (fragment == null)
+                    return;
+                _adapter.Manager.BeginTransaction().Add(fragment, "f" + currentId).CommitNowAllowingStateLoss();
+            }
+            var container = current;
+            fragment.ViewPlacer = view =>
+            {
+                (view.Parent as ViewGroup)?.RemoveView(view);
+                container.AddView(view);
+            };
+            if (fragment.View != null)
+                fragment.ViewPlacer(fragment.View);
+            MaxState(currentId, AndroidX.Fragment.App.Fragment.Resumed);
         }
 
         void MaxState(long itemId, int state)
