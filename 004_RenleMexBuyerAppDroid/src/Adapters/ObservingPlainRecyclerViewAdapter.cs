@@ -11,8 +11,9 @@ namespace RenleMex.BuyerApp.Droid.Adapters
 {
     /// <summary>
     /// Flat adapter over DataSource: an optional header row, one row per element, and an optional
-    /// footer row. Header and footer show only when both of their delegates are set. The position
-    /// given to BindViewHolderDelegate is the element's index in DataSource.
+    /// footer row. Header and footer show only when both of their delegates are set, and the
+    /// header only above elements. The position given to BindViewHolderDelegate is the element's
+    /// index in DataSource.
     /// </summary>
     public class ObservingPlainRecyclerViewAdapter<TElement> : RecyclerView.Adapter, IItemSelectedListener<TElement>, ISelectable<TElement>, INotifyPropertyChanged, ISafeDisposable
     {
@@ -110,9 +111,11 @@ namespace RenleMex.BuyerApp.Droid.Adapters
             set { _bindFooterDelegate = value; NotifyDataSetChanged(); }
         }
 
-        public bool HasHeader => CreateHeaderDelegate != null && BindHeaderDelegate != null;
+        public bool HasHeader => HasHeaderDelegates && _dataSource?.Count > 0;
 
         public bool HasFooter => CreateFooterDelegate != null && BindFooterDelegate != null;
+
+        private bool HasHeaderDelegates => CreateHeaderDelegate != null && BindHeaderDelegate != null;
 
         private int HeaderCount => HasHeader ? 1 : 0;
 
@@ -188,6 +191,13 @@ namespace RenleMex.BuyerApp.Droid.Adapters
         /// </summary>
         private void HandleCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            // The header comes with the first element and goes with the last.
+            if (HasHeaderDelegates && (_dataSource.Count == 0 || e.Action == NotifyCollectionChangedAction.Add && _dataSource.Count == e.NewItems.Count))
+            {
+                NotifyDataSetChanged();
+                return;
+            }
+
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
