@@ -1,3 +1,4 @@
+using System.Windows.Input;
 using Android.Content;
 using Android.Content.Res;
 using Android.Runtime;
@@ -6,12 +7,14 @@ using Android.Views;
 using Android.Widget;
 using RenleMex.BuyerApp.Core.Resx;
 using RenleMex.BuyerApp.Droid.Extensions;
+using GalaSoft.MvvmLight.Helpers;
 
 namespace RenleMex.BuyerApp.Droid.Views
 {
     /// <summary>
     /// Error state: image, title, message and an action button. A tap on the button raises this
-    /// view's Click, so a command set on the view (SetDetachableCommand, SetCommand) runs on it.
+    /// view's Click, so a command set on the view's Click (SetDetachableCommand) runs on it;
+    /// SetCommand sets a command on the button itself.
     /// </summary>
     public class ErrorView : LinearLayout
     {
@@ -40,6 +43,11 @@ namespace RenleMex.BuyerApp.Droid.Views
         {
             get => _actionButton.Text;
             set => _actionButton.Text = value;
+        }
+
+        public void SetCommand(ICommand command)
+        {
+            _actionButton.SetCommand(command);
         }
 
         public void SetImage(int imageId)
