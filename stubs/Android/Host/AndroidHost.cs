@@ -94,7 +94,8 @@ namespace Android.Host
                 case "menu":
                     return Step(() => Menu(rest));
                 case "notification":
-                    return Step(() => Device.TapNotification(int.Parse(rest)));
+                    var index = int.Parse(rest);
+                    return Step(() => Device.TapNotification(index < Device.Notifications.Count ? index : throw new ArgumentException($"No notification {index}.")));
                 case "push":
                     var push = FirebaseMessagingService.DeliverMessage(Pairs(rest));
                     Looper.MainLooper.RunUntil(() => push.IsCompleted, StepTimeout);
@@ -133,13 +134,19 @@ namespace Android.Host
                     error = $"! {e.GetType().Name}: {e.Message}\n";
                 }
             });
-            try
+            // Work that throws is reported, and the rest of the queue still runs.
+            for (var failures = 0; failures < 10; failures++)
             {
-                Settle();
-            }
-            catch (Exception e)
-            {
-                error += $"! the app failed: {e}\n";
+                try
+                {
+                    Settle();
+                    break;
+                }
+                catch (Exception e)
+                {
+                    var trace = e.StackTrace?.Split('\n').Take(3).Select(l => $"  {l.Trim()}\n") ?? Enumerable.Empty<string>();
+                    error += $"! the app failed: {e.GetType().Name}: {e.Message}\n{string.Concat(trace)}";
+                }
             }
             return error + Screen();
         }
@@ -207,7 +214,7 @@ namespace Android.Host
 
         static string IdName(int id)
         {
-            if (id == View.NoId)
+            if (id == View.NoId || id == 0)
                 return "-";
             if (FrameworkIds.TryGetValue(id, out var name))
                 return name;
