@@ -36,7 +36,7 @@ namespace RenleMex.BuyerApp.Droid.Views
         /// </summary>
         public void SetBackgroundColor(int colorId)
         {
-            SetBackgroundColor(Context.GetColorCompat(colorId));
+            base.SetBackgroundColor(Context.GetColorCompat(colorId));
         }
 
         public void ApplyNewDesignSystemTheme()
