@@ -78,6 +78,7 @@ namespace Android.Views
                 _visibility = value;
                 if (value != ViewStates.Visible && IsFocused)
                     ClearFocus();
+                DispatchVisibilityChanged(this, value);
             }
         }
 

@@ -143,7 +143,7 @@ namespace AndroidX.RecyclerView.Widget
 
         void LayOut()
         {
-            if (layingOut)
+            if (layingOut || !IsShown)
                 return;
             layingOut = true;
             try
