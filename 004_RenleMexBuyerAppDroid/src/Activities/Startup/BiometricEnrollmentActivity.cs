@@ -11,7 +11,6 @@ using RenleMex.BuyerApp.Core.ViewModels.Startup;
 using RenleMex.BuyerApp.Droid.BiometricAuthentication;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
-using GalaSoft.MvvmLight.Helpers;
 
 namespace RenleMex.BuyerApp.Droid.Activities.Startup
 {
