@@ -91,12 +91,14 @@ namespace AndroidX.AppCompat.Widget
 
         public void InflateMenu(int resId) => new MenuInflater(Context).Inflate(resId, Menu);
 
-        // For the host: the user picks a menu item, as a tap on it (or in the overflow) would.
+        // For the host: the user picks a menu item, as a tap on it (or in the overflow) would; an item shown as its action view gets the tap itself.
         public bool ClickMenuItem(int itemId)
         {
             var item = _menu?.FindItem(itemId);
             if (item == null || !item.IsVisible || !item.IsEnabled)
                 return false;
+            if (item.ActionView != null)
+                return item.ActionView.PerformClick();
             var args = new MenuItemClickEventArgs(true, item);
             MenuItemClick?.Invoke(this, args);
             return args.Handled;
