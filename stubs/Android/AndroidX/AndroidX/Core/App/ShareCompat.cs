@@ -41,8 +41,8 @@ namespace AndroidX.Core.App
                 return this;
             }
 
-            // The chooser's pick is the app that takes the intent, so the intent starts as it is.
-            public void StartChooser() => _context.StartActivity(Intent);
+            // The device's chooser takes the intent, as on Android.
+            public void StartChooser() => _context.StartActivity(Intent.CreateChooser(Intent, null));
         }
     }
 }
