@@ -20,8 +20,8 @@ using B = BuyerBackend.State;
 namespace RenleMex.BuyerApp.Tests.Jobs
 {
     /// <summary>
-    /// Vehicle jobs (details, bid now and buy now, proxy and provisional bids, tracking, up next,
-    /// notes): each opens the vehicle as a user does, searching its registration, and asserts what
+    /// Vehicle jobs (bid now and buy now, proxy and provisional bids; details, tracking, up next and
+    /// notes run through the screens in ScreenTests): each opens the vehicle as a user does, searching its registration, and asserts what
     /// the screens show and what the backend stand-in now holds.
     /// </summary>
     [Collection(AppCollection.Name)]
@@ -35,38 +35,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
         {
             _fixture = fixture;
             _screens = Screen.Of<IScreens>(out _log);
-        }
-
-        [Fact]
-        public async Task VehicleDetails_ShowTheLotWithImagesPricesHpiSpecBatteryAndReports()
-        {
-            await _fixture.SignInAsync();
-            var lot = Server(s => s.Lots.First(l => l.Sale.Code.StartsWith("NTH") && B.BackendState.IsOpen(l) && l.FuelType == "Electric" && l.CapClean != null));
-
-            var details = await OpenAsync(lot.Vrm);
-
-            Assert.Equal(lot.Description, details.Description);
-            Assert.Equal(" 1/4 ", details.ImageIndexLabel);
-            Assert.Contains(details.SpecificationEntries, e => e.EntryValue == lot.FuelType);
-            Assert.Equal(string.Format(AppResources.CapCleanLabel, $"£{lot.CapClean}"), details.CapCleanCellTitle);
-            details.GuidePricingCommand.Execute(null);
-            var prices = _fixture.Locator.CreateVehicleDetailsAllPricesViewModel();
-            prices.Input = _log.Arg<VehiclePricesViewInput>("NavigateToVehiclePrices");
-            Assert.Contains(prices.PricesList.Single(), row => row.PriceValue == $"£{lot.CapClean}");
-
-            Assert.Equal(lot.HpiRating.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture), details.HpiRating);
-            details.HpiSpecCheckCommand.Execute(null);
-            var hpi = _fixture.Locator.CreateVehicleDetailsHpiSpecViewModel();
-            hpi.Input = _log.Arg<HpiInput>("NavigateToSpecCheck");
-            Assert.Equal(MoneyAmountFormatter.FormatMoneyAmount(lot.CapClean + lot.HpiOptionsPrice), hpi.HpiDetailsVehicleTotalPrice);
-
-            Assert.True(details.ShouldDisplayEVBatteryGrade);
-            details.ViewEVDetailsCommand.Execute(null);
-            var battery = _fixture.Locator.CreateEVBatteryGradeDetailsViewModel(_log.Arg<EVBatteryGradeDetailsViewModel.Input>("NavigateToEVDetails"));
-            Assert.Single(battery.Grades, g => g.Score != null);
-
-            details.ConditionReportCommand.Execute(null);
-            Assert.EndsWith($"/reports/{lot.InventoryId}/condition", _log.Arg<VehicleDetailsReportViewInput>("NavigateToReport").ReportUri.AbsoluteUri);
         }
 
         [Fact]
@@ -290,96 +258,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             Assert.Equal(bids.Where(b => b.Status == "unsuccessful").Select(b => b.Vrm).Order(), provisionals.DisplayedProvisionalBidVehicleCells.Select(c => c.RegistrationNumber).Order());
         }
 
-        [Fact]
-        public async Task TrackAndUntrack_AVehicle_ShowsItInTheTrackedListUntilUntracked()
-        {
-            await _fixture.SignInAsync();
-            var lot = Lot("NTH-T1", l => l.LotNumber == "5");
-            var details = await OpenAsync(lot.Vrm);
-            Assert.Equal(AppResources.VehicleDetailsTrackButtonTitle, details.TrackUntrackButtonTitle);
-
-            await details.TrackOrUntrackVehicleAsync();
-            Assert.Equal(AppResources.VehicleDetailsUntrackButtonTitle, details.TrackUntrackButtonTitle);
-            var tracked = _fixture.Locator.CreateTrackedVehiclesViewModel();
-            tracked.NavigationService = _screens;
-            await tracked.ViewWillAppear();
-            var cells = tracked.VehicleGroups.SelectMany(g => g).ToList();
-            Assert.Equal(Server(s => Trader(s).Tracked.Keys.Order().ToList()), cells.Select(c => c.RegistrationNumber).Order());
-            var cell = cells.Single(c => c.RegistrationNumber == lot.Vrm);
-            tracked.SelectedVehicle = cell;
-            Assert.Equal(lot.Vrm, _log.Arg<VehicleDetailsViewInput>("NavigateToVehicleDetails").RegistrationNumber);
-
-            await cell.UntrackTappedAsync();
-            Assert.DoesNotContain(tracked.VehicleGroups.SelectMany(g => g), c => c.RegistrationNumber == lot.Vrm);
-            Assert.False(Server(s => Trader(s).Tracked.ContainsKey(lot.Vrm)));
-            Assert.Equal(AppResources.VehicleDetailsTrackButtonTitle, details.TrackUntrackButtonTitle);
-        }
-
-        [Fact]
-        public async Task UpNext_ShowsTrackedLotsOfTodaysSales_AndWithdrawnOnesAsWaiting()
-        {
-            await _fixture.SignInAsync();
-            var today = Server(s => Trader(s).Tracked.Keys.Select(s.LotByVrm).Where(l => l.Sale.Clocked && l.Sale.IsToday).ToList());
-            var timeline = today.Where(l => l.Status is not ("withdrawn" or "sold")).Select(l => l.Vrm).Order().ToList();
-            var upNext = _fixture.Locator.CreateUpNextVehiclesViewModel();
-            upNext.NavigationService = _screens;
-
-            await upNext.ViewWillAppear();
-            upNext.ViewWillDisappear();
-
-            Assert.NotEmpty(timeline);
-            Assert.Equal(timeline, upNext.VehicleList.Select(c => c.RegistrationNumber).Order());
-            Assert.Equal(FooterState.AvailableVehiclesAndLotsWaiting, upNext.FooterState);
-            upNext.LotsWaitingCommand.Execute(null);
-            Assert.Equal(1, _log.Count("NavigateToLotsWaiting"));
-            var lotsWaiting = _fixture.Locator.CreateLotsWaitingViewModel();
-            lotsWaiting.NavigationService = _screens;
-            Assert.Equal(today.Where(l => l.Status == "withdrawn").Select(l => l.Vrm), lotsWaiting.VehicleList.Select(c => c.RegistrationNumber));
-            lotsWaiting.SelectedVehicle = lotsWaiting.VehicleList[0];
-            Assert.Equal(lotsWaiting.VehicleList[0].RegistrationNumber, _log.Arg<VehicleDetailsViewInput>("NavigateToVehicleDetails").RegistrationNumber);
-        }
-
-        [Fact]
-        public async Task VehicleNote_IsAddedChangedAndDeleted()
-        {
-            await _fixture.SignInAsync();
-            var lot = Lot("NTH-T1", l => l.LotNumber == "8");
-            var details = await OpenAsync(lot.Vrm);
-            Assert.False(details.HasNote);
-            string ServerNote() => Server(s => Trader(s).Notes.GetValueOrDefault(lot.Vrm));
-
-            await SaveNoteAsync(details, "Check the tyres");
-            Assert.Equal("Check the tyres", details.Note);
-            await SaveNoteAsync(details, "Tyres replaced");
-            Assert.Equal("Tyres replaced", ServerNote());
-            Assert.Equal(2, _log.Count("Dismiss"));
-
-            await SaveNoteAsync(details, "");
-            Assert.False(details.HasNote);
-            Assert.Null(ServerNote());
-        }
-
-        /// <summary>A note longer than the note screen's maximum: the server refuses it, the error dialog offers a retry (declined) and the note screen stays open.</summary>
-        [Fact]
-        public async Task VehicleNote_TooLong_IsRefused_AndTheNoteScreenStaysOpen()
-        {
-            await _fixture.SignInAsync();
-            var details = await OpenAsync(Lot("NTH-T1", l => l.LotNumber == "8").Vrm);
-            var mark = _fixture.Mark();
-            _fixture.Answers["ShowMessage"] = false;
-            try
-            {
-                await SaveNoteAsync(details, new string('x', _fixture.Locator.CreateVehicleNoteViewModel().MaximumLength + 1));
-            }
-            finally
-            {
-                _fixture.Answers["ShowMessage"] = true;
-            }
-
-            Assert.Single(_fixture.CallsTo("ShowMessage", mark));
-            Assert.False(_log.Went("Dismiss"));
-        }
-
         /// <summary>Searches the registration, as a user does, and opens the one vehicle found.</summary>
         private async Task<VehicleDetailsViewModel> OpenAsync(string vrm)
         {
@@ -394,17 +272,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             await Screen.Until(() => details.ViewState.HasContent && !details.BuyingOptionsViewState.Loading, "the vehicle");
             Assert.Equal(vrm, details.RegistrationNumber);
             return details;
-        }
-
-        /// <summary>Opens the note screen from the vehicle's page and saves the text.</summary>
-        private async Task SaveNoteAsync(VehicleDetailsViewModel details, string text)
-        {
-            details.NotesCommand.Execute(null);
-            var note = _fixture.Locator.CreateVehicleNoteViewModel();
-            note.NavigationService = _screens;
-            note.Input = _log.Arg<VehicleNoteViewInput>("NavigateToVehicleNote");
-            note.CurrentNote = text;
-            await note.SaveAsync();
         }
 
         private BidNowConfirmationViewModel BidNow(VehicleDetailsViewModel details)
