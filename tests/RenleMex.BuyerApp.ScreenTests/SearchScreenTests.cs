@@ -47,6 +47,35 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Equal(count, prices.Count);
             Assert.Equal(prices.OrderByDescending(p => p), prices);
         }
+
+        [Fact]
+        public void SavedSearch_IsSavedFromTheResults_ListedAndRun_ARepeatedNameIsRefused()
+        {
+            _app.SignInHome();
+            _app.Send("menu action_search");
+            _app.WaitFor("showSearchResultsButton");
+            _app.TapRow("text_facet_name", "Make");
+            _app.WaitFor("text_facet_value_name TextView \"Toyota\"");
+            _app.TapRow("text_facet_value_name", "Toyota");
+            _app.Send("tap subscribe_button");
+            _app.Send("tap showSearchResultsButton");
+            _app.Send("tap searchresults_create_saved_search");
+
+            var taken = _app.Read(s => _app.User().SavedSearches[0].Name);
+            var screen = _app.Send($"type savedSearchNameEditText {taken.ToUpperInvariant()}");
+            Assert.Contains("saveButton Button \"Save\" disabled", screen);
+            _app.Send("type savedSearchNameEditText Toyotas");
+            screen = _app.Send("tap saveButton");
+            Assert.DoesNotContain("SaveSearchDialogFragment", screen);
+            var names = _app.Read(s => _app.User().SavedSearches.Select(x => x.Name).ToList());
+            Assert.Contains("Toyotas", names);
+
+            _app.Send("back");
+            screen = _app.TapRow(null, $"Saved searches ({names.Count})");
+            Assert.Equal(names.Order(), Touch.Values(screen, "name_text_view").Order());
+            screen = _app.TapRow("name_text_view", "Toyotas");
+            Assert.Contains($"results_count_header_left_label TextView \"{Count(l => l.Make == "Toyota")} vehicles found\"", screen);
+        }
     }
 
     /// <summary>Touches the host's commands leave out: a tap on a row's text (which goes to the row, as on a device) and the keyboard's search key.</summary>
@@ -54,10 +83,14 @@ namespace RenleMex.BuyerApp.ScreenTests
     {
         public static string TapRow(this HostFixture app, string id, string text) => app.OnMainThread(() =>
         {
-            var view = Front().First(v => v.Id == Id(id) && v is TextView t && t.Text == text);
-            while (view != null && !view.PerformClick())
+            var view = Front().First(v => (id == null || v.Id == Id(id)) && v is TextView t && t.Text == text);
+            while (view != null && !view.PerformClick() && !Touched(view))
                 view = view.Parent as View;
         });
+
+        // A view that takes the finger's down (a swipe row) gets the up too.
+        private static bool Touched(View view) => view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 0, 0, 0))
+            && view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 0, 0, 0));
 
         public static string PressSearch(this HostFixture app, string id) =>
             app.OnMainThread(() => ((TextView)Front().First(v => v.Id == Id(id))).OnEditorAction(ImeAction.Search));
