@@ -3,6 +3,7 @@ using AndroidX.AppCompat.App;
 using RenleMex.BuyerApp.Core;
 using RenleMex.BuyerApp.Droid.Activities.Startup;
 using RenleMex.BuyerApp.Droid.Extensions;
+using RenleMex.BuyerApp.Droid.Helpers;
 using GalaSoft.MvvmLight.Helpers;
 
 namespace RenleMex.BuyerApp.Droid.Activities
@@ -29,6 +30,14 @@ namespace RenleMex.BuyerApp.Droid.Activities
                 StartActivity(SplashActivity.NewClearHistoryIntent(this));
                 Finish();
             }
+        }
+
+        /// <summary>Dialogs and the version prompt show on the activity in front.</summary>
+        protected override void OnResume()
+        {
+            base.OnResume();
+            DialogService.Current.AttachActivity(this);
+            VersionAcknowledgementDialogService.Current.AttachActivity(this);
         }
 
         protected override void OnDestroy()
