@@ -237,7 +237,8 @@ namespace Android.Host
                 alert.TapButton(button.Groups[1].Value switch { "1" => DialogButtonType.Positive, "2" => DialogButtonType.Negative, _ => DialogButtonType.Neutral });
                 return;
             }
-            Find(idName, n).PerformClick();
+            // As a touch does, the tap goes to the nearest view up from the one touched that takes clicks (a list row's own view).
+            for (View view = Find(idName, n); view != null && !view.PerformClick(); view = view.Parent as View) { }
         }
 
         /// <summary>Picks the item with that id in a bottom navigation or toolbar menu on the front layer.</summary>
