@@ -89,7 +89,8 @@ namespace Android.Content.Res
 
         public virtual string GetText(int id) => GetString(id);
 
-        public virtual int GetInteger(int id) => int.Parse(Value(id, "integer"), CultureInfo.InvariantCulture);
+        /// <summary>The app's integers and the framework's short animation time (200 ms).</summary>
+        public virtual int GetInteger(int id) => id == Android.Resource.Integer.ConfigShortAnimTime ? 200 : int.Parse(Value(id, "integer"), CultureInfo.InvariantCulture);
 
         public virtual bool GetBoolean(int id) => bool.Parse(Value(id, "bool"));
 
