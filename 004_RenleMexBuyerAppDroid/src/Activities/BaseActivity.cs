@@ -4,6 +4,9 @@ using RenleMex.BuyerApp.Core;
 using RenleMex.BuyerApp.Droid.Activities.Startup;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using RenleMex.BuyerApp.Droid.BiometricAuthentication;
+using RenleMex.BuyerApp.Core.Resx;
+using AndroidX.Biometric;
 using GalaSoft.MvvmLight.Helpers;
 
 namespace RenleMex.BuyerApp.Droid.Activities
@@ -13,7 +16,7 @@ namespace RenleMex.BuyerApp.Droid.Activities
     /// the app's registrations are missing: AppRestarted is then true, the activity finishes and
     /// the app starts again from the splash screen, with a fresh task.
     /// </summary>
-    public class BaseActivity : AppCompatActivity
+    public class BaseActivity : AppCompatActivity, BiometricAuthenticationService.IBiometricAuthenticationPresenter
     {
         protected bool AppRestarted { get; private set; }
 
@@ -38,6 +41,18 @@ namespace RenleMex.BuyerApp.Droid.Activities
             base.OnResume();
             DialogService.Current.AttachActivity(this);
             VersionAcknowledgementDialogService.Current.AttachActivity(this);
+            BiometricAuthenticationService.Current.AttachBiometricAuthenticationPresenter(this);
+        }
+
+        /// <summary>Asks for the user's biometrics, which unlock the cipher of the stored password; an error or cancel fails the task.</summary>
+        public Task PresentBiometricAuthenticationAsync(Javax.Crypto.Cipher cipher)
+        {
+            var result = new TaskCompletionSource<bool>();
+            var callback = new BiometricPromptCallback(null, () => result.TrySetResult(true),
+                (code, message) => result.TrySetException(new BiometricAuthenticationService.BiometricAuthenticationException(message?.ToString())));
+            var info = new BiometricPrompt.PromptInfo.Builder().SetTitle(AppResources.LoginButtonTitle).SetNegativeButtonText(AppResources.Cancel).Build();
+            RunOnUiThread(() => new BiometricPrompt(this, callback).Authenticate(info, new BiometricPrompt.CryptoObject(cipher)));
+            return result.Task;
         }
 
         protected override void OnDestroy()
