@@ -35,7 +35,7 @@ namespace RenleMex.BuyerApp.Droid.Activities
             }
         }
 
-        /// <summary>Dialogs and the version prompt show on the activity in front.</summary>
+        // The process-wide dialog services show over the screen in front.
         protected override void OnResume()
         {
             base.OnResume();
