@@ -1,4 +1,6 @@
+using RenleMex.BuyerApp.Core;
 using Xunit;
+using static RenleMex.BuyerApp.ScreenTests.HostFixture;
 
 namespace RenleMex.BuyerApp.ScreenTests
 {
@@ -10,18 +12,204 @@ namespace RenleMex.BuyerApp.ScreenTests
 
         public AccountScreenTests(HostFixture app) => _app = app;
 
+        private List<int> Preferences() => _app.Read(s => s.Registrations.LastOrDefault(r => r.User.Email == HostFixture.Trader)?.Preferences);
+
         [Fact]
-        public void SignIn_TradeBuyer_SeesTheHomeDashboard()
+        public void SignIn_TradeBuyer_GoesHomeWithTheDeviceRegistered()
+        {
+            _app.SignInHome();
+
+            var screen = _app.WaitFor("fragment HomeScreenFragment");
+            Shows(screen, "activity HomeActivity");
+            Assert.NotNull(Preferences());
+        }
+
+        [Fact]
+        public void SignIn_NonTradeAccount_GoesToTheNonBuyerAccountScreen()
+        {
+            var screen = _app.SignIn(HostFixture.PublicUser, HostFixture.PublicUserPassword);
+
+            Shows(screen, "activity NonBuyerAccountActivity");
+        }
+
+        [Fact]
+        public void SignIn_WrongPassword_ShowsTheError()
+        {
+            var screen = _app.SignIn(HostFixture.Trader, "Not-The-Password");
+
+            Shows(screen, "login_error_text_view TextView \"Your email address or password is incorrect.\"");
+            Assert.DoesNotContain("activity HomeActivity", screen);
+        }
+
+        [Fact]
+        public void StaySignedIn_RelaunchGoesHome_SignOutGoesToLogin()
+        {
+            _app.SignInHome();
+
+            _app.Launch(signedIn: true);
+            _app.WaitFor("fragment HomeScreenFragment");
+            _app.Send("menu raltemex");
+            var dialog = _app.Send("tap signOutButton");
+            Shows(dialog, "button1");
+            _app.Send("tap button1");
+
+            Shows(_app.WaitFor("login_button"), "activity LoginActivity");
+            Shows(_app.Launch(signedIn: true), "activity LoginActivity");
+        }
+
+        [Fact]
+        public void HomeDashboard_ShowsSavedSearchesAndTrackedVehicles_AndCountsByVehicleType()
         {
             _app.SignInHome();
 
             var screen = _app.WaitFor("savedSearchLabel");
-            Assert.Contains("activity HomeActivity", screen);
-            Assert.Contains("fragment HomeScreenFragment", screen);
             foreach (var search in _app.Read(s => _app.User().SavedSearches.Select(x => x.Name).ToList()))
-                Assert.Contains($"savedSearchLabel TextView \"{search}\"", screen);
+                Shows(screen, $"savedSearchLabel TextView \"{search}\"");
             var tracked = _app.Read(s => _app.User().Tracked.Keys.ToList());
             Assert.Contains(tracked, vrm => screen.Contains($"trackedVehicleRegistrationNumberTextView TextView \"{vrm}\""));
+            Shows(screen, $"home_screen_search_button MaterialButton \"Search {_app.Read(s => s.Lots.Count(l => l.VehicleType == "Car" && BuyerBackend.State.BackendState.IsOpen(l)))} cars\"");
+            Shows(_app.Send("tap fragment_main_vehicle_types_lcv_button"), "home_screen_vehicle_type_value TextView \"LCV\"");
+        }
+
+        [Fact]
+        public void AccountHub_ShowsTheUserAndTheCountsOfTheAccount()
+        {
+            _app.SignInHome();
+
+            var screen = _app.Send("menu raltemex");
+            var user = _app.User();
+            Shows(screen, $"userNameTextView TextView \"{user.Name}\"");
+            Shows(screen, $"companyNameTextView TextView \"{user.Company}\"");
+            Shows(screen, "RalteMexDashboardUiTitle TextView \"Tracked\"");
+            Shows(screen, $"RalteMexDashboardTileCount TextView \"{_app.Read(s => user.Tracked.Count)}\"");
+        }
+
+        [Fact]
+        public void NotificationSettings_FrequencyAndSwitch_ChangeTheDeviceRegistration()
+        {
+            _app.SignInHome();
+            _app.Send("menu raltemex");
+            _app.Send("tap RalteMexSettingsEntryParentLayout 0");
+
+            var picker = _app.Send("tap tracked_lots_setting");
+            Assert.True(picker.Contains("15 lots away"), picker);
+            _app.Send("tap NotificationFrequencyOptionTitle 2");
+            Assert.Equal(new[] { 15 }, Preferences());
+            _app.Send("back");
+            Shows(_app.Screen(), "tracked_lots_selected_option TextView \"15 lots away\"");
+            _app.Send("tap allow_notifications_switch");
+            Assert.Null(Preferences());
+            _app.Send("tap allow_notifications_switch");
+            Assert.Equal(new[] { 15 }, Preferences());
+        }
+
+        [Fact]
+        public void TermsAndConditions_AskedBeforeTheLiveSale_ViewedAndAccepted_ThenTheSaleOpens()
+        {
+            var trader = _app.User();
+            lock (_app.Backend.State.Sync)
+                trader.TermsAccepted = false;
+            _app.SignInHome();
+            _app.Send("menu action_up_next");
+            _app.WaitFor("WatchListVehicleCell_EnterSaleButton");
+
+            _app.Send("tap WatchListVehicleCell_EnterSaleButton");
+            _app.WaitFor("activity TermsAndConditionsActivity");
+            Shows(_app.Send("tap terms_and_conditions_navigation_button"), "browser http://127.0.0.1:5080/");
+            _app.Send("tap terms_and_conditions_accept_button");
+
+            Shows(_app.WaitFor("activity LiveSaleActivity"), "live_sale_name_text_view");
+            Assert.True(_app.Read(s => trader.TermsAccepted));
+        }
+
+        [Fact]
+        public void VersionAcknowledgement_ANewerVersion_IsOffered_BelowTheMinimum_IsDemanded()
+        {
+            var latest = _app.Read(s => s.LatestVersions["android"]);
+            var minimum = _app.Read(s => s.MinimumVersions["android"]);
+            try
+            {
+                _app.Read(s => s.LatestVersions["android"] = (20000, "2.0.0", "New look."));
+                _app.SignInHome();
+                Shows(_app.WaitFor("VersionAcknowledgementActivity"), "activity VersionAcknowledgementActivity");
+                Shows(_app.Screen(), "2.0.0");
+
+                _app.Read(s => s.MinimumVersions["android"] = 20000);
+                _app.Launch(signedIn: true);
+                Shows(_app.WaitFor("VersionAcknowledgementActivity"), "activity VersionAcknowledgementActivity");
+            }
+            finally
+            {
+                _app.Read(s => s.LatestVersions["android"] = latest);
+                _app.Read(s => s.MinimumVersions["android"] = minimum);
+            }
+        }
+
+        [Fact]
+        public void DeepLink_ASavedSearchLink_OpensItsResults()
+        {
+            _app.SignInHome();
+
+            _app.Send("open http://127.0.0.1:5080/deeplink/search?make=Ford");
+
+            Shows(_app.WaitFor("SearchResultsFragment"), "fragment SearchResultsFragment");
+        }
+
+        [Fact]
+        public void NotificationTap_AnUpNextPush_OpensUpNext()
+        {
+            _app.SignInHome();
+
+            var pushed = _app.Send("push title=\"Lot coming up\" body=\"Your tracked lot is 3 lots away\" lotsAway=3 source=salestartupdate");
+            Shows(pushed, "notification 0 \"Lot coming up: Your tracked lot is 3 lots away\"");
+            _app.Send("push title=Far body=\"Still 30 lots away\" lotsAway=30 source=salestartupdate");
+            var screen = _app.Send("notification 0");
+
+            Shows(screen, "action_up_next TextView \"Up next\" selected");
+            Assert.DoesNotContain("Still 30 lots away", screen);
+        }
+
+        [Fact]
+        public void OnboardingAndBiometricEnrolment_OfferedAfterSignIn_ThenHome()
+        {
+            var users = DependencyLocator.Current.UserService;
+            users.HasSeenOnboardingScreen = false;
+            users.SkippedBiometricEnrollment = false;
+
+            var offer = _app.SignIn();
+            Shows(offer, "activity BiometricEnrollmentActivity");
+            var tour = _app.Send("tap biometric_enrollment_confirm_button");
+            Shows(tour, "activity OnboardingActivity");
+            _app.Send("tap onboarding_skip_button");
+
+            Shows(_app.WaitFor("HomeScreenFragment"), "fragment HomeScreenFragment");
+        }
+
+        [Fact]
+        public void SessionExpired_SignsInAgainWithTheEnrolledPassword()
+        {
+            DependencyLocator.Current.UserService.SkippedBiometricEnrollment = false;
+            var options = _app.Backend.State.Options;
+            options.TokenLifetimeSeconds = 2;
+            var signedIn = DateTime.UtcNow;
+            try
+            {
+                _app.SignIn();
+                if (_app.Screen().Contains("biometric_enrollment_confirm_button"))
+                    _app.Send("tap biometric_enrollment_confirm_button");
+            }
+            finally
+            {
+                options.TokenLifetimeSeconds = 3600;
+            }
+            _app.Host.RunUntil(() => DateTime.UtcNow > signedIn.AddSeconds(3));
+
+            _app.Send("menu raltemex");
+            _app.WaitFor("biometric prompt showing");
+            var screen = _app.Send("biometric pass");
+
+            Shows(screen, "activity HomeActivity");
+            Shows(_app.WaitFor("RalteMexDashboardTileCount"), $"userNameTextView TextView \"{_app.User().Name}\"");
         }
     }
 }

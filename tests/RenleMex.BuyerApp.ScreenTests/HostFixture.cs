@@ -87,6 +87,13 @@ namespace RenleMex.BuyerApp.ScreenTests
 
         public string Screen() => Host.Screen();
 
+        /// <summary>Asserts that the screen shows the text; fails with the screen.</summary>
+        public static string Shows(string screen, string text)
+        {
+            Assert.True(screen.Contains(text), $"The screen does not show {text}:\n{screen}");
+            return screen;
+        }
+
         /// <summary>Runs the main thread until the screen shows the text; fails with the screen if it does not within the time.</summary>
         public string WaitFor(string text, int seconds = 20)
         {
