@@ -54,6 +54,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             _app.Send("tap button1");
 
             Shows(_app.WaitFor("login_button"), "activity LoginActivity");
+            Assert.Null(Preferences());
             Shows(_app.Launch(signedIn: true), "activity LoginActivity");
         }
 
