@@ -189,20 +189,22 @@ namespace RenleMex.BuyerApp.ScreenTests
         [Fact]
         public void SessionExpired_SignsInAgainWithTheEnrolledPassword()
         {
-            DependencyLocator.Current.UserService.SkippedBiometricEnrollment = false;
+            var users = DependencyLocator.Current.UserService;
+            users.SkippedBiometricEnrollment = false;
+            users.HasSeenOnboardingScreen = true;
             var options = _app.Backend.State.Options;
             options.TokenLifetimeSeconds = 2;
             var signedIn = DateTime.UtcNow;
             try
             {
-                _app.SignIn();
-                if (_app.Screen().Contains("biometric_enrollment_confirm_button"))
-                    _app.Send("tap biometric_enrollment_confirm_button");
+                Shows(_app.SignIn(), "activity BiometricEnrollmentActivity");
+                _app.Send("tap biometric_enrollment_confirm_button");
             }
             finally
             {
                 options.TokenLifetimeSeconds = 3600;
             }
+            // Until the token has expired (the stand-in counts whole seconds).
             _app.Host.RunUntil(() => DateTime.UtcNow > signedIn.AddSeconds(3));
 
             _app.Send("menu raltemex");
