@@ -35,10 +35,18 @@ namespace Android.Widget
         /// <summary>The resource id last set by SetImageResource (0 when the image came otherwise).</summary>
         public int ImageResource { get; private set; }
 
+        /// <summary>As Android's ImageView, an id that names no drawable leaves the view without an image (Android logs "Unable to find resource").</summary>
         public virtual void SetImageResource(int resId)
         {
             ImageResource = resId;
-            Drawable = resId == 0 ? null : Context.GetDrawable(resId);
+            try
+            {
+                Drawable = resId == 0 ? null : Context.GetDrawable(resId);
+            }
+            catch (Android.Content.Res.Resources.NotFoundException)
+            {
+                Drawable = null;
+            }
         }
 
         public virtual void SetImageDrawable(Drawable drawable)
