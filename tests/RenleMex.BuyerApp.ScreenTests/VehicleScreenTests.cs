@@ -106,5 +106,20 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Equal(HostFixture.Trader, _app.Read(s => lot.Buyer?.Email));
             Assert.True(_app.Read(s => _app.User().TermsAccepted));
         }
+        [Fact]
+        public void ProvisionalBids_ListTheBuyersBids()
+        {
+            var bids = _app.Read(s => s.ProvisionalBids.Where(p => p.User.Email == HostFixture.Trader && p.Status != "accepted").Select(p => p.Lot.Vrm).Order().ToList());
+            _app.SignInHome();
+            _app.Send("menu raltemex");
+            var hub = _app.WaitFor("RalteMexDashboardUiTitle TextView \"Bids\"");
+            _app.Send($"tap RalteMexDashboardTileCardView {Touch.Values(hub, "RalteMexDashboardUiTitle").IndexOf("Bids")}");
+            _app.WaitFor("\"Provisional bids\"");
+            _app.TapRow(null, "Provisional bids");
+
+            var screen = _app.WaitFor($"\"{bids[0]}\"");
+            Assert.True(bids.Count > 1);
+            Assert.Equal(bids, Touch.Values(screen, "provisional_bid_vehicle_regnumber").Order());
+        }
     }
 }
