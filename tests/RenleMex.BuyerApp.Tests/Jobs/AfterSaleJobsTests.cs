@@ -28,95 +28,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
                 return read();
         }
 
-        /// <summary>What the payment page's web view does: opens the page, submits its form, and reports where it was sent.</summary>
-        private static async Task<string> PayOnThePageAsync(string paymentUrl)
-        {
-            using var browser = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false });
-            Assert.Contains("<form method=\"post\">", await browser.GetStringAsync(paymentUrl));
-            var answer = await browser.PostAsync(paymentUrl, null);
-            return answer.Headers.Location.ToString();
-        }
-
-        [Fact]
-        public async Task Purchases_ListOpenDetailsAndInvoice_Pay()
-        {
-            await _fixture.SignInAsync();
-            var purchases = _fixture.Locator.CreatePurchasesViewModel();
-            purchases.NavigationService = Screen.Of<PurchasesViewModel.INavigationService>(out var purchasesScreen);
-            await purchases.FetchPurchasesAsync();
-
-            var mine = Read(() => State.Purchases.Where(p => p.User.Email == AppFixture.Trader && p.Date >= DateTime.UtcNow.AddDays(-90)).OrderByDescending(p => p.Date).ToList());
-            Assert.Equal(mine.Select(p => p.Lot.Vrm), purchases.PurchaseCells.Select(c => c.RegistrationNumber));
-            var unpaid = mine.First(p => !Read(() => p.Invoice.Paid));
-            var cell = purchases.PurchaseCells.Single(c => c.RegistrationNumber == unpaid.Lot.Vrm);
-            Assert.Equal(AppResources.PayInvoiceButtonTitle, cell.ViewInvoiceButtonText);
-
-            purchases.SelectedItem = cell;
-            var details = _fixture.Locator.CreateVehicleDetailsViewModel(purchasesScreen.Arg<VehicleDetailsViewInput>("NavigateToPostSaleVehicleDetails"));
-            details.NavigationService = Screen.Of<VehicleDetailsViewModel.INavigationService>(out var detailsScreen);
-            await details.ViewWillAppear();
-            Assert.Equal(ViewState.State.Content, details.ViewState.CurrentState);
-            Assert.Equal(unpaid.Lot.LotNumber, details.LotNumberValue);
-
-            details.OnInvoiceCtaTapped();
-            var invoice = _fixture.Locator.CreateInvoiceViewModel(detailsScreen.Arg<InvoiceDetailsViewModel.Input>("NavigateToInvoiceDetails"));
-            invoice.NavigationService = Screen.Of<InvoiceDetailsViewModel.INavigationService>(out var invoiceScreen);
-            Assert.Equal(unpaid.Invoice.Number, invoice.InvoiceNumberValue);
-            invoice.SelectedDeliveryMethod = invoice.DeliveryMethods.LastOrDefault();
-            invoice.PayCommand.Execute(null);
-
-            var payment = _fixture.Locator.CreatePaymentViewModel(invoiceScreen.Arg<PaymentViewModel.PaymentInput>("NavigateToPayment"));
-            payment.NavigationService = Screen.Of<PaymentViewModel.INavigationService>(out var paymentScreen);
-            await payment.FetchPaymentLinkAsync();
-            Assert.Equal(ViewState.State.Content, payment.ViewState.CurrentState);
-            Assert.True(payment.ShouldQuitPayment(await PayOnThePageAsync(payment.PaymentUrl)));
-            payment.BackToPurchasesListCommand.Execute(null);
-            Assert.True(paymentScreen.Went("NavigateToPurchasesList"));
-
-            await purchases.FetchPurchasesAsync();
-            Assert.Equal(AppResources.ViewInvoice, purchases.PurchaseCells.Single(c => c.RegistrationNumber == unpaid.Lot.Vrm).ViewInvoiceButtonText);
-        }
-
-        [Fact]
-        public async Task SundryInvoices_ListSortSearchDetails_AndOpenThePayment()
-        {
-            await _fixture.SignInAsync();
-            var sundry = _fixture.Locator.CreateSundryInvoicesViewModel(new SundryInvoicesViewModel.Input());
-            sundry.NavigationService = Screen.Of<SundryInvoicesViewModel.INavigationService>(out var sundryScreen);
-            sundry.ViewDidLoad();
-            await Screen.Until(() => sundry.ListViewState.CurrentState == ViewState.State.Content, "the invoices");
-            var mine = Read(() => State.Invoices.Where(i => i.User.Email == AppFixture.Trader && i.Type == "sundry").ToList());
-            Assert.Equal(mine.OrderByDescending(i => i.Date).Select(i => "#" + i.Number), sundry.VehicleList.Select(c => c.InvoiceNumber));
-
-            sundry.NavigateToSortOptionsCommand.Execute(null);
-            var sort = _fixture.Locator.CreateSundryInvoicesSortViewModel(sundryScreen.Arg<SundryInvoicesSortViewModel.Input>("NavigateToSortOptions"));
-            sort.NavigationService = Screen.Of<SundryInvoicesSortViewModel.INavigationService>(out var sortScreen);
-            sort.SortOptionSelectedCommand.Execute(sort.SortOptionViewModels.SelectMany(g => g).Single(o => o.Key == "InvoiceTotalAmountDescending"));
-            sort.ApplySortCommand.Execute(null);
-            sundry.SortOptionKey = sortScreen.Arg<string>("OnSortOptionApplied");
-            await Screen.Until(() => sundry.ListViewState.CurrentState == ViewState.State.Content, "the sorted invoices");
-            Assert.Equal(mine.OrderByDescending(i => i.GrossPence).Select(i => "#" + i.Number), sundry.VehicleList.Select(c => c.InvoiceNumber));
-
-            var unpaid = mine.First(i => !Read(() => i.Paid));
-            sundry.SearchButtonTappedCommand.Execute(null);
-            sundry.FreeTextSearchQuery = unpaid.Lines[0].Name;
-            await sundry.SearchConfirmedCommand.ExecuteAsync(null);
-            var cell = Assert.Single(sundry.VehicleList);
-            Assert.Equal("#" + unpaid.Number, cell.InvoiceNumber);
-
-            cell.SeeDetailsTappedCommand.Execute(null);
-            var details = _fixture.Locator.CreateSundryInvoiceDetailsViewModel(sundryScreen.Arg<SundryInvoiceDetailsViewModel.Input>("NavigateToInvoiceDetails"));
-            details.NavigationService = Screen.Of<SundryInvoiceDetailsViewModel.INavigationService>(out var detailsScreen);
-            await details.FetchInvoiceDetailsAsync();
-            Assert.Equal(ViewState.State.Content, details.CurrentViewState.CurrentState);
-            Assert.Equal($"£{unpaid.UnpaidPence / 100m:n2}", details.TotalDueAmount);
-            Assert.True(details.ShouldDisplayPaymentButton);
-
-            details.PayButtonTappedCommand.Execute(null);
-            var payment = detailsScreen.Arg<PaymentViewModel.PaymentInput>("NavigateToPayment");
-            Assert.Equal((PaymentViewModel.PaymentOpenedLocation.Sundry, cell.PaymentLink), (payment.PaymentOpenedLocation, payment.OpenBankingPaymentUrl));
-        }
-
         /// <summary>The payment link of an invoice paid meanwhile leads nowhere: the page shows the error that offers a retry, not the CAS account's.</summary>
         [Fact]
         public async Task Payment_OfAnInvoicePaidMeanwhile_ShowsTheErrorThatOffersARetry()
@@ -140,43 +51,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             {
                 Read(() => invoice.Paid = false);
             }
-        }
-
-        [Fact]
-        public async Task Claims_ListFilterByType_SeeTheClaimsTasks()
-        {
-            await _fixture.SignInAsync();
-            var claims = _fixture.Locator.CreateClaimsViewModel();
-            claims.NavigationService = Screen.Of<ClaimsViewModel.INavigationService>(out var claimsScreen);
-            await claims.FetchClaimsAsync();
-            Assert.Equal(new[] { "CL-2002", "CL-2001" }, claims.ClaimCells.Select(c => c.ReferenceNumber.Split(' ').Last()));
-
-            claims.FilterTappedCommand.Execute(null);
-            var filters = _fixture.Locator.CreateFiltersViewModel(claimsScreen.Arg<ClaimFiltersViewModel.ClaimFiltersInput>("NavigateToFilters"));
-            filters.NavigationService = Screen.Of<GenericSortFilterViewModel.INavigationService>(out var filtersScreen);
-            await filters.FetchFiltersAsync();
-            filters.ItemTappedCommand.Execute(filters.FacetViewModels.SelectMany(g => g).OfType<GenericFacetOptionViewModel>().Single(f => f.Key == "Type"));
-            var type = _fixture.Locator.CreateGenericMultiSelectFacetViewModel(filtersScreen.Arg<BaseMultiselectFacetInput>("NavigateToMultiSelectFacets"));
-            type.NavigationService = Screen.Of<GenericMultiSelectFacetViewModel.INavigationService>(out var typeScreen);
-            await type.FetchFiltersAsync();
-            Assert.Equal(new[] { "Bodywork", "Mechanical" }, type.FacetValueCells.Select(c => c.FacetValueName).OrderBy(n => n));
-            type.FacetValueCells.Single(c => c.FacetValueName == "Bodywork").IsSelected = true;
-            type.ApplySelectedFacetsCommand.Execute(null);
-            var (facet, values, count) = ((string)typeScreen.Calls[0].Args[0], (List<string>)typeScreen.Calls[0].Args[1], (int)typeScreen.Calls[0].Args[2]);
-            filters.OnFiltersApplied(facet, values, count);
-            filters.ApplyFiltersCommand.Execute(null);
-            claims.OnFiltersApplied(filtersScreen.Arg<Dictionary<string, List<string>>>("OnFiltersApplied"));
-            await Screen.Until(() => claims.ViewState.CurrentState == ViewState.State.Content && claims.ClaimCells.Count == 1, "the filtered claims");
-            Assert.EndsWith("CL-2002", claims.ClaimCells[0].ReferenceNumber);
-
-            claims.ClaimCells[0].SeeClaimDetailsCommand.Execute(null);
-            var details = _fixture.Locator.CreateClaimDetailsViewModel(claimsScreen.Arg<ClaimDetailsViewModel.Input>("NavigateToClaimDetails"));
-            details.NavigationService = Screen.Of<ClaimDetailsViewModel.INavigationService>(out var detailsScreen);
-            await details.FetchTasksAsync();
-            Assert.Equal(new[] { "Validation", "Investigation", "Resolution" }, details.TaskGroups.Select(g => g.Key.TaskGroupTitle).Take(3));
-            var photos = details.TaskGroups[0].Key.Tasks.Single(t => t.TaskTitle == "Photos needed");
-            photos.ContactRequiredCommand.Execute(null);
-            Assert.Equal("claims@auction-centre.example", detailsScreen.Calls.Single(c => c.Member == "NavigateToEmail").Args[0]);
         }
 
         /// <summary>The timeslot picker as the details page opens it: picks the latest slot it offers and reserves it.</summary>

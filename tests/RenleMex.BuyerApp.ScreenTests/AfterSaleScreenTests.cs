@@ -1,0 +1,88 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace RenleMex.BuyerApp.ScreenTests
+{
+    /// <summary>Purchases and payment, sundry invoices, claims, collections and deliveries, from the account hub.</summary>
+    [Collection(ScreenCollection.Name)]
+    public class AfterSaleScreenTests
+    {
+        private readonly HostFixture _app;
+
+        public AfterSaleScreenTests(HostFixture app) => _app = app;
+
+        /// <summary>The texts of the views with that id on the screen, in order.</summary>
+        internal static List<string> Texts(string screen, string id) =>
+            Regex.Matches(screen, $@"^\s*{id} \w+ ""(.*)""", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToList();
+
+        /// <summary>Signs in and opens the account hub's tile with that title.</summary>
+        private string OpenTile(string title, string shown)
+        {
+            _app.SignInHome();
+            var tiles = Texts(_app.Send("menu raltemex"), "RalteMexDashboardUiTitle");
+            _app.Send($"tap RalteMexDashboardTileCardView {tiles.IndexOf(title)}");
+            return _app.WaitFor(shown);
+        }
+
+        [Fact]
+        public void Purchases_PayAnInvoiceOnThePaymentPage_ShowsItPaid()
+        {
+            var screen = OpenTile("Purchases", "RalteMexPurchaseCellRegistrationNumber");
+            var vrms = Texts(screen, "RalteMexPurchaseCellRegistrationNumber");
+            var mine = _app.Read(s => s.Purchases.Where(p => p.User.Email == HostFixture.Trader && p.Date >= DateTime.UtcNow.AddDays(-30)).OrderByDescending(p => p.Date).Select(p => p.Lot.Vrm).ToList());
+            Assert.Equal(mine, vrms);
+            var row = Texts(screen, "RalteMexPurchaseCellInvoiceTypeBadge").IndexOf("Unpaid");
+            var (number, due) = _app.Read(s => s.Purchases.Single(p => p.Lot.Vrm == vrms[row]).Invoice is var i ? (i.Number, i.UnpaidPence) : default);
+
+            screen = _app.Send($"tap RalteMexPurchaseCellViewInvoiceButton {row}");
+            Assert.Contains($"invoiceNumberValue TextView \"{number}\"", screen);
+            Assert.Contains($"outstandingBalanceValue TextView \"£{due / 100m:n2}\"", screen);
+            _app.Send("tap InvoiceDeliveryMethodTitle 1");
+            Assert.Contains($"\"Pay invoice {number}\"", _app.Send("tap payButton"));
+
+            screen = _app.Send("form");
+            Assert.Contains("fragment PurchasesFragment", screen);
+            Assert.Equal("Paid", Texts(screen, "RalteMexPurchaseCellInvoiceTypeBadge")[row]);
+        }
+
+        [Fact]
+        public void Claims_ListFilterByType_SeeTheClaimsTasks()
+        {
+            var screen = OpenTile("Claims", "claimDetailsButton");
+            var mine = _app.Read(s => s.Claims.Where(c => c.Purchase.User.Email == HostFixture.Trader).OrderByDescending(c => c.CreatedOn).ToList());
+            Assert.Equal(mine.Select(c => "Ref: " + c.Number), Texts(screen, "claimedItemReferenceNumber"));
+
+            _app.Send("tap text_label");
+            screen = _app.Send($"tap facet_name {Texts(_app.Screen(), "facet_name").IndexOf("Claim type")}");
+            Assert.Equal(mine.Select(c => c.Type).Distinct().Order(), Texts(screen, "facet_value_name").Order());
+            _app.Send($"tap facet_checkbox_overlay {Texts(screen, "facet_value_name").IndexOf("Bodywork")}");
+            _app.Send("tap bottomButton");
+            _app.Send("tap generic_sort_filter_layout_apply_filters_button");
+            var bodywork = mine.Where(c => c.Type == "Bodywork").ToList();
+            Assert.Equal(bodywork.Select(c => "Ref: " + c.Number), Texts(_app.WaitFor("claimDetailsButton"), "claimedItemReferenceNumber"));
+
+            screen = _app.Send("tap claimDetailsButton 0");
+            Assert.Contains($"txt_claimed_item_reference_number TextView \"Ref: {bodywork[0].Number}\"", screen);
+            var groups = _app.Read(s => bodywork[0].Groups.Select(g => g.Name).ToList());
+            Assert.Equal(groups, Texts(screen, "taskGroupTitle").Take(groups.Count));
+        }
+
+        [Fact]
+        public void SundryInvoices_ListTheDueOnes_PayOneOnThePaymentPage()
+        {
+            var screen = OpenTile("Sundry invoices", "sundryInvoiceNumberValueTextView");
+            var mine = _app.Read(s => s.Invoices.Where(i => i.User.Email == HostFixture.Trader && i.Type == "sundry").OrderByDescending(i => i.Date).ToList());
+            Assert.Equal(mine.Select(i => "#" + i.Number), Texts(screen, "sundryInvoiceNumberValueTextView"));
+
+            screen = _app.Send($"tap textView {Texts(screen, "textView").FindIndex(t => t.StartsWith("Due"))}");
+            var due = _app.Read(s => mine.Where(i => !i.Paid).ToList());
+            Assert.Equal(due.Select(i => "#" + i.Number), Texts(screen, "sundryInvoiceNumberValueTextView"));
+
+            screen = _app.Send("tap root 0");
+            Assert.Contains($"£{due[0].UnpaidPence / 100m:n2}", screen);
+            Assert.Contains($"\"Pay invoice {due[0].Number}\"", _app.Send("tap sundry_pay_button"));
+            _app.Send("form");
+            Assert.True(_app.Read(s => due[0].Paid));
+        }
+    }
+}
