@@ -84,5 +84,33 @@ namespace RenleMex.BuyerApp.ScreenTests
             _app.Send("form");
             Assert.True(_app.Read(s => due[0].Paid));
         }
+
+        [Fact]
+        public void Collections_BookAVehicleWithAnOwnDriver_SeeTheSummary()
+        {
+            var screen = OpenTile("Collections", "elligibleLocationHeaderLayout");
+            screen = _app.Send("tap elligibleLocationHeaderLayout 0");
+            var vrm = Texts(screen, "registrationNumberTextView")[0];
+            _app.Send("tap eligibleVehicleCellBookingButton 0");
+            _app.Send($"tap collectionMethodNameTextView {Texts(_app.Screen(), "collectionMethodNameTextView").IndexOf("Own driver")}");
+            _app.Send("tap continue_button");
+            _app.Send("tap booking_details_timeslot_picker_layout");
+            _app.Send("tap pickerDayNumberTextView 1");
+            _app.Send("tap pickerTimeTextView 1");
+            var slot = Texts(_app.Send("tap confirm_button"), "tv_booking_details_date_time_value")[0];
+            // The collector's name is asked for: without it the page stays.
+            Assert.Contains("fragment CollectionBookingDetailsFragment", _app.Send("tap booking_details_continue_button"));
+            _app.Send("type collectorNameEditText Jo Driver");
+            _app.Send("tap booking_details_continue_button");
+            _app.Send("tap booking_confirmation_storage_fee_checkbox");
+            _app.Send("tap cb_booking_ref_checkbox");
+
+            screen = _app.Send("tap booking_confirmation_continue_button");
+            var booking = _app.Read(s => s.CollectionBookings.Last());
+            Assert.Contains($"bookingReferenceTextView TextView \"Booking reference: {booking.Reference}\"", screen);
+            Assert.Contains($", {slot.Split(' ', 3)[2]}\"", screen);
+            Assert.Contains("collectorNameOnTable TextView \"Jo Driver (main collector)\"", screen);
+            Assert.Equal((vrm, "Jo Driver"), _app.Read(s => (booking.Vehicles.Single().Lot.Vrm, booking.Agents.Single().Name)));
+        }
     }
 }
