@@ -1,4 +1,7 @@
 using System.Text.RegularExpressions;
+using Android.App;
+using Android.Views.InputMethods;
+using Android.Widget;
 using Xunit;
 
 namespace RenleMex.BuyerApp.ScreenTests
@@ -111,6 +114,47 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Contains($", {slot.Split(' ', 3)[2]}\"", screen);
             Assert.Contains("collectorNameOnTable TextView \"Jo Driver (main collector)\"", screen);
             Assert.Equal((vrm, "Jo Driver"), _app.Read(s => (booking.Vehicles.Single().Lot.Vrm, booking.Agents.Single().Name)));
+        }
+
+        /// <summary>The keyboard's action key pressed in the field with that id on the front layer (the host has no command for it).</summary>
+        private string PressKey(string id, ImeAction action) => _app.OnMainThread(() =>
+        {
+            var root = Device.Dialogs.LastOrDefault()?.Window.DecorView ?? Device.TopActivity.Window.DecorView;
+            root.FindViewById<TextView>(Device.Application.Resources.GetIdentifier(id, "id", null)).OnEditorAction(action);
+        });
+
+        [Fact]
+        public void Deliveries_AddAnAddressByPostcode_RequestTheDelivery_SeeItRequested()
+        {
+            var screen = OpenTile("Purchases", "RalteMexPurchaseCellRegistrationNumber");
+            var vrm = _app.Read(s => s.Purchases.Last(p => p.User.Email == HostFixture.Trader && p.Booking == null && p.Delivery == null).Lot.Vrm);
+            _app.Send($"tap RalteMexPurchaseCellViewInvoiceButton {Texts(screen, "RalteMexPurchaseCellRegistrationNumber").IndexOf(vrm)}");
+            screen = _app.Send("tap payButton");
+            Assert.Contains("currentAddressTextView TextView \"1 Trade Park, Leeds, LS1 4AB\"", screen);
+            var firstPrice = Texts(screen, "deliveryPriceValueTextView")[0];
+
+            _app.Send("tap addAddressButton");
+            _app.Send("tap add_address_button");
+            _app.Send("type postCodeEditText m11ae");
+            screen = PressKey("postCodeEditText", ImeAction.Search);
+            var addresses = Texts(screen, "deliveryAddressValueTextView");
+            Assert.Equal(5, addresses.Count);
+            Assert.All(Texts(screen, "deliveryAddressPostCodeTextView"), p => Assert.Equal("M1 1AE", p));
+            _app.Send("tap deliveryAddressValueTextView 2");
+            screen = _app.Send("tap addAddressButton");
+            Assert.Contains($"currentAddressTextView TextView \"{addresses[2]}\"", screen);
+            Assert.NotEqual(firstPrice, Texts(screen, "deliveryPriceValueTextView")[0]);
+
+            _app.Send("tap termsConditionsCheckbox");
+            // The customer's name and phone are asked for: without them nothing is requested.
+            Assert.Contains("fragment BookDeliveryFragment", _app.Send("tap bookDeliveryButton"));
+            Assert.Null(_app.Read(s => s.Purchases.Single(p => p.Lot.Vrm == vrm).Delivery));
+            _app.Send("type customerNameEditText Alex Trader");
+            _app.Send("type phoneNumberEditText 07700900123");
+            screen = _app.Send("tap bookDeliveryButton");
+            Assert.Contains("deliverySummaryHeaderTitle TextView \"Delivery requested\"", screen);
+            Assert.Contains($"deliverySummaryAddress TextView \"{addresses[2]}\"", screen);
+            Assert.Equal("M1 1AE", _app.Read(s => s.Purchases.Single(p => p.Lot.Vrm == vrm).Delivery.Address.Postcode));
         }
     }
 }

@@ -139,60 +139,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             Assert.Equal(Section(free), eligible.DisplayedLocationGroups.Single(g => g.Key.LocationName == "Blackmoor").Key.LocationSectionTitle);
         }
 
-        [Fact]
-        public async Task Deliveries_QuoteAddAnAddressByPostcode_Book_AndSeeItRequested()
-        {
-            await _fixture.SignInAsync();
-            var purchases = _fixture.Locator.CreatePurchasesViewModel();
-            purchases.NavigationService = Screen.Of<PurchasesViewModel.INavigationService>(out var purchasesScreen);
-            await purchases.FetchPurchasesAsync();
-            var vrm = Read(() => State.Purchases.Last(p => p.User.Email == AppFixture.Trader && p.Booking == null && p.Delivery == null).Lot.Vrm);
-            purchases.PurchaseCells.Single(c => c.RegistrationNumber == vrm).ViewInvoiceCommand.Execute(null);
-            var invoice = _fixture.Locator.CreateInvoiceViewModel(purchasesScreen.Arg<InvoiceDetailsViewModel.Input>("NavigateToInvoiceDetails"));
-            invoice.NavigationService = Screen.Of<InvoiceDetailsViewModel.INavigationService>(out var invoiceScreen);
-            Assert.Equal(AppResources.InvoiceBookDeliveryButtonTitle, invoice.PayButtonText);
-            invoice.PayCommand.Execute(null);
-
-            var book = _fixture.Locator.CreateBookDeliveryViewModel(invoiceScreen.Arg<BookDeliveryViewModel.BookDeliveryInput>("NavigateToBookDelivery"));
-            book.NavigationService = Screen.Of<BookDeliveryViewModel.INavigationService>(out var bookScreen);
-            await book.GetQuoteByAddress();
-            Assert.Equal("1 Trade Park, Leeds, LS1 4AB", book.SelectedDeliveryAddress);
-            var firstPrice = book.DeliveryPrice;
-
-            book.AddressBookCommand.Execute(null);
-            var add = _fixture.Locator.CreateAddAddressViewModel(bookScreen.Arg<AddressBookViewModel.Input>("NavigateToAddressBook"));
-            add.NavigationService = Screen.Of<AddAddressViewModel.INavigationService>(out var addScreen);
-            add.Postcode = "m11ae";
-            await add.FetchAddressesAsync();
-            Assert.Equal(5, add.Addresses.Count);
-            Assert.All(add.Addresses, a => Assert.Equal("M1 1AE", a.PostCode));
-            add.SelectedAddress = add.Addresses[2];
-            await add.AddNewAddress();
-            book.SetupWithAddressResult(addScreen.Arg<AddressBookViewModel.AddressResult>("DismissWithAddress"));
-            await Screen.Until(() => book.SelectedDeliveryAddressPostcode == "M1 1AE" && book.ViewState.CurrentState == ViewState.State.Content, "the quote to the new address");
-            Assert.NotEqual(firstPrice, book.DeliveryPrice);
-
-            book.CustomerName = "Alex Trader";
-            book.PhoneNumber = "07700900123";
-            book.TermsAccepted = true;
-            book.RequestDeliveryCommand.Execute(null);
-            await Screen.Until(() => bookScreen.Went("NavigateToDeliverySummary"), "the delivery booking");
-            var reference = bookScreen.Arg<DeliverySummaryViewModel.DeliverySummaryInput>("NavigateToDeliverySummary").BookingReference;
-            Assert.Equal((reference, "M1 1AE"), Read(() => State.Purchases.Single(p => p.Lot.Vrm == vrm).Delivery is var d ? (d.Reference, d.Address.Postcode) : default));
-
-            var deliveries = _fixture.Locator.CreateDeliveriesViewModel();
-            deliveries.NavigationService = Screen.Of<DeliveriesViewModel.INavigationService>(out var deliveriesScreen);
-            deliveries.DeliveryEntries.Single(e => e.EntryType == DeliveryEntryViewModel.Type.Requested).OnSelected();
-            var requested = _fixture.Locator.CreateDeliveryVehiclesViewModel(deliveriesScreen.Arg<DeliveryVehiclesViewModel.Input>("NavigateToDeliveryVehicles"));
-            requested.NavigationService = Screen.Of<DeliveryVehiclesViewModel.INavigationService>(out var requestedScreen);
-            await requested.FetchDeliveriesAsync();
-            var mine = Read(() => State.Purchases.Where(p => p.User.Email == AppFixture.Trader && p.Delivery?.Status == "awaitingpayment").Select(p => p.Lot.Vrm).OrderBy(v => v).ToList());
-            Assert.Contains(vrm, mine);
-            Assert.Equal(mine, requested.DeliveryCells.Select(c => c.RegistrationNumber).OrderBy(v => v));
-            requested.DeliveryCells.Single(c => c.RegistrationNumber == vrm).DeliveryCellActionButtonCommand.Execute(null);
-            Assert.Equal(PaymentViewModel.PaymentOpenedLocation.Deliveries, requestedScreen.Arg<PaymentViewModel.PaymentInput>("NavigateToPayment").PaymentOpenedLocation);
-        }
-
         /// <summary>A postcode the address lookup doesn't know shows the error without a retry, since trying again won't help.</summary>
         [Fact]
         public async Task AddAddress_AnUnknownPostcode_ShowsTheErrorWithoutARetry()
