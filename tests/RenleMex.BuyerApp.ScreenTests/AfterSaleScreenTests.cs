@@ -1,0 +1,160 @@
+using System.Text.RegularExpressions;
+using Android.App;
+using Android.Views.InputMethods;
+using Android.Widget;
+using Xunit;
+
+namespace RenleMex.BuyerApp.ScreenTests
+{
+    /// <summary>Purchases and payment, sundry invoices, claims, collections and deliveries, from the account hub.</summary>
+    [Collection(ScreenCollection.Name)]
+    public class AfterSaleScreenTests
+    {
+        private readonly HostFixture _app;
+
+        public AfterSaleScreenTests(HostFixture app) => _app = app;
+
+        /// <summary>The texts of the views with that id on the screen, in order.</summary>
+        internal static List<string> Texts(string screen, string id) =>
+            Regex.Matches(screen, $@"^\s*{id} \w+ ""(.*)""", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToList();
+
+        /// <summary>Signs in and opens the account hub's tile with that title.</summary>
+        private string OpenTile(string title, string shown)
+        {
+            _app.SignInHome();
+            var tiles = Texts(_app.Send("menu raltemex"), "RalteMexDashboardUiTitle");
+            _app.Send($"tap RalteMexDashboardTileCardView {tiles.IndexOf(title)}");
+            return _app.WaitFor(shown);
+        }
+
+        [Fact]
+        public void Purchases_PayAnInvoiceOnThePaymentPage_ShowsItPaid()
+        {
+            var screen = OpenTile("Purchases", "RalteMexPurchaseCellRegistrationNumber");
+            var vrms = Texts(screen, "RalteMexPurchaseCellRegistrationNumber");
+            var mine = _app.Read(s => s.Purchases.Where(p => p.User.Email == HostFixture.Trader && p.Date >= DateTime.UtcNow.AddDays(-30)).OrderByDescending(p => p.Date).Select(p => p.Lot.Vrm).ToList());
+            Assert.Equal(mine, vrms);
+            var row = Texts(screen, "RalteMexPurchaseCellInvoiceTypeBadge").IndexOf("Unpaid");
+            var (number, due) = _app.Read(s => s.Purchases.Single(p => p.Lot.Vrm == vrms[row]).Invoice is var i ? (i.Number, i.UnpaidPence) : default);
+
+            screen = _app.Send($"tap RalteMexPurchaseCellViewInvoiceButton {row}");
+            Assert.Contains($"invoiceNumberValue TextView \"{number}\"", screen);
+            Assert.Contains($"outstandingBalanceValue TextView \"£{due / 100m:n2}\"", screen);
+            _app.Send("tap InvoiceDeliveryMethodTitle 1");
+            Assert.Contains($"\"Pay invoice {number}\"", _app.Send("tap payButton"));
+
+            screen = _app.Send("form");
+            Assert.Contains("fragment PurchasesFragment", screen);
+            Assert.Equal("Paid", Texts(screen, "RalteMexPurchaseCellInvoiceTypeBadge")[row]);
+        }
+
+        [Fact]
+        public void Claims_ListFilterByType_SeeTheClaimsTasks()
+        {
+            var screen = OpenTile("Claims", "claimDetailsButton");
+            var mine = _app.Read(s => s.Claims.Where(c => c.Purchase.User.Email == HostFixture.Trader).OrderByDescending(c => c.CreatedOn).ToList());
+            Assert.Equal(mine.Select(c => "Ref: " + c.Number), Texts(screen, "claimedItemReferenceNumber"));
+
+            _app.Send("tap text_label");
+            screen = _app.Send($"tap facet_name {Texts(_app.Screen(), "facet_name").IndexOf("Claim type")}");
+            Assert.Equal(mine.Select(c => c.Type).Distinct().Order(), Texts(screen, "facet_value_name").Order());
+            _app.Send($"tap facet_checkbox_overlay {Texts(screen, "facet_value_name").IndexOf("Bodywork")}");
+            _app.Send("tap bottomButton");
+            _app.Send("tap generic_sort_filter_layout_apply_filters_button");
+            var bodywork = mine.Where(c => c.Type == "Bodywork").ToList();
+            Assert.Equal(bodywork.Select(c => "Ref: " + c.Number), Texts(_app.WaitFor("claimDetailsButton"), "claimedItemReferenceNumber"));
+
+            screen = _app.Send("tap claimDetailsButton 0");
+            Assert.Contains($"txt_claimed_item_reference_number TextView \"Ref: {bodywork[0].Number}\"", screen);
+            var groups = _app.Read(s => bodywork[0].Groups.Select(g => g.Name).ToList());
+            Assert.Equal(groups, Texts(screen, "taskGroupTitle").Take(groups.Count));
+        }
+
+        [Fact]
+        public void SundryInvoices_ListTheDueOnes_PayOneOnThePaymentPage()
+        {
+            var screen = OpenTile("Sundry invoices", "sundryInvoiceNumberValueTextView");
+            var mine = _app.Read(s => s.Invoices.Where(i => i.User.Email == HostFixture.Trader && i.Type == "sundry").OrderByDescending(i => i.Date).ToList());
+            Assert.Equal(mine.Select(i => "#" + i.Number), Texts(screen, "sundryInvoiceNumberValueTextView"));
+
+            screen = _app.Send($"tap textView {Texts(screen, "textView").FindIndex(t => t.StartsWith("Due"))}");
+            var due = _app.Read(s => mine.Where(i => !i.Paid).ToList());
+            Assert.Equal(due.Select(i => "#" + i.Number), Texts(screen, "sundryInvoiceNumberValueTextView"));
+
+            screen = _app.Send("tap root 0");
+            Assert.Contains($"£{due[0].UnpaidPence / 100m:n2}", screen);
+            Assert.Contains($"\"Pay invoice {due[0].Number}\"", _app.Send("tap sundry_pay_button"));
+            _app.Send("form");
+            Assert.True(_app.Read(s => due[0].Paid));
+        }
+
+        [Fact]
+        public void Collections_BookAVehicleWithAnOwnDriver_SeeTheSummary()
+        {
+            var screen = OpenTile("Collections", "elligibleLocationHeaderLayout");
+            screen = _app.Send("tap elligibleLocationHeaderLayout 0");
+            var vrm = Texts(screen, "registrationNumberTextView")[0];
+            _app.Send("tap eligibleVehicleCellBookingButton 0");
+            _app.Send($"tap collectionMethodNameTextView {Texts(_app.Screen(), "collectionMethodNameTextView").IndexOf("Own driver")}");
+            _app.Send("tap continue_button");
+            _app.Send("tap booking_details_timeslot_picker_layout");
+            _app.Send("tap pickerDayNumberTextView 1");
+            _app.Send("tap pickerTimeTextView 1");
+            var slot = Texts(_app.Send("tap confirm_button"), "tv_booking_details_date_time_value")[0];
+            // The collector's name is asked for: without it the page stays.
+            Assert.Contains("fragment CollectionBookingDetailsFragment", _app.Send("tap booking_details_continue_button"));
+            _app.Send("type collectorNameEditText Jo Driver");
+            _app.Send("tap booking_details_continue_button");
+            _app.Send("tap booking_confirmation_storage_fee_checkbox");
+            _app.Send("tap cb_booking_ref_checkbox");
+
+            screen = _app.Send("tap booking_confirmation_continue_button");
+            var booking = _app.Read(s => s.CollectionBookings.Last());
+            Assert.Contains($"bookingReferenceTextView TextView \"Booking reference: {booking.Reference}\"", screen);
+            Assert.Contains($", {slot.Split(' ', 3)[2]}\"", screen);
+            Assert.Contains("collectorNameOnTable TextView \"Jo Driver (main collector)\"", screen);
+            Assert.Equal((vrm, "Jo Driver"), _app.Read(s => (booking.Vehicles.Single().Lot.Vrm, booking.Agents.Single().Name)));
+        }
+
+        /// <summary>The keyboard's action key pressed in the field with that id on the front layer (the host has no command for it).</summary>
+        private string PressKey(string id, ImeAction action) => _app.OnMainThread(() =>
+        {
+            var root = Device.Dialogs.LastOrDefault()?.Window.DecorView ?? Device.TopActivity.Window.DecorView;
+            root.FindViewById<TextView>(Device.Application.Resources.GetIdentifier(id, "id", null)).OnEditorAction(action);
+        });
+
+        [Fact]
+        public void Deliveries_AddAnAddressByPostcode_RequestTheDelivery_SeeItRequested()
+        {
+            var screen = OpenTile("Purchases", "RalteMexPurchaseCellRegistrationNumber");
+            var vrm = _app.Read(s => s.Purchases.Last(p => p.User.Email == HostFixture.Trader && p.Booking == null && p.Delivery == null).Lot.Vrm);
+            _app.Send($"tap RalteMexPurchaseCellViewInvoiceButton {Texts(screen, "RalteMexPurchaseCellRegistrationNumber").IndexOf(vrm)}");
+            screen = _app.Send("tap payButton");
+            Assert.Contains("currentAddressTextView TextView \"1 Trade Park, Leeds, LS1 4AB\"", screen);
+            var firstPrice = Texts(screen, "deliveryPriceValueTextView")[0];
+
+            _app.Send("tap addAddressButton");
+            _app.Send("tap add_address_button");
+            _app.Send("type postCodeEditText m11ae");
+            screen = PressKey("postCodeEditText", ImeAction.Search);
+            var addresses = Texts(screen, "deliveryAddressValueTextView");
+            Assert.Equal(5, addresses.Count);
+            Assert.All(Texts(screen, "deliveryAddressPostCodeTextView"), p => Assert.Equal("M1 1AE", p));
+            _app.Send("tap deliveryAddressValueTextView 2");
+            screen = _app.Send("tap addAddressButton");
+            Assert.Contains($"currentAddressTextView TextView \"{addresses[2]}\"", screen);
+            Assert.NotEqual(firstPrice, Texts(screen, "deliveryPriceValueTextView")[0]);
+
+            _app.Send("tap termsConditionsCheckbox");
+            // The customer's name and phone are asked for: without them nothing is requested.
+            Assert.Contains("fragment BookDeliveryFragment", _app.Send("tap bookDeliveryButton"));
+            Assert.Null(_app.Read(s => s.Purchases.Single(p => p.Lot.Vrm == vrm).Delivery));
+            _app.Send("type customerNameEditText Alex Trader");
+            _app.Send("type phoneNumberEditText 07700900123");
+            screen = _app.Send("tap bookDeliveryButton");
+            Assert.Contains("deliverySummaryHeaderTitle TextView \"Delivery requested\"", screen);
+            Assert.Contains($"deliverySummaryAddress TextView \"{addresses[2]}\"", screen);
+            Assert.Equal("M1 1AE", _app.Read(s => s.Purchases.Single(p => p.Lot.Vrm == vrm).Delivery.Address.Postcode));
+        }
+    }
+}
