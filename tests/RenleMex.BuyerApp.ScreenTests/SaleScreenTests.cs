@@ -1,0 +1,69 @@
+using Android.App;
+using Android.Views;
+using BuyerBackend.State;
+using Xunit;
+
+namespace RenleMex.BuyerApp.ScreenTests
+{
+    /// <summary>The sales tab (auction centre over the sale-timeline hub) and the live sale over the bidding socket.</summary>
+    [Collection(ScreenCollection.Name)]
+    public class SaleScreenTests
+    {
+        private readonly HostFixture _app;
+
+        public SaleScreenTests(HostFixture app) => _app = app;
+
+        private Sale LiveSale(BackendState s) => s.Sales.Single(x => x.Code == "OL-L1");
+
+        /// <summary>Steps the sale clock until a lot is on sale, with someone other than the trader bidding on it.</summary>
+        private Lot LotOnSale()
+        {
+            for (var i = 0; i < 10 && _app.Read(s => LiveSale(s).Status != "started" || LiveSale(s).LotPhase == "Hammered"); i++)
+                _app.Backend.Engine.Tick();
+            var lot = _app.Read(s => LiveSale(s).CurrentLot);
+            if (_app.Read(s => lot.CurrentBid?.User != null))
+                _app.Read(s => s.PlaceBid(lot, null, BackendState.MinimumBidPence(lot), "Hall"));
+            return lot;
+        }
+
+        /// <summary>Signs in and opens the sales tab: today's sales.</summary>
+        private string OpenSales()
+        {
+            _app.SignInHome();
+            _app.Send("menu action_catalogues");
+            return _app.WaitFor("enterSaleButton");
+        }
+
+        [Fact]
+        public void LiveSale_EnterFromTheSalesTab_BidOnTheLot_SeeTheHammer()
+        {
+            var lot = LotOnSale();
+            var screen = OpenSales();
+            _app.Send($"tap enterSaleButton {AfterSaleScreenTests.Texts(screen, "auctionNameTextView").IndexOf("Online Live Sale")}");
+            _app.WaitFor("terms_and_conditions_accept_button");
+            _app.Send("tap terms_and_conditions_accept_button");
+            screen = _app.WaitFor($"liVehicleInfoAdapter_descriptionTextView TextView \"{lot.Description}\"");
+            Assert.Contains($"sliding_control_text TextView \"Swipe to bid £{_app.Read(s => BackendState.MinimumBidPence(lot)) / 100:n0}\"", screen);
+
+            SwipeToBid();
+            _app.WaitFor("sliding_text TextView \"You're the highest bidder\"");
+            Assert.Equal(_app.User().Id, _app.Read(s => lot.CurrentBid?.User?.Id));
+
+            while (_app.Read(s => LiveSale(s).CurrentLot == lot && LiveSale(s).LotPhase != "Hammered"))
+                _app.Backend.Engine.Tick();
+            var sold = _app.Read(s => lot.Status) == "sold" ? "Lot sold:" : "Lot sold provisionally:";
+            Assert.Contains($"live_sale_message_preview_text_view TextView \"{sold}", _app.WaitFor($"lot {lot.LotNumber},"));
+        }
+
+        /// <summary>The user's swipe across the bid slider; the host measures nothing, so the slider gets a phone's sizes first.</summary>
+        private void SwipeToBid() => _app.OnMainThread(() =>
+        {
+            int Id(string name) => Device.Application.Resources.GetIdentifier(name, "id", null);
+            var slider = Device.TopActivity.FindViewById<View>(Id("PlaceBidContainer"));
+            slider.FindViewById<View>(Id("sliding_area")).Layout(0, 0, 600, 100);
+            slider.FindViewById<View>(Id("sliding_icon")).Layout(0, 0, 100, 100);
+            foreach (var (action, x) in new[] { (MotionEventActions.Down, 50f), (MotionEventActions.Move, 400f), (MotionEventActions.Up, 550f) })
+                slider.DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, x, 50, 0));
+        });
+    }
+}
