@@ -20,8 +20,8 @@ using B = BuyerBackend.State;
 namespace RenleMex.BuyerApp.Tests.Jobs
 {
     /// <summary>
-    /// Vehicle jobs (bid now and buy now, proxy and provisional bids; details, tracking, up next and
-    /// notes run through the screens in ScreenTests): each opens the vehicle as a user does, searching its registration, and asserts what
+    /// Vehicle jobs (the bid-now rules, proxy and provisional bids; details, tracking, up next, notes,
+    /// bid now and buy now run through the screens in ScreenTests): each opens the vehicle as a user does, searching its registration, and asserts what
     /// the screens show and what the backend stand-in now holds.
     /// </summary>
     [Collection(AppCollection.Name)]
@@ -35,29 +35,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
         {
             _fixture = fixture;
             _screens = Screen.Of<IScreens>(out _log);
-        }
-
-        [Fact]
-        public async Task BidNowAndBuyNow_AskForTheTerms_AndBuyTheVehicle()
-        {
-            await _fixture.SignInAsync();
-            Server(s => Trader(s).TermsAccepted = false);
-            var lot = Lot("NTH-T1", l => l.BuyNowPence != null);
-            var details = await OpenAsync(lot.Vrm);
-            Assert.True(details.HasBidNow && details.HasBuyNow);
-            Assert.Equal(AppResources.UserBidStatusNoBids, details.CurrentBidStatus);
-            Assert.Equal(lot.StartPence / 100m, details.BuyingOptionsBidInputViewModel.Amount);
-
-            BidNow(details).OkCommand.Execute(null);
-            await AcceptTermsAsync(details.BiddingInfoViewModel.OnTermsAndConditionsAccepted,
-                () => details.CurrentBidStatus == AppResources.UserBidStatusWithYou);
-            Assert.Equal(lot.StartPence, Server(s => lot.CurrentBid.AmountPence));
-
-            details.BuyNowCommand.Execute(null);
-            _log.Arg<BuyNowConfirmationViewModel>("NavigateToBuyNowConfirmationView").OkCommand.Execute(null);
-            await Screen.Until(() => details.HasPurchasedWithBuyNow, "the purchase");
-            Assert.False(details.HasBuyNow || details.HasBidNow);
-            Assert.Equal(AppFixture.Trader, Server(s => lot.Buyer?.Email));
         }
 
         /// <summary>A bid the server refuses (another came in since the page was loaded) shows its error on the confirmation.</summary>
