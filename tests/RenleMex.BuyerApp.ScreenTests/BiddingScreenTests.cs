@@ -43,5 +43,33 @@ namespace RenleMex.BuyerApp.ScreenTests
             HostFixture.Shows(screen, "\"Highest bid\"");
             Assert.Equal(lot.StartPence, _app.Read(s => lot.CurrentBid?.AmountPence));
         }
+
+        [Fact]
+        public void ProxyBid_IsSetOnTheVehiclePage_AndListedWithTheOthers()
+        {
+            var lot = Lot("NTH-P2", "1");
+            _app.Read(s => _app.User().TermsAccepted = true);
+            Open(lot.Vrm);
+
+            // The amount steps up from one increment to the starting price.
+            var screen = _app.Screen();
+            for (var i = 0; i < 100 && !screen.Contains($"textViewPLSummary TextView \"£{lot.StartPence / 100:n0}\""); i++)
+                screen = _app.Send("tap buttonPlus 1");
+            _app.Send("tap vehicle_details_proxy_bid_button");
+            screen = _app.Send("tap okButton");
+            HostFixture.Shows(screen, $"vehicle_details_proxy_bid_status TextView \"Current proxy bid: £{lot.StartPence / 100:n0}\"");
+            HostFixture.Shows(screen, "vehicle_details_proxy_bid_button Button \"Update proxy bid\"");
+            Assert.Equal(lot.StartPence, _app.Read(s => s.ProxyBids.Single(p => p.Lot == lot).AmountPence));
+
+            var bids = _app.Read(s => s.ProxyBids.Where(p => p.User.Email == HostFixture.Trader).Select(p => p.Lot.Vrm).Order().ToList());
+            _app.Send("menu raltemex");
+            var hub = _app.WaitFor("RalteMexDashboardUiTitle TextView \"Bids\"");
+            _app.Send($"tap RalteMexDashboardTileCardView {Touch.Values(hub, "RalteMexDashboardUiTitle").IndexOf("Bids")}");
+            _app.WaitFor("\"Proxy bids\"");
+            _app.TapRow(null, "Proxy bids");
+            screen = _app.WaitFor($"\"{lot.Vrm}\"");
+            Assert.True(bids.Count > 1, screen);
+            Assert.Equal(bids, Touch.Values(screen, "proxy_bid_vehicle_registration_number").Order());
+        }
     }
 }
