@@ -4,6 +4,7 @@ using Android.Host;
 using Android.OS;
 using BuyerBackend;
 using BuyerBackend.State;
+using RenleMex.BuyerApp.Tests;
 using RenleMex.BuyerApp.Core;
 using RenleMex.BuyerApp.Droid.Activities.Startup;
 using Xunit;
@@ -27,23 +28,14 @@ namespace RenleMex.BuyerApp.ScreenTests
         public const string PublicUser = "public@buyer.example";
         public const string PublicUserPassword = "Public-User-1";
 
-        private FileStream _backendLock;
+        private IDisposable _backendLock;
 
         public BackendServer Backend { get; private set; }
         public AndroidHost Host { get; } = new AndroidHost();
 
         public async Task InitializeAsync()
         {
-            _backendLock = await TakeBackendLockAsync();
-            var certificate = CreateCertificate();
-            Backend = await BackendServer.StartAsync(new BackendOptions
-            {
-                ConfigPath = Path.Combine(Root(), "003_RenleMexBuyerAppCore", "src", "Configuration", "Resources", "AppConfiguration.json"),
-                CertificatePath = certificate,
-                CertificateKeyPath = Path.ChangeExtension(certificate, ".key"),
-                TickMilliseconds = 0,
-                SaleStartDelaySeconds = 0
-            });
+            (Backend, _backendLock) = await TestBackend.StartAsync();
             Host.Start();
         }
 
@@ -54,25 +46,6 @@ namespace RenleMex.BuyerApp.ScreenTests
             _backendLock.Dispose();
         }
 
-        /// <summary>
-        /// The test projects start the backend stand-in on the same fixed ports and run in parallel:
-        /// each holds this lock across processes while its backend runs.
-        /// </summary>
-        public static async Task<FileStream> TakeBackendLockAsync()
-        {
-            var path = Path.Combine(Path.GetTempPath(), "renlemex-backend.lock");
-            while (true)
-            {
-                try
-                {
-                    return new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
-                }
-                catch (IOException)
-                {
-                    await Task.Delay(200);
-                }
-            }
-        }
 
         /// <summary>Reads the backend stand-in's state under its lock.</summary>
         public T Read<T>(Func<BackendState, T> read)
@@ -144,25 +117,6 @@ namespace RenleMex.BuyerApp.ScreenTests
             return screen;
         }
 
-        /// <summary>The start script makes (once) the certificate of the live-online port and has this machine trust it.</summary>
-        private static string CreateCertificate()
-        {
-            var start = new ProcessStartInfo("bash", $"\"{Path.Combine(Root(), "stubs", "BuyerBackend", "start.sh")}\" --cert-only")
-            {
-                RedirectStandardOutput = true
-            };
-            using var process = Process.Start(start);
-            var path = process.StandardOutput.ReadToEnd().Trim();
-            process.WaitForExit();
-            return path;
-        }
 
-        private static string Root([System.Runtime.CompilerServices.CallerFilePath] string source = "")
-        {
-            var root = Path.GetDirectoryName(source);
-            while (!File.Exists(Path.Combine(root, "RenleMex.BuyerApp.slnx")))
-                root = Path.GetDirectoryName(root);
-            return root;
-        }
     }
 }

@@ -35,7 +35,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
         public const string PublicUser = "public@buyer.example";
         public const string PublicUserPassword = "Public-User-1";
 
-        private FileStream _backendLock;
+        private IDisposable _backendLock;
 
         public BackendServer Backend { get; private set; }
         public DependencyLocator Locator => DependencyLocator.Current;
@@ -61,16 +61,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
 
         public async Task InitializeAsync()
         {
-            _backendLock = await TakeBackendLockAsync();
-            var certificate = CreateCertificate();
-            Backend = await BackendServer.StartAsync(new BackendOptions
-            {
-                ConfigPath = Path.Combine(Root(), "003_RenleMexBuyerAppCore", "src", "Configuration", "Resources", "AppConfiguration.json"),
-                CertificatePath = certificate,
-                CertificateKeyPath = Path.ChangeExtension(certificate, ".key"),
-                TickMilliseconds = 0,
-                SaleStartDelaySeconds = 0
-            });
+            (Backend, _backendLock) = await TestBackend.StartAsync();
             Answers["ShowMessage"] = true;
             Answers["get_Platform"] = Platform.Android;
             Answers["get_VersionCode"] = 1;
@@ -88,21 +79,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             _backendLock.Dispose();
         }
 
-        /// <summary>The screen tests start the backend stand-in on the same ports: each test project holds this lock across processes while its backend runs.</summary>
-        private static async Task<FileStream> TakeBackendLockAsync()
-        {
-            while (true)
-            {
-                try
-                {
-                    return new FileStream(Path.Combine(Path.GetTempPath(), "renlemex-backend.lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None);
-                }
-                catch (IOException)
-                {
-                    await Task.Delay(200);
-                }
-            }
-        }
 
         /// <summary>A service as the container joins it (what a screen's view model is handed).</summary>
         public T Resolve<T>() =>
@@ -118,26 +94,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             return login;
         }
 
-        /// <summary>The start script makes (once) the certificate of the live-online port and has this machine trust it.</summary>
-        private static string CreateCertificate()
-        {
-            var start = new ProcessStartInfo("bash", $"\"{Path.Combine(Root(), "stubs", "BuyerBackend", "start.sh")}\" --cert-only")
-            {
-                RedirectStandardOutput = true
-            };
-            using var process = Process.Start(start);
-            var path = process.StandardOutput.ReadToEnd().Trim();
-            process.WaitForExit();
-            return path;
-        }
 
-        private static string Root([System.Runtime.CompilerServices.CallerFilePath] string source = "")
-        {
-            var root = Path.GetDirectoryName(source);
-            while (!File.Exists(Path.Combine(root, "RenleMex.BuyerApp.slnx")))
-                root = Path.GetDirectoryName(root);
-            return root;
-        }
 
         private class HostModule : Autofac.Module
         {
