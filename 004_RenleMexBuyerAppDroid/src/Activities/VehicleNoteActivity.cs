@@ -87,7 +87,6 @@ namespace RenleMex.BuyerApp.Droid.Activities
             if (AppRestarted)
                 return;
 
-            DialogService.Current.AttachActivity(this);
             _viewModel.ViewWillAppear();
         }
 

@@ -80,8 +80,6 @@ namespace RenleMex.BuyerApp.Droid.Activities.Startup
             if (AppRestarted)
                 return;
 
-            // The retry dialog for a password that could not be stored shows over this screen.
-            DialogService.Current.AttachActivity(this);
             _viewModel.ViewWillAppear();
         }
 

@@ -107,8 +107,6 @@ namespace RenleMex.BuyerApp.Droid.Activities.Startup
             if (AppRestarted)
                 return;
 
-            // The view model's retry dialogs show over this screen.
-            DialogService.Current.AttachActivity(this);
             _viewModel.ViewWillAppear();
         }
 
