@@ -96,7 +96,7 @@ namespace RenleMex.BuyerApp.Droid.Activities
         {
             // The booking is made: from here back and close leave with an Ok result.
             SetResult(Result.Ok);
-            ShowStep(NavigationFragment.NewInstance(CollectionSummaryFragment.NewInstance(input)));
+            ShowStep(CollectionSummaryFragment.NewInstance(input));
         }
 
         public void NavigateToCollectionMethod()
