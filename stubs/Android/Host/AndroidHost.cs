@@ -17,6 +17,7 @@ using AndroidX.Biometric;
 using AndroidX.Fragment.App;
 using Firebase.Messaging;
 using Google.Android.Material.Navigation;
+using Google.Android.Material.Tabs;
 
 namespace Android.Host
 {
@@ -228,12 +229,12 @@ namespace Android.Host
             }
         }
 
-        /// <summary>The n-th visible view with that id on the front layer, which alone takes touches.</summary>
+        /// <summary>The n-th visible view with that id on the front layer, which alone takes touches; "tab" names a TabLayout's tabs, which have no id.</summary>
         static View Find(string idName, int n)
         {
             var layer = Layers().LastOrDefault();
-            var id = Id(idName);
-            return Visible(layer.Root).Where(v => v.Id == id).ElementAtOrDefault(n)
+            var id = idName == "tab" ? View.NoId : Id(idName);
+            return Visible(layer.Root).Where(v => idName == "tab" ? v is TabLayout.TabView : v.Id == id).ElementAtOrDefault(n)
                 ?? throw new ArgumentException($"No visible view {idName} #{n} on the front layer ({layer.Name ?? "none"}).");
         }
 
@@ -333,9 +334,10 @@ namespace Android.Host
                 foreach (Match link in Regex.Matches(web.Html, @"<a\b[^>]*>(.*?)</a>", RegexOptions.Singleline | RegexOptions.IgnoreCase))
                     line.Append($"\n{new string(' ', depth * 2 + 2)}link \"{Regex.Replace(Regex.Replace(link.Groups[1].Value, "<[^>]*>", ""), @"\s+", " ").Trim()}\"");
             }
-            var shown = view.Id != View.NoId || line.Length > 0;
+            var tab = view is TabLayout.TabView;
+            var shown = tab || view.Id != View.NoId || line.Length > 0;
             if (shown)
-                text.Append(' ', depth * 2).Append(IdName(view.Id)).Append(' ').Append(view.GetType().Name).Append(line).AppendLine();
+                text.Append(' ', depth * 2).Append(tab ? "tab" : IdName(view.Id)).Append(' ').Append(view.GetType().Name).Append(line).AppendLine();
             if (view is not ViewGroup group)
                 return;
             var rows = view is AndroidX.RecyclerView.Widget.RecyclerView;
