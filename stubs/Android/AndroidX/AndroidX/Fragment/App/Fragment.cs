@@ -77,7 +77,17 @@ namespace AndroidX.Fragment.App
         public void StartActivity(Intent intent) => RequireActivity().StartActivity(intent);
 
         public ActivityResultLauncher RegisterForActivityResult(ActivityResultContract contract, IActivityResultCallback callback)
-            => new ActivityResultLauncher(() => RequireActivity(), contract, callback);
+            => new ActivityResultLauncher(() => RequireActivity(), contract, new ResultCallback(this, callback));
+
+        // As the activity's result registry does, a result is dropped once the fragment that registered for it is destroyed.
+        sealed partial class ResultCallback(Fragment owner, IActivityResultCallback callback) : Java.Lang.Object, IActivityResultCallback
+        {
+            public void OnActivityResult(Java.Lang.Object result)
+            {
+                if (owner._lifecycle.CurrentState != LifecycleState.Destroyed)
+                    callback.OnActivityResult(result);
+            }
+        }
 
         public virtual void OnAttach(Context context) { }
 
