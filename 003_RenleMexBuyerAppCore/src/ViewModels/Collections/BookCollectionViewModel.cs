@@ -815,10 +815,12 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Collections
         /// <summary>
         /// The booking must have at least one collection agent. The first fills the existing
         /// Drivers[0] row, and InitialName records the original key used by ComputeEditedFields.
+        /// The booking's collection method tile is selected, for the summary after the edit.
         /// </summary>
         private void PrepopulateCollectionData(CollectionVehicle viewModel)
         {
             TimeslotText = CollectionInformationFormatter.FormatTimeslotText(viewModel.BookingInformation.StartDate, viewModel.BookingInformation.EndDate);
+            SelectCollectionMethod(CollectionMethodTiles.First(tile => tile.Title == viewModel.BookingInformation.CollectionType.GetCollectionMethodName()));
 
             Drivers[0].Name = viewModel.CollectionAgents[0].Name;
             Drivers[0].Email = viewModel.CollectionAgents[0].Email;
