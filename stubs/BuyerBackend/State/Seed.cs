@@ -103,7 +103,7 @@ public static class Seed
         {
             Reference = "COL-1001", User = trader, Branch = blackmoor, Type = "driver",
             Start = today.AddDays(2).AddHours(10).ToUniversalTime(), End = today.AddDays(2).AddHours(11).ToUniversalTime(),
-            Agents = [new CollectionAgent("Jo Driver", "jo.driver@trader.example", "")],
+            Agents = [new CollectionAgent("Jo Driver", "jo.driver@trader.co.uk", "")],
         };
         booking.Vehicles.Add(state.Purchases[0]);
         state.Purchases[0].Booking = booking;
