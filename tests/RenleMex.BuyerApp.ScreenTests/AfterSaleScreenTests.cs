@@ -104,7 +104,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             // The collector's name is asked for: without it the page stays.
             Assert.Contains("fragment CollectionBookingDetailsFragment", _app.Send("tap booking_details_continue_button"));
             _app.Send("type collectorNameEditText Jo Driver");
-            _app.Send("tap booking_details_continue_button");
+            Assert.DoesNotContain("tv_collection_method_error_title", HostFixture.Shows(_app.Send("tap booking_details_continue_button"), "fragment CollectionBookingConfirmationFragment"));
             _app.Send("tap booking_confirmation_storage_fee_checkbox");
             _app.Send("tap cb_booking_ref_checkbox");
 
@@ -114,6 +114,40 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Contains($", {slot.Split(' ', 3)[2]}\"", screen);
             Assert.Contains("collectorNameOnTable TextView \"Jo Driver (main collector)\"", screen);
             Assert.Equal((vrm, "Jo Driver"), _app.Read(s => (booking.Vehicles.Single().Lot.Vrm, booking.Agents.Single().Name)));
+            Assert.Contains("fragment CollectionsFragment", _app.Send("tap backToCollectionsButton"));
+        }
+
+        [Fact]
+        public void Collections_EditABookingsCollector_ThenCancelTheBooking()
+        {
+            var booking = _app.Read(s => s.CollectionBookings.First(b => b.User.Email == HostFixture.Trader && b.Start > DateTime.UtcNow.AddHours(25)));
+            var vrm = _app.Read(s => booking.Vehicles[0].Lot.Vrm);
+            int Group(string screen) => Texts(screen, "elligibleVehicleDescriptionTextView").FindIndex(t => t.StartsWith(booking.Branch.Name));
+            OpenTile("Collections", "tabs_collection");
+            var screen = _app.Send("tap tab 1");
+            screen = _app.Send($"tap elligibleLocationHeaderLayout {Group(screen)}");
+            screen = _app.Send($"tap manageBookingButton {Texts(screen, "vehicleRegistrationNumberTextView").IndexOf(vrm)}");
+            _app.Send($"tap manageCollectionsOptionParentLayout {Texts(screen, "manageOptionTitleTextView").IndexOf("Edit booking")}");
+            // Nothing is changed yet: the edit does not go on.
+            Assert.Contains("fragment CollectionBookingDetailsFragment", _app.Send("tap booking_details_continue_button"));
+            _app.Send("type collectorNotesEditText Gate 2");
+            _app.Send("tap booking_details_continue_button");
+            _app.Send("tap booking_confirmation_storage_fee_checkbox");
+            _app.Send("tap cb_booking_ref_checkbox");
+            screen = _app.Send("tap booking_confirmation_continue_button");
+            Assert.Contains("collectionMethodTextView TextView \"Collection method: Own driver\"", screen);
+            Assert.Contains("collectorNotesOnTable TextView \"Gate 2\"", screen);
+            Assert.Equal("Gate 2", _app.Read(s => booking.Agents[0].Notes));
+
+            screen = _app.Send("tap backToCollectionsButton");
+            screen = _app.Send($"tap manageBookingButton {Texts(screen, "vehicleRegistrationNumberTextView").IndexOf(vrm)}");
+            screen = _app.Send($"tap manageCollectionsOptionParentLayout {Texts(screen, "manageOptionTitleTextView").IndexOf("Cancel booking")}");
+            Assert.Contains($"cancel_booking_reference TextView \"Booking reference: {booking.Reference}\"", screen);
+            _app.Send("tap cancel_booking_cancel_button");
+            screen = _app.Send("tap tab 0");
+            screen = _app.Send($"tap elligibleLocationHeaderLayout {Group(screen)}");
+            Assert.Contains(vrm, Texts(screen, "registrationNumberTextView"));
+            Assert.DoesNotContain(booking, _app.Read(s => s.CollectionBookings.ToList()));
         }
 
         /// <summary>The keyboard's action key pressed in the field with that id on the front layer (the host has no command for it).</summary>
