@@ -133,8 +133,8 @@ public class Views(BackendConfig config, BackendState state)
         localSaleName = sale.Name,
     };
 
-    /// <summary>The SaleStatus enum names: NotStarted, InProgress, Ended.</summary>
-    public static string SaleStatus(Sale sale) => sale.Status switch { "started" => "InProgress", "ended" => "Ended", _ => "NotStarted" };
+    /// <summary>The SaleStatus enum names: Confirmed (not started yet), InProgress, Ended.</summary>
+    public static string SaleStatus(Sale sale) => sale.Status switch { "started" => "InProgress", "ended" => "Ended", _ => "Confirmed" };
 
     public object InventoryDetails(Lot lot, User user) => new
     {
@@ -286,8 +286,8 @@ public class Views(BackendConfig config, BackendState state)
         };
     }
 
-    /// <summary>nobid, bidactive, or bidsuspended for a bid held back since its vehicle's significant fields changed.</summary>
-    public static string UserProxyBidStatus(ProxyBid? proxy) => proxy == null ? "nobid" : proxy.Status == "active" ? "bidactive" : "bidsuspended";
+    /// <summary>nobid, or bidactive for any bid the user holds (a suspended one too: its proxyBid.status tells that).</summary>
+    public static string UserProxyBidStatus(ProxyBid? proxy) => proxy == null ? "nobid" : "bidactive";
 
     /// <summary>Proxy bids are left on lots of physical and live sales before the lot comes up.</summary>
     public static bool TakesProxyBids(Lot lot) =>
