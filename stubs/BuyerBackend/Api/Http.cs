@@ -106,11 +106,14 @@ public static class Http
         return value >= from && value <= to;
     }
 
-    /// <summary>Facet values counted over the items that match every filter but the facet's own.</summary>
+    /// <summary>
+    /// Facet values counted over the items that match every filter but the facet's own: one facet item a group
+    /// (grouped facets) or a value (the rest: the filter screens read each item's first value).
+    /// </summary>
     public static object FacetValues<T>(IEnumerable<T> items, FacetDef<T> def, IEnumerable<FacetDef<T>> defs, Dictionary<string, List<string>> filters, HttpRequest request)
     {
         var matching = items.Where(item => Matches(item, defs, filters, request, def.Key)).ToList();
-        var groups = matching.GroupBy(item => def.Group?.Invoke(item) ?? def.Key).OrderBy(group => group.Key);
+        var groups = matching.GroupBy(item => def.Group?.Invoke(item) ?? def.Value(item) ?? "").OrderBy(group => group.Key);
         return new
         {
             totalResults = matching.Count,
