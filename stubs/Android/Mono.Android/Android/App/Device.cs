@@ -33,8 +33,8 @@ namespace Android.App
 
         public static Activity TopActivity => TaskStack.LastOrDefault();
 
-        /// <summary>The dialogs showing, in the order they were shown; the last is in front.</summary>
-        public static IReadOnlyList<Dialog> Dialogs => ShownDialogs;
+        /// <summary>The dialogs showing over the front activity (an activity started over a dialog's own covers it), in the order they were shown; the last is in front.</summary>
+        public static IReadOnlyList<Dialog> Dialogs => ShownDialogs.Where(d => d.Context is not Activity a || a == TopActivity).ToList();
 
         /// <summary>Every toast shown, in order.</summary>
         public static IReadOnlyList<Toast> Toasts => ShownToasts;
@@ -77,8 +77,8 @@ namespace Android.App
         /// <summary>The back key: the front dialog gets it if one shows, else the front activity.</summary>
         public static void Back()
         {
-            if (ShownDialogs.Count > 0)
-                ShownDialogs[^1].DispatchBack();
+            if (Dialogs.Count > 0)
+                Dialogs[^1].DispatchBack();
             else
                 TopActivity?.OnBackPressed();
         }
