@@ -1,9 +1,10 @@
+using System.Text.RegularExpressions;
 using BuyerBackend.State;
 using Xunit;
 
 namespace RenleMex.BuyerApp.ScreenTests
 {
-    /// <summary>Bids from the vehicle's page: bid now (the terms asked for first) and the maximum proxy bid.</summary>
+    /// <summary>Bids: bid now on the vehicle's page (the terms asked for first); proxy bids set, edited, deleted and listed; a suspended one confirmed from its notification.</summary>
     [Collection(ScreenCollection.Name)]
     public class BiddingScreenTests
     {
@@ -13,21 +14,12 @@ namespace RenleMex.BuyerApp.ScreenTests
 
         private Lot Lot(string sale, string lotNumber) => _app.Read(s => s.Sales.Single(x => x.Code == sale).Lots.Single(l => l.LotNumber == lotNumber));
 
-        private string Open(string vrm)
-        {
-            _app.SignInHome();
-            _app.Send("menu action_search");
-            _app.Send($"type search_vehicle_edit_text {vrm}");
-            _app.PressSearch("search_vehicle_edit_text");
-            return _app.WaitFor($"vehicle_details_reg_num_text TextView \"{vrm}\"");
-        }
-
         [Fact]
         public void BidNow_ATooLowBidIsRefused_TheTermsAreAskedFor_AndTheBidIsPlaced()
         {
             var lot = Lot("NTH-T1", "4");
             _app.Read(s => _app.User().TermsAccepted = false);
-            Open(lot.Vrm);
+            _app.OpenVehicle(lot.Vrm);
 
             _app.Send("tap textViewPLSummary");
             _app.Send($"type text_input {(lot.StartPence - 25000) / 100}");
@@ -49,27 +41,120 @@ namespace RenleMex.BuyerApp.ScreenTests
         {
             var lot = Lot("NTH-P2", "1");
             _app.Read(s => _app.User().TermsAccepted = true);
-            Open(lot.Vrm);
+            _app.OpenVehicle(lot.Vrm);
 
-            // The amount steps up from one increment to the starting price.
-            var screen = _app.Screen();
-            for (var i = 0; i < 100 && !screen.Contains($"textViewPLSummary TextView \"£{lot.StartPence / 100:n0}\""); i++)
-                screen = _app.Send("tap buttonPlus 1");
+            _app.Send("tap textViewPLSummary");
+            _app.Send($"type text_input {lot.StartPence / 100}");
+            _app.Send("tap modal_submit_button");
             _app.Send("tap vehicle_details_proxy_bid_button");
-            screen = _app.Send("tap okButton");
+            var screen = _app.Send("tap okButton");
             HostFixture.Shows(screen, $"vehicle_details_proxy_bid_status TextView \"Current proxy bid: £{lot.StartPence / 100:n0}\"");
             HostFixture.Shows(screen, "vehicle_details_proxy_bid_button Button \"Update proxy bid\"");
             Assert.Equal(lot.StartPence, _app.Read(s => s.ProxyBids.Single(p => p.Lot == lot).AmountPence));
 
             var bids = _app.Read(s => s.ProxyBids.Where(p => p.User.Email == HostFixture.Trader).Select(p => p.Lot.Vrm).Order().ToList());
+            screen = OpenProxyBids(lot.Vrm);
+            Assert.True(bids.Count > 1, screen);
+            Assert.Equal(bids, Touch.Values(screen, "proxy_bid_vehicle_registration_number").Order());
+        }
+
+        [Fact]
+        public void ProxyBid_IsEditedFromTheProxyBidsList()
+        {
+            var lot = Lot("NTH-P2", "2");
+            var step = BackendState.IncrementPence(BackendState.MinimumBidPence(lot)) / 100;
+            Bid(lot);
+
+            var screen = OpenProxyBids(lot.Vrm);
+            _app.Send($"tap proxy_bid_navigation_button {Touch.Values(screen, "proxy_bid_vehicle_registration_number").IndexOf(lot.Vrm)}");
+            _app.Send($"type text_input {lot.StartPence / 100 + 2 * step}");
+            _app.Send("tap modal_submit_button");
+            _app.Send("tap vehicle_details_proxy_bid_button");
+            screen = _app.Send("tap okButton");
+
+            HostFixture.Shows(screen, $"vehicle_details_proxy_bid_status TextView \"Current proxy bid: £{lot.StartPence / 100 + 2 * step:n0}\"");
+            Assert.Equal(lot.StartPence + 200 * step, _app.Read(s => s.ProxyBids.Single(p => p.Lot == lot).AmountPence));
+        }
+
+        [Fact]
+        public void ProxyBid_IsDeletedOnTheVehiclePage()
+        {
+            var lot = Lot("NTH-P2", "3");
+            Bid(lot);
+            _app.OpenVehicle(lot.Vrm);
+
+            _app.Send("tap vehicle_details_proxy_bid_delete_button");
+            var screen = _app.Send("tap okButton");
+
+            HostFixture.Shows(screen, "vehicle_details_proxy_bid_status TextView \"No proxy bid placed\"");
+            HostFixture.Shows(screen, "vehicle_details_proxy_bid_button Button \"Place proxy bid\"");
+            Assert.False(_app.Read(s => s.ProxyBids.Any(p => p.Lot == lot)));
+        }
+
+        [Fact]
+        public void ProxyBidsList_IsFilteredByMake()
+        {
+            var lots = _app.Read(s => s.Sales.Single(x => x.Code == "NTH-P2").Lots.Where(l => l.Changes.Count == 0).ToList());
+            lots.ForEach(Bid);
+            var make = lots.GroupBy(l => l.Make).MaxBy(g => g.Count()).Key;
+            var bids = _app.Read(s => s.ProxyBids.Where(p => p.User.Email == HostFixture.Trader).Select(p => p.Lot).ToList());
+            var ofMake = bids.Where(l => l.Make == make).Select(l => l.Vrm).Order().ToList();
+
+            OpenProxyBids(lots[0].Vrm);
+            _app.Send("tap text_label");
+            _app.TapRow("facet_name", "Make");
+            _app.WaitFor($"facet_value_name TextView \"{make}\"");
+            _app.TapRow("facet_value_name", make);
+            _app.Send("tap bottomButton");
+            _app.WaitFor($"generic_sort_filter_layout_apply_filters_button Button \"Show {ofMake.Count} results\"");
+            var screen = _app.Send("tap generic_sort_filter_layout_apply_filters_button");
+
+            Assert.True(ofMake.Count > 1 && bids.Count > ofMake.Count, screen);
+            HostFixture.Shows(screen, $"chip_label TextView \"{make}\"");
+            Assert.Equal(ofMake, Touch.Values(screen, "proxy_bid_vehicle_registration_number").Order());
+        }
+
+        [Fact]
+        public void SuspendedBid_NotificationTapped_TheListingChangesAreShown_AndTheBidConfirmed()
+        {
+            var bid = _app.Read(s => s.ProxyBids.Single(p => p.Lot.Changes.Count > 0));
+            var change = bid.Lot.Changes[0];
+            _app.Read(s => (bid.Status, _app.User().TermsAccepted) = ("suspended", false));
+            _app.SignInHome();
+
+            var screen = _app.Send($"push notificationtype=SuspendedProxyBid vrm=\"{bid.Lot.Vrm}\" title=\"Proxy bid suspended\" body=\"The listing of {bid.Lot.Vrm} has changed\"");
+            var notification = Regex.Matches(screen, "^notification ", RegexOptions.Multiline).Count - 1;
+            HostFixture.Shows(screen, $"notification {notification} \"🚫 Proxy bid suspended: The listing of {bid.Lot.Vrm} has changed\"");
+            screen = _app.Send($"notification {notification}");
+            HostFixture.Shows(screen, "dialog ListingChangesFragment");
+            HostFixture.Shows(screen, $"groupTextView TextView \"1. {change.Field} changed from {change.OldValue} to {change.NewValue}\"");
+
+            _app.Send("tap confirmBidButton");
+            screen = _app.Send("tap terms_and_conditions_accept_button");
+            HostFixture.Shows(screen, "\"Proxy bid updated\"");
+            Assert.DoesNotContain("suspendedBidsBanner", screen);
+            Assert.Equal("active", _app.Read(s => bid.Status));
+        }
+
+        /// <summary>The trader's proxy bid of the lot's starting price, as the test's input to the backend stand-in.</summary>
+        private void Bid(Lot lot) => _app.Read(s =>
+        {
+            _app.User().TermsAccepted = true;
+            s.ProxyBids.RemoveAll(p => p.Lot == lot);
+            s.ProxyBids.Add(new ProxyBid { User = _app.User(), Lot = lot, AmountPence = lot.StartPence, Created = DateTime.UtcNow, Expiry = lot.Sale.End });
+            return 0;
+        });
+
+        /// <summary>Signs in and opens the proxy bids from the account hub's bids menu; returns the list once it shows the registration.</summary>
+        private string OpenProxyBids(string vrm)
+        {
+            _app.SignInHome();
             _app.Send("menu raltemex");
             var hub = _app.WaitFor("RalteMexDashboardUiTitle TextView \"Bids\"");
             _app.Send($"tap RalteMexDashboardTileCardView {Touch.Values(hub, "RalteMexDashboardUiTitle").IndexOf("Bids")}");
             _app.WaitFor("\"Proxy bids\"");
             _app.TapRow(null, "Proxy bids");
-            screen = _app.WaitFor($"\"{lot.Vrm}\"");
-            Assert.True(bids.Count > 1, screen);
-            Assert.Equal(bids, Touch.Values(screen, "proxy_bid_vehicle_registration_number").Order());
+            return _app.WaitFor($"\"{vrm}\"");
         }
     }
 }

@@ -117,6 +117,14 @@ namespace RenleMex.BuyerApp.ScreenTests
             return screen;
         }
 
-
+        /// <summary>Signs in and opens the vehicle's page: its registration typed in the Search tab's field and the keyboard's search key pressed.</summary>
+        public string OpenVehicle(string vrm)
+        {
+            SignInHome();
+            Send("menu action_search");
+            Send($"type search_vehicle_edit_text {vrm}");
+            this.PressSearch("search_vehicle_edit_text");
+            return WaitFor($"vehicle_details_reg_num_text TextView \"{vrm}\"");
+        }
     }
 }

@@ -13,22 +13,12 @@ namespace RenleMex.BuyerApp.ScreenTests
 
         private Lot Lot(string sale, string lotNumber) => _app.Read(s => s.Sales.Single(x => x.Code == sale).Lots.Single(l => l.LotNumber == lotNumber));
 
-        /// <summary>Signs in, types the registration in the Search tab's field and presses the keyboard's search key.</summary>
-        private string Open(string vrm)
-        {
-            _app.SignInHome();
-            _app.Send("menu action_search");
-            _app.Send($"type search_vehicle_edit_text {vrm}");
-            _app.PressSearch("search_vehicle_edit_text");
-            return _app.WaitFor($"vehicle_details_reg_num_text TextView \"{vrm}\"");
-        }
-
         [Fact]
         public void VehicleDetails_ShowTheLotFoundByItsRegistration()
         {
             var lot = Lot("NTH-T1", "2");
 
-            var screen = Open(lot.Vrm);
+            var screen = _app.OpenVehicle(lot.Vrm);
 
             Assert.Contains($"vehicle_details_description_text TextView \"{lot.Make} {lot.Model} ", screen);
             Assert.Contains($"vehicle_details_lot_num_text TextView \"{lot.LotNumber}\"", screen);
@@ -41,7 +31,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         public void TrackAndUntrack_FromTheVehiclePage()
         {
             var lot = Lot("NTH-T1", "2");
-            Open(lot.Vrm);
+            _app.OpenVehicle(lot.Vrm);
             bool Tracked() => _app.Read(s => _app.User().Tracked.ContainsKey(lot.Vrm));
             var wasTracked = Tracked();
 
@@ -58,7 +48,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         public void VehicleNote_IsSavedAndShownOnThePage_ATooLongOneIsRefused()
         {
             var lot = Lot("NTH-T1", "8");
-            Open(lot.Vrm);
+            _app.OpenVehicle(lot.Vrm);
 
             _app.Send("tap vehicle_details_add_edit_note");
             _app.Send("type vehicle_note_edit_text Collect on Friday");
@@ -96,7 +86,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         {
             var lot = Lot("NTH-T1", "3");
             _app.Read(s => _app.User().TermsAccepted = false);
-            Open(lot.Vrm);
+            _app.OpenVehicle(lot.Vrm);
 
             var screen = _app.Send("tap vehicle_details_buy_now_button");
             Assert.Contains($"textview_conf_buynow_subtitle TextView \"Buy this vehicle for £{lot.BuyNowPence / 100:n0}?\"", screen);
