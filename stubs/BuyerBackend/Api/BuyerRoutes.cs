@@ -265,7 +265,7 @@ public class BuyerRoutes(BackendConfig config, BackendState state, Views views)
                         vrm = p.Lot.Vrm, vehicleType = p.Lot.VehicleType, assessment = views.Assessment(p.Lot), make = p.Lot.Make, model = p.Lot.Model,
                         primaryVehicleDescription = p.Lot.Description,
                     },
-                    biddingInformation = new { amount = Http.Pounds(p.AmountPence), currencyCode = BackendState.Currency, status = p.Status, reservePrice = $"{Http.Pounds(p.Lot.ReservePence)}" },
+                    biddingInformation = new { amount = p.AmountPence, currencyCode = BackendState.Currency, status = p.Status, reservePrice = $"{Http.Pounds(p.Lot.ReservePence)}" },
                     saleInformation = new { code = p.Lot.Sale.Code, localCode = p.Lot.Sale.Code, date = p.Lot.Sale.Start },
                     links = new[] { new { rel = "details", href = views.DetailsUrl(p.Lot) } },
                     userNote = user.Notes.GetValueOrDefault(p.Lot.Vrm),
