@@ -97,9 +97,9 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.True(_app.Read(s => _app.User().TermsAccepted));
         }
         [Fact]
-        public void ProvisionalBids_ListTheBuyersBids()
+        public void ProvisionalBids_ListTheBuyersBids_AndFilterThemByStatus()
         {
-            var bids = _app.Read(s => s.ProvisionalBids.Where(p => p.User.Email == HostFixture.Trader && p.Status != "accepted").Select(p => p.Lot.Vrm).Order().ToList());
+            var bids = _app.Read(s => s.ProvisionalBids.Where(p => p.User.Email == HostFixture.Trader && p.Status != "accepted").OrderBy(p => p.Lot.Vrm).ToList());
             _app.SignInHome();
             _app.Send("menu raltemex");
             var hub = _app.WaitFor("RalteMexDashboardUiTitle TextView \"Bids\"");
@@ -107,9 +107,15 @@ namespace RenleMex.BuyerApp.ScreenTests
             _app.WaitFor("\"Provisional bids\"");
             _app.TapRow(null, "Provisional bids");
 
-            var screen = _app.WaitFor($"\"{bids[0]}\"");
+            var screen = _app.WaitFor($"\"{bids[0].Lot.Vrm}\"");
             Assert.True(bids.Count > 1);
-            Assert.Equal(bids, Touch.Values(screen, "provisional_bid_vehicle_regnumber").Order());
+            var rows = Touch.Values(screen, "provisional_bid_vehicle_regnumber").Zip(Touch.Values(screen, "provisional_bid_price_value"));
+            Assert.Equal(bids.Select(b => (b.Lot.Vrm, $"£{b.AmountPence / 100:n0}")), rows.OrderBy(r => r.First));
+
+            _app.Send("tap text_label");
+            _app.TapRow("facet_value_name", "Unsuccessful");
+            screen = _app.Send("tap bottomButton");
+            Assert.Equal(bids.Where(b => b.Status == "unsuccessful").Select(b => b.Lot.Vrm), Touch.Values(screen, "provisional_bid_vehicle_regnumber").Order());
         }
     }
 }

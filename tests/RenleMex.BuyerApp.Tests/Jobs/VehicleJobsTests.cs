@@ -4,10 +4,6 @@ using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.Resx;
 using RenleMex.BuyerApp.Core.Services;
 using RenleMex.BuyerApp.Core.ViewModels;
-using RenleMex.BuyerApp.Core.ViewModels.Filters;
-using RenleMex.BuyerApp.Core.ViewModels.LiveSale;
-using RenleMex.BuyerApp.Core.ViewModels.ProvisionalBids;
-using RenleMex.BuyerApp.Core.ViewModels.ProxyBids;
 using RenleMex.BuyerApp.Core.ViewModels.Search;
 using RenleMex.BuyerApp.Core.ViewModels.VehicleDetails;
 using RenleMex.BuyerApp.Core.ViewModels.VehicleDetails.Bidding;
@@ -20,8 +16,8 @@ using B = BuyerBackend.State;
 namespace RenleMex.BuyerApp.Tests.Jobs
 {
     /// <summary>
-    /// Vehicle jobs (the bid-now rules, proxy and provisional bids; details, tracking, up next, notes,
-    /// bid now and buy now run through the screens in ScreenTests): each opens the vehicle as a user does, searching its registration, and asserts what
+    /// Vehicle rules (the bid-now rules and the proxy bid under the starting price; the vehicle jobs run
+    /// through the screens in ScreenTests): each opens the vehicle as a user does, searching its registration, and asserts what
     /// the screens show and what the backend stand-in now holds.
     /// </summary>
     [Collection(AppCollection.Name)]
@@ -113,48 +109,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             }
         }
 
-        [Fact]
-        public async Task ProxyBid_IsPlacedEditedAndDeleted()
-        {
-            await _fixture.SignInAsync();
-            Server(s => Trader(s).TermsAccepted = true);
-            var lot = Lot("NTH-P2", l => true);
-            var suspended = Lot("NTH-P2", l => l.Changes.Count > 0);
-            var details = await OpenAsync(lot.Vrm);
-            var otherPage = await OpenAsync(suspended.Vrm);
-            var otherBanner = otherPage.ShouldDisplaySuspendedBidsBanner;
-            Assert.True(details.ShouldDisplayProxyBiddingSection && details.ProxyBiddingViewState.HasContent);
-            Assert.False(details.HasPlacedProxyBid);
-            var input = details.ProxyBiddingBidInputViewModel;
-            var (start, step) = (lot.StartPence / 100m, input.Increment);
-
-            input.Amount = start;
-            var snackbars = _log.Count("ShowProxyBidModifiedSnackbar");
-            Confirm(details.ProxyBidCommand);
-            await Screen.Until(() => _log.Count("ShowProxyBidModifiedSnackbar") > snackbars && Server(s => Trader(s).Tracked.ContainsKey(lot.Vrm)), "the proxy bid placed");
-            Assert.Equal(AppResources.ProxyBidUpdatedSnackbarMessage, _log.Arg<string>("ShowProxyBidModifiedSnackbar"));
-            Assert.True(details.HasPlacedProxyBid);
-            Assert.Equal(string.Format(AppResources.ProxyBidStatusCurrentBid, MoneyAmountFormatter.FormatMoneyAmount(start)), details.ProxyBidStatus);
-            Assert.Equal(AppResources.UpdateProxyBidButton, details.ProxyBidButtonTitle);
-
-            input.Amount = start + step;
-            snackbars = _log.Count("ShowProxyBidModifiedSnackbar");
-            Confirm(details.ProxyBidCommand);
-            await Screen.Until(() => _log.Count("ShowProxyBidModifiedSnackbar") > snackbars, "the proxy bid changed");
-            Assert.Equal(lot.StartPence + step * 100, ServerProxyBid(lot).AmountPence);
-
-            snackbars = _log.Count("ShowProxyBidModifiedSnackbar");
-            Confirm(details.DeleteProxyBidCommand);
-            await Screen.Until(() => _log.Count("ShowProxyBidModifiedSnackbar") > snackbars, "the proxy bid deleted");
-            Assert.False(details.HasPlacedProxyBid);
-            Assert.Null(ServerProxyBid(lot));
-            Assert.Equal(AppResources.ProxyBidDeletedSnackbarMessage, _log.Arg<string>("ShowProxyBidModifiedSnackbar"));
-
-            // The bidding service's events reach only the page of their own vehicle.
-            Assert.True(otherPage.HasPlacedProxyBid && otherPage.ShouldEnableBidControls);
-            Assert.Equal(otherBanner, otherPage.ShouldDisplaySuspendedBidsBanner);
-        }
-
         /// <summary>A proxy bid under the starting price: the server refuses it and the page names the minimum.</summary>
         [Fact]
         public async Task ProxyBid_UnderTheStartingPrice_IsRefusedNamingTheMinimum()
@@ -171,68 +125,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             var tooLow = string.Format(AppResources.ProxyBidTooLowErrorMessage, MoneyAmountFormatter.FormatMoneyAmount(start));
             await Screen.Until(() => details.ProxyBiddingBidWarningText == tooLow, "the refusal");
             Assert.False(details.HasPlacedProxyBid);
-        }
-
-        [Fact]
-        public async Task ProxyBidsList_IsFiltered_AndASuspendedBidIsConfirmedAfterItsListingChanges()
-        {
-            await _fixture.SignInAsync();
-            Server(s => Trader(s).TermsAccepted = false);
-            var suspended = Lot("NTH-P2", l => l.Changes.Count > 0);
-            var details = await OpenAsync(suspended.Vrm);
-            Assert.True(details.ShouldDisplaySuspendedBidsBanner);
-            var proxyBids = _fixture.Locator.CreateProxyBidsViewModel(new ProxyBidsViewModel.Input());
-            proxyBids.NavigationService = _screens;
-
-            await proxyBids.FetchProxyBidsAsync();
-            var mine = Server(s => s.ProxyBids.Where(p => p.User.Email == AppFixture.Trader).Select(p => p.Lot).ToList());
-            Assert.Equal(mine.Select(l => l.Vrm).Order(), proxyBids.ProxyBidVehicleCells.Select(c => c.RegistrationNumber).Order());
-            Assert.True(mine.Count > 1 && proxyBids.ShouldDisplaySuspendedBidsBanner);
-            Assert.Equal(AppResources.SuspendedBidsTitleTextSingular, proxyBids.SuspendedBidsTitleText);
-
-            proxyBids.FilterCommand.Execute(null);
-            var filters = _fixture.Locator.CreateFiltersViewModel(_log.Arg<ProxyBidsFilterViewModel.BidsFiltersInput>("NavigateToFilters"));
-            filters.NavigationService = _screens;
-            await filters.FetchFiltersAsync();
-            Assert.Contains(filters.FacetViewModels.SelectMany(g => g).OfType<GenericFacetOptionViewModel>(), f => f.Key == "BidStatus");
-            filters.OnFiltersApplied("Make", new List<string> { suspended.Make }, 1);
-            filters.ApplyFiltersCommand.Execute(null);
-            var applied = _log.Args("OnFiltersApplied");
-            proxyBids.OnFiltersApplied((Dictionary<string, List<string>>)applied[0], (string)applied[1]);
-            var sameMake = mine.Where(l => l.Make == suspended.Make).Select(l => l.Vrm).Order().ToList();
-            await Screen.Until(() => proxyBids.ViewState.HasContent && proxyBids.ProxyBidVehicleCells.Select(c => c.RegistrationNumber).Order().SequenceEqual(sameMake), "the filtered bids");
-
-            proxyBids.ViewSuspendedBidsCommand.Execute(null);
-            await Screen.Until(() => proxyBids.ViewState.HasContent && !proxyBids.ShouldDisplayViewSuspendedBidsButton, "the suspended bids");
-            Assert.Equal(suspended.Vrm, Assert.Single(proxyBids.ProxyBidVehicleCells).RegistrationNumber);
-            proxyBids.ProxyBidVehicleCells[0].NavigationButtonCommand.Execute(null);
-            var listingChanges = _fixture.Locator.CreateListingChangesViewModel(_log.Arg<ListingChangesViewModel.Input>("NavigateToReviewBidPage"));
-            listingChanges.NavigationService = _screens;
-            Assert.StartsWith("1. Mileage changed from", Assert.Single(listingChanges.ChangeItems).ChangeText);
-
-            listingChanges.ConfirmBidCommand.Execute(null);
-            await AcceptTermsAsync(listingChanges.OnTermsAndConditionsAccepted, () => _log.Went("DismissWithConfirmation"));
-            Assert.Equal("active", ServerProxyBid(suspended).Status);
-            Assert.False(details.ShouldDisplaySuspendedBidsBanner);
-        }
-
-        [Fact]
-        public async Task ProvisionalBids_ListTheBuyersBids_AndFilterThemByStatus()
-        {
-            await _fixture.SignInAsync();
-            var bids = Server(s => s.ProvisionalBids.Where(p => p.User.Email == AppFixture.Trader && p.Status != "accepted").Select(p => (p.Lot.Vrm, p.Status)).ToList());
-            var provisionals = _fixture.Locator.CreateProvisionalBidsViewModel();
-            provisionals.NavigationService = _screens;
-
-            await provisionals.FetchProvisionalBidsAsync();
-
-            Assert.Equal(bids.Select(b => b.Vrm).Order(), provisionals.DisplayedProvisionalBidVehicleCells.Select(c => c.RegistrationNumber).Order());
-            provisionals.FilterTappedCommand.Execute(null);
-            var counts = _log.Arg<ProvisionalBidsFilterViewModelInput>("OnFilterTapped").FacetValues.Select(v => v.Count);
-            Assert.Equal(new[] { bids.Count(b => b.Status == "active"), bids.Count(b => b.Status == "unsuccessful") }, counts);
-            Assert.DoesNotContain(0, counts);
-            provisionals.OnFiltersApplied(new List<string> { AppResources.ProvisionalBidStatusUnsuccessful });
-            Assert.Equal(bids.Where(b => b.Status == "unsuccessful").Select(b => b.Vrm).Order(), provisionals.DisplayedProvisionalBidVehicleCells.Select(c => c.RegistrationNumber).Order());
         }
 
         /// <summary>Searches the registration, as a user does, and opens the one vehicle found.</summary>
@@ -268,23 +160,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             _log.Arg<BidConfirmationViewModel>("NavigateToBidConfirmationView").OkCommand.Execute(null);
         }
 
-        /// <summary>
-        /// The step just taken asks for the terms (the test's trader has not accepted them): accepts
-        /// them on the terms screen, lets the step go on, and waits for its outcome.
-        /// </summary>
-        private async Task AcceptTermsAsync(Action resume, Func<bool> done)
-        {
-            await Screen.Until(() => _log.Went("NavigateToTermsAndConditions"), "the terms");
-            Assert.False(done());
-            var terms = _fixture.Locator.CreateTermsAndConditionsViewModel();
-            terms.Input = _log.Arg<TermsAndConditionsViewInput>("NavigateToTermsAndConditions");
-            terms.NavigationService = _screens;
-            terms.AcceptTermsCommand.Execute(null);
-            await Screen.Until(() => _log.Went("OnTermsAndConditionsSuccessfullyAccepted"), "the acceptance");
-            resume();
-            await Screen.Until(done, "the step after the terms");
-        }
-
         private T Server<T>(Func<B.BackendState, T> read)
         {
             lock (_fixture.Backend.State.Sync)
@@ -296,15 +171,10 @@ namespace RenleMex.BuyerApp.Tests.Jobs
         private B.Lot Lot(string sale, Func<B.Lot, bool> where, int index = 0) =>
             Server(s => s.Sales.Single(x => x.Code == sale).Lots.Where(where).ElementAt(index));
 
-        private B.ProxyBid ServerProxyBid(B.Lot lot) =>
-            Server(s => s.ProxyBids.SingleOrDefault(p => p.Lot == lot && p.User.Email == AppFixture.Trader));
-
         /// <summary>The screens these jobs pass through, as the host implements them.</summary>
         public interface IScreens : VehicleDetailsViewModel.INavigationService, IBiddingInfoViewModelVersion.INavigationService,
-            SearchVehicleViewModel.INavigationService, TermsAndConditionsViewModel.INavigationService, VehicleNoteViewModel.INavigationService,
-            TrackedVehiclesViewModel.INavigationService, UpNextVehiclesViewModel.INavigationService, LotsWaitingViewModel.INavigationService,
-            ProxyBidsViewModel.INavigationService, ListingChangesViewModel.INavigationService, GenericSortFilterViewModel.INavigationService,
-            ProvisionalBidsViewModel.INavigationService
+            SearchVehicleViewModel.INavigationService, VehicleNoteViewModel.INavigationService,
+            TrackedVehiclesViewModel.INavigationService, UpNextVehiclesViewModel.INavigationService, LotsWaitingViewModel.INavigationService
         {
         }
     }
