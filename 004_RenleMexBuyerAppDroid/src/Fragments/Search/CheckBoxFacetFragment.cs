@@ -53,16 +53,16 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Search
 		}
 
 		/// <summary>
-		/// The screen is popped first, then the selected facet is posted as JSON under the
-		/// "SelectedFacet" key with this class name as the request key.
+		/// The selected facet is posted as JSON under the "SelectedFacet" key with this class name
+		/// as the request key, then the screen is popped (a popped fragment has no activity).
 		/// </summary>
 		public void DismissScreenWithSelectedFacet(SelectedFacet selectedFacet)
 		{
-			NavigationParent.Pop();
-
 			var bundle = new Bundle();
 			bundle.PutAsSerializedJson("SelectedFacet", selectedFacet);
 			Activity.SupportFragmentManager.SetFragmentResult(nameof(CheckBoxFacetFragment), bundle);
+
+			NavigationParent.Pop();
 		}
 
 		public override void OnCreate(Bundle savedInstanceState)
