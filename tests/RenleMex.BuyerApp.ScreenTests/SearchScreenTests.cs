@@ -19,6 +19,8 @@ namespace RenleMex.BuyerApp.ScreenTests
 
         private int Count(Func<Lot, bool> match) => _app.Read(s => s.Lots.Where(BackendState.IsOpen).Count(match));
 
+        private List<string> Vrms(Func<Lot, bool> match) => _app.Read(s => s.Lots.Where(BackendState.IsOpen).Where(match).Select(l => l.Vrm).Order().ToList());
+
         [Fact]
         public void Search_TwoMakesNarrowTheCount_AndTheResultsSortByPrice()
         {
@@ -75,6 +77,89 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Equal(names.Order(), Touch.Values(screen, "name_text_view").Order());
             screen = _app.TapRow("name_text_view", "Toyotas");
             Assert.Contains($"results_count_header_left_label TextView \"{Count(l => l.Make == "Toyota")} vehicles found\"", screen);
+            Assert.Contains("searchresults_create_saved_search ImageView disabled", screen);
+        }
+
+        [Fact]
+        public void Results_OfMoreThanAPage_AreAllListedAsTheListScrollsToItsEnd()
+        {
+            var all = Count(l => true);
+            Assert.True(all > 20, "The results fit on one page (20).");
+            _app.SignInHome();
+            _app.Send("menu action_search");
+            _app.WaitFor($"showSearchResultsButton Button \"Show {all} vehicles\"");
+
+            // The host lays out every row, so the last row of each page is bound, as scrolling to the end binds it.
+            _app.Send("tap showSearchResultsButton");
+            var screen = _app.WaitFor($"row {all - 1}");
+            Assert.Equal(Vrms(l => true), Touch.Values(screen, "registration_number").Order());
+        }
+
+        [Fact]
+        public void EditFilters_FromTheResultsOfATextSearch_ABodyTypeNarrowsThem()
+        {
+            _app.SignInHome();
+            _app.Send("menu action_search");
+            _app.Send("type search_vehicle_edit_text Ford");
+            _app.PressSearch("search_vehicle_edit_text");
+            var fords = Count(l => l.Description.Contains("Ford"));
+            _app.WaitFor($"results_count_header_left_label TextView \"{fords} vehicles found\"");
+
+            _app.Send("tap text_label");
+            _app.WaitFor("text_facet_name TextView \"Body type\"");
+            _app.TapRow("text_facet_name", "Body type");
+            _app.WaitFor("text_facet_value_name TextView \"Hatchback\"");
+            _app.TapRow("text_facet_value_name", "Hatchback");
+            _app.Send("tap subscribe_button");
+            var hatchbacks = Count(l => l.Description.Contains("Ford") && l.BodyType == "Hatchback");
+            _app.WaitFor($"showSearchResultsButton Button \"Show {hatchbacks} vehicles\"");
+
+            _app.Send("tap showSearchResultsButton");
+            var screen = _app.WaitFor($"results_count_header_left_label TextView \"{hatchbacks} vehicles found\"");
+            Assert.Equal(Vrms(l => l.Description.Contains("Ford") && l.BodyType == "Hatchback"), Touch.Values(screen, "registration_number").Order());
+        }
+
+        [Fact]
+        public void RangeAndCheckBoxFacets_MileageUpTo40000_AndABatteryReport_NarrowTheCount()
+        {
+            _app.SignInHome();
+            _app.Send("menu action_search");
+            _app.WaitFor("showSearchResultsButton");
+
+            _app.TapRow("text_facet_name", "Mileage");
+            _app.TapRow("left_text_view", "to");
+            _app.TapRow("text_facet_value_name", "40,000 miles");
+            _app.Send("tap buttonApply");
+            _app.Send("tap applyButton");
+            Func<Lot, bool> chosen = l => (l.Mileage ?? 0) <= 40000;
+            var screen = _app.WaitFor($"showSearchResultsButton Button \"Show {Count(chosen)} vehicles\"");
+            Assert.Contains("text_facet_selected_values TextView \"0 miles - 40,000 miles\"", screen);
+
+            _app.TapRow("text_facet_name", "Battery grade");
+            _app.WaitFor("FacetValueTextView TextView \"Battery health report\"");
+            _app.TapRow("FacetValueTextView", "Battery health report");
+            _app.Send("tap applyButton");
+            _app.WaitFor($"showSearchResultsButton Button \"Show {Count(l => chosen(l) && l.FuelType == "Electric")} vehicles\"");
+        }
+
+        [Fact]
+        public void SavedSearch_SwipedAway_IsDeleted()
+        {
+            var user = _app.User();
+            var vans = new SavedSearch("ss-vans", "Vans", "VehicleType=LCV", false);
+            lock (_app.Backend.State.Sync)
+                user.SavedSearches.Add(vans);
+            _app.SignInHome();
+            _app.Send("menu action_search");
+            var names = _app.Read(s => user.SavedSearches.Select(x => x.Name).ToList());
+            var screen = _app.TapRow(null, $"Saved searches ({names.Count})");
+            Assert.Contains("name_text_view TextView \"Vans\"", screen);
+
+            screen = _app.SwipeAway("name_text_view", "Vans");
+            Assert.DoesNotContain("\"Vans\"", screen);
+            Assert.Equal(names.Where(n => n != "Vans").Order(), Touch.Values(screen, "name_text_view").Order());
+            Assert.Contains($"\"Saved searches ({names.Count - 1})\"", screen);
+            Assert.DoesNotContain(vans, _app.Read(s => user.SavedSearches.ToList()));
         }
     }
 
@@ -91,6 +176,15 @@ namespace RenleMex.BuyerApp.ScreenTests
         // A view that takes the finger's down (a swipe row) gets the up too.
         private static bool Touched(View view) => view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 0, 0, 0))
             && view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 0, 0, 0));
+
+        /// <summary>A full swipe to the left across the row with that text; the host measures nothing, so the row gets a phone's width first.</summary>
+        public static string SwipeAway(this HostFixture app, string id, string text) => app.OnMainThread(() =>
+        {
+            var row = Front().First(v => v.Id == Id(id) && ((TextView)v).Text == text).Parent as View;
+            row.Layout(0, 0, 400, 100);
+            foreach (var (action, x) in new[] { (MotionEventActions.Down, 380f), (MotionEventActions.Move, 200f), (MotionEventActions.Move, 20f), (MotionEventActions.Up, 20f) })
+                row.DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, x, 50, 0));
+        });
 
         public static string PressSearch(this HostFixture app, string id) =>
             app.OnMainThread(() => ((TextView)Front().First(v => v.Id == Id(id))).OnEditorAction(ImeAction.Search));
