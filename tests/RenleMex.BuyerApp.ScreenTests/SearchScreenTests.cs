@@ -37,6 +37,12 @@ namespace RenleMex.BuyerApp.ScreenTests
             var screen = _app.WaitFor($"showSearchResultsButton Button \"Show {count} vehicles\"");
             Assert.Contains("text_facet_selected_values TextView \"BMW, Ford\"", screen);
 
+            // The make screen again: every make is offered, the two chosen ones ticked.
+            _app.TapRow("text_facet_name", "Make");
+            screen = _app.WaitFor("yearOptionsClear TextView \"Reset all (2)\"");
+            Assert.Equal(_app.Read(s => s.Lots.Where(BackendState.IsOpen).Select(l => l.Make).Distinct().Order().ToList()), Touch.Values(screen, "text_facet_value_name").Order());
+            _app.Send("back");
+
             screen = _app.Send("tap showSearchResultsButton");
             Assert.Contains($"results_count_header_left_label TextView \"{count} vehicles found\"", screen);
             var makes = Touch.Values(screen, "make_model");
@@ -78,6 +84,41 @@ namespace RenleMex.BuyerApp.ScreenTests
             screen = _app.TapRow("name_text_view", "Toyotas");
             Assert.Contains($"results_count_header_left_label TextView \"{Count(l => l.Make == "Toyota")} vehicles found\"", screen);
             Assert.Contains("searchresults_create_saved_search ImageView disabled", screen);
+        }
+
+        [Fact]
+        public void HomeSearch_AMakeAndAModelNarrowTheCount_AndOpenTheResults()
+        {
+            _app.SignInHome();
+            _app.Send("tap home_screen_make_value_text_view");
+            _app.WaitFor("text_facet_value_name TextView \"Ford\"");
+            _app.TapRow("text_facet_value_name", "Ford");
+            _app.Send("tap subscribe_button");
+            _app.WaitFor($"home_screen_search_button MaterialButton \"Search {Count(l => l.VehicleType == "Car" && l.Make == "Ford")} cars\"");
+
+            _app.Send("tap home_screen_model_value_text_view");
+            _app.WaitFor("text_facet_value_name TextView \"Fiesta\"");
+            _app.TapRow("text_facet_value_name", "Fiesta");
+            _app.Send("tap subscribe_button");
+            Func<Lot, bool> fiestas = l => l.VehicleType == "Car" && l.Make == "Ford" && l.Model == "Fiesta";
+            var screen = _app.WaitFor($"home_screen_search_button MaterialButton \"Search {Count(fiestas)} cars\"");
+            Assert.Contains("home_screen_model_value_text_view TextView \"Fiesta\"", screen);
+
+            _app.Send("tap home_screen_search_button");
+            Assert.Equal(Vrms(fiestas), Touch.Values(_app.WaitFor("vehicles found"), "registration_number").Order());
+        }
+
+        [Fact]
+        public void SearchByText_ThatNothingMatches_SaysSo()
+        {
+            _app.SignInHome();
+            _app.Send("menu action_search");
+            _app.Send("type search_vehicle_edit_text Lamborghini");
+
+            var screen = _app.PressSearch("search_vehicle_edit_text");
+
+            Assert.Contains("ErrorTextView TextView \"No vehicles match that registration.\"", screen);
+            Assert.Contains("fragment SearchVehicleFragment", screen);
         }
 
         [Fact]
