@@ -132,12 +132,12 @@ namespace RenleMex.BuyerApp.ScreenTests
             {
                 _app.Read(s => s.LatestVersions["android"] = (20000, "2.0.0", "New look."));
                 _app.SignInHome();
-                Shows(_app.WaitFor("VersionAcknowledgementActivity"), "activity VersionAcknowledgementActivity");
+                Shows(_app.WaitFor("VersionAcknowledgementActivity"), "version_acknowledgement_title_text_view TextView \"Update available\"");
                 Shows(_app.Screen(), "2.0.0");
 
                 _app.Read(s => s.MinimumVersions["android"] = 20000);
                 _app.Launch(signedIn: true);
-                Shows(_app.WaitFor("VersionAcknowledgementActivity"), "activity VersionAcknowledgementActivity");
+                Shows(_app.WaitFor("VersionAcknowledgementActivity"), "version_acknowledgement_title_text_view TextView \"Update required\"");
             }
             finally
             {

@@ -55,8 +55,9 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Contains($"live_sale_message_preview_text_view TextView \"{sold}", _app.WaitFor($"lot {lot.LotNumber},"));
         }
 
+        /// <summary>Entering the sale from here is the live sale's test above.</summary>
         [Fact]
-        public void AuctionCentre_TodaysSales_FollowTheLiveLotOverTheHub_AndEnterTheSale()
+        public void AuctionCentre_TodaysSales_FollowTheLiveLotOverTheHub()
         {
             var screen = OpenSales();
             var today = _app.Read(s => s.Sales.Where(x => x.IsToday && x.Channel != "fixedprice").OrderBy(x => x.Start).Select(x => x.Name).ToList());
@@ -67,11 +68,6 @@ namespace RenleMex.BuyerApp.ScreenTests
             for (var i = 0; i < 1000 && _app.Read(s => LiveSale(s).CurrentLot?.LotNumber) is var now && (now == null || now == before); i++)
                 _app.Backend.Engine.Tick();
             _app.WaitFor($"Current lot {_app.Read(s => LiveSale(s).CurrentLot.LotNumber)}\"");
-
-            _app.Send($"tap enterSaleButton {today.IndexOf("Online Live Sale")}");
-            _app.WaitFor("terms_and_conditions_accept_button");
-            _app.Send("tap terms_and_conditions_accept_button");
-            _app.WaitFor("live_sale_name_text_view TextView \"Online Live Sale\"");
         }
 
         /// <summary>The user's swipe across the bid slider; the host measures nothing, so the slider gets a phone's sizes first.</summary>
