@@ -61,20 +61,15 @@ namespace RenleMex.BuyerApp.Tests.ApiClient
             Assert.Contains(("new", "{\"note\":\"Scratched door\"}"), _server.Seen);
         }
 
+        /// <summary>Parked requests that fail when nobody signs in again are SessionReauthenticationServiceTests'.</summary>
         [Fact]
-        public async Task Unauthorized_IsThrownWhereTheRequestOptsOut_AndParkedRequestsFailWhenNobodySignsIn()
+        public async Task Unauthorized_IsThrownWhereTheRequestOptsOut()
         {
             var summary = Get("summary");
             summary.ShouldTriggerSessionExpiredEvent = false;
             var refused = await Assert.ThrowsAsync<ApiResponseException>(() => _client.ExecuteAsync(summary));
             Assert.Equal("invalid_token", refused.ResponseObject.Error);
             Assert.Equal(0, _expired);
-
-            var tracked = _client.ExecuteAsync(Get("tracked"));
-            await Screen.Until(() => _expired == 1, "the request parked");
-            _client.CancelUnauthorizedRequests();
-
-            await Assert.ThrowsAsync<RequestCanceledDueToNoReauthException>(() => tracked.WaitAsync(TimeSpan.FromSeconds(10)));
         }
     }
 }

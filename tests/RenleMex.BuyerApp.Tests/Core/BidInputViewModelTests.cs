@@ -14,32 +14,22 @@ namespace RenleMex.BuyerApp.Tests.Core
             return input;
         }
 
+        /// <summary>The starting bid, a plain step and the below-minimum step are the bid-now screen test's (BiddingScreenTests).</summary>
         [Fact]
-        public void Setup_OffersTheStartingBid_OrOneStepAboveTheCurrentBid()
-        {
-            Assert.Equal(1000, BidNowInput(0).Amount);
-            Assert.Equal(1250, BidNowInput(1200).Amount);
-        }
-
-        [Fact]
-        public void Stepping_SnapsOntoTheIncrement_AndKeepsBetweenTheMinimumAndOneStepUnderBuyNow()
+        public void Stepping_StartsOneStepAboveTheCurrentBid_SnapsOntoTheIncrement_AndKeepsUnderBuyNow()
         {
             var input = BidNowInput(1200, buyNow: 1400);
+            Assert.Equal(1250, input.Amount);
             Assert.False(input.DecrementCommand.CanExecute(null));
 
             input.Amount = 1275;
             input.IncrementCommand.Execute(null);
             Assert.Equal(1300, input.Amount);
-            input.IncrementCommand.Execute(null);
-            Assert.Equal(1350, input.Amount);
+            input.Amount = 1350;
             Assert.False(input.IncrementCommand.CanExecute(null));
 
             input.Amount = 1275;
             input.DecrementCommand.Execute(null);
-            Assert.Equal(1250, input.Amount);
-
-            input.Amount = 900;
-            input.IncrementCommand.Execute(null);
             Assert.Equal(1250, input.Amount);
             input.Amount = 2000;
             input.DecrementCommand.Execute(null);
@@ -56,14 +46,11 @@ namespace RenleMex.BuyerApp.Tests.Core
         }
 
         [Fact]
-        public void ProxySetup_ReadsPence_StartingAtTheBuyersBidOrOneStep()
+        public void ProxySetup_StartsAtTheBuyersProxyBid_ReadInPence()
         {
             var input = new BidInputViewModel();
-            input.SetupWithProxyBiddingInfo(new ProxyBiddingInfo { BidIncrement = 10000, UserCanPlaceBid = true });
-            Assert.Equal(100, input.Amount);
-            Assert.False(input.DecrementCommand.CanExecute(null));
-
             input.SetupWithProxyBiddingInfo(new ProxyBiddingInfo { BidIncrement = 10000, UserCanPlaceBid = true, ProxyBid = new ProxyBid { Amount = 250000 } });
+
             Assert.Equal(2500, input.Amount);
             input.DecrementCommand.Execute(null);
             Assert.Equal(2400, input.Amount);

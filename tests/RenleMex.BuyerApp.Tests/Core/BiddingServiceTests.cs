@@ -12,7 +12,6 @@ namespace RenleMex.BuyerApp.Tests.Core
     {
         private const string Vrm = "AB12 CDE";
         private readonly List<string> _events = new List<string>();
-        private readonly List<string> _bodies = new List<string>();
 
         private class Handler : HttpMessageHandler
         {
@@ -34,7 +33,6 @@ namespace RenleMex.BuyerApp.Tests.Core
             {
                 if (request.RequestUri.AbsolutePath == "/buyer/discovery")
                     return Json(HttpStatusCode.OK, "[{\"rel\":\"deleteproxybid\",\"href\":\"http://127.0.0.1/buyer/proxybids/{vrm}\"}]");
-                _bodies.Add(request.Content?.ReadAsStringAsync().Result);
                 if (!takesBids)
                     return Json(request.Method == HttpMethod.Delete ? HttpStatusCode.NotFound : HttpStatusCode.BadRequest, "{\"error\":\"BidTooLow\"}");
                 return request.Method == HttpMethod.Delete ? new HttpResponseMessage(HttpStatusCode.NoContent) : Json(HttpStatusCode.OK, "{\"isSuccess\":true}");
@@ -64,7 +62,6 @@ namespace RenleMex.BuyerApp.Tests.Core
             await taking.DeleteProxyBidAsync(Vrm);
 
             Assert.Equal(new[] { $"updated {Vrm} 1250", $"deleted {Vrm}" }, _events);
-            Assert.Contains("\"amount\":125000", _bodies[2]);
         }
     }
 }

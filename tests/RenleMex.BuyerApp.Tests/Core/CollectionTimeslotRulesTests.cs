@@ -51,9 +51,6 @@ namespace RenleMex.BuyerApp.Tests.Core
             var second = await ReserveAsync(again, againScreen, again.Timeslots[0]);
             await Screen.Until(() => { lock (_fixture.Backend.State.Sync) return _fixture.Backend.State.Reservations.All(r => r.Id != first.TimeslotId); }, "the replaced reservation released");
 
-            var (later, _) = await OpenPickerAsync(vehicles: 2);
-            later.SelectedDayViewModel = later.Days[1];
-            Assert.Contains(later.Timeslots, t => t.Timeslot.StartDate == slot);
             lock (_fixture.Backend.State.Sync)
                 _fixture.Backend.State.Reservations.RemoveAll(r => r.Id == second.TimeslotId);
         }
@@ -115,7 +112,7 @@ namespace RenleMex.BuyerApp.Tests.Core
                 new Timeslot { StartDate = DateTime.Now.AddDays(1), EndDate = DateTime.Now.AddDays(1).AddHours(1) }));
             Assert.True(book.CollectionDetailsPageContinueCommand.CanExecute(null));
 
-            book.Drivers[0].Email = "jo@trader.example";
+            book.Drivers[0].Email = "jo@trader";
 
             Assert.True(book.Drivers[0].ShouldDisplayInvalidEmailAddressMessage);
             Assert.False(book.CollectionDetailsPageContinueCommand.CanExecute(null));

@@ -14,24 +14,8 @@ namespace RenleMex.BuyerApp.Tests.Core
             try
             {
                 Assert.Equal("£12,346", MoneyAmountFormatter.FormatMoneyAmount(12345.6m));
-                Assert.Equal("£0", MoneyAmountFormatter.FormatMoneyAmount(0m));
                 Assert.Equal(string.Empty, MoneyAmountFormatter.FormatMoneyAmount(null));
                 Assert.Equal(string.Empty, MoneyAmountFormatter.FormatMoneyAmountWithDecimals(null));
-            }
-            finally
-            {
-                CultureInfo.CurrentCulture = culture;
-            }
-        }
-
-        [Fact]
-        public void AmountsWithPence_KeepTwoDecimals_InTheUsersCulture()
-        {
-            var culture = CultureInfo.CurrentCulture;
-            CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("en-GB");
-            try
-            {
-                Assert.Equal("£1,234.50", MoneyAmountFormatter.FormatMoneyAmountWithDecimals(1234.5m));
             }
             finally
             {

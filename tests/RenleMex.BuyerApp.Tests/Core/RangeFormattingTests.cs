@@ -9,7 +9,7 @@ using Xunit;
 
 namespace RenleMex.BuyerApp.Tests.Core
 {
-    /// <summary>The labels and query values of range steps, and the labels of facet values and facet cells.</summary>
+    /// <summary>The labels and query values of range steps, and the labels of facet values and facet cells (a few chosen values joined, and a range's own labels, are the search tests').</summary>
     public class RangeFormattingTests
     {
         [Theory]
@@ -42,18 +42,13 @@ namespace RenleMex.BuyerApp.Tests.Core
         }
 
         [Fact]
-        public void FacetValuesAndCells_ShowNoneAnyAllTheValuesOrHowManyAreChosen()
+        public void FacetValuesAndCells_ShowNoneAnyAllOrHowManyAreChosen()
         {
             var none = new MultiSelectFacetValueCellViewModel(new FacetItemValue { Description = "", Count = 12345 });
             Assert.Equal((AppResources.FacetValueNone, "12,345"), (none.Name, none.Count));
-            Assert.Equal("Ford", new MultiSelectFacetValueCellViewModel(new FacetItemValue { Description = "Ford", Count = 2 }).Name);
-            Assert.Equal("2015 (40)", new RangeFacetValueCellViewModel("From", "2015", "40").RightLabel);
-            Assert.Equal(AppResources.Any, new RangeFacetValueCellViewModel("To", "", "").RightLabel);
 
             var make = new FacetCellViewModel(new Facet { Key = "Make", Label = "Make", RawType = "multiselectlist" });
             Assert.Equal(("Make", AppResources.FilterSelectionAll), (make.FacetName, make.AppliedValuesText));
-            make.Update(new[] { "Audi", "BMW", "Ford" }.Select(m => new SelectedFacet.Value(m, m)).ToList(), null);
-            Assert.Equal("Audi, BMW, Ford", make.AppliedValuesText);
             make.Update(new[] { "Audi", "BMW", "Ford", "Kia" }.Select(m => new SelectedFacet.Value(m, m)).ToList(), null);
             Assert.Equal(string.Format(AppResources.FilterSelectionMultiple, 4), make.AppliedValuesText);
 

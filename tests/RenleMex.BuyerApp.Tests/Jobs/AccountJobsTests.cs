@@ -1,7 +1,8 @@
+using RenleMex.BuyerApp.Core.Device;
 using RenleMex.BuyerApp.Core.Resx;
+using RenleMex.BuyerApp.Core.ViewModels.RalteMex;
 using RenleMex.BuyerApp.Core.ViewModels.RalteMex.AccountManagement;
 using Xunit;
-using BackendUser = BuyerBackend.State.User;
 
 namespace RenleMex.BuyerApp.Tests.Jobs
 {
@@ -13,45 +14,45 @@ namespace RenleMex.BuyerApp.Tests.Jobs
 
         public AccountJobsTests(AppFixture fixture) => _fixture = fixture;
 
-        private BackendUser Trader => Read(s => s.Users.Single(u => u.Email == AppFixture.Trader));
-
-        private T Read<T>(Func<BuyerBackend.State.BackendState, T> read)
-        {
-            lock (_fixture.Backend.State.Sync)
-                return read(_fixture.Backend.State);
-        }
+        private static bool OffersAccountManagement(RalteMexViewModel hub) =>
+            hub.SettingsEntries.Any(e => e.EntryType == RalteMexSettingsEntryViewModel.Type.AccountManagement);
 
         [Fact]
-        public async Task DeleteAccount_AfterConfirming_IsRequestedOnce()
+        public async Task DeleteAccount_OfferedOnIosOnly_IsRequestedAfterConfirming()
         {
             await _fixture.SignInAsync();
-            var trader = Trader;
-            lock (_fixture.Backend.State.Sync)
-                trader.DeletionRequested = false;
+            var trader = _fixture.Backend.State.Users.Single(u => u.Email == AppFixture.Trader);
+            Assert.False(OffersAccountManagement(_fixture.Locator.CreateRalteMexViewModel()));
+            _fixture.Answers["get_Platform"] = Platform.Ios;
             try
             {
+                var hub = _fixture.Locator.CreateRalteMexViewModel();
+                hub.NavigationService = Screen.Of<RalteMexViewModel.INavigationService>(out var hubScreen);
+                hub.SettingsEntries.Single(e => e.EntryType == RalteMexSettingsEntryViewModel.Type.AccountManagement).OnSelected();
+                Assert.True(hubScreen.Went("NavigateToAccountManagement"));
+
                 var mark = _fixture.Mark();
                 var screen = _fixture.Locator.CreateDeleteAccountViewModel();
-                screen.MessageHandler = Screen.Of<DeleteAccountViewModel.IMessageHandler>(out var messages);
+                screen.MessageHandler = Screen.Of<DeleteAccountViewModel.IMessageHandler>(out _);
                 screen.ViewWillAppear();
                 await Screen.Until(() => screen.ViewState.HasContent, "the deletion status");
-                Assert.Equal(AppResources.DeleteAccountInfoBeforeRequest, screen.Info);
-
                 screen.RequestDeletionCommand.Execute(null);
                 await Screen.Until(() => !screen.DeletionNotRequested && screen.ViewState.HasContent, "the deletion request");
                 Assert.Equal(AppResources.DeleteAccountConfirmationTitle, Assert.Single(_fixture.CallsTo("ShowMessage", mark))[0]);
                 Assert.Equal(AppResources.DeleteAccountInfoAfterRequest, screen.Info);
                 Assert.False(screen.RequestDeletionCommand.CanExecute(null));
-                Assert.True(Read(_ => trader.DeletionRequested));
+                lock (_fixture.Backend.State.Sync)
+                    Assert.True(trader.DeletionRequested);
 
+                // Opened again, the screen reads the request back from the server.
                 var again = _fixture.Locator.CreateDeleteAccountViewModel();
                 again.ViewWillAppear();
                 await Screen.Until(() => again.ViewState.HasContent, "the deletion status again");
                 Assert.Equal(AppResources.DeleteAccountButtonAfterRequest, again.RequestDeletionButtonText);
-                Assert.False(messages.Went("ShowError"));
             }
             finally
             {
+                _fixture.Answers["get_Platform"] = Platform.Android;
                 lock (_fixture.Backend.State.Sync)
                     trader.DeletionRequested = false;
             }

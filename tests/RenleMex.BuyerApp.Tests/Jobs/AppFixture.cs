@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using System.Reflection;
 using Autofac;
 using BuyerBackend;
@@ -32,8 +31,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
     {
         public const string Trader = "trader@buyer.example";
         public const string TraderPassword = "Trade-Buyer-1";
-        public const string PublicUser = "public@buyer.example";
-        public const string PublicUserPassword = "Public-User-1";
 
         private IDisposable _backendLock;
 
@@ -182,15 +179,10 @@ namespace RenleMex.BuyerApp.Tests.Jobs
         }
 
         /// <summary>Waits for what the screen shows to come true (socket frames and replies arrive on other threads).</summary>
-        public static async Task Until(Func<bool> condition, string what, int seconds = 10) =>
-            Assert.True(await Within(condition, seconds * 1000), "Timed out waiting for " + what);
-
-        public static async Task<bool> Within(Func<bool> condition, int milliseconds)
+        public static async Task Until(Func<bool> condition, string what, int seconds = 10)
         {
-            for (var end = DateTime.UtcNow.AddMilliseconds(milliseconds); !condition(); await Task.Delay(20))
-                if (DateTime.UtcNow > end)
-                    return false;
-            return true;
+            for (var end = DateTime.UtcNow.AddSeconds(seconds); !condition(); await Task.Delay(20))
+                Assert.True(DateTime.UtcNow < end, "Timed out waiting for " + what);
         }
     }
 }
