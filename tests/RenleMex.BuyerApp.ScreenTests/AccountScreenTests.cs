@@ -153,7 +153,8 @@ namespace RenleMex.BuyerApp.ScreenTests
 
             _app.Send("open http://127.0.0.1:5080/deeplink/search?make=Ford");
 
-            Shows(_app.WaitFor("SearchResultsFragment"), "fragment SearchResultsFragment");
+            var fords = _app.Read(s => s.Lots.Count(l => l.Make == "Ford" && BuyerBackend.State.BackendState.IsOpen(l)));
+            Shows(_app.WaitFor($"results_count_header_left_label TextView \"{fords} vehicles found\""), "fragment SearchResultsFragment");
         }
 
         [Fact]
