@@ -37,7 +37,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             var screen = _app.WaitFor($"showSearchResultsButton Button \"Show {count} vehicles\"");
             Assert.Contains("text_facet_selected_values TextView \"BMW, Ford\"", screen);
 
-            // The make screen again: every make is offered, the two chosen ones ticked.
+            // The make screen again: every make is offered, the two chosen ones counted on its reset button.
             _app.TapRow("text_facet_name", "Make");
             screen = _app.WaitFor("yearOptionsClear TextView \"Reset all (2)\"");
             Assert.Equal(_app.Read(s => s.Lots.Where(BackendState.IsOpen).Select(l => l.Make).Distinct().Order().ToList()), Touch.Values(screen, "text_facet_value_name").Order());
@@ -204,7 +204,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         }
     }
 
-    /// <summary>Touches the host's commands leave out: a tap on a row's text (which goes to the row, as on a device) and the keyboard's search key.</summary>
+    /// <summary>Touches the host's commands leave out: a tap on a row's text (which goes to the row, as on a device), a row swiped away and the keyboard's search key.</summary>
     internal static class Touch
     {
         public static string TapRow(this HostFixture app, string id, string text) => app.OnMainThread(() =>
