@@ -132,12 +132,12 @@ namespace RenleMex.BuyerApp.ScreenTests
             {
                 _app.Read(s => s.LatestVersions["android"] = (20000, "2.0.0", "New look."));
                 _app.SignInHome();
-                Shows(_app.WaitFor("VersionAcknowledgementActivity"), "activity VersionAcknowledgementActivity");
+                Shows(_app.WaitFor("VersionAcknowledgementActivity"), "version_acknowledgement_title_text_view TextView \"Update available\"");
                 Shows(_app.Screen(), "2.0.0");
 
                 _app.Read(s => s.MinimumVersions["android"] = 20000);
                 _app.Launch(signedIn: true);
-                Shows(_app.WaitFor("VersionAcknowledgementActivity"), "activity VersionAcknowledgementActivity");
+                Shows(_app.WaitFor("VersionAcknowledgementActivity"), "version_acknowledgement_title_text_view TextView \"Update required\"");
             }
             finally
             {
@@ -153,7 +153,8 @@ namespace RenleMex.BuyerApp.ScreenTests
 
             _app.Send("open http://127.0.0.1:5080/deeplink/search?make=Ford");
 
-            Shows(_app.WaitFor("SearchResultsFragment"), "fragment SearchResultsFragment");
+            var fords = _app.Read(s => s.Lots.Count(l => l.Make == "Ford" && BuyerBackend.State.BackendState.IsOpen(l)));
+            Shows(_app.WaitFor($"results_count_header_left_label TextView \"{fords} vehicles found\""), "fragment SearchResultsFragment");
         }
 
         [Fact]

@@ -19,6 +19,8 @@ namespace RenleMex.BuyerApp.ScreenTests
 
         private int Count(Func<Lot, bool> match) => _app.Read(s => s.Lots.Where(BackendState.IsOpen).Count(match));
 
+        private List<string> Vrms(Func<Lot, bool> match) => _app.Read(s => s.Lots.Where(BackendState.IsOpen).Where(match).Select(l => l.Vrm).Order().ToList());
+
         [Fact]
         public void Search_TwoMakesNarrowTheCount_AndTheResultsSortByPrice()
         {
@@ -34,6 +36,12 @@ namespace RenleMex.BuyerApp.ScreenTests
             var count = Count(l => l.Make is "BMW" or "Ford");
             var screen = _app.WaitFor($"showSearchResultsButton Button \"Show {count} vehicles\"");
             Assert.Contains("text_facet_selected_values TextView \"BMW, Ford\"", screen);
+
+            // The make screen again: every make is offered, the two chosen ones counted on its reset button.
+            _app.TapRow("text_facet_name", "Make");
+            screen = _app.WaitFor("yearOptionsClear TextView \"Reset all (2)\"");
+            Assert.Equal(_app.Read(s => s.Lots.Where(BackendState.IsOpen).Select(l => l.Make).Distinct().Order().ToList()), Touch.Values(screen, "text_facet_value_name").Order());
+            _app.Send("back");
 
             screen = _app.Send("tap showSearchResultsButton");
             Assert.Contains($"results_count_header_left_label TextView \"{count} vehicles found\"", screen);
@@ -75,10 +83,128 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Equal(names.Order(), Touch.Values(screen, "name_text_view").Order());
             screen = _app.TapRow("name_text_view", "Toyotas");
             Assert.Contains($"results_count_header_left_label TextView \"{Count(l => l.Make == "Toyota")} vehicles found\"", screen);
+            Assert.Contains("searchresults_create_saved_search ImageView disabled", screen);
+        }
+
+        [Fact]
+        public void HomeSearch_AMakeAndAModelNarrowTheCount_AndOpenTheResults()
+        {
+            _app.SignInHome();
+            _app.Send("tap home_screen_make_value_text_view");
+            _app.WaitFor("text_facet_value_name TextView \"Ford\"");
+            _app.TapRow("text_facet_value_name", "Ford");
+            _app.Send("tap subscribe_button");
+            _app.WaitFor($"home_screen_search_button MaterialButton \"Search {Count(l => l.VehicleType == "Car" && l.Make == "Ford")} cars\"");
+
+            _app.Send("tap home_screen_model_value_text_view");
+            _app.WaitFor("text_facet_value_name TextView \"Fiesta\"");
+            _app.TapRow("text_facet_value_name", "Fiesta");
+            _app.Send("tap subscribe_button");
+            Func<Lot, bool> fiestas = l => l.VehicleType == "Car" && l.Make == "Ford" && l.Model == "Fiesta";
+            var screen = _app.WaitFor($"home_screen_search_button MaterialButton \"Search {Count(fiestas)} cars\"");
+            Assert.Contains("home_screen_model_value_text_view TextView \"Fiesta\"", screen);
+
+            _app.Send("tap home_screen_search_button");
+            Assert.Equal(Vrms(fiestas), Touch.Values(_app.WaitFor("vehicles found"), "registration_number").Order());
+        }
+
+        [Fact]
+        public void SearchByText_ThatNothingMatches_SaysSo()
+        {
+            _app.SignInHome();
+            _app.Send("menu action_search");
+            _app.Send("type search_vehicle_edit_text Lamborghini");
+
+            var screen = _app.PressSearch("search_vehicle_edit_text");
+
+            Assert.Contains("ErrorTextView TextView \"No vehicles match that registration.\"", screen);
+            Assert.Contains("fragment SearchVehicleFragment", screen);
+        }
+
+        [Fact]
+        public void Results_OfMoreThanAPage_AreAllListedAsTheListScrollsToItsEnd()
+        {
+            var all = Count(l => true);
+            Assert.True(all > 20, "The results fit on one page (20).");
+            _app.SignInHome();
+            _app.Send("menu action_search");
+            _app.WaitFor($"showSearchResultsButton Button \"Show {all} vehicles\"");
+
+            // The host lays out every row, so the last row of each page is bound, as scrolling to the end binds it.
+            _app.Send("tap showSearchResultsButton");
+            var screen = _app.WaitFor($"row {all - 1}");
+            Assert.Equal(Vrms(l => true), Touch.Values(screen, "registration_number").Order());
+        }
+
+        [Fact]
+        public void EditFilters_FromTheResultsOfATextSearch_ABodyTypeNarrowsThem()
+        {
+            _app.SignInHome();
+            _app.Send("menu action_search");
+            _app.Send("type search_vehicle_edit_text Ford");
+            _app.PressSearch("search_vehicle_edit_text");
+            var fords = Count(l => l.Description.Contains("Ford"));
+            _app.WaitFor($"results_count_header_left_label TextView \"{fords} vehicles found\"");
+
+            _app.Send("tap text_label");
+            _app.WaitFor("text_facet_name TextView \"Body type\"");
+            _app.TapRow("text_facet_name", "Body type");
+            _app.WaitFor("text_facet_value_name TextView \"Hatchback\"");
+            _app.TapRow("text_facet_value_name", "Hatchback");
+            _app.Send("tap subscribe_button");
+            var hatchbacks = Count(l => l.Description.Contains("Ford") && l.BodyType == "Hatchback");
+            _app.WaitFor($"showSearchResultsButton Button \"Show {hatchbacks} vehicles\"");
+
+            _app.Send("tap showSearchResultsButton");
+            var screen = _app.WaitFor($"results_count_header_left_label TextView \"{hatchbacks} vehicles found\"");
+            Assert.Equal(Vrms(l => l.Description.Contains("Ford") && l.BodyType == "Hatchback"), Touch.Values(screen, "registration_number").Order());
+        }
+
+        [Fact]
+        public void RangeAndCheckBoxFacets_MileageUpTo40000_AndABatteryReport_NarrowTheCount()
+        {
+            _app.SignInHome();
+            _app.Send("menu action_search");
+            _app.WaitFor("showSearchResultsButton");
+
+            _app.TapRow("text_facet_name", "Mileage");
+            _app.TapRow("left_text_view", "to");
+            _app.TapRow("text_facet_value_name", "40,000 miles");
+            _app.Send("tap buttonApply");
+            _app.Send("tap applyButton");
+            Func<Lot, bool> chosen = l => (l.Mileage ?? 0) <= 40000;
+            var screen = _app.WaitFor($"showSearchResultsButton Button \"Show {Count(chosen)} vehicles\"");
+            Assert.Contains("text_facet_selected_values TextView \"0 miles - 40,000 miles\"", screen);
+
+            _app.TapRow("text_facet_name", "Battery grade");
+            _app.WaitFor("FacetValueTextView TextView \"Battery health report\"");
+            _app.TapRow("FacetValueTextView", "Battery health report");
+            _app.Send("tap applyButton");
+            _app.WaitFor($"showSearchResultsButton Button \"Show {Count(l => chosen(l) && l.FuelType == "Electric")} vehicles\"");
+        }
+
+        [Fact]
+        public void SavedSearch_SwipedAway_IsDeleted()
+        {
+            var user = _app.User();
+            var vans = new SavedSearch("ss-vans", "Vans", "VehicleType=LCV", false);
+            lock (_app.Backend.State.Sync)
+                user.SavedSearches.Add(vans);
+            _app.SignInHome();
+            _app.Send("menu action_search");
+            var names = _app.Read(s => user.SavedSearches.Select(x => x.Name).ToList());
+            var screen = _app.TapRow(null, $"Saved searches ({names.Count})");
+            Assert.Contains("name_text_view TextView \"Vans\"", screen);
+
+            screen = _app.SwipeAway("name_text_view", "Vans");
+            Assert.DoesNotContain("\"Vans\"", screen);
+            Assert.Equal(names.Where(n => n != "Vans").Order(), Touch.Values(screen, "name_text_view").Order());
+            Assert.Contains($"\"Saved searches ({names.Count - 1})\"", screen);
+            Assert.DoesNotContain(vans, _app.Read(s => user.SavedSearches.ToList()));
         }
     }
 
-    /// <summary>Touches the host's commands leave out: a tap on a row's text (which goes to the row, as on a device) and the keyboard's search key.</summary>
+    /// <summary>Touches the host's commands leave out: a tap on a row's text (which goes to the row, as on a device), a row swiped away and the keyboard's search key.</summary>
     internal static class Touch
     {
         public static string TapRow(this HostFixture app, string id, string text) => app.OnMainThread(() =>
@@ -91,6 +217,15 @@ namespace RenleMex.BuyerApp.ScreenTests
         // A view that takes the finger's down (a swipe row) gets the up too.
         private static bool Touched(View view) => view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 0, 0, 0))
             && view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 0, 0, 0));
+
+        /// <summary>A full swipe to the left across the row with that text; the host measures nothing, so the row gets a phone's width first.</summary>
+        public static string SwipeAway(this HostFixture app, string id, string text) => app.OnMainThread(() =>
+        {
+            var row = Front().First(v => v.Id == Id(id) && ((TextView)v).Text == text).Parent as View;
+            row.Layout(0, 0, 400, 100);
+            foreach (var (action, x) in new[] { (MotionEventActions.Down, 380f), (MotionEventActions.Move, 200f), (MotionEventActions.Move, 20f), (MotionEventActions.Up, 20f) })
+                row.DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, x, 50, 0));
+        });
 
         public static string PressSearch(this HostFixture app, string id) =>
             app.OnMainThread(() => ((TextView)Front().First(v => v.Id == Id(id))).OnEditorAction(ImeAction.Search));
