@@ -59,6 +59,25 @@ namespace RenleMex.BuyerApp.ScreenTests
         }
 
         [Fact]
+        public void ProxyBid_UnderTheStartingPrice_IsRefusedNamingTheMinimum()
+        {
+            var lot = Lot("NTH-P2", "5");
+            var step = BackendState.IncrementPence(BackendState.MinimumBidPence(lot)) / 100;
+            _app.Read(s => (_app.User().TermsAccepted = true, s.ProxyBids.RemoveAll(p => p.Lot == lot)));
+            _app.OpenVehicle(lot.Vrm);
+
+            _app.Send("tap textViewPLSummary");
+            _app.Send($"type text_input {lot.StartPence / 100 - step}");
+            _app.Send("tap modal_submit_button");
+            _app.Send("tap vehicle_details_proxy_bid_button");
+            var screen = _app.Send("tap okButton");
+
+            HostFixture.Shows(screen, $"vehicle_details_proxy_bid_error_text TextView \"Your bid is too low. The minimum is £{lot.StartPence / 100:n0}.\"");
+            HostFixture.Shows(screen, "vehicle_details_proxy_bid_status TextView \"No proxy bid placed\"");
+            Assert.False(_app.Read(s => s.ProxyBids.Any(p => p.Lot == lot)));
+        }
+
+        [Fact]
         public void ProxyBid_IsEditedFromTheProxyBidsList()
         {
             var lot = Lot("NTH-P2", "2");

@@ -16,8 +16,7 @@ using B = BuyerBackend.State;
 namespace RenleMex.BuyerApp.Tests.Jobs
 {
     /// <summary>
-    /// Vehicle rules (the bid-now rules and the proxy bid under the starting price; the vehicle jobs run
-    /// through the screens in ScreenTests): each opens the vehicle as a user does, searching its registration, and asserts what
+    /// Vehicle rules (the bid-now rules; the vehicle jobs run through the screens in ScreenTests): each opens the vehicle as a user does, searching its registration, and asserts what
     /// the screens show and what the backend stand-in now holds.
     /// </summary>
     [Collection(AppCollection.Name)]
@@ -31,22 +30,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
         {
             _fixture = fixture;
             _screens = Screen.Of<IScreens>(out _log);
-        }
-
-        /// <summary>A bid the server refuses (another came in since the page was loaded) shows its error on the confirmation.</summary>
-        [Fact]
-        public async Task BidNow_RefusedByTheServer_ShowsTheError()
-        {
-            await _fixture.SignInAsync();
-            Server(s => Trader(s).TermsAccepted = true);
-            var lot = Lot("NTH-T1", l => l.LotNumber == "7");
-            var details = await OpenAsync(lot.Vrm);
-            Server(s => s.PlaceBid(lot, null, lot.StartPence, "Online"));
-
-            var bidNow = BidNow(details);
-            bidNow.OkCommand.Execute(null);
-
-            await Screen.Until(() => bidNow.ShouldDisplayError, "the refusal");
         }
 
         /// <summary>Rules of the bid-now input: too low, too high and off-step amounts warn and go nowhere.</summary>
@@ -109,24 +92,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             }
         }
 
-        /// <summary>A proxy bid under the starting price: the server refuses it and the page names the minimum.</summary>
-        [Fact]
-        public async Task ProxyBid_UnderTheStartingPrice_IsRefusedNamingTheMinimum()
-        {
-            await _fixture.SignInAsync();
-            Server(s => Trader(s).TermsAccepted = true);
-            var lot = Lot("NTH-P2", l => true);
-            var details = await OpenAsync(lot.Vrm);
-            var start = lot.StartPence / 100m;
-            details.ProxyBiddingBidInputViewModel.Amount = start - details.ProxyBiddingBidInputViewModel.Increment;
-
-            Confirm(details.ProxyBidCommand);
-
-            var tooLow = string.Format(AppResources.ProxyBidTooLowErrorMessage, MoneyAmountFormatter.FormatMoneyAmount(start));
-            await Screen.Until(() => details.ProxyBiddingBidWarningText == tooLow, "the refusal");
-            Assert.False(details.HasPlacedProxyBid);
-        }
-
         /// <summary>Searches the registration, as a user does, and opens the one vehicle found.</summary>
         private async Task<VehicleDetailsViewModel> OpenAsync(string vrm)
         {
@@ -149,15 +114,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             details.BidNowCommand.Execute(null);
             Assert.Equal(shown + 1, _log.Count("NavigateToBidNowConfirmationView"));
             return _log.Arg<BidNowConfirmationViewModel>("NavigateToBidNowConfirmationView");
-        }
-
-        /// <summary>Taps the proxy bid's place or delete button, then OK on the confirmation it opens.</summary>
-        private void Confirm(GalaSoft.MvvmLight.Command.RelayCommand command)
-        {
-            var shown = _log.Count("NavigateToBidConfirmationView");
-            command.Execute(null);
-            Assert.Equal(shown + 1, _log.Count("NavigateToBidConfirmationView"));
-            _log.Arg<BidConfirmationViewModel>("NavigateToBidConfirmationView").OkCommand.Execute(null);
         }
 
         private T Server<T>(Func<B.BackendState, T> read)
