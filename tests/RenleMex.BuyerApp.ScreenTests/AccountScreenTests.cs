@@ -81,8 +81,13 @@ namespace RenleMex.BuyerApp.ScreenTests
             var user = _app.User();
             Shows(screen, $"userNameTextView TextView \"{user.Name}\"");
             Shows(screen, $"companyNameTextView TextView \"{user.Company}\"");
-            Shows(screen, "RalteMexDashboardUiTitle TextView \"Tracked\"");
-            Shows(screen, $"RalteMexDashboardTileCount TextView \"{_app.Read(s => user.Tracked.Count)}\"");
+            string Tile(string title) => screen.Split("row ").Single(r => r.Contains($"RalteMexDashboardUiTitle TextView \"{title}\""));
+            Shows(Tile("Tracked"), $"RalteMexDashboardTileCount TextView \"{_app.Read(s => user.Tracked.Count)}\"");
+            var unpaid = _app.Read(s => s.Invoices.Count(i => i.User == user && i.Type == "vehicle" && !i.Paid));
+            Shows(Tile("Purchases"), $"RalteMexDashboardUiSubtitle TextView \"{unpaid} invoices to pay\"");
+            Shows(Tile("Purchases"), $"RalteMexDashboardTileCount TextView \"{_app.Read(s => s.Purchases.Count(p => p.User == user))}\"");
+            Shows(Tile("Claims"), $"RalteMexDashboardTileCount TextView \"{_app.Read(s => s.Claims.Count(c => c.Purchase.User == user && c.CompletionStatus != "completed"))}\"");
+            Shows(Tile("Sundry invoices"), $"\"To pay: {_app.Read(s => s.Invoices.Count(i => i.User == user && i.Type == "sundry" && !i.Paid))}\"");
         }
 
         [Fact]
