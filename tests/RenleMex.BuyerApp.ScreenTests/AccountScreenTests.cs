@@ -69,7 +69,12 @@ namespace RenleMex.BuyerApp.ScreenTests
             var tracked = _app.Read(s => _app.User().Tracked.Keys.ToList());
             Assert.Contains(tracked, vrm => screen.Contains($"trackedVehicleRegistrationNumberTextView TextView \"{vrm}\""));
             Shows(screen, $"home_screen_search_button MaterialButton \"Search {_app.Read(s => s.Lots.Count(l => l.VehicleType == "Car" && BuyerBackend.State.BackendState.IsOpen(l)))} cars\"");
-            Shows(_app.Send("tap fragment_main_vehicle_types_lcv_button"), "home_screen_vehicle_type_value TextView \"LCV\"");
+            var recommended = screen.Split("home_screen_tracked_vehicles_section_title")[0].Split("home_screen_recommended_vehicles_recyclerview")[1];
+            Assert.Equal(6, recommended.Split("trackedVehicleRegistrationNumberTextView").Length - 1);
+            Assert.DoesNotContain(tracked, vrm => recommended.Contains($"\"{vrm}\""));
+            screen = _app.Send("tap fragment_main_vehicle_types_lcv_button");
+            Shows(screen, "home_screen_vehicle_type_value TextView \"LCV\"");
+            Shows(screen, $"\"Search {_app.Read(s => s.Lots.Count(l => l.VehicleType == "Van" && BuyerBackend.State.BackendState.IsOpen(l)))} vans\"");
         }
 
         [Fact]
