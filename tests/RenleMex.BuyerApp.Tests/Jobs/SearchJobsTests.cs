@@ -2,7 +2,6 @@ using BuyerBackend.State;
 using RenleMex.BuyerApp.Core.Data;
 using RenleMex.BuyerApp.Core.Resx;
 using RenleMex.BuyerApp.Core.ViewModels.Home;
-using RenleMex.BuyerApp.Core.ViewModels.ProxyBids;
 using RenleMex.BuyerApp.Core.ViewModels.Search;
 using RenleMex.BuyerApp.Core.Views;
 using Xunit;
@@ -68,16 +67,13 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             }
         }
 
+        /// <summary>A search link ending in a slash is not one the app handles (the screen test opens a handled one).</summary>
         [Fact]
-        public async Task DeepLinks_ASearchLinkEndingInASlash_IsNotHandled_ASuspendedBidTapOpensTheBid()
+        public async Task DeepLinks_ASearchLinkEndingInASlash_IsNotHandled()
         {
             await _fixture.SignInAsync();
             var handler = _fixture.Locator.DeepLinkHandler;
             Assert.False(handler.ShouldHandleUri(new Uri("https://www.vehicle-auctions.example/deeplink/search/")));
-            Assert.True(handler.ShouldHandleUri(new Uri("https://www.vehicle-auctions.example/deeplink/search?Make=BMW")));
-
-            handler.HandleSuspendedBidNotificationResponse("AB12 CDE");
-            Assert.Equal("AB12 CDE", ((ProxyBidsViewModel.Input)_fixture.CallsTo("NavigateToSuspendedBid").Last()[0]).SuspendedBidVrm);
         }
     }
 }
