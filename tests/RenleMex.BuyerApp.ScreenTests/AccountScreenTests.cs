@@ -69,7 +69,12 @@ namespace RenleMex.BuyerApp.ScreenTests
             var tracked = _app.Read(s => _app.User().Tracked.Keys.ToList());
             Assert.Contains(tracked, vrm => screen.Contains($"trackedVehicleRegistrationNumberTextView TextView \"{vrm}\""));
             Shows(screen, $"home_screen_search_button MaterialButton \"Search {_app.Read(s => s.Lots.Count(l => l.VehicleType == "Car" && BuyerBackend.State.BackendState.IsOpen(l)))} cars\"");
-            Shows(_app.Send("tap fragment_main_vehicle_types_lcv_button"), "home_screen_vehicle_type_value TextView \"LCV\"");
+            var recommended = screen.Split("home_screen_tracked_vehicles_section_title")[0].Split("home_screen_recommended_vehicles_recyclerview")[1];
+            Assert.Equal(6, recommended.Split("trackedVehicleRegistrationNumberTextView").Length - 1);
+            Assert.DoesNotContain(tracked, vrm => recommended.Contains($"\"{vrm}\""));
+            screen = _app.Send("tap fragment_main_vehicle_types_lcv_button");
+            Shows(screen, "home_screen_vehicle_type_value TextView \"LCV\"");
+            Shows(screen, $"\"Search {_app.Read(s => s.Lots.Count(l => l.VehicleType == "Van" && BuyerBackend.State.BackendState.IsOpen(l)))} vans\"");
         }
 
         [Fact]
@@ -81,8 +86,13 @@ namespace RenleMex.BuyerApp.ScreenTests
             var user = _app.User();
             Shows(screen, $"userNameTextView TextView \"{user.Name}\"");
             Shows(screen, $"companyNameTextView TextView \"{user.Company}\"");
-            Shows(screen, "RalteMexDashboardUiTitle TextView \"Tracked\"");
-            Shows(screen, $"RalteMexDashboardTileCount TextView \"{_app.Read(s => user.Tracked.Count)}\"");
+            string Tile(string title) => screen.Split("row ").Single(r => r.Contains($"RalteMexDashboardUiTitle TextView \"{title}\""));
+            Shows(Tile("Tracked"), $"RalteMexDashboardTileCount TextView \"{_app.Read(s => user.Tracked.Count)}\"");
+            var unpaid = _app.Read(s => s.Invoices.Count(i => i.User == user && i.Type == "vehicle" && !i.Paid));
+            Shows(Tile("Purchases"), $"RalteMexDashboardUiSubtitle TextView \"{unpaid} invoices to pay\"");
+            Shows(Tile("Purchases"), $"RalteMexDashboardTileCount TextView \"{_app.Read(s => s.Purchases.Count(p => p.User == user))}\"");
+            Shows(Tile("Claims"), $"RalteMexDashboardTileCount TextView \"{_app.Read(s => s.Claims.Count(c => c.Purchase.User == user && c.CompletionStatus != "completed"))}\"");
+            Shows(Tile("Sundry invoices"), $"\"To pay: {_app.Read(s => s.Invoices.Count(i => i.User == user && i.Type == "sundry" && !i.Paid))}\"");
         }
 
         [Fact]
@@ -132,12 +142,12 @@ namespace RenleMex.BuyerApp.ScreenTests
             {
                 _app.Read(s => s.LatestVersions["android"] = (20000, "2.0.0", "New look."));
                 _app.SignInHome();
-                Shows(_app.WaitFor("VersionAcknowledgementActivity"), "activity VersionAcknowledgementActivity");
+                Shows(_app.WaitFor("VersionAcknowledgementActivity"), "version_acknowledgement_title_text_view TextView \"Update available\"");
                 Shows(_app.Screen(), "2.0.0");
 
                 _app.Read(s => s.MinimumVersions["android"] = 20000);
                 _app.Launch(signedIn: true);
-                Shows(_app.WaitFor("VersionAcknowledgementActivity"), "activity VersionAcknowledgementActivity");
+                Shows(_app.WaitFor("VersionAcknowledgementActivity"), "version_acknowledgement_title_text_view TextView \"Update required\"");
             }
             finally
             {
@@ -153,7 +163,8 @@ namespace RenleMex.BuyerApp.ScreenTests
 
             _app.Send("open http://127.0.0.1:5080/deeplink/search?make=Ford");
 
-            Shows(_app.WaitFor("SearchResultsFragment"), "fragment SearchResultsFragment");
+            var fords = _app.Read(s => s.Lots.Count(l => l.Make == "Ford" && BuyerBackend.State.BackendState.IsOpen(l)));
+            Shows(_app.WaitFor($"results_count_header_left_label TextView \"{fords} vehicles found\""), "fragment SearchResultsFragment");
         }
 
         [Fact]
