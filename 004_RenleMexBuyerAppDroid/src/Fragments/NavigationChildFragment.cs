@@ -14,9 +14,12 @@ namespace RenleMex.BuyerApp.Droid.Fragments
     {
         private string _title;
         private View _shownCenteredView;
+        private INavigationParent _navigationParent;
 
         /// <summary>
         /// The nearest INavigationParent among the parent fragments, or null if there is none.
+        /// Once found it is kept, so a screen that pops itself off (PopToRoot) still presents the
+        /// next one through it.
         /// </summary>
         public INavigationParent NavigationParent
         {
@@ -28,7 +31,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments
                     parent = parent.ParentFragment;
                 }
 
-                return parent as INavigationParent;
+                return _navigationParent = parent as INavigationParent ?? _navigationParent;
             }
         }
 
