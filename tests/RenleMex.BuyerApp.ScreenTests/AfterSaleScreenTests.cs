@@ -150,6 +150,18 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.DoesNotContain(booking, _app.Read(s => s.CollectionBookings.ToList()));
         }
 
+        [Fact]
+        public void Deliveries_TheRequestedOnesListed_ThenViewPurchasesFromTheDeliveriesPage()
+        {
+            var screen = OpenTile("Deliveries", "deliveryEntryTitleTextView");
+            screen = _app.Send($"tap deliveryEntryTitleTextView {Texts(screen, "deliveryEntryTitleTextView").IndexOf("Requested")}");
+            var requested = _app.Read(s => s.Purchases.Where(p => p.User.Email == HostFixture.Trader && p.Delivery?.Status == "awaitingpayment").Select(p => p.Lot.Vrm).Order().ToList());
+            Assert.Equal(requested, Texts(screen, "deliveryVehicleRegistrationNumberTextView").Order());
+
+            _app.Send("back");
+            Assert.Contains("fragment PurchasesFragment", _app.Send("tap deliveriesFooterButton"));
+        }
+
         /// <summary>The keyboard's action key pressed in the field with that id on the front layer (the host has no command for it).</summary>
         private string PressKey(string id, ImeAction action) => _app.OnMainThread(() =>
         {
