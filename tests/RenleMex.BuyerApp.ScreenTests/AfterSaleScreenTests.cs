@@ -37,6 +37,11 @@ namespace RenleMex.BuyerApp.ScreenTests
             var row = Texts(screen, "RalteMexPurchaseCellInvoiceTypeBadge").IndexOf("Unpaid");
             var (number, due) = _app.Read(s => s.Purchases.Single(p => p.Lot.Vrm == vrms[row]).Invoice is var i ? (i.Number, i.UnpaidPence) : default);
 
+            // Its page after the sale offers the one invoice button that fits.
+            screen = _app.Send($"tap RalteMexPurchaseCellCardView {row}");
+            Assert.Contains($"vehicle_details_reg_num_text TextView \"{vrms[row]}\"", screen);
+            Assert.Equal(["Pay invoice"], Texts(screen, "(?:reviewAndPayButton|viewInvoiceButton)"));
+            _app.Send("back");
             screen = _app.Send($"tap RalteMexPurchaseCellViewInvoiceButton {row}");
             Assert.Contains($"invoiceNumberValue TextView \"{number}\"", screen);
             Assert.Contains($"outstandingBalanceValue TextView \"£{due / 100m:n2}\"", screen);
