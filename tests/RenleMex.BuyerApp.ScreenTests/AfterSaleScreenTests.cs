@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using Android.App;
 using Android.Views.InputMethods;
 using Android.Widget;
@@ -14,15 +13,11 @@ namespace RenleMex.BuyerApp.ScreenTests
 
         public AfterSaleScreenTests(HostFixture app) => _app = app;
 
-        /// <summary>The texts of the views with that id on the screen, in order.</summary>
-        internal static List<string> Texts(string screen, string id) =>
-            Regex.Matches(screen, $@"^\s*{id} \w+ ""(.*)""", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToList();
-
         /// <summary>Signs in and opens the account hub's tile with that title.</summary>
         private string OpenTile(string title, string shown)
         {
             _app.SignInHome();
-            var tiles = Texts(_app.Send("menu raltemex"), "RalteMexDashboardUiTitle");
+            var tiles = Touch.Values(_app.Send("menu raltemex"), "RalteMexDashboardUiTitle");
             _app.Send($"tap RalteMexDashboardTileCardView {tiles.IndexOf(title)}");
             return _app.WaitFor(shown);
         }
@@ -31,16 +26,16 @@ namespace RenleMex.BuyerApp.ScreenTests
         public void Purchases_PayAnInvoiceOnThePaymentPage_ShowsItPaid()
         {
             var screen = OpenTile("Purchases", "RalteMexPurchaseCellRegistrationNumber");
-            var vrms = Texts(screen, "RalteMexPurchaseCellRegistrationNumber");
+            var vrms = Touch.Values(screen, "RalteMexPurchaseCellRegistrationNumber");
             var mine = _app.Read(s => s.Purchases.Where(p => p.User.Email == HostFixture.Trader && p.Date >= DateTime.UtcNow.AddDays(-30)).OrderByDescending(p => p.Date).Select(p => p.Lot.Vrm).ToList());
             Assert.Equal(mine, vrms);
-            var row = Texts(screen, "RalteMexPurchaseCellInvoiceTypeBadge").IndexOf("Unpaid");
+            var row = Touch.Values(screen, "RalteMexPurchaseCellInvoiceTypeBadge").IndexOf("Unpaid");
             var (number, due) = _app.Read(s => s.Purchases.Single(p => p.Lot.Vrm == vrms[row]).Invoice is var i ? (i.Number, i.UnpaidPence) : default);
 
             // Its page after the sale offers the one invoice button that fits.
             screen = _app.Send($"tap RalteMexPurchaseCellCardView {row}");
             Assert.Contains($"vehicle_details_reg_num_text TextView \"{vrms[row]}\"", screen);
-            Assert.Equal(["Pay invoice"], Texts(screen, "(?:reviewAndPayButton|viewInvoiceButton)"));
+            Assert.Equal(["Pay invoice"], Touch.Values(screen, "(?:reviewAndPayButton|viewInvoiceButton)"));
             _app.Send("back");
             screen = _app.Send($"tap RalteMexPurchaseCellViewInvoiceButton {row}");
             Assert.Contains($"invoiceNumberValue TextView \"{number}\"", screen);
@@ -50,7 +45,7 @@ namespace RenleMex.BuyerApp.ScreenTests
 
             screen = _app.Send("form");
             Assert.Contains("fragment PurchasesFragment", screen);
-            Assert.Equal("Paid", Texts(screen, "RalteMexPurchaseCellInvoiceTypeBadge")[row]);
+            Assert.Equal("Paid", Touch.Values(screen, "RalteMexPurchaseCellInvoiceTypeBadge")[row]);
         }
 
         [Fact]
@@ -58,21 +53,21 @@ namespace RenleMex.BuyerApp.ScreenTests
         {
             var screen = OpenTile("Claims", "claimDetailsButton");
             var mine = _app.Read(s => s.Claims.Where(c => c.Purchase.User.Email == HostFixture.Trader).OrderByDescending(c => c.CreatedOn).ToList());
-            Assert.Equal(mine.Select(c => "Ref: " + c.Number), Texts(screen, "claimedItemReferenceNumber"));
+            Assert.Equal(mine.Select(c => "Ref: " + c.Number), Touch.Values(screen, "claimedItemReferenceNumber"));
 
             _app.Send("tap text_label");
-            screen = _app.Send($"tap facet_name {Texts(_app.Screen(), "facet_name").IndexOf("Claim type")}");
-            Assert.Equal(mine.Select(c => c.Type).Distinct().Order(), Texts(screen, "facet_value_name").Order());
-            _app.Send($"tap facet_checkbox_overlay {Texts(screen, "facet_value_name").IndexOf("Bodywork")}");
+            screen = _app.Send($"tap facet_name {Touch.Values(_app.Screen(), "facet_name").IndexOf("Claim type")}");
+            Assert.Equal(mine.Select(c => c.Type).Distinct().Order(), Touch.Values(screen, "facet_value_name").Order());
+            _app.Send($"tap facet_checkbox_overlay {Touch.Values(screen, "facet_value_name").IndexOf("Bodywork")}");
             _app.Send("tap bottomButton");
             _app.Send("tap generic_sort_filter_layout_apply_filters_button");
             var bodywork = mine.Where(c => c.Type == "Bodywork").ToList();
-            Assert.Equal(bodywork.Select(c => "Ref: " + c.Number), Texts(_app.WaitFor("claimDetailsButton"), "claimedItemReferenceNumber"));
+            Assert.Equal(bodywork.Select(c => "Ref: " + c.Number), Touch.Values(_app.WaitFor("claimDetailsButton"), "claimedItemReferenceNumber"));
 
             screen = _app.Send("tap claimDetailsButton 0");
             Assert.Contains($"txt_claimed_item_reference_number TextView \"Ref: {bodywork[0].Number}\"", screen);
             var groups = _app.Read(s => bodywork[0].Groups.Select(g => g.Name).ToList());
-            Assert.Equal(groups, Texts(screen, "taskGroupTitle").Take(groups.Count));
+            Assert.Equal(groups, Touch.Values(screen, "taskGroupTitle").Take(groups.Count));
         }
 
         [Fact]
@@ -80,11 +75,11 @@ namespace RenleMex.BuyerApp.ScreenTests
         {
             var screen = OpenTile("Sundry invoices", "sundryInvoiceNumberValueTextView");
             var mine = _app.Read(s => s.Invoices.Where(i => i.User.Email == HostFixture.Trader && i.Type == "sundry").OrderByDescending(i => i.Date).ToList());
-            Assert.Equal(mine.Select(i => "#" + i.Number), Texts(screen, "sundryInvoiceNumberValueTextView"));
+            Assert.Equal(mine.Select(i => "#" + i.Number), Touch.Values(screen, "sundryInvoiceNumberValueTextView"));
 
-            screen = _app.Send($"tap textView {Texts(screen, "textView").FindIndex(t => t.StartsWith("Due"))}");
+            screen = _app.Send($"tap textView {Touch.Values(screen, "textView").FindIndex(t => t.StartsWith("Due"))}");
             var due = _app.Read(s => mine.Where(i => !i.Paid).ToList());
-            Assert.Equal(due.Select(i => "#" + i.Number), Texts(screen, "sundryInvoiceNumberValueTextView"));
+            Assert.Equal(due.Select(i => "#" + i.Number), Touch.Values(screen, "sundryInvoiceNumberValueTextView"));
 
             screen = _app.Send("tap root 0");
             Assert.Contains($"£{due[0].UnpaidPence / 100m:n2}", screen);
@@ -98,14 +93,14 @@ namespace RenleMex.BuyerApp.ScreenTests
         {
             var screen = OpenTile("Collections", "elligibleLocationHeaderLayout");
             screen = _app.Send("tap elligibleLocationHeaderLayout 0");
-            var vrm = Texts(screen, "registrationNumberTextView")[0];
+            var vrm = Touch.Values(screen, "registrationNumberTextView")[0];
             _app.Send("tap eligibleVehicleCellBookingButton 0");
-            _app.Send($"tap collectionMethodNameTextView {Texts(_app.Screen(), "collectionMethodNameTextView").IndexOf("Own driver")}");
+            _app.Send($"tap collectionMethodNameTextView {Touch.Values(_app.Screen(), "collectionMethodNameTextView").IndexOf("Own driver")}");
             _app.Send("tap continue_button");
             _app.Send("tap booking_details_timeslot_picker_layout");
             _app.Send("tap pickerDayNumberTextView 1");
             _app.Send("tap pickerTimeTextView 1");
-            var slot = Texts(_app.Send("tap confirm_button"), "tv_booking_details_date_time_value")[0];
+            var slot = Touch.Values(_app.Send("tap confirm_button"), "tv_booking_details_date_time_value")[0];
             // The collector's name is asked for: without it the page stays.
             Assert.Contains("fragment CollectionBookingDetailsFragment", _app.Send("tap booking_details_continue_button"));
             _app.Send("type collectorNameEditText Jo Driver");
@@ -127,12 +122,12 @@ namespace RenleMex.BuyerApp.ScreenTests
         {
             var booking = _app.Read(s => s.CollectionBookings.First(b => b.User.Email == HostFixture.Trader && b.Start > DateTime.UtcNow.AddHours(25)));
             var vrm = _app.Read(s => booking.Vehicles[0].Lot.Vrm);
-            int Group(string screen) => Texts(screen, "elligibleVehicleDescriptionTextView").FindIndex(t => t.StartsWith(booking.Branch.Name));
+            int Group(string screen) => Touch.Values(screen, "elligibleVehicleDescriptionTextView").FindIndex(t => t.StartsWith(booking.Branch.Name));
             OpenTile("Collections", "tabs_collection");
             var screen = _app.Send("tap tab 1");
             screen = _app.Send($"tap elligibleLocationHeaderLayout {Group(screen)}");
-            screen = _app.Send($"tap manageBookingButton {Texts(screen, "vehicleRegistrationNumberTextView").IndexOf(vrm)}");
-            _app.Send($"tap manageCollectionsOptionParentLayout {Texts(screen, "manageOptionTitleTextView").IndexOf("Edit booking")}");
+            screen = _app.Send($"tap manageBookingButton {Touch.Values(screen, "vehicleRegistrationNumberTextView").IndexOf(vrm)}");
+            _app.Send($"tap manageCollectionsOptionParentLayout {Touch.Values(screen, "manageOptionTitleTextView").IndexOf("Edit booking")}");
             // Nothing is changed yet: the edit does not go on.
             Assert.Contains("fragment CollectionBookingDetailsFragment", _app.Send("tap booking_details_continue_button"));
             _app.Send("type collectorNotesEditText Gate 2");
@@ -145,13 +140,13 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Equal("Gate 2", _app.Read(s => booking.Agents[0].Notes));
 
             screen = _app.Send("tap backToCollectionsButton");
-            screen = _app.Send($"tap manageBookingButton {Texts(screen, "vehicleRegistrationNumberTextView").IndexOf(vrm)}");
-            screen = _app.Send($"tap manageCollectionsOptionParentLayout {Texts(screen, "manageOptionTitleTextView").IndexOf("Cancel booking")}");
+            screen = _app.Send($"tap manageBookingButton {Touch.Values(screen, "vehicleRegistrationNumberTextView").IndexOf(vrm)}");
+            screen = _app.Send($"tap manageCollectionsOptionParentLayout {Touch.Values(screen, "manageOptionTitleTextView").IndexOf("Cancel booking")}");
             Assert.Contains($"cancel_booking_reference TextView \"Booking reference: {booking.Reference}\"", screen);
             _app.Send("tap cancel_booking_cancel_button");
             screen = _app.Send("tap tab 0");
             screen = _app.Send($"tap elligibleLocationHeaderLayout {Group(screen)}");
-            Assert.Contains(vrm, Texts(screen, "registrationNumberTextView"));
+            Assert.Contains(vrm, Touch.Values(screen, "registrationNumberTextView"));
             Assert.DoesNotContain(booking, _app.Read(s => s.CollectionBookings.ToList()));
         }
 
@@ -159,9 +154,9 @@ namespace RenleMex.BuyerApp.ScreenTests
         public void Deliveries_TheRequestedOnesListed_ThenViewPurchasesFromTheDeliveriesPage()
         {
             var screen = OpenTile("Deliveries", "deliveryEntryTitleTextView");
-            screen = _app.Send($"tap deliveryEntryTitleTextView {Texts(screen, "deliveryEntryTitleTextView").IndexOf("Requested")}");
+            screen = _app.Send($"tap deliveryEntryTitleTextView {Touch.Values(screen, "deliveryEntryTitleTextView").IndexOf("Requested")}");
             var requested = _app.Read(s => s.Purchases.Where(p => p.User.Email == HostFixture.Trader && p.Delivery?.Status == "awaitingpayment").Select(p => p.Lot.Vrm).Order().ToList());
-            Assert.Equal(requested, Texts(screen, "deliveryVehicleRegistrationNumberTextView").Order());
+            Assert.Equal(requested, Touch.Values(screen, "deliveryVehicleRegistrationNumberTextView").Order());
 
             _app.Send("back");
             Assert.Contains("fragment PurchasesFragment", _app.Send("tap deliveriesFooterButton"));
@@ -179,22 +174,22 @@ namespace RenleMex.BuyerApp.ScreenTests
         {
             var screen = OpenTile("Purchases", "RalteMexPurchaseCellRegistrationNumber");
             var vrm = _app.Read(s => s.Purchases.Last(p => p.User.Email == HostFixture.Trader && p.Booking == null && p.Delivery == null).Lot.Vrm);
-            _app.Send($"tap RalteMexPurchaseCellViewInvoiceButton {Texts(screen, "RalteMexPurchaseCellRegistrationNumber").IndexOf(vrm)}");
+            _app.Send($"tap RalteMexPurchaseCellViewInvoiceButton {Touch.Values(screen, "RalteMexPurchaseCellRegistrationNumber").IndexOf(vrm)}");
             screen = _app.Send("tap payButton");
             Assert.Contains("currentAddressTextView TextView \"1 Trade Park, Leeds, LS1 4AB\"", screen);
-            var firstPrice = Texts(screen, "deliveryPriceValueTextView")[0];
+            var firstPrice = Touch.Values(screen, "deliveryPriceValueTextView")[0];
 
             _app.Send("tap addAddressButton");
             _app.Send("tap add_address_button");
             _app.Send("type postCodeEditText m11ae");
             screen = PressKey("postCodeEditText", ImeAction.Search);
-            var addresses = Texts(screen, "deliveryAddressValueTextView");
+            var addresses = Touch.Values(screen, "deliveryAddressValueTextView");
             Assert.Equal(5, addresses.Count);
-            Assert.All(Texts(screen, "deliveryAddressPostCodeTextView"), p => Assert.Equal("M1 1AE", p));
+            Assert.All(Touch.Values(screen, "deliveryAddressPostCodeTextView"), p => Assert.Equal("M1 1AE", p));
             _app.Send("tap deliveryAddressValueTextView 2");
             screen = _app.Send("tap addAddressButton");
             Assert.Contains($"currentAddressTextView TextView \"{addresses[2]}\"", screen);
-            Assert.NotEqual(firstPrice, Texts(screen, "deliveryPriceValueTextView")[0]);
+            Assert.NotEqual(firstPrice, Touch.Values(screen, "deliveryPriceValueTextView")[0]);
 
             _app.Send("tap termsConditionsCheckbox");
             // The customer's name and phone are asked for: without them nothing is requested.

@@ -39,7 +39,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         {
             var lot = LotOnSale();
             var screen = OpenSales();
-            _app.Send($"tap enterSaleButton {AfterSaleScreenTests.Texts(screen, "auctionNameTextView").IndexOf("Online Live Sale")}");
+            _app.Send($"tap enterSaleButton {Touch.Values(screen, "auctionNameTextView").IndexOf("Online Live Sale")}");
             _app.WaitFor("terms_and_conditions_accept_button");
             _app.Send("tap terms_and_conditions_accept_button");
             screen = _app.WaitFor($"liVehicleInfoAdapter_descriptionTextView TextView \"{lot.Description}\"");
@@ -61,7 +61,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         {
             var screen = OpenSales();
             var today = _app.Read(s => s.Sales.Where(x => x.IsToday && x.Channel != "fixedprice").OrderBy(x => x.Start).Select(x => x.Name).ToList());
-            Assert.Equal(today, AfterSaleScreenTests.Texts(screen, "auctionNameTextView"));
+            Assert.Equal(today, Touch.Values(screen, "auctionNameTextView"));
 
             // The hub tells the branch each time the sale clock moves the live sale to its next lot.
             var before = _app.Read(s => LiveSale(s).CurrentLot?.LotNumber);
