@@ -13,19 +13,10 @@ namespace RenleMex.BuyerApp.ScreenTests
 
         public AfterSaleScreenTests(HostFixture app) => _app = app;
 
-        /// <summary>Signs in and opens the account hub's tile with that title.</summary>
-        private string OpenTile(string title, string shown)
-        {
-            _app.SignInHome();
-            var tiles = Touch.Values(_app.Send("menu raltemex"), "RalteMexDashboardUiTitle");
-            _app.Send($"tap RalteMexDashboardTileCardView {tiles.IndexOf(title)}");
-            return _app.WaitFor(shown);
-        }
-
         [Fact]
         public void Purchases_PayAnInvoiceOnThePaymentPage_ShowsItPaid()
         {
-            var screen = OpenTile("Purchases", "RalteMexPurchaseCellRegistrationNumber");
+            var screen = _app.OpenTile("Purchases", "RalteMexPurchaseCellRegistrationNumber");
             var vrms = Touch.Values(screen, "RalteMexPurchaseCellRegistrationNumber");
             var mine = _app.Read(s => s.Purchases.Where(p => p.User.Email == HostFixture.Trader && p.Date >= DateTime.UtcNow.AddDays(-30)).OrderByDescending(p => p.Date).Select(p => p.Lot.Vrm).ToList());
             Assert.Equal(mine, vrms);
@@ -51,7 +42,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         [Fact]
         public void Claims_ListFilterByType_SeeTheClaimsTasks()
         {
-            var screen = OpenTile("Claims", "claimDetailsButton");
+            var screen = _app.OpenTile("Claims", "claimDetailsButton");
             var mine = _app.Read(s => s.Claims.Where(c => c.Purchase.User.Email == HostFixture.Trader).OrderByDescending(c => c.CreatedOn).ToList());
             Assert.Equal(mine.Select(c => "Ref: " + c.Number), Touch.Values(screen, "claimedItemReferenceNumber"));
 
@@ -73,7 +64,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         [Fact]
         public void SundryInvoices_ListTheDueOnes_PayOneOnThePaymentPage()
         {
-            var screen = OpenTile("Sundry invoices", "sundryInvoiceNumberValueTextView");
+            var screen = _app.OpenTile("Sundry invoices", "sundryInvoiceNumberValueTextView");
             var mine = _app.Read(s => s.Invoices.Where(i => i.User.Email == HostFixture.Trader && i.Type == "sundry").OrderByDescending(i => i.Date).ToList());
             Assert.Equal(mine.Select(i => "#" + i.Number), Touch.Values(screen, "sundryInvoiceNumberValueTextView"));
 
@@ -91,7 +82,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         [Fact]
         public void Collections_BookAVehicleWithAnOwnDriver_SeeTheSummary()
         {
-            var screen = OpenTile("Collections", "elligibleLocationHeaderLayout");
+            var screen = _app.OpenTile("Collections", "elligibleLocationHeaderLayout");
             screen = _app.Send("tap elligibleLocationHeaderLayout 0");
             var vrm = Touch.Values(screen, "registrationNumberTextView")[0];
             _app.Send("tap eligibleVehicleCellBookingButton 0");
@@ -123,7 +114,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             var booking = _app.Read(s => s.CollectionBookings.First(b => b.User.Email == HostFixture.Trader && b.Start > DateTime.UtcNow.AddHours(25)));
             var vrm = _app.Read(s => booking.Vehicles[0].Lot.Vrm);
             int Group(string screen) => Touch.Values(screen, "elligibleVehicleDescriptionTextView").FindIndex(t => t.StartsWith(booking.Branch.Name));
-            OpenTile("Collections", "tabs_collection");
+            _app.OpenTile("Collections", "tabs_collection");
             var screen = _app.Send("tap tab 1");
             screen = _app.Send($"tap elligibleLocationHeaderLayout {Group(screen)}");
             screen = _app.Send($"tap manageBookingButton {Touch.Values(screen, "vehicleRegistrationNumberTextView").IndexOf(vrm)}");
@@ -153,7 +144,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         [Fact]
         public void Deliveries_TheRequestedOnesListed_ThenViewPurchasesFromTheDeliveriesPage()
         {
-            var screen = OpenTile("Deliveries", "deliveryEntryTitleTextView");
+            var screen = _app.OpenTile("Deliveries", "deliveryEntryTitleTextView");
             screen = _app.Send($"tap deliveryEntryTitleTextView {Touch.Values(screen, "deliveryEntryTitleTextView").IndexOf("Requested")}");
             var requested = _app.Read(s => s.Purchases.Where(p => p.User.Email == HostFixture.Trader && p.Delivery?.Status == "awaitingpayment").Select(p => p.Lot.Vrm).Order().ToList());
             Assert.Equal(requested, Touch.Values(screen, "deliveryVehicleRegistrationNumberTextView").Order());
@@ -172,7 +163,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         [Fact]
         public void Deliveries_AddAnAddressByPostcode_RequestTheDelivery_SeeItRequested()
         {
-            var screen = OpenTile("Purchases", "RalteMexPurchaseCellRegistrationNumber");
+            var screen = _app.OpenTile("Purchases", "RalteMexPurchaseCellRegistrationNumber");
             var vrm = _app.Read(s => s.Purchases.Last(p => p.User.Email == HostFixture.Trader && p.Booking == null && p.Delivery == null).Lot.Vrm);
             _app.Send($"tap RalteMexPurchaseCellViewInvoiceButton {Touch.Values(screen, "RalteMexPurchaseCellRegistrationNumber").IndexOf(vrm)}");
             screen = _app.Send("tap payButton");

@@ -167,11 +167,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         /// <summary>Signs in and opens the proxy bids from the account hub's bids menu; returns the list once it shows the registration.</summary>
         private string OpenProxyBids(string vrm)
         {
-            _app.SignInHome();
-            _app.Send("menu raltemex");
-            var hub = _app.WaitFor("RalteMexDashboardUiTitle TextView \"Bids\"");
-            _app.Send($"tap RalteMexDashboardTileCardView {Touch.Values(hub, "RalteMexDashboardUiTitle").IndexOf("Bids")}");
-            _app.WaitFor("\"Proxy bids\"");
+            _app.OpenTile("Bids", "\"Proxy bids\"");
             _app.TapRow(null, "Proxy bids");
             return _app.WaitFor($"\"{vrm}\"");
         }

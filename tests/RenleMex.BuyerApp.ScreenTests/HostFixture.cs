@@ -126,5 +126,15 @@ namespace RenleMex.BuyerApp.ScreenTests
             this.PressSearch("search_vehicle_edit_text");
             return WaitFor($"vehicle_details_reg_num_text TextView \"{vrm}\"");
         }
+
+        /// <summary>Signs in and opens the account hub's tile with that title; returns the screen once it shows the text.</summary>
+        public string OpenTile(string title, string shown)
+        {
+            SignInHome();
+            Send("menu raltemex");
+            var tiles = Touch.Values(WaitFor($"RalteMexDashboardUiTitle TextView \"{title}\""), "RalteMexDashboardUiTitle");
+            Send($"tap RalteMexDashboardTileCardView {tiles.IndexOf(title)}");
+            return WaitFor(shown);
+        }
     }
 }

@@ -100,11 +100,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         public void ProvisionalBids_ListTheBuyersBids_AndFilterThemByStatus()
         {
             var bids = _app.Read(s => s.ProvisionalBids.Where(p => p.User.Email == HostFixture.Trader && p.Status != "accepted").OrderBy(p => p.Lot.Vrm).ToList());
-            _app.SignInHome();
-            _app.Send("menu raltemex");
-            var hub = _app.WaitFor("RalteMexDashboardUiTitle TextView \"Bids\"");
-            _app.Send($"tap RalteMexDashboardTileCardView {Touch.Values(hub, "RalteMexDashboardUiTitle").IndexOf("Bids")}");
-            _app.WaitFor("\"Provisional bids\"");
+            _app.OpenTile("Bids", "\"Provisional bids\"");
             _app.TapRow(null, "Provisional bids");
 
             var screen = _app.WaitFor($"\"{bids[0].Lot.Vrm}\"");
