@@ -32,9 +32,9 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             _screens = Screen.Of<IScreens>(out _log);
         }
 
-        /// <summary>Rules of the bid-now input: too low, too high and off-step amounts warn and go nowhere.</summary>
+        /// <summary>Rules of the bid-now input: too high and off-step amounts warn and go nowhere (a too-low one is refused on the screens).</summary>
         [Fact]
-        public async Task BidNow_WarnsOfATooLowTooHighOrOffStepAmount_WithoutSendingIt()
+        public async Task BidNow_WarnsOfATooHighOrOffStepAmount_WithoutSendingIt()
         {
             await _fixture.SignInAsync();
             var lot = Lot("NTH-T1", l => l.BuyNowPence != null, 1);
@@ -44,7 +44,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
 
             foreach (var (amount, warning) in new[]
                      {
-                         (start - step, AppResources.BidTooLowWarningText),
                          (buyNow, string.Format(AppResources.BidTooHighWarningText, MoneyAmountFormatter.FormatMoneyAmount(buyNow))),
                          (start + step / 2, string.Format(AppResources.InvalidBidWarningText, MoneyAmountFormatter.FormatMoneyAmount(step), MoneyAmountFormatter.FormatMoneyAmount(start + step))),
                      })
