@@ -25,6 +25,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Contains($"vehicle_details_mileage_title_textview TextView \"{lot.Mileage:n0} miles", screen);
             Assert.Contains($"view_vehicle_details_element_with_icon_value TextView \"{lot.Colour}\"", screen);
             Assert.Contains($"vehicle_details_capclean_title_textview TextView \"Guide price (clean): £{lot.CapClean}\"", screen);
+            Assert.DoesNotContain("\"Congratulations\"", screen);
         }
 
         [Fact]
@@ -93,6 +94,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             screen = _app.Send("tap button_buynow_agreement_ok");
             Assert.Contains("activity TermsAndConditionsActivity", screen);
             screen = _app.Send("tap terms_and_conditions_accept_button");
+            Assert.Contains("vehicle_details_buy_now_purchases_navigation TextView \"View purchases\"", screen);
             Assert.Equal(HostFixture.Trader, _app.Read(s => lot.Buyer?.Email));
             Assert.True(_app.Read(s => _app.User().TermsAccepted));
         }
