@@ -112,6 +112,9 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Null(Preferences());
             _app.Send("tap allow_notifications_switch");
             Assert.Equal(new[] { 15 }, Preferences());
+
+            // The help sheet explains the notifications, a bullet a row.
+            Assert.Equal(3, Touch.Values(_app.Send("tap notifications_learn_more_button_text"), "understanding_notifications_bullet_text_view").Count);
         }
 
         [Fact]

@@ -114,6 +114,10 @@ namespace RenleMex.BuyerApp.ScreenTests
             _app.TapRow("facet_value_name", "Unsuccessful");
             screen = _app.Send("tap bottomButton");
             Assert.Equal(bids.Where(b => b.Status == "unsuccessful").Select(b => b.Lot.Vrm), Touch.Values(screen, "provisional_bid_vehicle_regnumber").Order());
+
+            // The help sheet explains provisional bids, a bullet a row.
+            Assert.Equal(5, Touch.Values(_app.Send("tap understandingProvisionalsButton"), "uniderstandingProvisionalText").Count);
+            Assert.DoesNotContain("uniderstandingProvisionalText", _app.Send("tap closeUnderstandingProvisionalButton"));
         }
     }
 }
