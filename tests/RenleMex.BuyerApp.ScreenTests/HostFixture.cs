@@ -48,11 +48,7 @@ namespace RenleMex.BuyerApp.ScreenTests
 
 
         /// <summary>Reads the backend stand-in's state under its lock.</summary>
-        public T Read<T>(Func<BackendState, T> read)
-        {
-            lock (Backend.State.Sync)
-                return read(Backend.State);
-        }
+        public T Read<T>(Func<BackendState, T> read) => Backend.Read(read);
 
         public BuyerBackend.State.User User(string email = Trader) => Read(s => s.Users.Single(u => u.Email == email));
 

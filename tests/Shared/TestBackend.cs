@@ -10,6 +10,13 @@ namespace RenleMex.BuyerApp.Tests
     /// </summary>
     public static class TestBackend
     {
+        /// <summary>Reads or changes the backend stand-in's state under its lock.</summary>
+        public static T Read<T>(this BackendServer backend, Func<BuyerBackend.State.BackendState, T> read)
+        {
+            lock (backend.State.Sync)
+                return read(backend.State);
+        }
+
         public static async Task<(BackendServer Server, IDisposable Lock)> StartAsync()
         {
             var backendLock = await TakeLockAsync();

@@ -21,12 +21,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
 
         private BackendState State => _fixture.Backend.State;
 
-        private T Read<T>(Func<T> read)
-        {
-            lock (State.Sync)
-                return read();
-        }
-
         /// <summary>The payment link of an invoice paid meanwhile leads nowhere: the page shows the error that offers a retry, not the CAS account's.</summary>
         [Fact]
         public async Task Payment_OfAnInvoicePaidMeanwhile_ShowsTheErrorThatOffersARetry()
@@ -36,8 +30,8 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             sundry.ViewDidLoad();
             await Screen.Until(() => sundry.ListViewState.CurrentState == ViewState.State.Content, "the invoices");
             var cell = sundry.VehicleList.First(c => c.PaymentLink != null);
-            var invoice = Read(() => State.Invoices.Single(i => "#" + i.Number == cell.InvoiceNumber));
-            Read(() => invoice.Paid = true);
+            var invoice = _fixture.Backend.Read(s => s.Invoices.Single(i => "#" + i.Number == cell.InvoiceNumber));
+            _fixture.Backend.Read(s => invoice.Paid = true);
             try
             {
                 var payment = _fixture.Locator.CreatePaymentViewModel(new PaymentViewModel.PaymentInput { OpenBankingPaymentUrl = cell.PaymentLink });
@@ -48,7 +42,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             }
             finally
             {
-                Read(() => invoice.Paid = false);
+                _fixture.Backend.Read(s => invoice.Paid = false);
             }
         }
 
