@@ -1,5 +1,5 @@
 using System.Text.RegularExpressions;
-using Android.App;
+using Android.Host;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
@@ -11,7 +11,7 @@ namespace RenleMex.BuyerApp.ScreenTests
     {
         public static string TapRow(this HostFixture app, string id, string text) => app.OnMainThread(() =>
         {
-            var view = Front().First(v => (id == null || v.Id == Id(id)) && v is TextView t && t.Text == text);
+            var view = AndroidHost.FrontViews().First(v => (id == null || v.Id == AndroidHost.Id(id)) && v is TextView t && t.Text == text);
             while (view != null && !view.PerformClick() && !Touched(view))
                 view = view.Parent as View;
         });
@@ -23,37 +23,17 @@ namespace RenleMex.BuyerApp.ScreenTests
         /// <summary>A full swipe to the left across the row with that text; the host measures nothing, so the row gets a phone's width first.</summary>
         public static string SwipeAway(this HostFixture app, string id, string text) => app.OnMainThread(() =>
         {
-            var row = Front().First(v => v.Id == Id(id) && ((TextView)v).Text == text).Parent as View;
+            var row = AndroidHost.FrontViews().First(v => v.Id == AndroidHost.Id(id) && ((TextView)v).Text == text).Parent as View;
             row.Layout(0, 0, 400, 100);
             foreach (var (action, x) in new[] { (MotionEventActions.Down, 380f), (MotionEventActions.Move, 200f), (MotionEventActions.Move, 20f), (MotionEventActions.Up, 20f) })
                 row.DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, x, 50, 0));
         });
 
         public static string PressSearch(this HostFixture app, string id) =>
-            app.OnMainThread(() => ((TextView)Front().First(v => v.Id == Id(id))).OnEditorAction(ImeAction.Search));
+            app.OnMainThread(() => ((TextView)AndroidHost.FrontViews().First(v => v.Id == AndroidHost.Id(id))).OnEditorAction(ImeAction.Search));
 
         /// <summary>The texts of the views with that id, in the order the screen lists them.</summary>
         public static List<string> Values(string screen, string id) =>
             Regex.Matches(screen, $@"^\s*{id} \w+ ""(.*)""", RegexOptions.Multiline).Select(m => m.Groups[1].Value).ToList();
-
-        private static int Id(string name) => Device.Application.Resources.GetIdentifier(name, "id", null);
-
-        // The visible views of the front layer: a popup, else the last dialog, else the activity in front.
-        private static IEnumerable<View> Front()
-        {
-            var root = ListPopupWindow.Showing.LastOrDefault()?.ListView ?? Device.Dialogs.LastOrDefault()?.Window.DecorView ?? Device.TopActivity.Window.DecorView;
-            return Visible(root);
-        }
-
-        private static IEnumerable<View> Visible(View view)
-        {
-            if (view == null || view.Visibility != ViewStates.Visible)
-                yield break;
-            yield return view;
-            if (view is ViewGroup group)
-                for (var i = 0; i < group.ChildCount; i++)
-                    foreach (var child in Visible(group.GetChildAt(i)))
-                        yield return child;
-        }
     }
 }

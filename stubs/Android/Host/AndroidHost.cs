@@ -205,7 +205,11 @@ namespace Android.Host
                         yield return child;
         }
 
-        static int Id(string name)
+        /// <summary>The visible views of the front layer, which alone takes touches: a popup, else the last dialog, else the activity in front.</summary>
+        public static IEnumerable<View> FrontViews() => Visible(Layers().LastOrDefault().Root);
+
+        /// <summary>The id of that name, the app's or the framework's.</summary>
+        public static int Id(string name)
         {
             var id = Device.Application.Resources.GetIdentifier(name, "id", null);
             if (id == 0)
@@ -253,7 +257,7 @@ namespace Android.Host
         static void Menu(string idName)
         {
             var id = Id(idName);
-            foreach (var view in Visible(Layers().LastOrDefault().Root))
+            foreach (var view in FrontViews())
             {
                 if (view is NavigationBarView navigation && navigation.Menu.FindItem(id) != null)
                 {
