@@ -15,17 +15,23 @@ namespace RenleMex.BuyerApp.ScreenTests
 
         private List<string> Vrms(Func<Lot, bool> match) => _app.Read(s => s.Lots.Where(BackendState.IsOpen).Where(match).Select(l => l.Vrm).Order().ToList());
 
-        [Fact]
-        public void Search_TwoMakesNarrowTheCount_AndTheResultsSortByPrice()
+        /// <summary>Signs in and picks the makes on the Search tab's make screen, once it lists the last of them.</summary>
+        private void ChooseMakes(params string[] makes)
         {
             _app.SignInHome();
             _app.Send("menu action_search");
             _app.WaitFor("showSearchResultsButton");
             _app.TapRow("text_facet_name", "Make");
-            _app.WaitFor("text_facet_value_name TextView \"Ford\"");
-            _app.TapRow("text_facet_value_name", "BMW");
-            _app.TapRow("text_facet_value_name", "Ford");
+            _app.WaitFor($"text_facet_value_name TextView \"{makes[^1]}\"");
+            foreach (var make in makes)
+                _app.TapRow("text_facet_value_name", make);
             _app.Send("tap subscribe_button");
+        }
+
+        [Fact]
+        public void Search_TwoMakesNarrowTheCount_AndTheResultsSortByPrice()
+        {
+            ChooseMakes("BMW", "Ford");
 
             var count = Count(l => l.Make is "BMW" or "Ford");
             var screen = _app.WaitFor($"showSearchResultsButton Button \"Show {count} vehicles\"");
@@ -53,13 +59,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         [Fact]
         public void SavedSearch_IsSavedFromTheResults_ListedAndRun_ARepeatedNameIsRefused()
         {
-            _app.SignInHome();
-            _app.Send("menu action_search");
-            _app.WaitFor("showSearchResultsButton");
-            _app.TapRow("text_facet_name", "Make");
-            _app.WaitFor("text_facet_value_name TextView \"Toyota\"");
-            _app.TapRow("text_facet_value_name", "Toyota");
-            _app.Send("tap subscribe_button");
+            ChooseMakes("Toyota");
             _app.Send("tap showSearchResultsButton");
             _app.Send("tap searchresults_create_saved_search");
 
