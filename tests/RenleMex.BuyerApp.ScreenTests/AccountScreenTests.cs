@@ -59,7 +59,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         }
 
         [Fact]
-        public void HomeDashboard_ShowsSavedSearchesAndTrackedVehicles_AndCountsByVehicleType()
+        public void HomeDashboard_ShowsSavedSearchesAndTrackedVehicles_AndCountsTheCars()
         {
             _app.SignInHome();
 
@@ -72,9 +72,6 @@ namespace RenleMex.BuyerApp.ScreenTests
             var recommended = screen.Split("home_screen_tracked_vehicles_section_title")[0].Split("home_screen_recommended_vehicles_recyclerview")[1];
             Assert.Equal(6, recommended.Split("trackedVehicleRegistrationNumberTextView").Length - 1);
             Assert.DoesNotContain(tracked, vrm => recommended.Contains($"\"{vrm}\""));
-            screen = _app.Send("tap fragment_main_vehicle_types_lcv_button");
-            Shows(screen, "home_screen_vehicle_type_value TextView \"LCV\"");
-            Shows(screen, $"\"Search {_app.Read(s => s.Lots.Count(l => l.VehicleType == "Van" && BuyerBackend.State.BackendState.IsOpen(l)))} vans\"");
         }
 
         [Fact]

@@ -81,9 +81,18 @@ namespace RenleMex.BuyerApp.ScreenTests
         }
 
         [Fact]
-        public void HomeSearch_AMakeAndAModelNarrowTheCount_AndOpenTheResults()
+        public void HomeSearch_EachVehicleTypeNarrowsTheCount_ThenAMakeAndAModel_AndOpenTheResults()
         {
             _app.SignInHome();
+            // The stand-in sells no motorbikes or caravans.
+            foreach (var (button, type, count) in new[] { ("motorbike", "Motorbikes", "No vehicles available"), ("caravan_and_motorhome", "Caravans & Motorhomes", "No vehicles available"),
+                ("lcv", "LCV", $"Search {Count(l => l.VehicleType == "Van")} vans"), ("car", "Cars", $"Search {Count(l => l.VehicleType == "Car")} cars") })
+            {
+                var shown = _app.Send($"tap fragment_main_vehicle_types_{button}_button");
+                Assert.Contains($"home_screen_vehicle_type_value TextView \"{type}\"", shown);
+                Assert.Contains($"home_screen_search_button MaterialButton \"{count}\"", shown);
+            }
+
             _app.Send("tap home_screen_make_value_text_view");
             _app.WaitFor("text_facet_value_name TextView \"Ford\"");
             _app.TapRow("text_facet_value_name", "Ford");

@@ -177,9 +177,9 @@ namespace RenleMex.BuyerApp.Droid.Views
             return type switch
             {
                 VehicleTypeFilter.Car => Resource.Id.fragment_main_vehicle_types_car_button,
-                VehicleTypeFilter.Van => Resource.Id.fragment_main_vehicle_types_van_button,
+                VehicleTypeFilter.Motorbike => Resource.Id.fragment_main_vehicle_types_motorbike_button,
                 VehicleTypeFilter.Lcv => Resource.Id.fragment_main_vehicle_types_lcv_button,
-                VehicleTypeFilter.Hgv => Resource.Id.fragment_main_vehicle_types_hgv_button,
+                VehicleTypeFilter.CaravanAndMotorhome => Resource.Id.fragment_main_vehicle_types_caravan_and_motorhome_button,
                 _ => 0,
             };
         }
@@ -189,9 +189,9 @@ namespace RenleMex.BuyerApp.Droid.Views
             return type switch
             {
                 VehicleTypeFilter.Car => Resource.Drawable.ic_main_vehicle_type_car,
-                VehicleTypeFilter.Van => Resource.Drawable.ic_main_vehicle_type_van,
+                VehicleTypeFilter.Motorbike => Resource.Drawable.ic_main_vehicle_type_motorbike,
                 VehicleTypeFilter.Lcv => Resource.Drawable.ic_main_vehicle_type_lcv,
-                VehicleTypeFilter.Hgv => Resource.Drawable.ic_main_vehicle_type_hgv,
+                VehicleTypeFilter.CaravanAndMotorhome => Resource.Drawable.ic_main_vehicle_type_caravan_and_motorhome,
                 _ => 0,
             };
         }
@@ -201,9 +201,9 @@ namespace RenleMex.BuyerApp.Droid.Views
             return type switch
             {
                 VehicleTypeFilter.Car => Resource.Drawable.ic_main_vehicle_type_car_selected,
-                VehicleTypeFilter.Van => Resource.Drawable.ic_main_vehicle_type_van_selected,
+                VehicleTypeFilter.Motorbike => Resource.Drawable.ic_main_vehicle_type_motorbike_selected,
                 VehicleTypeFilter.Lcv => Resource.Drawable.ic_main_vehicle_type_lcv_selected,
-                VehicleTypeFilter.Hgv => Resource.Drawable.ic_main_vehicle_type_hgv_selected,
+                VehicleTypeFilter.CaravanAndMotorhome => Resource.Drawable.ic_main_vehicle_type_caravan_and_motorhome_selected,
                 _ => 0,
             };
         }

@@ -8,7 +8,5 @@ public enum VehicleTypeFilter
 	Car,
 	Lcv,
 	Motorbike,
-	CaravanAndMotorhome,
-	Van,
-	Hgv
+	CaravanAndMotorhome
 }
