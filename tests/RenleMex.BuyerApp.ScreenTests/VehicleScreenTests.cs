@@ -1,4 +1,7 @@
+using BuyerBackend.Api;
 using BuyerBackend.State;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace RenleMex.BuyerApp.ScreenTests
@@ -26,6 +29,15 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Contains($"view_vehicle_details_element_with_icon_value TextView \"{lot.Colour}\"", screen);
             Assert.Contains($"vehicle_details_capclean_title_textview TextView \"Guide price (clean): £{lot.CapClean}\"", screen);
             Assert.DoesNotContain("\"Congratulations\"", screen);
+
+            // Each line of the report breakdown counts its own category: the amber items, else the red ones; none when green.
+            var categories = JToken.FromObject(_app.Backend.App.Services.GetRequiredService<Views>().Assessment(lot))["categoryMapping"];
+            foreach (var (line, key) in new[] { ("engine", "engine"), ("transmission", "gearbox"), ("fluids", "fluids"), ("lights", "warninglights"), ("others", "other"), ("tyres", "wheel&tyres") })
+            {
+                var category = categories.Single(c => (string)c["key"] == key);
+                var count = (string)category["severityCode"] == "green" ? 0 : (int)category["numberOfAmber"] > 0 ? (int)category["numberOfAmber"] : (int)category["numberOfRed"];
+                Assert.Contains($"firstBadge TextView \"{count}\"", screen.Split($"assured_report_line_{line} ")[1].Split("assured_report_line_")[0]);
+            }
         }
 
         [Fact]

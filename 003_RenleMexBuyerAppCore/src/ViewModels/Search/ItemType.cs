@@ -2,7 +2,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
 {
     public enum ItemType
     {
-        Engine, Gearbox, Lights, Fluids, Tyres, Other
+        Engine, Gearbox, Fluids, Lights, Other, Tyres
     }
 }
 
