@@ -75,8 +75,11 @@ namespace RenleMex.BuyerApp.ScreenTests
             screen = _app.Send("tap root 0");
             Assert.Contains($"£{due[0].UnpaidPence / 100m:n2}", screen);
             Assert.Contains($"\"Pay invoice {due[0].Number}\"", _app.Send("tap sundry_pay_button"));
-            _app.Send("form");
+            screen = _app.Send("form");
             Assert.True(_app.Read(s => due[0].Paid));
+            // Back on the invoice's page, nothing is left to pay.
+            Assert.Contains("sundry_total_due_value TextView \"£0.00\"", screen);
+            Assert.DoesNotContain("sundry_pay_button", screen);
         }
 
         [Fact]

@@ -243,9 +243,9 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Sundry
             Activity.OverrideTransition(animationIn: Resource.Animation.slide_in_left, animationOut: Resource.Animation.slide_out_right);
         }
 
-        private void OnPaymentActivityResult(Java.Lang.Object @object)
+        private async void OnPaymentActivityResult(Java.Lang.Object @object)
         {
-           
+            await _viewModel.FetchInvoiceDetailsAsync();
         }
         #endregion
 
