@@ -58,7 +58,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         }
 
         [Fact]
-        public void VehicleNote_IsSavedAndShownOnThePage_ATooLongOneIsRefused()
+        public void VehicleNote_IsSavedAndShownOnThePage_ATooLongOneIsCutToTheMaximum()
         {
             var lot = Lot("NTH-T1", "8");
             _app.OpenVehicle(lot.Vrm);
@@ -70,13 +70,10 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Equal("Collect on Friday", _app.Read(s => _app.User().Notes.GetValueOrDefault(lot.Vrm)));
 
             _app.Send("tap vehicle_details_add_edit_note");
-            _app.Send($"type vehicle_note_edit_text {new string('x', 501)}");
-            screen = _app.Send("tap vehicle_note_save_button");
-            Assert.Contains("button2", screen);
-            screen = _app.Send("tap button2");
-            Assert.Contains("activity VehicleNoteActivity", screen);
-            Assert.Equal("Collect on Friday", _app.Read(s => _app.User().Notes.GetValueOrDefault(lot.Vrm)));
-            _app.Send("tap vehicle_note_cancel_button");
+            screen = _app.Send($"type vehicle_note_edit_text {new string('x', 501)}");
+            Assert.Contains($"vehicle_note_edit_text EditText \"{new string('x', 500)}\"", screen);
+            _app.Send("tap vehicle_note_save_button");
+            Assert.Equal(new string('x', 500), _app.Read(s => _app.User().Notes.GetValueOrDefault(lot.Vrm)));
         }
         [Fact]
         public void UpNext_ListsTrackedLotsOfTodaysSales_AndTheWithdrawnOnesAsWaiting()

@@ -3,6 +3,7 @@ using Android.App;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
+using Android.Text;
 using Android.Views;
 using Android.Widget;
 using RenleMex.BuyerApp.Core;
@@ -106,6 +107,7 @@ namespace RenleMex.BuyerApp.Droid.Activities
             TitleTextView.Text = _viewModel.Title;
             DescriptionTextView.Text = _viewModel.Description;
             NoteEditText.Hint = _viewModel.Placeholder;
+            NoteEditText.SetFilters(new IInputFilter[] { new InputFilterLengthFilter(_viewModel.MaximumLength) });
             SaveButton.Text = _viewModel.SaveButtonTitle;
             CancelButton.Text = _viewModel.CancelButtonTitle;
 

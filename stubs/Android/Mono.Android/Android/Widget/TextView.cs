@@ -16,6 +16,7 @@ namespace Android.Widget
     public partial class TextView : View
     {
         ICharSequence _text = new Java.Lang.String(string.Empty);
+        IInputFilter[] _filters = [];
 
         public TextView(Context context) : this(context, null)
         {
@@ -41,7 +42,7 @@ namespace Android.Widget
 
         public event EventHandler<EditorActionEventArgs> EditorAction;
 
-        /// <summary>Setting the text raises TextChanged, as Android does.</summary>
+        /// <summary>Setting the text raises TextChanged, as Android does; a length filter cuts it to its maximum first.</summary>
         public string Text
         {
             get => _text.ToString();
@@ -55,11 +56,16 @@ namespace Android.Widget
             {
                 var before = _text.Length();
                 _text = value ?? new Java.Lang.String(string.Empty);
+                foreach (var filter in _filters.OfType<InputFilterLengthFilter>())
+                    if (_text.Length() > filter.Max)
+                        _text = _text.SubSequence(0, filter.Max);
                 TextChanged?.Invoke(this, new TextChangedEventArgs(_text, 0, before, _text.Length()));
             }
         }
 
         public virtual string Hint { get; set; }
+
+        public void SetFilters(IInputFilter[] filters) => _filters = filters;
 
         public int CurrentTextColor { get; private set; } = Color.Black;
 
