@@ -14,6 +14,7 @@ using RenleMex.BuyerApp.Droid.Helpers;
 using RenleMex.BuyerApp.Droid.Views;
 using AndroidX.Fragment.App;
 using RenleMex.BuyerApp.Core.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Core.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Core.Data;
 using System.Diagnostics;
 
@@ -166,7 +167,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments
             _bindings.Add(this.SetBinding(() => _viewModel.IsSearchFieldFocused).WhenSourceChanges(EditTextFocusChanged));
             // The search bar is disabled while a request is running.
             _bindings.Add(this.SetBinding(() => _viewModel.ConnectionInProgress, () => _searchVehicleView.Enabled)
-                .ConvertSourceToTarget(Core.Helpers.BindingConverters.BooleanNegationConverter));
+                .ConvertSourceToTarget(BindingConverters.BooleanNegationConverter));
             _bindings.Add(this.SetBinding(() => _viewModel.ErrorMessage).WhenSourceChanges(HandleErrorMessageVisibility));
 
             _eventToCommandInfo.Add(_searchVehicleView.SetDetachableCommand(_viewModel.SearchCommand, nameof(_searchVehicleView.DoneButtonPressed)));

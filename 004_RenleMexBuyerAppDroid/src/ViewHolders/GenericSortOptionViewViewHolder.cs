@@ -8,6 +8,7 @@ using RenleMex.BuyerApp.Core.ViewModels.Filters;
 using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using GalaSoft.MvvmLight.Helpers;
 using static Org.Ixretix.Stickyheaders.SectioningAdapter;
 
@@ -88,7 +89,7 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders
         {
             // Invisible rather than gone keeps the tick's space, so the label does not shift when
             // the selection changes.
-            _selectionImageView.Visibility = Helpers.BindingConverters.VisibilityInvisibleConverter(_viewModel.IsSelected);
+            _selectionImageView.Visibility = BindingConverters.VisibilityInvisibleConverter(_viewModel.IsSelected);
             _sortOptionName.SetTypeface(null, _viewModel.IsSelected ? TypefaceStyle.Bold : TypefaceStyle.Normal);
         }
     }

@@ -12,6 +12,7 @@ using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.ViewModels.Collections;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using TextView = Android.Widget.TextView;
 
 namespace RenleMex.BuyerApp.Droid.Views
@@ -107,7 +108,7 @@ namespace RenleMex.BuyerApp.Droid.Views
             // Invisible rather than gone keeps the layout height fixed when the error message
             // appears or disappears.
             _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayInvalidEmailAddressMessage, () => _collectorEmailErrorText.Visibility)
-                .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityInvisibleConverter));
+                .ConvertSourceToTarget(BindingConverters.VisibilityInvisibleConverter));
 
             // The same flag drives the container's error state, so the message and the container
             // styling always change together.

@@ -7,6 +7,7 @@ using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.ViewModels.Search;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using GalaSoft.MvvmLight.Helpers;
 using System.Collections.Generic;
 
@@ -60,7 +61,7 @@ namespace RenleMex.BuyerApp.Droid.Views
             // A false value hides the hint with Gone, so it frees its space in the layout.
             _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayBottomText,
                 () => _bottomInfoTextView.Visibility)
-                .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
+                .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
         }
 
         private void Initialize()

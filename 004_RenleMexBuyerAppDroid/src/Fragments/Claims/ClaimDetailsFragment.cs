@@ -9,6 +9,7 @@ using RenleMex.BuyerApp.Core.ViewModels.Claims;
 using RenleMex.BuyerApp.Core.Views.Navigation;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Droid.ViewHolders.Claims;
 using RenleMex.BuyerApp.Droid.Views;
 using System.Collections.Generic;
@@ -234,7 +235,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Claims
         private void OnBottomSectionStateChanged()
         {
             _bottomSectionLoadingLayout.Loading = _viewModel.BottomSectionViewState.Loading;
-            _errorLayout.Visibility = Helpers.BindingConverters.VisibilityGoneConverter(_viewModel.BottomSectionViewState.Error);
+            _errorLayout.Visibility = BindingConverters.VisibilityGoneConverter(_viewModel.BottomSectionViewState.Error);
         }
     }
 }

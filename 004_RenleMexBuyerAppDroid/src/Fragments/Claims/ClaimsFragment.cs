@@ -12,6 +12,7 @@ using RenleMex.BuyerApp.Core.ViewModels.Filters;
 using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Droid.ItemDecoration;
 using RenleMex.BuyerApp.Droid.ViewHolders.Claims;
 using RenleMex.BuyerApp.Droid.ViewHolders.RalteMex;
@@ -256,7 +257,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Claims
             }));
             _bindings.Add(this.SetBinding(() => _viewModel.NoContentText, () => _noContentView.Text));
             _bindings.Add(this.SetBinding(() => _viewModel.FilterChipCellsViewModel.HasAppliedFilters, () => _filterChipsView.Visibility)
-                                .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
+                                .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
             // Each state binding only acts when its own flag becomes true, so the last flag to
             // turn true decides the displayed child.
             _bindings.Add(this.SetBinding(() => _viewModel.ViewState.NoContent).WhenSourceChanges(HandleNoClaimsVisibilityChanged));

@@ -12,6 +12,7 @@ using RenleMex.BuyerApp.Droid.Activities;
 using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Droid.ViewHolders.Collections;
 using RenleMex.BuyerApp.Droid.Views;
 using GalaSoft.MvvmLight.Helpers;
@@ -178,7 +179,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Collections
 
                 //Booking Request Failure
                 this.SetBinding(() => ViewModel.ShouldDisplayBookingRequestErrorDisclaimer, () => _confirmationErrorLayout.Visibility)
-                    .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter)
+                    .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter)
                     
             });
 

@@ -10,6 +10,7 @@ using RenleMex.BuyerApp.Droid.Activities;
 using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Droid.ViewHolders.Collections;
 using RenleMex.BuyerApp.Droid.Views;
 using GalaSoft.MvvmLight.Helpers;
@@ -177,7 +178,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Collections
 
                 // Timeslot expiration disclaimer bindings
                 this.SetBinding(() => ViewModel.ShouldDisplayTimerMessageDisclaimer, () => _timerWarningLayout.Visibility)
-                    .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter),
+                    .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter),
 
                 this.SetBinding(() => ViewModel.TimeslotExpirationMessage)
                     .WhenSourceChanges(UpdateTimerMessage),

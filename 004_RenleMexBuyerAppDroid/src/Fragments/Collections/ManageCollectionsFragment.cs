@@ -16,6 +16,7 @@ using RenleMex.BuyerApp.Core.ViewModels.Collections;
 using RenleMex.BuyerApp.Droid.Activities;
 using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Droid.ViewHolders.Collections;
 using GalaSoft.MvvmLight.Helpers;
 using Google.Android.Material.BottomSheet;
@@ -211,8 +212,8 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Collections
             // OnCancelUnavailableLinkPressed.
             _cancelUnavailableBranchText.AddLink(_viewModel.CancelUnavailableLinkPlaceholder, _viewModel.CancelUnavailableLink, OnCancelUnavailableLinkPressed);
             _backButton.Text = _viewModel.BackButtonTitle;
-            _multiBookingWarning.Visibility = Helpers.BindingConverters.VisibilityGoneConverter(_viewModel.ShouldDisplayMultiBookingWarning);
-            _cancelUnavailableSection.Visibility = Helpers.BindingConverters.VisibilityGoneConverter(_viewModel.ShouldDisplayCancelUnavailable);
+            _multiBookingWarning.Visibility = BindingConverters.VisibilityGoneConverter(_viewModel.ShouldDisplayMultiBookingWarning);
+            _cancelUnavailableSection.Visibility = BindingConverters.VisibilityGoneConverter(_viewModel.ShouldDisplayCancelUnavailable);
 
             _eventToCommandInfo.Add(_backButton.SetDetachableCommand(_viewModel.BackCommand));
         }

@@ -10,6 +10,7 @@ using AndroidX.CoordinatorLayout.Widget;
 using AndroidX.RecyclerView.Widget;
 using RenleMex.BuyerApp.Core;
 using RenleMex.BuyerApp.Core.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Core.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Core.ViewModels.Collections;
 using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;
@@ -217,7 +218,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Collections
             _bindings.Add(this.SetBinding(() => _timeslotsRecyclerViewAdapter.SelectedItem, () => _viewModel.SelectedTimeslotViewModel));
             // The dialog cannot be cancelled while a post request is running, because the flag is
             // negated. Back presses and outside taps are ignored until the request finishes.
-            _bindings.Add(this.SetBinding(() => _viewModel.PostRequestInProgress, () => Cancelable).ConvertSourceToTarget(Core.Helpers.BindingConverters.BooleanNegationConverter));
+            _bindings.Add(this.SetBinding(() => _viewModel.PostRequestInProgress, () => Cancelable).ConvertSourceToTarget(BindingConverters.BooleanNegationConverter));
 
             // Each state flag only switches the animator when it becomes true. When a flag turns
             // false, the animator keeps showing its child until another flag turns true. This

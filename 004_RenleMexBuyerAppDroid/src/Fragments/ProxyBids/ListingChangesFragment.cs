@@ -12,6 +12,7 @@ using RenleMex.BuyerApp.Droid.Activities;
 using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Droid.ViewHolders.ProxyBids;
 using GalaSoft.MvvmLight.Helpers;
 using Google.Android.Material.BottomSheet;
@@ -216,9 +217,9 @@ namespace RenleMex.BuyerApp.Droid.Fragments.ProxyBids
             _errorText.Text = _viewModel.ErrorText;
 
             _bindings.Add(this.SetBinding(() => _viewModel.ConfirmBidButtonTitle, () => _confirmBidButton.Text));
-            _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayLoadingView, () => _loadingOverlay.Visibility).ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
-            _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayErrorView, () => _errorLayout.Visibility).ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
-            _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayEditBidButton, () => _editBidButton.Visibility).ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
+            _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayLoadingView, () => _loadingOverlay.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+            _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayErrorView, () => _errorLayout.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+            _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayEditBidButton, () => _editBidButton.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
 
             _eventToCommandInfo.Add(_confirmBidButton.SetDetachableCommand(_viewModel.ConfirmBidCommand));
             _eventToCommandInfo.Add(_editBidButton.SetDetachableCommand(_viewModel.EditBidCommand));

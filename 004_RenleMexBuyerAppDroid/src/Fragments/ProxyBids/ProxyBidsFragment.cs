@@ -16,6 +16,7 @@ using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Fragments.VehicleDetails;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Droid.ItemDecoration;
 using RenleMex.BuyerApp.Droid.ViewHolders;
 using RenleMex.BuyerApp.Droid.ViewHolders.ProxyBids;
@@ -313,7 +314,7 @@ public class ProxyBidsFragment : NavigationChildFragment, ProxyBidsViewModel.INa
 
         _bindings.Add(this.SetBinding(() => _viewModel.FilterChipCellsViewModel.HasAppliedFilters,
             () => _filterChipsView.Visibility)
-            .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
+            .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
 
         _bindings.Add(this.SetBinding(() => _viewModel.HasPaginationError, () => _footerViewHolder.HasError));
 

@@ -17,6 +17,7 @@ using RenleMex.BuyerApp.Core.ViewModels.RalteMex.Notifications;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Fragments.RalteMex.Notifications;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Droid.Views;
 using Google.Android.Material.Snackbar;
 using GalaSoft.MvvmLight.Helpers;
@@ -213,7 +214,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.RalteMex
             _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayNoPermissionScreen).WhenSourceChanges(UpdatePermissionVisibility));
             _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayLoading).WhenSourceChanges(UpdateLoadingVisibility));
             // The overlay is Gone when no request is running.
-            _bindings.Add(this.SetBinding(() => _viewModel.RequestInProgress, () => _requestInProgressOverlay.Visibility).ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
+            _bindings.Add(this.SetBinding(() => _viewModel.RequestInProgress, () => _requestInProgressOverlay.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
             _eventToCommandInfo.Add(_openSettingsButton.SetDetachableClickCommand(_viewModel.OpenSettingsCommand));
             // Bound to the click rather than to the checked change, so assigning Checked from code
             // does not run the command.

@@ -12,6 +12,7 @@ using RenleMex.BuyerApp.Core.ViewModels.RalteMex;
 using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Droid.ItemDecoration;
 using RenleMex.BuyerApp.Droid.Views;
 using GalaSoft.MvvmLight.Helpers;
@@ -279,7 +280,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.RalteMex
 			_bindings.Add(this.SetBinding(() => _recyclerViewAdapter.SelectedItem, () => _viewModel.SelectedItem));
 
 			_bindings.Add(this.SetBinding(() => _viewModel.FilterChipCellsViewModel.HasAppliedFilters, () => _filterChipsView.Visibility)
-				.ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
+				.ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
 
 			// Each handler below acts only when its own flag becomes true. The animator therefore
 			// shows whichever state was set last.

@@ -19,6 +19,7 @@ using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Fragments.VehicleDetails;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Droid.ItemDecoration;
 using RenleMex.BuyerApp.Droid.Views;
 using RenleMex.BuyerApp.Droid.ViewHolders.Search;
@@ -247,7 +248,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Search
             _bindings.Add(this.SetBinding(() => _viewModel.HasLoadedAllVehicles).WhenSourceChanges(SetupFooter));
             _bindings.Add(this.SetBinding(() => _viewModel.HeaderLeftLabelText).WhenSourceChanges(SetupCountLabel));
             _bindings.Add(this.SetBinding(() => _viewModel.SortButtonTitle, () => _sortButton.Text));
-            _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplaySortOptions, () => _sortButton.Visibility).ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
+            _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplaySortOptions, () => _sortButton.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
             _bindings.Add(this.SetBinding(() => _viewModel.IsSavedSearch).WhenSourceChanges(HandleSaveSearchIconAppearance));
             _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplaySaveSearchButton).WhenSourceChanges(UpdateSavedSearchButtonVisibility));
             // Drives the footer between its loading spinner and the retry row when a later page

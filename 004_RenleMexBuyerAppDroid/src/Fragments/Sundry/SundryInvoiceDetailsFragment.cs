@@ -14,6 +14,7 @@ using static RenleMex.BuyerApp.Core.Views.ViewState;
 using RenleMex.BuyerApp.Droid.Activities;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Core.Resx;
 using RenleMex.BuyerApp.Droid.Views;
 using RenleMex.BuyerApp.Core.Helpers;
@@ -310,7 +311,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Sundry
             // Gone rather than invisible, so the pay area takes no space when payment is not
             // offered.
             _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayPaymentButton, () => _invoicePayLayout.Visibility, BindingMode.Default, false)
-                              .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
+                              .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
 
             // command bindings
             _eventToCommandInfo.Add(_invoiceItemsVatSwitchButton.SetDetachableClickCommand(_viewModel.VatButtonTappedCommand));

@@ -564,7 +564,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.VehicleDetails
             _biddingInfoView.Bind(_viewModel.BiddingInfoViewModel);
             _loadingView.Title = _viewModel.LoadingViewText;
             _errorView.MessageText = _viewModel.ErrorViewDetails;
-            _errorView.SetCommand(nameof(_errorView.Click), _viewModel.RetryCommand);
+            _errorView.SetCommand(_viewModel.RetryCommand);
             _suspendedBidsMessage.Text = _viewModel.SuspendedBidBannerText;
             _suspendedBidsButton.Text = _viewModel.SuspendedBidBannerButtonTitle;
 

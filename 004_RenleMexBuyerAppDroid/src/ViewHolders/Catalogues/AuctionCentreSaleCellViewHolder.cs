@@ -11,6 +11,7 @@ using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.ViewModels.Catalogues;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Droid.ItemDecoration;
 using RenleMex.BuyerApp.Droid.Views;
 using GalaSoft.MvvmLight;
@@ -201,11 +202,11 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.Catalogues
 
             _bindings.Add(
                 this.SetBinding(() => _viewModel.ShouldDisplayEnterSaleButton, () => _enterSaleButton.Visibility)
-                    .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
+                    .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
 
             _bindings.Add(
                 this.SetBinding(() => _viewModel.ShouldDisplayMultiVendorInfo, () => _multiVendorInfoLayout.Visibility)
-                    .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
+                    .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
 
             _bindings.Add(
                 this.SetBinding(() => _viewModel.LotsAvailable, () => _lotCountTextView.Text));

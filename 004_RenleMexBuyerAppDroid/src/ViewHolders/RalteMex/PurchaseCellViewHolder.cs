@@ -11,6 +11,7 @@ using RenleMex.BuyerApp.Core.ViewModels.RalteMex;
 using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Droid.ItemDecoration;
 using GalaSoft.MvvmLight.Helpers;
 using Square.Picasso;
@@ -91,7 +92,7 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.RalteMex
             _purchaseDescriptionTextView.Text = _viewModel.Description;
             _purchaseInfoTextView.Text = _viewModel.SaleInformation;
             _purchasePriceTextView.Text = _viewModel.PurchasePrice;
-            _viewInvoiceButton.Visibility = Helpers.BindingConverters.VisibilityGoneConverter(_viewModel.ShouldDisplayViewInvoiceButton);
+            _viewInvoiceButton.Visibility = BindingConverters.VisibilityGoneConverter(_viewModel.ShouldDisplayViewInvoiceButton);
             _viewInvoiceButton.Text = _viewModel.ViewInvoiceButtonText;
 
             _purchaseInvoiceTypeTextView.Text = _viewModel.InvoiceTypeText;

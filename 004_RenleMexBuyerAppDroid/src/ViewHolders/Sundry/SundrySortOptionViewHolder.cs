@@ -9,6 +9,7 @@ using RenleMex.BuyerApp.Core.ViewModels.Sundry;
 using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using GalaSoft.MvvmLight.Helpers;
 
 namespace RenleMex.BuyerApp.Droid.ViewHolders.Sundry
@@ -59,7 +60,7 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.Sundry
         {
             // Invisible rather than Gone, so the row width and title layout stay the same whether
             // or not the option is selected.
-            _sortOptionCheckmark.Visibility = Helpers.BindingConverters.VisibilityInvisibleConverter(_viewModel.IsSelected);
+            _sortOptionCheckmark.Visibility = BindingConverters.VisibilityInvisibleConverter(_viewModel.IsSelected);
         }
         
         private void OnItemSelected(object sender, EventArgs e)

@@ -7,6 +7,7 @@ using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.ViewModels.VehicleDetails;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Droid.ItemDecoration;
 using RenleMex.BuyerApp.Droid.Views;
 using GalaSoft.MvvmLight.Helpers;
@@ -151,15 +152,15 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.VehicleDetails
 
             _bindings.Add(this
                 .SetBinding(() => _viewModel.HasBuyNow, () => _buyNowSection.Visibility)
-                .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
+                .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
 
             _bindings.Add(this
                 .SetBinding(() => _viewModel.HasBidNow, () => _bidNowSection.Visibility)
-                .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
+                .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
 
             _bindings.Add(this
                 .SetBinding(() => _viewModel.ShouldDisplayBidWarningMessage, () => _bidWarningTextView.Visibility)
-                .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
+                .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
 
             // Commands
 

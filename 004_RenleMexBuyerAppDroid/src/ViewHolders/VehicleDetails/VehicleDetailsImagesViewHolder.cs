@@ -12,6 +12,7 @@ using RenleMex.BuyerApp.Core.ViewModels.VehicleDetails;
 using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Droid.Views;
 using GalaSoft.MvvmLight.Helpers;
 using Square.Picasso;
@@ -113,10 +114,10 @@ public class VehicleDetailsImagesViewHolder : RecyclerView.ViewHolder, IVehicleD
         _bindings.Add(this.SetBinding(() => _viewModel.ImageIndexLabel, () => _pageIndexTextView!.Text));
         _bindings.Add(this
             .SetBinding(() => _viewModel.ShouldDisplayImageIndexLabel, () => _pageIndexTextView.Visibility)
-            .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
+            .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
         _bindings.Add(this
             .SetBinding(() => _viewModel.ShouldDisplayVideo, () => _videoPlayer.Visibility)
-            .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
+            .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
         // Prefetch runs each time the index-label flag changes, not once per bind.
         _bindings.Add(this
             .SetBinding(() => _viewModel.ShouldDisplayImageIndexLabel)

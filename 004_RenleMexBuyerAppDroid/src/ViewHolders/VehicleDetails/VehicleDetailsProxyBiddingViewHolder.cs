@@ -6,6 +6,7 @@ using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.ViewModels.VehicleDetails;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Droid.ItemDecoration;
 using RenleMex.BuyerApp.Droid.Views;
 using GalaSoft.MvvmLight.Helpers;
@@ -118,7 +119,7 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.VehicleDetails
             _errorViewRetryButton.Text = _viewModel.ErrorStateActionButtonTitle;
             // Evaluated once per Bind, so the retry button's visibility does not follow later
             // changes to ShouldDisplayRetryMessageOnErrorState.
-            _errorViewRetryButton.Visibility = Helpers.BindingConverters.VisibilityGoneConverter(_viewModel.ShouldDisplayRetryMessageOnErrorState);
+            _errorViewRetryButton.Visibility = BindingConverters.VisibilityGoneConverter(_viewModel.ShouldDisplayRetryMessageOnErrorState);
 
             _buyingOptionsTitle.Text = _viewModel.Title;
 
@@ -156,11 +157,11 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.VehicleDetails
 
             _bindings.Add(
                 this.SetBinding(() => _viewModel.ShouldDisplayBidWarningMessage, () => _placeBidErrorNotification.Visibility)
-                    .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
+                    .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
 
             _bindings.Add(
                 this.SetBinding(() => _viewModel.ShouldDisplayBidWarningMessage, () => _editBidErrorNotification.Visibility)
-                    .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
+                    .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
 
             // Commands
 

@@ -7,6 +7,7 @@ using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.ViewModels.VehicleDetails.Bidding;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using GalaSoft.MvvmLight.Helpers;
 
 namespace RenleMex.BuyerApp.Droid.Views.VehicleDetails.Bidding
@@ -80,7 +81,7 @@ namespace RenleMex.BuyerApp.Droid.Views.VehicleDetails.Bidding
 
             // Unlike the other labels, error visibility keeps tracking ShouldDisplayError; the
             // converter maps false to Gone, so a hidden error takes no space.
-            _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayError, () => _errorText.Visibility).ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
+            _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayError, () => _errorText.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
             _eventToCommandInfo.Add(_cancelButton.SetDetachableClickCommand(_viewModel.CancelCommand));
             _eventToCommandInfo.Add(_okButton.SetDetachableClickCommand(_viewModel.OkCommand));
         }

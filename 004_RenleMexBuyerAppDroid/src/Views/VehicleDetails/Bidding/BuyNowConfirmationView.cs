@@ -8,6 +8,7 @@ using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.ViewModels.VehicleDetails.Bidding;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using GalaSoft.MvvmLight.Helpers;
 
 namespace RenleMex.BuyerApp.Droid.Views.VehicleDetails.Bidding
@@ -73,7 +74,7 @@ namespace RenleMex.BuyerApp.Droid.Views.VehicleDetails.Bidding
 
             //Visibility
             _bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayError, () => _errorText.Visibility)
-                .ConvertSourceToTarget(Helpers.BindingConverters.VisibilityGoneConverter));
+                .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
 
             // Commands
             _eventToCommandInfo.DetachAll();
