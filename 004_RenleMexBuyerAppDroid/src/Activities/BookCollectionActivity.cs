@@ -13,6 +13,7 @@ using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Fragments;
 using RenleMex.BuyerApp.Droid.Fragments.Collections;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Droid.Views;
 using GalaSoft.MvvmLight.Helpers;
 
@@ -181,10 +182,10 @@ namespace RenleMex.BuyerApp.Droid.Activities
             StepsView.Bind(ViewModel.MultiStepProcessViewModel);
 
             Bindings.Add(this.SetBinding(() => ViewModel.ViewState.Loading, () => LoadingView.Visibility)
-                .ConvertSourceToTarget(loading => loading ? ViewStates.Visible : ViewStates.Gone));
+                .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
             Bindings.Add(this.SetBinding(() => ViewModel.ViewState.Error).WhenSourceChanges(() =>
             {
-                ErrorView.Visibility = ViewModel.ViewState.Error ? ViewStates.Visible : ViewStates.Gone;
+                ErrorView.Visibility = BindingConverters.VisibilityGoneConverter(ViewModel.ViewState.Error);
                 ErrorTitleTextView.Text = ViewModel.ErrorViewTitle;
                 ErrorDetailsTextView.Text = ViewModel.ErrorViewDetails;
                 ErrorRetryButton.Text = ViewModel.ErrorViewButtonTitle;

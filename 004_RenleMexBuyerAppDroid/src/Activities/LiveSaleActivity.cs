@@ -18,6 +18,7 @@ using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Fragments.VehicleDetails;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Droid.ViewHolders.LiveSale.Messages;
 using RenleMex.BuyerApp.Droid.Views;
 using GalaSoft.MvvmLight.Helpers;
@@ -45,6 +46,31 @@ namespace RenleMex.BuyerApp.Droid.Activities
         private ActivityResultLauncher _nonBuyerAccountResultLauncher;
         private ActivityResultLauncher _imageGalleryResultLauncher;
 
+        private TextView _saleNameTextView;
+        private TextView _saleLocationTextView;
+        private View _closeButton;
+        private RecyclerView _cellsRecyclerView;
+        private LiveSaleBiddingControlView _biddingControlView;
+        private TextView _proxyBidTextView;
+        private View _loadingView;
+        private TextView _loadingTextView;
+        private View _errorView;
+        private TextView _errorTextView;
+        private Button _errorRetryButton;
+        private View _closedView;
+        private TextView _closedTitleTextView;
+        private TextView _closedMessageTextView;
+        private Button _closedButton;
+        private View _snackBarView;
+        private TextView _snackBarTextView;
+        private Button _snackBarActionButton;
+        private View _messagePreviewView;
+        private TextView _messagePreviewTextView;
+        private Button _messagePreviewButton;
+        private View _messagesView;
+        private RecyclerView _messagesRecyclerView;
+        private Button _messagesCloseButton;
+
         public static Intent NewIntent(Context context, LiveSaleViewInput input)
         {
             var intent = new Intent(context, typeof(LiveSaleActivity));
@@ -53,32 +79,30 @@ namespace RenleMex.BuyerApp.Droid.Activities
             return intent;
         }
 
-        private T View<T>(int id) where T : View => FindViewById<T>(id);
-
-        public TextView SaleNameTextView => View<TextView>(Resource.Id.live_sale_name_text_view);
-        public TextView SaleLocationTextView => View<TextView>(Resource.Id.live_sale_location_text_view);
-        public View CloseButton => View<View>(Resource.Id.live_sale_close_button);
-        public RecyclerView CellsRecyclerView => View<RecyclerView>(Resource.Id.live_sale_recycler_view);
-        public LiveSaleBiddingControlView BiddingControlView => View<LiveSaleBiddingControlView>(Resource.Id.live_sale_bidding_control_view);
-        public TextView ProxyBidTextView => View<TextView>(Resource.Id.live_sale_proxy_bid_text_view);
-        public View LoadingView => View<View>(Resource.Id.live_sale_loading_view);
-        public TextView LoadingTextView => View<TextView>(Resource.Id.live_sale_loading_text_view);
-        public View ErrorView => View<View>(Resource.Id.live_sale_error_view);
-        public TextView ErrorTextView => View<TextView>(Resource.Id.live_sale_error_text_view);
-        public Button ErrorRetryButton => View<Button>(Resource.Id.live_sale_error_retry_button);
-        public View ClosedView => View<View>(Resource.Id.live_sale_closed_view);
-        public TextView ClosedTitleTextView => View<TextView>(Resource.Id.live_sale_closed_title_text_view);
-        public TextView ClosedMessageTextView => View<TextView>(Resource.Id.live_sale_closed_message_text_view);
-        public Button ClosedButton => View<Button>(Resource.Id.live_sale_closed_button);
-        public View SnackBarView => View<View>(Resource.Id.live_sale_snack_bar_view);
-        public TextView SnackBarTextView => View<TextView>(Resource.Id.live_sale_snack_bar_text_view);
-        public Button SnackBarActionButton => View<Button>(Resource.Id.live_sale_snack_bar_action_button);
-        public View MessagePreviewView => View<View>(Resource.Id.live_sale_message_preview_view);
-        public TextView MessagePreviewTextView => View<TextView>(Resource.Id.live_sale_message_preview_text_view);
-        public Button MessagePreviewButton => View<Button>(Resource.Id.live_sale_message_preview_button);
-        public View MessagesView => View<View>(Resource.Id.live_sale_messages_view);
-        public RecyclerView MessagesRecyclerView => View<RecyclerView>(Resource.Id.live_sale_messages_recycler_view);
-        public Button MessagesCloseButton => View<Button>(Resource.Id.live_sale_messages_close_button);
+        public TextView SaleNameTextView => _saleNameTextView ?? (_saleNameTextView = FindViewById<TextView>(Resource.Id.live_sale_name_text_view));
+        public TextView SaleLocationTextView => _saleLocationTextView ?? (_saleLocationTextView = FindViewById<TextView>(Resource.Id.live_sale_location_text_view));
+        public View CloseButton => _closeButton ?? (_closeButton = FindViewById<View>(Resource.Id.live_sale_close_button));
+        public RecyclerView CellsRecyclerView => _cellsRecyclerView ?? (_cellsRecyclerView = FindViewById<RecyclerView>(Resource.Id.live_sale_recycler_view));
+        public LiveSaleBiddingControlView BiddingControlView => _biddingControlView ?? (_biddingControlView = FindViewById<LiveSaleBiddingControlView>(Resource.Id.live_sale_bidding_control_view));
+        public TextView ProxyBidTextView => _proxyBidTextView ?? (_proxyBidTextView = FindViewById<TextView>(Resource.Id.live_sale_proxy_bid_text_view));
+        public View LoadingView => _loadingView ?? (_loadingView = FindViewById<View>(Resource.Id.live_sale_loading_view));
+        public TextView LoadingTextView => _loadingTextView ?? (_loadingTextView = FindViewById<TextView>(Resource.Id.live_sale_loading_text_view));
+        public View ErrorView => _errorView ?? (_errorView = FindViewById<View>(Resource.Id.live_sale_error_view));
+        public TextView ErrorTextView => _errorTextView ?? (_errorTextView = FindViewById<TextView>(Resource.Id.live_sale_error_text_view));
+        public Button ErrorRetryButton => _errorRetryButton ?? (_errorRetryButton = FindViewById<Button>(Resource.Id.live_sale_error_retry_button));
+        public View ClosedView => _closedView ?? (_closedView = FindViewById<View>(Resource.Id.live_sale_closed_view));
+        public TextView ClosedTitleTextView => _closedTitleTextView ?? (_closedTitleTextView = FindViewById<TextView>(Resource.Id.live_sale_closed_title_text_view));
+        public TextView ClosedMessageTextView => _closedMessageTextView ?? (_closedMessageTextView = FindViewById<TextView>(Resource.Id.live_sale_closed_message_text_view));
+        public Button ClosedButton => _closedButton ?? (_closedButton = FindViewById<Button>(Resource.Id.live_sale_closed_button));
+        public View SnackBarView => _snackBarView ?? (_snackBarView = FindViewById<View>(Resource.Id.live_sale_snack_bar_view));
+        public TextView SnackBarTextView => _snackBarTextView ?? (_snackBarTextView = FindViewById<TextView>(Resource.Id.live_sale_snack_bar_text_view));
+        public Button SnackBarActionButton => _snackBarActionButton ?? (_snackBarActionButton = FindViewById<Button>(Resource.Id.live_sale_snack_bar_action_button));
+        public View MessagePreviewView => _messagePreviewView ?? (_messagePreviewView = FindViewById<View>(Resource.Id.live_sale_message_preview_view));
+        public TextView MessagePreviewTextView => _messagePreviewTextView ?? (_messagePreviewTextView = FindViewById<TextView>(Resource.Id.live_sale_message_preview_text_view));
+        public Button MessagePreviewButton => _messagePreviewButton ?? (_messagePreviewButton = FindViewById<Button>(Resource.Id.live_sale_message_preview_button));
+        public View MessagesView => _messagesView ?? (_messagesView = FindViewById<View>(Resource.Id.live_sale_messages_view));
+        public RecyclerView MessagesRecyclerView => _messagesRecyclerView ?? (_messagesRecyclerView = FindViewById<RecyclerView>(Resource.Id.live_sale_messages_recycler_view));
+        public Button MessagesCloseButton => _messagesCloseButton ?? (_messagesCloseButton = FindViewById<Button>(Resource.Id.live_sale_messages_close_button));
 
         #region LiveSaleViewModel.INavigationService
 
@@ -212,8 +236,6 @@ namespace RenleMex.BuyerApp.Droid.Activities
             BiddingControlView.Bind(_viewModel.LiveSaleBiddingControlViewModel);
         }
 
-        private static ViewStates Visible(bool visible) => visible ? ViewStates.Visible : ViewStates.Gone;
-
         private void SetBindings()
         {
             SaleNameTextView.Text = _viewModel.SaleNameText;
@@ -226,24 +248,24 @@ namespace RenleMex.BuyerApp.Droid.Activities
             MessagePreviewButton.Text = _viewModel.MessagePreviewButtonTitle;
             MessagesCloseButton.Text = _viewModel.CloseClerkMessagesButtonTitle;
 
-            Bindings.Add(this.SetBinding(() => _viewModel.LiveSaleViewState.Loading, () => LoadingView.Visibility).ConvertSourceToTarget(Visible));
-            Bindings.Add(this.SetBinding(() => _viewModel.LiveSaleViewState.Error, () => ErrorView.Visibility).ConvertSourceToTarget(Visible));
-            Bindings.Add(this.SetBinding(() => _viewModel.LiveSaleViewState.Closed, () => ClosedView.Visibility).ConvertSourceToTarget(Visible));
-            Bindings.Add(this.SetBinding(() => _viewModel.LiveSaleViewState.Opened, () => CellsRecyclerView.Visibility).ConvertSourceToTarget(Visible));
-            Bindings.Add(this.SetBinding(() => _viewModel.LiveSaleViewState.Opened, () => BiddingControlView.Visibility).ConvertSourceToTarget(Visible));
+            Bindings.Add(this.SetBinding(() => _viewModel.LiveSaleViewState.Loading, () => LoadingView.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+            Bindings.Add(this.SetBinding(() => _viewModel.LiveSaleViewState.Error, () => ErrorView.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+            Bindings.Add(this.SetBinding(() => _viewModel.LiveSaleViewState.Closed, () => ClosedView.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+            Bindings.Add(this.SetBinding(() => _viewModel.LiveSaleViewState.Opened, () => CellsRecyclerView.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+            Bindings.Add(this.SetBinding(() => _viewModel.LiveSaleViewState.Opened, () => BiddingControlView.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
 
-            Bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplaySnackBarView, () => SnackBarView.Visibility).ConvertSourceToTarget(Visible));
+            Bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplaySnackBarView, () => SnackBarView.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
             Bindings.Add(this.SetBinding(() => _viewModel.SnackBarMessage, () => SnackBarTextView.Text));
             Bindings.Add(this.SetBinding(() => _viewModel.SnackBarActionButtonTitle, () => SnackBarActionButton.Text));
-            Bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplaySnackBarActionButton, () => SnackBarActionButton.Visibility).ConvertSourceToTarget(Visible));
-            Bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayMessagePreview, () => MessagePreviewView.Visibility).ConvertSourceToTarget(Visible));
+            Bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplaySnackBarActionButton, () => SnackBarActionButton.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
+            Bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayMessagePreview, () => MessagePreviewView.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
             Bindings.Add(this.SetBinding(() => _viewModel.MessagePreviewText, () => MessagePreviewTextView.Text));
-            Bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayMessages, () => MessagesView.Visibility).ConvertSourceToTarget(Visible));
+            Bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayMessages, () => MessagesView.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
             // The label's text has no change notice of its own; it changes with its visibility.
             Bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayProxyBid).WhenSourceChanges(() =>
             {
                 ProxyBidTextView.Text = _viewModel.ProxyBidLabelText;
-                ProxyBidTextView.Visibility = Visible(_viewModel.ShouldDisplayProxyBid);
+                ProxyBidTextView.Visibility = BindingConverters.VisibilityGoneConverter(_viewModel.ShouldDisplayProxyBid);
             }));
 
             _commands.Add(CloseButton.SetDetachableClickCommand(_viewModel.CloseCommand));

@@ -12,6 +12,7 @@ using RenleMex.BuyerApp.Core.Views.Navigation;
 using RenleMex.BuyerApp.Droid.Adapters;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using RenleMex.BuyerApp.Droid.ViewHolders.VehicleDetails;
 using GalaSoft.MvvmLight.Helpers;
 
@@ -122,7 +123,7 @@ namespace RenleMex.BuyerApp.Droid.Activities
         {
             Bindings.Add(this.SetBinding(() => _viewModel.ImageIndexLabel, () => IndexTextView.Text));
             Bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayImageIndexLabel, () => IndexTextView.Visibility)
-                .ConvertSourceToTarget(shouldDisplay => shouldDisplay ? ViewStates.Visible : ViewStates.Gone));
+                .ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
 
             _commands.Add(CloseButton.SetDetachableClickCommand(_viewModel.CloseCommand));
         }

@@ -11,6 +11,7 @@ using RenleMex.BuyerApp.Core.ViewModels;
 using RenleMex.BuyerApp.Core.ViewModels.Startup;
 using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
+using BindingConverters = RenleMex.BuyerApp.Droid.Helpers.BindingConverters;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Helpers;
 
@@ -136,7 +137,7 @@ namespace RenleMex.BuyerApp.Droid.Activities.Startup
             Bindings.Add(this.SetBinding(() => _viewModel.Password, () => PasswordEditText.Text, BindingMode.TwoWay));
             Bindings.Add(this.SetBinding(() => _viewModel.ErrorMessage, () => ErrorTextView.Text));
             Bindings.Add(this.SetBinding(() => _viewModel.ErrorMessage, () => ErrorTextView.Visibility)
-                .ConvertSourceToTarget(message => string.IsNullOrEmpty(message) ? ViewStates.Gone : ViewStates.Visible));
+                .ConvertSourceToTarget(message => BindingConverters.VisibilityGoneConverter(!string.IsNullOrEmpty(message))));
             Bindings.Add(this.SetBinding(() => _viewModel.LoginButtonTitle, () => LoginButton.Text));
             Bindings.Add(this.SetBinding(() => _viewModel.LoginEnabled, () => LoginButton.Enabled));
 

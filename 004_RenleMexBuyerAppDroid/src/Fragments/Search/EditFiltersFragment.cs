@@ -90,13 +90,14 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Search
 
         public void NavigateToSearchResults(SearchResultsInput input)
         {
-            // The result is posted before the screen is popped (a popped fragment has no activity). The results screen must listen on
+            // The result is posted before the screen is popped. The results screen must listen on
             // the "EditFiltersFragment" key, and it receives both the search input and the range
             // display values.
             var bundle = new Bundle();
             bundle.PutAsSerializedJson("SearchResultsInput", input);
             bundle.PutAsSerializedJson(RangeFacetsKey, _viewModel.RangeFacetDisplayValues);
             Activity.SupportFragmentManager.SetFragmentResult("EditFiltersFragment", bundle);
+            // Popped last: a popped fragment has no activity.
             NavigationParent.Pop();
         }
 

@@ -59,7 +59,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Search
         }
 
         /// <summary>
-        /// The result is posted before the screen is popped (a popped fragment has no activity). The listener registered on the
+        /// The result is posted before the screen is popped. The listener registered on the
         /// activity's fragment manager receives the bundle under the key
         /// nameof(RangeFacetFragment), so that key and the SelectedFacet key must match what the
         /// caller reads.
@@ -71,6 +71,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Search
             resultData.PutAsSerializedJson(nameof(SelectedFacet), selectedFacet);
 
             Activity.SupportFragmentManager.SetFragmentResult(nameof(RangeFacetFragment), resultData);
+            // Popped last: a popped fragment has no activity.
             NavigationParent.Pop();
         }
 
