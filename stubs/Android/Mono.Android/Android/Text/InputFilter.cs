@@ -1,4 +1,4 @@
-// Stand-in for Android.Text.IInputFilter and InputFilterLengthFilter: the maximum length a TextView cuts the text set on it to (see stubs/Android/README.md).
+// Stand-in for Android.Text.IInputFilter and InputFilterLengthFilter: the maximum length a TextView cuts the text set on it to.
 namespace Android.Text
 {
     public partial interface IInputFilter
