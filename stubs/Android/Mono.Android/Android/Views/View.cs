@@ -178,7 +178,18 @@ namespace Android.Views
 
         // Click and touch
 
-        public event EventHandler Click;
+        EventHandler _click;
+
+        /// <summary>A handler makes the view clickable, as a click listener does.</summary>
+        public event EventHandler Click
+        {
+            add
+            {
+                _click += value;
+                Clickable = true;
+            }
+            remove => _click -= value;
+        }
 
         public event EventHandler<TouchEventArgs> Touch;
 
@@ -195,10 +206,10 @@ namespace Android.Views
         /// <summary>A tap: raises Click (and the click listener) when the view is enabled; true when something handled it.</summary>
         public virtual bool PerformClick()
         {
-            if (!Enabled || (Click == null && _clickListener == null))
+            if (!Enabled || (_click == null && _clickListener == null))
                 return false;
             _clickListener?.OnClick(this);
-            Click?.Invoke(this, EventArgs.Empty);
+            _click?.Invoke(this, EventArgs.Empty);
             return true;
         }
 
@@ -346,6 +357,9 @@ namespace Android.Views
         public void RefreshDrawableState()
         {
         }
+
+        /// <summary>The states the view draws with (a view's own ones added in OnCreateDrawableState).</summary>
+        public int[] DrawableState => OnCreateDrawableState(0);
 
         // Window
 

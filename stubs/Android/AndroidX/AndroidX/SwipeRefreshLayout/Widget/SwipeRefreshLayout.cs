@@ -1,7 +1,8 @@
-// Stand-in for AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout (see stubs/Android/README.md): the host's pull raises Refresh.
+// Stand-in for AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout (see stubs/Android/README.md): a pull down on it raises Refresh.
 using Android.Content;
 using Android.Runtime;
 using Android.Util;
+using Android.Views;
 using Android.Widget;
 
 namespace AndroidX.SwipeRefreshLayout.Widget
@@ -32,13 +33,29 @@ namespace AndroidX.SwipeRefreshLayout.Widget
 
         public void SetDistanceToTriggerSync(int distance) => DistanceToTriggerSync = distance;
 
-        // For the host: the user pulls the content down, as a swipe would.
-        public void PullToRefresh()
+        // A finger pulling the content down (it is always scrolled to its top here) past the distance to trigger, at half the finger's speed, refreshes on release.
+        const float TouchSlop = 24;
+        float _downY;
+
+        public override bool OnInterceptTouchEvent(MotionEvent ev)
+        {
+            if (ev.ActionMasked == MotionEventActions.Down)
+                _downY = ev.GetY();
+            return Enabled && !Refreshing && ev.ActionMasked == MotionEventActions.Move && ev.GetY() - _downY > TouchSlop;
+        }
+
+        public override bool OnTouchEvent(MotionEvent ev)
         {
             if (!Enabled || Refreshing)
-                return;
-            Refreshing = true;
-            Refresh?.Invoke(this, EventArgs.Empty);
+                return false;
+            if (ev.ActionMasked == MotionEventActions.Down)
+                _downY = ev.GetY();
+            else if (ev.ActionMasked == MotionEventActions.Up && (ev.GetY() - _downY) / 2 > (DistanceToTriggerSync > 0 ? DistanceToTriggerSync : 64))
+            {
+                Refreshing = true;
+                Refresh?.Invoke(this, EventArgs.Empty);
+            }
+            return true;
         }
     }
 }

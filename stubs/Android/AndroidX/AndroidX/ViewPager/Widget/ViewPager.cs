@@ -1,4 +1,4 @@
-// Stand-in for AndroidX.ViewPager.Widget's ViewPager and PagerAdapter (see stubs/Android/README.md): the current page and its neighbours are instantiated; page changes raise the events.
+// Stand-in for AndroidX.ViewPager.Widget's ViewPager and PagerAdapter (see stubs/Android/README.md): the current page and its neighbours are instantiated; page changes (set or swiped) raise the events.
 using Android.Content;
 using Android.Runtime;
 using Android.Util;
@@ -29,6 +29,9 @@ namespace AndroidX.ViewPager.Widget
 
         public event EventHandler<PageScrolledEventArgs> PageScrolled;
 
+        /// <summary>An adapter set (as the adapter-change listeners hear of it).</summary>
+        internal event Action AdapterChanged;
+
         const int OffscreenPageLimit = 1;
 
         public PagerAdapter Adapter
@@ -50,6 +53,7 @@ namespace AndroidX.ViewPager.Widget
                     _adapter.Changed += DataSetChanged;
                     Populate(false);
                 }
+                AdapterChanged?.Invoke();
             }
         }
 
@@ -70,6 +74,29 @@ namespace AndroidX.ViewPager.Widget
             Populate(false);
             PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
             PageScrolled?.Invoke(this, new PageScrolledEventArgs(item, 0f, 0));
+        }
+
+        // A finger dragged sideways past the touch slop turns the page, a page a drag: the pager takes the drag from its pages.
+        const float TouchSlop = 24;
+        float _downX, _downY;
+
+        public override bool OnInterceptTouchEvent(MotionEvent ev)
+        {
+            if (ev.ActionMasked == MotionEventActions.Down)
+                (_downX, _downY) = (ev.GetX(), ev.GetY());
+            return ev.ActionMasked == MotionEventActions.Move && Math.Abs(ev.GetX() - _downX) > TouchSlop && Math.Abs(ev.GetX() - _downX) > Math.Abs(ev.GetY() - _downY);
+        }
+
+        public override bool OnTouchEvent(MotionEvent ev)
+        {
+            if (_adapter == null || _adapter.Count == 0)
+                return false;
+            var dx = ev.GetX() - _downX;
+            if (ev.ActionMasked == MotionEventActions.Down)
+                (_downX, _downY) = (ev.GetX(), ev.GetY());
+            else if (ev.ActionMasked == MotionEventActions.Up && Math.Abs(dx) > TouchSlop)
+                SetCurrentItem(_currentItem + (dx < 0 ? 1 : -1), true);
+            return true;
         }
 
         void DataSetChanged() => Populate(true);

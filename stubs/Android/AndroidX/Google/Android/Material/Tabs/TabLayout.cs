@@ -70,7 +70,7 @@ namespace Google.Android.Material.Tabs
             }
         }
 
-        // A tab for each page, titled by the adapter; the tabs and the pager follow each other.
+        // A tab for each page, titled by the adapter (the one set later too); the tabs and the pager follow each other.
         public void SetupWithViewPager(ViewPager viewPager, bool autoRefresh)
         {
             void Populate()
@@ -80,9 +80,14 @@ namespace Google.Android.Material.Tabs
                 for (var i = 0; i < (adapter?.Count ?? 0); i++)
                     AddTab(NewTab().SetText(adapter.GetPageTitleFormatted(i)), i == viewPager.CurrentItem);
             }
-            Populate();
-            if (autoRefresh && viewPager.Adapter != null)
-                viewPager.Adapter.Changed += Populate;
+            void Follow()
+            {
+                Populate();
+                if (autoRefresh && viewPager.Adapter != null)
+                    viewPager.Adapter.Changed += Populate;
+            }
+            Follow();
+            viewPager.AdapterChanged += Follow;
             viewPager.PageSelected += (sender, e) => GetTabAt(e.Position)?.Select();
             TabSelected += (sender, e) => viewPager.SetCurrentItem(e.Tab.Position, true);
         }
