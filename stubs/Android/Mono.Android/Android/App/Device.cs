@@ -16,7 +16,16 @@ namespace Android.App
     /// </summary>
     public static partial class Device
     {
-        const string Browser = "standin.browser", Dialer = "standin.dialer", SystemSettings = "standin.settings", Chooser = "standin.chooser";
+        // The other apps of the device, each taking some intents and only recording them; the PDF viewer has the package the app asks for.
+        static readonly (string Package, Func<Intent, bool> Takes)[] OtherApps =
+        {
+            ("standin.browser", i => i.Action == Intent.ActionView && i.Data?.Scheme is "http" or "https"),
+            ("com.google.android.apps.docs", i => i.Action == Intent.ActionView && i.Type == "application/pdf"),
+            ("standin.appstore", i => i.Action == Intent.ActionView && i.Data?.Scheme == "market"),
+            ("standin.email", i => (i.Action == Intent.ActionSendto && i.Data?.Scheme == "mailto") || (i.Action == Intent.ActionSend && i.Type == "message/rfc822")),
+            ("standin.dialer", i => (i.Action == Intent.ActionDial || i.Action == Intent.ActionCall) && i.Data?.Scheme == "tel"),
+            ("standin.settings", i => i.Action?.StartsWith("android.settings.") == true),
+        };
 
         static readonly List<Activity> TaskStack = new List<Activity>();
         static readonly Handler MainHandler = new Handler(Looper.MainLooper);
@@ -49,10 +58,7 @@ namespace Android.App
             }
         }
 
-        /// <summary>The http(s) addresses that were opened in the browser, in order.</summary>
-        public static List<string> BrowserUrls { get; } = new List<string>();
-
-        /// <summary>The intents handed to other apps (browser, dialer, system settings, the chooser), in order.</summary>
+        /// <summary>The intents handed to other apps (see OtherApps), in order, each with the app that took it as its Component.</summary>
         public static List<Intent> ExternalIntents { get; } = new List<Intent>();
 
         public static Application Application => _application ??= new Application();
@@ -149,24 +155,12 @@ namespace Android.App
                 return type == null ? null : new ComponentName(intent.Component.PackageName, type);
             }
             var app = Application.PackageName;
-            if (intent.Package != null && intent.Package != app)
-                return null;
             var match = Manifest.FirstOrDefault(m => (m.Activity.MainLauncher && intent.Action == Intent.ActionMain && (intent.Categories?.All(c => c == Intent.CategoryLauncher || c == Intent.CategoryDefault) ?? true))
                 || m.Filters.Any(f => Matches(f, intent)));
-            if (match.Type != null)
+            if (match.Type != null && (intent.Package ?? app) == app)
                 return new ComponentName(app, match.Type);
-            if (intent.Package != null)
-                return null;
-            var scheme = intent.Data?.Scheme;
-            if (intent.Action == Intent.ActionView && (scheme == "http" || scheme == "https"))
-                return new ComponentName(Browser, "Browser");
-            if ((intent.Action == Intent.ActionDial || intent.Action == Intent.ActionCall) && scheme == "tel")
-                return new ComponentName(Dialer, "Dialer");
-            if (intent.Action == Intent.ActionChooser)
-                return new ComponentName(Chooser, "Chooser");
-            if (intent.Action?.StartsWith("android.settings.") == true)
-                return new ComponentName(SystemSettings, "Settings");
-            return null;
+            var other = OtherApps.FirstOrDefault(a => (intent.Package ?? a.Package) == a.Package && a.Takes(intent)).Package;
+            return other == null ? null : new ComponentName(other, other);
         }
 
         static bool Matches(IntentFilterAttribute filter, Intent intent)
@@ -190,12 +184,13 @@ namespace Android.App
 
         internal static void StartActivity(Context context, Intent intent, Activity caller, int requestCode)
         {
+            // The chooser offers the apps that take its target; the user picks the first.
+            if (intent.Action == Intent.ActionChooser)
+                intent = intent.Target;
             var component = Resolve(intent) ?? throw new ActivityNotFoundException($"No Activity found to handle {intent}");
             if (component.Type == null)
             {
-                ExternalIntents.Add(new Intent(intent));
-                if (component.PackageName == Browser)
-                    BrowserUrls.Add(intent.DataString);
+                ExternalIntents.Add(new Intent(intent) { Component = component });
                 return;
             }
             var started = new Intent(intent) { Component = component };
