@@ -2,6 +2,7 @@
 // prints the screen in front as text and takes the user's touches as commands (see README.md).
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Globalization;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -9,7 +10,11 @@ using System.Xml.Linq;
 using Android.App;
 using Android.Content;
 using Android.OS;
+using Android.Text;
+using Android.Text.Method;
+using Android.Text.Style;
 using Android.Views;
+using Android.Views.InputMethods;
 using Android.Webkit;
 using Android.Widget;
 using AndroidX.AppCompat.Widget;
@@ -31,8 +36,12 @@ namespace Android.Host
             [0x01020016] = "title", [0x0102000b] = "message", [0x01020019] = "button1", [0x0102001a] = "button2", [0x0102001b] = "button3",
         };
 
+        // The host lays nothing out: before a swipe, the views under the finger without a size get a phone screen's.
+        const int ScreenWidth = 1080, ScreenHeight = 1920;
+
         readonly string _manifestPath;
-        int _toastsSeen, _browserSeen;
+        Type _launcherType;
+        int _toastsSeen, _intentsSeen;
 
         public AndroidHost(string manifestPath = null)
         {
@@ -56,15 +65,18 @@ namespace Android.Host
                 f.Elements("action").Any(e => (string)e.Attribute(AndroidNs + "name") == Intent.ActionMain)
                 && f.Elements("category").Any(e => (string)e.Attribute(AndroidNs + "name") == Intent.CategoryLauncher)));
             var applicationType = ManifestType(assembly, (string)application.Attribute(AndroidNs + "name"));
-            var launcherType = ManifestType(assembly, (string)launcher.Attribute(AndroidNs + "name"));
+            _launcherType = ManifestType(assembly, (string)launcher.Attribute(AndroidNs + "name"));
             new Handler(Looper.MainLooper).Post(() =>
             {
                 Device.StartApplication(applicationType);
-                Device.Application.StartActivity(new Intent(Device.Application, launcherType).SetAction(Intent.ActionMain)
-                    .AddCategory(Intent.CategoryLauncher).AddFlags(ActivityFlags.NewTask));
+                Launch(ActivityFlags.NewTask);
             });
             return Step(() => { });
         }
+
+        /// <summary>The launcher icon tapped: the MAIN/LAUNCHER activity started in a new task (ClearTask: after the old one was closed).</summary>
+        void Launch(ActivityFlags flags) => Device.Application.StartActivity(new Intent(Device.Application, _launcherType).SetAction(Intent.ActionMain)
+            .AddCategory(Intent.CategoryLauncher).AddFlags(flags));
 
         /// <summary>A class of the manifest: the C# full name, with the namespace lower-cased as Android for .NET names it.</summary>
         static Type ManifestType(Assembly assembly, string name) =>
@@ -83,13 +95,21 @@ namespace Android.Host
                     var tap = rest.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                     return Step(() => Tap(tap[0], tap.Length > 1 ? int.Parse(tap[1]) : 0));
                 case "type":
-                    var type = rest.Split(' ', 2);
-                    return Step(() =>
-                    {
-                        var field = (TextView)Find(type[0], 0);
-                        field.RequestFocus();
-                        field.Text = type.Length > 1 ? type[1] : "";
-                    });
+                    var type = Target(rest);
+                    return Step(() => Focus(type.Id, type.N).Text = type.Text);
+                case "key":
+                    var key = Target(rest);
+                    return Step(() => Focus(key.Id, key.N).OnEditorAction(Enum.TryParse<ImeAction>(key.Text, true, out var action) ? action : throw new ArgumentException("key <id> [n] search|done")));
+                case "swipe":
+                    var swipe = Target(rest);
+                    return Step(() => Swipe(Find(swipe.Id, swipe.N), swipe.Text));
+                case "link":
+                    var link = Target(rest);
+                    return Step(() => Link((TextView)Find(link.Id, link.N), link.Text));
+                case "launch":
+                    return Step(() => Launch(ActivityFlags.NewTask | ActivityFlags.ClearTask));
+                case "wait":
+                    return Step(() => { }, TimeSpan.FromSeconds(double.Parse(rest, CultureInfo.InvariantCulture)));
                 case "back":
                     return Step(Device.Back);
                 case "menu":
@@ -120,8 +140,8 @@ namespace Android.Host
             }
         }
 
-        /// <summary>Posts the action to the main thread and runs the queue until the app settles; returns the screen, or the error first.</summary>
-        string Step(Action action)
+        /// <summary>Posts the action to the main thread and runs the queue for the time given, then until the app settles; returns the screen, or the error first.</summary>
+        string Step(Action action, TimeSpan wait = default)
         {
             string error = null;
             new Handler(Looper.MainLooper).Post(() =>
@@ -136,10 +156,12 @@ namespace Android.Host
                 }
             });
             // Work that throws is reported, and the rest of the queue still runs.
+            var waited = Stopwatch.StartNew();
             for (var failures = 0; failures < 10; failures++)
             {
                 try
                 {
+                    Looper.MainLooper.RunUntil(() => waited.Elapsed >= wait, Timeout.InfiniteTimeSpan);
                     Settle();
                     break;
                 }
@@ -166,6 +188,13 @@ namespace Android.Host
 
         /// <summary>Runs the main thread, between commands, until the condition holds.</summary>
         public void RunUntil(Func<bool> condition) => Looper.MainLooper.RunUntil(condition, Timeout.InfiniteTimeSpan);
+
+        /// <summary>"&lt;id&gt; [n] &lt;text&gt;": a number after the id is the index when more follows it.</summary>
+        static (string Id, int N, string Text) Target(string text)
+        {
+            var match = Regex.Match(text, @"^(\S+)(?:\s+(\d+)(?=\s+\S))?\s*(.*)$");
+            return (match.Groups[1].Value, match.Groups[2].Success ? int.Parse(match.Groups[2].Value) : 0, match.Groups[3].Value);
+        }
 
         static Dictionary<string, string> Pairs(string text) =>
             Regex.Matches(text, @"([^\s=]+)=(?:""([^""]*)""|(\S*))").ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Success ? m.Groups[2].Value : m.Groups[3].Value);
@@ -206,10 +235,10 @@ namespace Android.Host
         }
 
         /// <summary>The visible views of the front layer, which alone takes touches: a popup, else the last dialog, else the activity in front.</summary>
-        public static IEnumerable<View> FrontViews() => Visible(Layers().LastOrDefault().Root);
+        static IEnumerable<View> FrontViews() => Visible(Layers().LastOrDefault().Root);
 
         /// <summary>The id of that name, the app's or the framework's.</summary>
-        public static int Id(string name)
+        static int Id(string name)
         {
             var id = Device.Application.Resources.GetIdentifier(name, "id", null);
             if (id == 0)
@@ -249,9 +278,90 @@ namespace Android.Host
                 alert.TapButton(button.Groups[1].Value switch { "1" => DialogButtonType.Positive, "2" => DialogButtonType.Negative, _ => DialogButtonType.Neutral });
                 return;
             }
-            // As a touch does, the tap goes to the nearest view up from the one touched that takes clicks (a list row's own view).
-            for (View view = Find(idName, n); view != null && !view.PerformClick(); view = view.Parent as View) { }
+            var view = Find(idName, n);
+            Touch(view, (MotionEventActions.Down, view.Width / 2f, view.Height / 2f), (MotionEventActions.Up, view.Width / 2f, view.Height / 2f));
         }
+
+        /// <summary>A field the user taps into: it takes the focus, and the keyboard types into it.</summary>
+        static TextView Focus(string idName, int n)
+        {
+            var field = (TextView)Find(idName, n);
+            field.RequestFocus();
+            return field;
+        }
+
+        /// <summary>A finger drawn across the view, from a tenth of it in to a tenth from the other side, in ten moves.</summary>
+        static void Swipe(View view, string direction)
+        {
+            var (x0, y0, x1, y1) = direction switch
+            {
+                "left" => (0.9f, 0.5f, 0.1f, 0.5f),
+                "right" => (0.1f, 0.5f, 0.9f, 0.5f),
+                "up" => (0.5f, 0.9f, 0.5f, 0.1f),
+                "down" => (0.5f, 0.1f, 0.5f, 0.9f),
+                _ => throw new ArgumentException("swipe <id> [n] left|right|up|down"),
+            };
+            for (var parent = view.Parent as View; parent != null; parent = parent.Parent as View)
+                if (parent.Width == 0)
+                    parent.Layout(0, 0, ScreenWidth, ScreenHeight);
+            foreach (var inside in Visible(view).Where(v => v.Width == 0))
+                inside.Layout(0, 0, ScreenWidth, ScreenHeight);
+            Touch(view, Enumerable.Range(0, 12).Select(i => (i == 0 ? MotionEventActions.Down : i == 11 ? MotionEventActions.Up : MotionEventActions.Move,
+                view.Width * (x0 + (x1 - x0) * Math.Min(i, 10) / 10), view.Height * (y0 + (y1 - y0) * Math.Min(i, 10) / 10))).ToArray());
+        }
+
+        /// <summary>
+        /// A finger on the view, dispatched as Android does from the root down, the way to the touched view standing in for the hit test: while a
+        /// view below has the touch (and on the down), each group on the way may intercept it, the view below then getting a cancel; the down goes
+        /// to the first view from the touched one up that takes it (its touch listener or OnTouchEvent), and the rest of the touch follows it.
+        /// </summary>
+        static void Touch(View touched, params (MotionEventActions Action, float X, float Y)[] events)
+        {
+            var path = new List<View>();
+            for (var view = touched; view != null; view = view.Parent as View)
+                path.Insert(0, view);
+            var below = new bool[path.Count];
+            bool Dispatch(int i, MotionEvent e)
+            {
+                if (i == path.Count - 1 || path[i] is not ViewGroup group)
+                    return path[i].DispatchTouchEvent(e);
+                var down = e.ActionMasked == MotionEventActions.Down;
+                if (down)
+                    below[i] = false;
+                if (down || below[i])
+                {
+                    if (!group.OnInterceptTouchEvent(e))
+                    {
+                        if (!down)
+                            return Dispatch(i + 1, e);
+                        if (Dispatch(i + 1, e))
+                            return below[i] = true;
+                    }
+                    else if (below[i])
+                    {
+                        below[i] = false;
+                        Dispatch(i + 1, MotionEvent.Obtain(0, 0, MotionEventActions.Cancel, e.GetX(), e.GetY(), 0));
+                        return true;
+                    }
+                }
+                return group.DispatchTouchEvent(e);
+            }
+            foreach (var (action, x, y) in events)
+                Dispatch(0, MotionEvent.Obtain(0, 0, action, x, y, 0));
+        }
+
+        /// <summary>A tap on the link with that text in the view's text: as LinkMovementMethod does, the clickable span under it is clicked.</summary>
+        static void Link(TextView view, string text)
+        {
+            var link = Links(view).FirstOrDefault(l => l.Text == text).Span ?? throw new ArgumentException($"No link \"{text}\" in {IdName(view.Id)}.");
+            link.OnClick(view);
+        }
+
+        /// <summary>The links a view's text shows, with the text they cover; none unless the view has LinkMovementMethod, which alone makes them tappable.</summary>
+        static IEnumerable<(string Text, ClickableSpan Span)> Links(TextView view) =>
+            view.MovementMethod is LinkMovementMethod && view.TextFormatted is ISpanned spanned
+                ? spanned.GetSpans(0, view.Text.Length, null).OfType<ClickableSpan>().Select(s => (view.Text[spanned.GetSpanStart(s)..spanned.GetSpanEnd(s)], s))
+                : Enumerable.Empty<(string, ClickableSpan)>();
 
         /// <summary>Picks the item with that id in a bottom navigation or toolbar menu on the front layer.</summary>
         static void Menu(string idName)
@@ -301,9 +411,14 @@ namespace Android.Host
             foreach (var toast in Device.Toasts.Skip(_toastsSeen))
                 text.AppendLine($"toast \"{toast.Text}\"");
             _toastsSeen = Device.Toasts.Count;
-            foreach (var url in Device.BrowserUrls.Skip(_browserSeen))
-                text.AppendLine($"browser {url}");
-            _browserSeen = Device.BrowserUrls.Count;
+            foreach (var intent in Device.ExternalIntents.Skip(_intentsSeen))
+            {
+                var (app, extras) = (intent.Component.PackageName, intent.Extras);
+                text.AppendLine(app == "standin.browser" ? $"browser {intent.DataString}"
+                    : $"intent to {app}: {intent.Action} {intent.DataString}{(intent.Type == null ? "" : $" ({intent.Type})")}"
+                        + string.Concat(extras?.KeySet().Select(k => $" {k}=\"{extras.GetString(k) ?? string.Join(", ", extras.GetStringArray(k) ?? [])}\"") ?? []));
+            }
+            _intentsSeen = Device.ExternalIntents.Count;
             var notifications = Device.Notifications;
             for (var i = 0; i < notifications.Count; i++)
                 text.AppendLine($"notification {i} \"{notifications[i]}\"");
@@ -328,10 +443,15 @@ namespace Android.Host
             }
             if (view is ICheckable checkable)
                 line.Append(checkable.Checked ? " checked" : " unchecked");
+            foreach (var state in view.DrawableState.Where(s => s != 0))
+                line.Append(' ').Append(Device.Application.Resources.GetResourceEntryName(state));
             if (view.Selected)
                 line.Append(" selected");
             if (!view.Enabled)
                 line.Append(" disabled");
+            if (view is TextView linked)
+                foreach (var (link, _) in Links(linked))
+                    line.Append($"\n{new string(' ', depth * 2 + 2)}link \"{link}\"");
             if (view is WebView web)
             {
                 line.Append($" {web.Url} \"{web.Title}\"");
