@@ -208,7 +208,6 @@ namespace RenleMex.BuyerApp.ScreenTests
             users.HasSeenOnboardingScreen = true;
             var options = _app.Backend.State.Options;
             options.TokenLifetimeSeconds = 2;
-            var signedIn = DateTime.UtcNow;
             try
             {
                 Shows(_app.SignIn(), "activity BiometricEnrollmentActivity");
@@ -219,7 +218,7 @@ namespace RenleMex.BuyerApp.ScreenTests
                 options.TokenLifetimeSeconds = 3600;
             }
             // Until the token has expired (the stand-in counts whole seconds).
-            _app.Host.RunUntil(() => DateTime.UtcNow > signedIn.AddSeconds(3));
+            _app.Send("wait 3");
 
             _app.Send("menu raltemex");
             _app.WaitFor("biometric prompt showing");

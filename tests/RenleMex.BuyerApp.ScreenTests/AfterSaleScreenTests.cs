@@ -1,6 +1,3 @@
-using Android.App;
-using Android.Views.InputMethods;
-using Android.Widget;
 using Xunit;
 
 namespace RenleMex.BuyerApp.ScreenTests
@@ -153,13 +150,6 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Contains("fragment PurchasesFragment", _app.Send("tap deliveriesFooterButton"));
         }
 
-        /// <summary>The keyboard's action key pressed in the field with that id on the front layer (the host has no command for it).</summary>
-        private string PressKey(string id, ImeAction action) => _app.OnMainThread(() =>
-        {
-            var root = Device.Dialogs.LastOrDefault()?.Window.DecorView ?? Device.TopActivity.Window.DecorView;
-            root.FindViewById<TextView>(Device.Application.Resources.GetIdentifier(id, "id", null)).OnEditorAction(action);
-        });
-
         [Fact]
         public void Deliveries_AddAnAddressByPostcode_RequestTheDelivery_SeeItRequested()
         {
@@ -173,7 +163,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             _app.Send("tap addAddressButton");
             _app.Send("tap add_address_button");
             _app.Send("type postCodeEditText m11ae");
-            screen = PressKey("postCodeEditText", ImeAction.Search);
+            screen = _app.Send("key postCodeEditText search");
             var addresses = Touch.Values(screen, "deliveryAddressValueTextView");
             Assert.Equal(5, addresses.Count);
             Assert.All(Touch.Values(screen, "deliveryAddressPostCodeTextView"), p => Assert.Equal("M1 1AE", p));

@@ -121,9 +121,9 @@ namespace RenleMex.BuyerApp.ScreenTests
 
             OpenProxyBids(lots[0].Vrm);
             _app.Send("tap text_label");
-            _app.TapRow("facet_name", "Make");
+            _app.Tap("facet_name", "Make");
             _app.WaitFor($"facet_value_name TextView \"{make}\"");
-            _app.TapRow("facet_value_name", make);
+            _app.Tap("facet_value_name", make);
             _app.Send("tap bottomButton");
             _app.WaitFor($"generic_sort_filter_layout_apply_filters_button Button \"Show {ofMake.Count} results\"");
             var screen = _app.Send("tap generic_sort_filter_layout_apply_filters_button");
@@ -168,7 +168,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         private string OpenProxyBids(string vrm)
         {
             _app.OpenTile("Bids", "\"Proxy bids\"");
-            _app.TapRow(null, "Proxy bids");
+            _app.Tap("title", "Proxy bids");
             return _app.WaitFor($"\"{vrm}\"");
         }
     }

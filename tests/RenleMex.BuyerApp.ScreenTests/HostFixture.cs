@@ -1,12 +1,10 @@
 using System.Diagnostics;
-using Android.App;
 using Android.Host;
 using Android.OS;
 using BuyerBackend;
 using BuyerBackend.State;
 using RenleMex.BuyerApp.Tests;
 using RenleMex.BuyerApp.Core;
-using RenleMex.BuyerApp.Droid.Activities.Startup;
 using Xunit;
 
 namespace RenleMex.BuyerApp.ScreenTests
@@ -82,16 +80,20 @@ namespace RenleMex.BuyerApp.ScreenTests
         }
 
         /// <summary>
-        /// The launcher state: every screen closed and the app started again from its launcher icon,
+        /// The launcher state: the app's screens closed and the app started again from its launcher icon,
         /// signed out unless <paramref name="signedIn"/> keeps the session of the test before.
         /// </summary>
-        public string Launch(bool signedIn = false) => OnMainThread(() =>
+        public string Launch(bool signedIn = false)
         {
-            var users = DependencyLocator.Current.UserService;
-            if (!signedIn && users.IsUserLoggedIn)
-                users.LogOut(false);
-            Device.Application.StartActivity(SplashActivity.NewClearHistoryIntent(Device.Application));
-        });
+            if (!signedIn)
+                OnMainThread(() =>
+                {
+                    var users = DependencyLocator.Current.UserService;
+                    if (users.IsUserLoggedIn)
+                        users.LogOut(false);
+                });
+            return Send("launch");
+        }
 
         /// <summary>Signs in through the login screen's fields and button as a user would; returns the screen after it.</summary>
         public string SignIn(string user = Trader, string password = TraderPassword)
@@ -119,7 +121,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             SignInHome();
             Send("menu action_search");
             Send($"type search_vehicle_edit_text {vrm}");
-            this.PressSearch("search_vehicle_edit_text");
+            Send("key search_vehicle_edit_text search");
             return WaitFor($"vehicle_details_reg_num_text TextView \"{vrm}\"");
         }
 

@@ -1,5 +1,3 @@
-using Android.App;
-using Android.Views;
 using BuyerBackend.State;
 using Xunit;
 
@@ -45,7 +43,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             screen = _app.WaitFor($"liVehicleInfoAdapter_descriptionTextView TextView \"{lot.Description}\"");
             Assert.Contains($"sliding_control_text TextView \"Swipe to bid £{_app.Read(s => BackendState.MinimumBidPence(lot)) / 100:n0}\"", screen);
 
-            SwipeToBid();
+            _app.Send("swipe PlaceBidContainer right");
             _app.WaitFor("sliding_text TextView \"You're the highest bidder\"");
             Assert.Equal(_app.User().Id, _app.Read(s => lot.CurrentBid?.User?.Id));
 
@@ -69,16 +67,5 @@ namespace RenleMex.BuyerApp.ScreenTests
                 _app.Backend.Engine.Tick();
             _app.WaitFor($"Current lot {_app.Read(s => LiveSale(s).CurrentLot.LotNumber)}\"");
         }
-
-        /// <summary>The user's swipe across the bid slider; the host measures nothing, so the slider gets a phone's sizes first.</summary>
-        private void SwipeToBid() => _app.OnMainThread(() =>
-        {
-            int Id(string name) => Device.Application.Resources.GetIdentifier(name, "id", null);
-            var slider = Device.TopActivity.FindViewById<View>(Id("PlaceBidContainer"));
-            slider.FindViewById<View>(Id("sliding_area")).Layout(0, 0, 600, 100);
-            slider.FindViewById<View>(Id("sliding_icon")).Layout(0, 0, 100, 100);
-            foreach (var (action, x) in new[] { (MotionEventActions.Down, 50f), (MotionEventActions.Move, 400f), (MotionEventActions.Up, 550f) })
-                slider.DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, x, 50, 0));
-        });
     }
 }

@@ -21,10 +21,10 @@ namespace RenleMex.BuyerApp.ScreenTests
             _app.SignInHome();
             _app.Send("menu action_search");
             _app.WaitFor("showSearchResultsButton");
-            _app.TapRow("text_facet_name", "Make");
+            _app.Tap("text_facet_name", "Make");
             _app.WaitFor($"text_facet_value_name TextView \"{makes[^1]}\"");
             foreach (var make in makes)
-                _app.TapRow("text_facet_value_name", make);
+                _app.Tap("text_facet_value_name", make);
             _app.Send("tap subscribe_button");
         }
 
@@ -38,7 +38,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Contains("text_facet_selected_values TextView \"BMW, Ford\"", screen);
 
             // The make screen again: every make is offered, the two chosen ones counted on its reset button.
-            _app.TapRow("text_facet_name", "Make");
+            _app.Tap("text_facet_name", "Make");
             screen = _app.WaitFor("yearOptionsClear TextView \"Reset all (2)\"");
             Assert.Equal(_app.Read(s => s.Lots.Where(BackendState.IsOpen).Select(l => l.Make).Distinct().Order().ToList()), Touch.Values(screen, "text_facet_value_name").Order());
             _app.Send("back");
@@ -50,7 +50,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.All(makes, m => Assert.Matches("^(BMW|Ford) ", m));
 
             _app.Send("tap sort_button");
-            screen = _app.TapRow("filter_name_text_view", "Price: high to low");
+            screen = _app.Tap("filter_name_text_view", "Price: high to low");
             var prices = Touch.Values(screen, "cap_clean_value").Select(int.Parse).ToList();
             Assert.Equal(count, prices.Count);
             Assert.Equal(prices.OrderByDescending(p => p), prices);
@@ -73,9 +73,9 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Contains("Toyotas", names);
 
             _app.Send("back");
-            screen = _app.TapRow(null, $"Saved searches ({names.Count})");
+            screen = HostFixture.Shows(_app.Send("tap tab 1"), $"\"Saved searches ({names.Count})\"");
             Assert.Equal(names.Order(), Touch.Values(screen, "name_text_view").Order());
-            screen = _app.TapRow("name_text_view", "Toyotas");
+            screen = _app.Tap("name_text_view", "Toyotas");
             Assert.Contains($"results_count_header_left_label TextView \"{Count(l => l.Make == "Toyota")} vehicles found\"", screen);
             Assert.Contains("searchresults_create_saved_search ImageView disabled", screen);
         }
@@ -86,13 +86,13 @@ namespace RenleMex.BuyerApp.ScreenTests
             _app.SignInHome();
             _app.Send("tap home_screen_make_value_text_view");
             _app.WaitFor("text_facet_value_name TextView \"Ford\"");
-            _app.TapRow("text_facet_value_name", "Ford");
+            _app.Tap("text_facet_value_name", "Ford");
             _app.Send("tap subscribe_button");
             _app.WaitFor($"home_screen_search_button MaterialButton \"Search {Count(l => l.VehicleType == "Car" && l.Make == "Ford")} cars\"");
 
             _app.Send("tap home_screen_model_value_text_view");
             _app.WaitFor("text_facet_value_name TextView \"Fiesta\"");
-            _app.TapRow("text_facet_value_name", "Fiesta");
+            _app.Tap("text_facet_value_name", "Fiesta");
             _app.Send("tap subscribe_button");
             Func<Lot, bool> fiestas = l => l.VehicleType == "Car" && l.Make == "Ford" && l.Model == "Fiesta";
             var screen = _app.WaitFor($"home_screen_search_button MaterialButton \"Search {Count(fiestas)} cars\"");
@@ -109,7 +109,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             _app.Send("menu action_search");
             _app.Send("type search_vehicle_edit_text Lamborghini");
 
-            var screen = _app.PressSearch("search_vehicle_edit_text");
+            var screen = _app.Send("key search_vehicle_edit_text search");
 
             Assert.Contains("ErrorTextView TextView \"No vehicles match that registration.\"", screen);
             Assert.Contains("fragment SearchVehicleFragment", screen);
@@ -136,15 +136,15 @@ namespace RenleMex.BuyerApp.ScreenTests
             _app.SignInHome();
             _app.Send("menu action_search");
             _app.Send("type search_vehicle_edit_text Ford");
-            _app.PressSearch("search_vehicle_edit_text");
+            _app.Send("key search_vehicle_edit_text search");
             var fords = Count(l => l.Description.Contains("Ford"));
             _app.WaitFor($"results_count_header_left_label TextView \"{fords} vehicles found\"");
 
             _app.Send("tap text_label");
             _app.WaitFor("text_facet_name TextView \"Body type\"");
-            _app.TapRow("text_facet_name", "Body type");
+            _app.Tap("text_facet_name", "Body type");
             _app.WaitFor("text_facet_value_name TextView \"Hatchback\"");
-            _app.TapRow("text_facet_value_name", "Hatchback");
+            _app.Tap("text_facet_value_name", "Hatchback");
             _app.Send("tap subscribe_button");
             var hatchbacks = Count(l => l.Description.Contains("Ford") && l.BodyType == "Hatchback");
             _app.WaitFor($"showSearchResultsButton Button \"Show {hatchbacks} vehicles\"");
@@ -161,18 +161,18 @@ namespace RenleMex.BuyerApp.ScreenTests
             _app.Send("menu action_search");
             _app.WaitFor("showSearchResultsButton");
 
-            _app.TapRow("text_facet_name", "Mileage");
-            _app.TapRow("left_text_view", "to");
-            _app.TapRow("text_facet_value_name", "40,000 miles");
+            _app.Tap("text_facet_name", "Mileage");
+            _app.Tap("left_text_view", "to");
+            _app.Tap("text_facet_value_name", "40,000 miles");
             _app.Send("tap buttonApply");
             _app.Send("tap applyButton");
             Func<Lot, bool> chosen = l => (l.Mileage ?? 0) <= 40000;
             var screen = _app.WaitFor($"showSearchResultsButton Button \"Show {Count(chosen)} vehicles\"");
             Assert.Contains("text_facet_selected_values TextView \"0 miles - 40,000 miles\"", screen);
 
-            _app.TapRow("text_facet_name", "Battery grade");
+            _app.Tap("text_facet_name", "Battery grade");
             _app.WaitFor("FacetValueTextView TextView \"Battery health report\"");
-            _app.TapRow("FacetValueTextView", "Battery health report");
+            _app.Tap("FacetValueTextView", "Battery health report");
             _app.Send("tap applyButton");
             _app.WaitFor($"showSearchResultsButton Button \"Show {Count(l => chosen(l) && l.FuelType == "Electric")} vehicles\"");
         }
@@ -187,10 +187,10 @@ namespace RenleMex.BuyerApp.ScreenTests
             _app.SignInHome();
             _app.Send("menu action_search");
             var names = _app.Read(s => user.SavedSearches.Select(x => x.Name).ToList());
-            var screen = _app.TapRow(null, $"Saved searches ({names.Count})");
+            var screen = _app.Send("tap tab 1");
             Assert.Contains("name_text_view TextView \"Vans\"", screen);
 
-            screen = _app.SwipeAway("name_text_view", "Vans");
+            screen = _app.Send($"swipe name_text_view {Touch.Index(screen, "name_text_view", "Vans")} left");
             Assert.DoesNotContain("\"Vans\"", screen);
             Assert.Equal(names.Where(n => n != "Vans").Order(), Touch.Values(screen, "name_text_view").Order());
             Assert.Contains($"\"Saved searches ({names.Count - 1})\"", screen);

@@ -1,36 +1,16 @@
 using System.Text.RegularExpressions;
-using Android.Host;
-using Android.Views;
-using Android.Views.InputMethods;
-using Android.Widget;
 
 namespace RenleMex.BuyerApp.ScreenTests
 {
-    /// <summary>Touches the host's commands leave out: a tap on a row's text (which goes to the row, as on a device), a row swiped away and the keyboard's search key; and the texts of a list's views, read off the screen.</summary>
+    /// <summary>What the host's commands leave to the reader of the screen: the texts of a list's views, and which of them shows a text.</summary>
     internal static class Touch
     {
-        public static string TapRow(this HostFixture app, string id, string text) => app.OnMainThread(() =>
-        {
-            var view = AndroidHost.FrontViews().First(v => (id == null || v.Id == AndroidHost.Id(id)) && v is TextView t && t.Text == text);
-            while (view != null && !view.PerformClick() && !Touched(view))
-                view = view.Parent as View;
-        });
+        /// <summary>Taps the view with that id that shows the text (its index read off the front layer of the screen).</summary>
+        public static string Tap(this HostFixture app, string id, string text) => app.Send($"tap {id} {Index(app.Screen(), id, text)}");
 
-        // A view that takes the finger's down (a swipe row) gets the up too.
-        private static bool Touched(View view) => view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 0, 0, 0))
-            && view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 0, 0, 0));
-
-        /// <summary>A full swipe to the left across the row with that text; the host measures nothing, so the row gets a phone's width first.</summary>
-        public static string SwipeAway(this HostFixture app, string id, string text) => app.OnMainThread(() =>
-        {
-            var row = AndroidHost.FrontViews().First(v => v.Id == AndroidHost.Id(id) && ((TextView)v).Text == text).Parent as View;
-            row.Layout(0, 0, 400, 100);
-            foreach (var (action, x) in new[] { (MotionEventActions.Down, 380f), (MotionEventActions.Move, 200f), (MotionEventActions.Move, 20f), (MotionEventActions.Up, 20f) })
-                row.DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, x, 50, 0));
-        });
-
-        public static string PressSearch(this HostFixture app, string id) =>
-            app.OnMainThread(() => ((TextView)AndroidHost.FrontViews().First(v => v.Id == AndroidHost.Id(id))).OnEditorAction(ImeAction.Search));
+        /// <summary>The index, among the views with that id on the screen's front layer (which alone takes touches), of the one that shows the text.</summary>
+        public static int Index(string screen, string id, string text) =>
+            Values(Regex.Split(screen, "^(?=activity |dialog |popup$)", RegexOptions.Multiline)[^1], id).IndexOf(text);
 
         /// <summary>The texts of the views with that id, in the order the screen lists them.</summary>
         public static List<string> Values(string screen, string id) =>

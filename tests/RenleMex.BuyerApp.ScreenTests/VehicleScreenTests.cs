@@ -78,7 +78,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.True(upNext.Count > 1);
             Assert.Equal(upNext, Touch.Values(screen, "WatchListVehicleCell_RegistrationNumberTextView").Order());
 
-            screen = _app.TapRow("UpNextVehiclesFooterLotsWaitingInfoTextView", $"{waiting.Count} lot waiting");
+            screen = _app.Tap("UpNextVehiclesFooterLotsWaitingInfoTextView", $"{waiting.Count} lot waiting");
             Assert.Equal(waiting, Touch.Values(screen, "WatchListVehicleCell_RegistrationNumberTextView"));
         }
 
@@ -103,7 +103,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         {
             var bids = _app.Read(s => s.ProvisionalBids.Where(p => p.User.Email == HostFixture.Trader && p.Status != "accepted").OrderBy(p => p.Lot.Vrm).ToList());
             _app.OpenTile("Bids", "\"Provisional bids\"");
-            _app.TapRow(null, "Provisional bids");
+            _app.Tap("title", "Provisional bids");
 
             var screen = _app.WaitFor($"\"{bids[0].Lot.Vrm}\"");
             Assert.True(bids.Count > 1);
@@ -111,7 +111,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Equal(bids.Select(b => (b.Lot.Vrm, $"£{b.AmountPence / 100:n0}")), rows.OrderBy(r => r.First));
 
             _app.Send("tap text_label");
-            _app.TapRow("facet_value_name", "Unsuccessful");
+            _app.Tap("facet_value_name", "Unsuccessful");
             screen = _app.Send("tap bottomButton");
             Assert.Equal(bids.Where(b => b.Status == "unsuccessful").Select(b => b.Lot.Vrm), Touch.Values(screen, "provisional_bid_vehicle_regnumber").Order());
 
