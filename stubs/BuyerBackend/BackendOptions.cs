@@ -20,6 +20,10 @@ public class BackendOptions
 
     public int ReservationMinutes { get; set; } = 10;
 
+    /// <summary>The latest and the minimum app version codes the backend announces (major * 10000 + minor * 100 + patch); the app's 1.0.0 is 10000.</summary>
+    public int LatestVersionCode { get; set; } = 10000;
+    public int MinimumVersionCode { get; set; } = 10000;
+
     public static string DefaultCertificateFolder =>
         Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME") is { Length: > 0 } xdg
             ? xdg
@@ -40,6 +44,8 @@ public class BackendOptions
                 case "--sale-delay": options.SaleStartDelaySeconds = int.Parse(value); break;
                 case "--token-lifetime": options.TokenLifetimeSeconds = int.Parse(value); break;
                 case "--reservation-minutes": options.ReservationMinutes = int.Parse(value); break;
+                case "--latest-version": options.LatestVersionCode = int.Parse(value); break;
+                case "--minimum-version": options.MinimumVersionCode = int.Parse(value); break;
                 default: throw new ArgumentException($"Unknown option {args[i]}");
             }
         }

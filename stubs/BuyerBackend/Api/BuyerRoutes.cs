@@ -261,7 +261,7 @@ public class BuyerRoutes(BackendConfig config, BackendState state, Views views)
                 {
                     vehicleDetails = new
                     {
-                        mileage = p.Lot.Mileage ?? 0, mileageWarranted = views.MileageWarranted(p.Lot), grade = p.Lot.Grade, reportUrls = views.Reports(p.Lot),
+                        mileage = p.Lot.Mileage ?? 0, mileageWarranted = Views.MileageWarranted(p.Lot), grade = p.Lot.Grade, reportUrls = views.Reports(p.Lot),
                         vrm = p.Lot.Vrm, vehicleType = p.Lot.VehicleType, assessment = views.Assessment(p.Lot), make = p.Lot.Make, model = p.Lot.Model,
                         primaryVehicleDescription = p.Lot.Description,
                     },
@@ -373,11 +373,12 @@ public class BuyerRoutes(BackendConfig config, BackendState state, Views views)
         return OpenLotsMatchingText(context).Where(lot => Http.Matches(lot, SearchFacets, filters, context.Request)).ToList();
     }
 
-    /// <summary>Lots on sale whose registration or description holds the free text (q), if any.</summary>
+    /// <summary>Lots on sale (of the sale named by saleCode, if any) whose registration or description holds the free text (q), if any.</summary>
     private IEnumerable<Lot> OpenLotsMatchingText(HttpContext context)
     {
         var text = context.Request.Query("q")?.Trim();
-        return state.Lots.Where(BackendState.IsOpen)
+        var sale = context.Request.Query("saleCode");
+        return state.Lots.Where(BackendState.IsOpen).Where(lot => sale == null || string.Equals(lot.Sale.Code, sale, StringComparison.OrdinalIgnoreCase))
             .Where(lot => string.IsNullOrEmpty(text) || BackendState.Compact(lot.Vrm).Contains(BackendState.Compact(text))
                           || lot.Description.Contains(text, StringComparison.OrdinalIgnoreCase));
     }
@@ -419,11 +420,11 @@ public class BuyerRoutes(BackendConfig config, BackendState state, Views views)
             vendors = s.Lots.GroupBy(l => l.Make).Select(g => new
             {
                 name = $"{g.Key} Finance", code = g.Key.ToUpperInvariant(), lotsAvailable = g.Count(BackendState.IsOpen),
-                searchUrl = $"{config.BuyerBase}/search/vehicles?Location={Uri.EscapeDataString(s.Branch.Name)}&Make={Uri.EscapeDataString(g.Key)}",
+                searchUrl = $"{config.BuyerBase}/search/vehicles?saleCode={Uri.EscapeDataString(s.Code)}&Make={Uri.EscapeDataString(g.Key)}",
             }),
             currentLot = s.CurrentLot?.LotNumber,
-            saleTimelineUrl = $"{config.BuyerBase}/search/vehicles?Location={Uri.EscapeDataString(s.Branch.Name)}&sort=SaleDate",
-            searchUrl = $"{config.BuyerBase}/search/vehicles?Location={Uri.EscapeDataString(s.Branch.Name)}",
+            saleTimelineUrl = $"{config.BuyerBase}/search/vehicles?saleCode={Uri.EscapeDataString(s.Code)}&sort=SaleDate",
+            searchUrl = $"{config.BuyerBase}/search/vehicles?saleCode={Uri.EscapeDataString(s.Code)}",
         }).ToList(),
         lotsAvailableForBranch = state.Sales.Where(s => s.Start.ToLocalTime().Date == day && (branchCode == null || s.Branch.Code == branchCode)).Sum(s => s.Lots.Count(BackendState.IsOpen)),
     };

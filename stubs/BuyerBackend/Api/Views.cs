@@ -20,7 +20,7 @@ public class Views(BackendConfig config, BackendState state)
         var reports = new List<object>
         {
             new { rel = "conditionreporturl", href = $"{config.WebBase}/reports/{lot.InventoryId}/condition", type = "standard" },
-            new { rel = "mechanicalreporturl", href = $"{config.WebBase}/reports/{lot.InventoryId}/mechanical", type = "essentialchecks" },
+            new { rel = "mechanicalreporturl", href = $"{config.WebBase}/reports/{lot.InventoryId}/mechanical", type = lot.MechanicalReport },
         };
         if (lot.FuelType == "Electric")
         {
@@ -31,15 +31,16 @@ public class Views(BackendConfig config, BackendState state)
 
     public object Assessment(Lot lot)
     {
-        var damage = 6 - int.Parse(lot.Grade);
+        static string Severity(int amber, int red) => red > 0 ? "red" : amber > 0 ? "amber" : "green";
+        var (amber, red) = (lot.Findings.Sum(f => f.Amber), lot.Findings.Sum(f => f.Red));
         return new
         {
-            assessmentType = new { type = "standard", subtype = "" },
-            conditionSummaries = new[] { new { reportType = "standard", severityType = damage > 3 ? "red" : damage > 1 ? "amber" : "green", numberOfItems = damage } },
+            assessmentType = new { type = lot.MechanicalReport, subtype = "" },
+            conditionSummaries = new[] { new { reportType = lot.MechanicalReport, severityType = Severity(amber, red), numberOfItems = amber + red } },
             // The six categories of the mechanical report, which the details page shows each in its place.
-            categoryMapping = new[] { "engine", "gearbox", "fluids", "warninglights", "other", "wheel&tyres" }.Select((key, i) => new
+            categoryMapping = lot.Findings.Select(f => new
             {
-                key, label = key, severityCode = i == 4 && damage > 2 ? "amber" : "green", numberOfGreen = 10, numberOfAmber = i == 4 ? damage : 0, numberOfRed = 0,
+                key = f.Key, label = f.Label, severityCode = Severity(f.Amber, f.Red), numberOfGreen = f.Checks - f.Amber - f.Red, numberOfAmber = f.Amber, numberOfRed = f.Red,
             }),
         };
     }
@@ -56,8 +57,8 @@ public class Views(BackendConfig config, BackendState state)
         emissions = new { cO2 = lot.FuelType == "Electric" ? "0" : $"{90 + lot.EngineCc / 20}", nox = lot.Nox },
         numberOfKeys = $"{lot.Keys}",
         dvsaMileageEntries = lot.Mileage is { } m ? new[] { new { mileage = $"{m * 8 / 10}", completedDate = DateTime.UtcNow.AddYears(-1) } } : [],
-        mot = new { expiryDate = DateTime.Today.AddMonths(7).ToString("yyyy-MM-dd") },
-        advisoryItems = Array.Empty<object>(),
+        mot = new { expiryDate = lot.MotExpiry.ToString("yyyy-MM-dd") },
+        advisoryItems = lot.Advisories.Select(a => new { name = a }),
         evBattery = new { isApplicable = lot.BatteryHealth != null, batteryCondition = lot.BatteryHealth },
     };
 
@@ -74,9 +75,23 @@ public class Views(BackendConfig config, BackendState state)
         new { invariantKey = "DateRegistered", label = "First registered", information = lot.Registered.ToString("dd/MM/yyyy") },
         new { invariantKey = "NumberOfOwners", label = "Owners", information = $"{1 + lot.AgeYears / 3}" },
         new { invariantKey = "VehicleGrade", label = "Grade", information = lot.Grade },
+        new { invariantKey = "ServiceHistoryIndicator", label = "Service history", information = lot.ServiceHistory },
+        new { invariantKey = "LastHistoryServiceDate", label = "Last service date", information = lot.LastService?.ToString("dd/MM/yyyy") ?? "" },
+        new { invariantKey = "LogBookStatusIndicator", label = "Log book", information = lot.LogBook ? "Present" : "Not present" },
+        new { invariantKey = "VATType", label = "VAT type", information = lot.VatType },
+        new { invariantKey = "MOTDate", label = "MOT expiry", information = lot.MotExpiry.ToString("dd/MM/yyyy") },
     ];
 
-    public string MileageWarranted(Lot lot) => lot.MileageWarranted ? "Warranted" : "Not warranted";
+    /// <summary>yes, no or (no reading) unknown, the values the lists' abbreviated status reads.</summary>
+    public static string MileageWarranted(Lot lot) => lot.Mileage == null ? "unknown" : lot.MileageWarranted ? "yes" : "no";
+
+    /// <summary>A price as the lists show it, e.g. "£20,601".</summary>
+    public static string? Price(int? pounds) => pounds is { } p ? $"£{p:n0}" : null;
+
+    /// <summary>A buy-now price as the app parses it, a sign and whole pounds ("£20601"); "£0" for none.</summary>
+    public static string BuyNowText(Lot lot) => $"£{(lot.BuyNowPence ?? 0) / 100}";
+
+    public static string Equipment(Lot lot) => string.Join(", ", lot.Equipment.Select(e => e.Name));
 
     public object SearchItem(Lot lot, User user) => new
     {
@@ -91,12 +106,12 @@ public class Views(BackendConfig config, BackendState state)
         primaryVehicleDescription = lot.Description,
         make = lot.Make,
         model = lot.Model,
-        engineCapacity = $"{lot.EngineCc}",
+        engineCapacity = lot.EngineCc > 0 ? $"{lot.EngineCc}" : null,
         derivative = lot.Derivative,
         bodyType = lot.BodyType,
         mileageWarranted = MileageWarranted(lot),
         mileage = lot.Mileage ?? 0,
-        capClean = lot.CapClean?.ToString(),
+        capClean = Price(lot.CapClean),
         grade = lot.Grade,
         reportUrls = Reports(lot),
         isTracked = user.Tracked.ContainsKey(lot.Vrm),
@@ -109,10 +124,10 @@ public class Views(BackendConfig config, BackendState state)
         numberOfOwners = $"{1 + lot.AgeYears / 3}",
         fuelType = lot.FuelType,
         transmission = lot.Transmission,
-        serviceHistoryType = "Full",
-        logBookStatus = true,
+        serviceHistoryType = lot.ServiceHistory,
+        logBookStatus = lot.LogBook,
         assessment = Assessment(lot),
-        buyNowPrice = lot.BuyNowPence is { } b ? $"{Http.Pounds(b)}" : null,
+        buyNowPrice = lot.BuyNowPence != null ? BuyNowText(lot) : null,
         inventoryData = new { inventoryID = lot.InventoryId },
         additionalInformation = AdditionalInformation(lot),
     };
@@ -148,18 +163,22 @@ public class Views(BackendConfig config, BackendState state)
             manufacturerColour = $"{lot.Colour} Metallic",
             colourGeneric = lot.Colour,
             mileageWarranted = MileageWarranted(lot),
-            lastHistoryServiceMileage = lot.Mileage is { } m ? $"{m - m % 1000}" : null,
+            lastHistoryServiceMileage = lot.Mileage is { } m && lot.LastService != null ? $"{m - m % 1000}" : null,
             mileageToNextService = "5000",
             comments = "",
-            equipment = "Air conditioning, Bluetooth, Cruise control",
+            equipment = Equipment(lot),
             declaration = new { majorDamage = false, ownedByPolice = false, usedAsTaxi = false, reregistered = false, changeOfRegistration = false, modifiedVehicle = false },
-            serviceHistory = new { lastService = new { date = DateTime.UtcNow.AddMonths(-8), mileage = lot.Mileage, type = "Main dealer" }, serviceCount = new { total = 1 + lot.AgeYears, mainDealer = lot.AgeYears }, notes = "" },
+            serviceHistory = new
+            {
+                lastService = lot.LastService is { } last ? new { date = last, mileage = lot.Mileage - lot.Mileage % 1000, type = "Main dealer" } : null,
+                serviceCount = new { total = lot.Services, mainDealer = Math.Max(0, lot.Services - 1) }, notes = "",
+            },
             insuranceTotalLoss = Array.Empty<object>(),
-            equipmentItems = new[] { new { code = "AC", name = "Air conditioning", category = new { code = "COMF", name = "Comfort" } } },
+            equipmentItems = lot.Equipment.Select(e => new { code = e.Name.ToUpperInvariant(), name = e.Name, category = new { code = e.Category.ToUpperInvariant(), name = e.Category } }),
             additionalInformation = AdditionalInformation(lot),
             vehicleDescriptionItems = DescriptionItems(lot),
             reportUrls = Reports(lot),
-            priceItems = new[] { new { invariantKey = "CAPClean", label = "CAP clean", information = lot.CapClean is { } c ? $"£{c}" : "Awaiting appraisal" } },
+            priceItems = new[] { new { invariantKey = "CAPClean", label = "CAP clean", information = Price(lot.CapClean) ?? "Awaiting appraisal" } },
             isTracked = user.Tracked.ContainsKey(lot.Vrm),
             significantFields = SignificantFields(lot),
             assessment = Assessment(lot),
@@ -194,26 +213,23 @@ public class Views(BackendConfig config, BackendState state)
         localSaleName = lot.Sale.Name,
         hallName = lot.Sale.Branch.Hall,
         cosmeticGrade = lot.Grade,
-        capClean = lot.CapClean?.ToString(),
+        capClean = Price(lot.CapClean),
         mileage = lot.Mileage,
         mileageWarranted = MileageWarranted(lot),
         detailsUrl = DetailsUrl(lot),
         reportUrls = Reports(lot),
         vehicleDescriptionItems = DescriptionItems(lot),
-        equipment = "Air conditioning, Bluetooth, Cruise control",
+        equipment = Equipment(lot),
         additionalInformation = AdditionalInformation(lot),
         links = new[] { new { rel = "proxybiddingInfo", href = $"{DetailsUrl(lot)}/proxybiddinginfo" } },
     };
 
-    /// <summary>Lots to go before this one in its running sale; null outside today's clocked sales.</summary>
+    /// <summary>Lots to go before this one in its running sale; null outside today's clocked sales and once the lot has come up and gone.</summary>
     public static int? LotsAway(Lot lot)
     {
         var sale = lot.Sale;
-        if (!sale.Clocked || !sale.IsToday || sale.Status == "ended")
-        {
-            return null;
-        }
-        return sale.Lots.IndexOf(lot) - Math.Max(sale.CurrentIndex, 0);
+        var away = sale.Lots.IndexOf(lot) - Math.Max(sale.CurrentIndex, 0);
+        return sale.Clocked && sale.IsToday && sale.Status != "ended" && lot.Status == "available" && away >= 0 ? away : null;
     }
 
     /// <summary>now, near, far, finished, sold or withdrawn, as the up-next timeline reads it.</summary>
@@ -227,8 +243,14 @@ public class Views(BackendConfig config, BackendState state)
         {
             return "finished";
         }
-        var away = LotsAway(lot);
-        return away switch { null => "far", < 0 => "finished", 0 when lot.Sale.Status == "started" => "now", <= 5 => "near", _ => "far" };
+        return LotsAway(lot) switch
+        {
+            null when lot.Sale.Lots.IndexOf(lot) < lot.Sale.CurrentIndex => "finished",
+            null => "far",
+            0 when lot.Sale.Status == "started" => "now",
+            <= 5 => "near",
+            _ => "far",
+        };
     }
 
     public object InventorySummary(Lot lot, User user) => new
@@ -240,7 +262,7 @@ public class Views(BackendConfig config, BackendState state)
             vehicleDescription = lot.Description,
             mileageValue = lot.Mileage,
             mileageWarranted = MileageWarranted(lot),
-            capClean = lot.CapClean?.ToString(),
+            capClean = Price(lot.CapClean),
             detailsUrl = DetailsUrl(lot),
             grade = lot.Grade,
             inventoryID = lot.InventoryId,
@@ -253,7 +275,7 @@ public class Views(BackendConfig config, BackendState state)
             lotsAway = LotsAway(lot),
             lotAwayType = LotsAway(lot) == null ? null : lot.Sale.Status == "started" ? "Actual" : "Estimated",
             lotStatus = TimelineStatus(lot),
-            buyNowPrice = lot.BuyNowPence is { } b ? $"{Http.Pounds(b)}" : null,
+            buyNowPrice = BuyNowText(lot),
         },
         saleSummary = new
         {
@@ -324,7 +346,9 @@ public class Views(BackendConfig config, BackendState state)
             saleStartDate = lot.Sale.Start,
             saleEndDate = lot.Sale.End,
             lotStatus = lot.Status switch { "sold" => "Sold", "notsold" => "NotSold", "withdrawn" => "Withdrawn", "provisional" => "ProvisionallySold", _ => "Available" },
-            myMaxProxy = state.ProxyBids.FirstOrDefault(p => p.User == user && p.Lot == lot) is { } p ? Http.Pounds(p.AmountPence) : (decimal?)null,
+            // The user's proxy bid, else the most they bid on the lot; 0 for neither, as the bidding panel reads it.
+            myMaxProxy = Http.Pounds(state.ProxyBids.FirstOrDefault(p => p.User == user && p.Lot == lot)?.AmountPence
+                                     ?? lot.Bids.Where(b => b.User == user).Select(b => b.AmountPence).DefaultIfEmpty().Max()),
             proxyBid = ProxyBid(user, lot),
         };
     }

@@ -86,13 +86,17 @@ public class SaleEngine(BackendState state, BidderSockets sockets, IHubContext<S
         if (sale.Status == "notstarted" && now >= sale.Start)
         {
             sale.Status = "started";
-            AddMessage(sale, "PRE_CANNED_SALE_STARTING", sale.Name);
             MoveToLot(sale, 0);
             return;
         }
         if (sale.Status != "started" || sale.CurrentLot is not { } lot)
         {
             return;
+        }
+        // The clerk opens the sale a step after its first lot came up, once the bidders' apps have had its details.
+        if (sale.Messages.Count == 0)
+        {
+            AddMessage(sale, "PRE_CANNED_SALE_STARTING", sale.Name);
         }
         sale.QuietTicks++;
         if (sale.LotPhase == "Hammered")
@@ -124,10 +128,13 @@ public class SaleEngine(BackendState state, BidderSockets sockets, IHubContext<S
         {
             state.Hammer(lot);
             sale.QuietTicks = 0;
+        }
+        sockets.Broadcast(sale, user => Frames.Bidding(lot, phase, user));
+        if (phase == "Hammered")
+        {
             var code = lot.Status switch { "sold" => "PRE_CANNED_LOT_SOLD", "provisional" => "PRE_CANNED_LOT_PROVISIONAL", _ => "PRE_CANNED_LOT_NOT_SOLD" };
             AddMessage(sale, code, $"lot {lot.LotNumber}, {lot.Description}");
         }
-        sockets.Broadcast(sale, user => Frames.Bidding(lot, phase, user));
     }
 
     private void BidTaken(Sale sale, Lot lot)

@@ -88,6 +88,20 @@ public class Lot
     public string Nox { get; init; } = "";
     /// <summary>The battery's state of health in per cent; null when not electric.</summary>
     public decimal? BatteryHealth { get; init; }
+    /// <summary>The MOT's expiry: three years from registration while the vehicle is younger, else within the year.</summary>
+    public DateTime MotExpiry { get; init; }
+    /// <summary>Full, Part or No, as the search results read it.</summary>
+    public string ServiceHistory { get; init; } = "";
+    public int Services { get; init; }
+    public DateTime? LastService { get; init; }
+    public bool LogBook { get; init; }
+    public string VatType { get; init; } = "";
+    public List<(string Name, string Category)> Equipment { get; init; } = [];
+    public List<string> Advisories { get; init; } = [];
+    /// <summary>The mechanical report's type (standard, essentialchecks, categorymapping, ...).</summary>
+    public string MechanicalReport { get; init; } = "";
+    /// <summary>The mechanical report's findings by category: amber and red items of its checks.</summary>
+    public List<(string Key, string Label, int Checks, int Amber, int Red)> Findings { get; init; } = [];
     public List<(string Name, decimal Price)> HpiOptions { get; init; } = [];
     public decimal HpiOptionsPrice => HpiOptions.Sum(option => option.Price);
     public decimal HpiRating { get; init; }
@@ -232,7 +246,8 @@ public class Claim
     public List<ClaimTaskGroup> Groups { get; } = [];
     /// <summary>The group the claim is in: the first one not completed.</summary>
     public ClaimTaskGroup? Current => Groups.FirstOrDefault(group => group.CompletionStatus != "completed");
-    public string Stage => Current?.Name.ToLowerInvariant() ?? "completed";
+    /// <summary>The stage's name, which the claims list shows as the claim's status.</summary>
+    public string Stage => Current?.Name ?? "Completed";
     public string CompletionStatus => Current?.CompletionStatus ?? "completed";
 }
 
@@ -240,8 +255,10 @@ public class ClaimTaskGroup
 {
     public string Name { get; init; } = "";
     public List<ClaimTask> Tasks { get; } = [];
+    /// <summary>A stage not reached yet has no tasks.</summary>
     public string CompletionStatus =>
-        Tasks.All(task => task.IsClosed) ? "completed"
+        Tasks.Count == 0 ? "notstarted"
+        : Tasks.All(task => task.IsClosed) ? "completed"
         : Tasks.Any(task => !task.IsClosed && task.ContactType != "nocontactrequired") ? "contactrequired"
         : Tasks.Any(task => task.IsClosed) ? "inprogress" : "notstarted";
 }

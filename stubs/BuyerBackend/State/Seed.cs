@@ -15,6 +15,16 @@ public static class Seed
     private static readonly string[] Trims = ["SE", "Sport", "Titanium", "Design", "Premium", "Active"];
     private static readonly (string Name, decimal Price)[] HpiOptions =
         [("Metallic paint", 550m), ("Parking sensors", 300m), ("Heated seats", 250m), ("Panoramic roof", 900m), ("Satellite navigation", 700m)];
+    private static readonly (string Name, string Category)[] Equipment =
+    [
+        ("Air conditioning", "Comfort"), ("Heated seats", "Comfort"), ("Bluetooth", "Entertainment"), ("Satellite navigation", "Entertainment"),
+        ("Cruise control", "Driver assistance"), ("Parking sensors", "Driver assistance"), ("Rear camera", "Driver assistance"), ("Alloy wheels", "Exterior"),
+    ];
+    private static readonly string[] Advisories =
+        ["Tyre worn close to the legal limit", "Brake pads wearing thin", "Slight play in the steering", "Oil leak, not excessive", "Brake pipes corroded"];
+    private static readonly string[] MechanicalReports = ["standard", "essentialchecks", "fullinspection", "categorymapping", "assuredreport", "pdfandchart"];
+    private static readonly (string Key, string Label, int Checks)[] Categories =
+        [("engine", "Engine", 12), ("gearbox", "Gearbox", 6), ("fluids", "Fluids", 5), ("warninglights", "Warning lights", 8), ("other", "Other", 10), ("wheel&tyres", "Wheels and tyres", 8)];
 
     public static void Fill(BackendState state, DateTime now)
     {
@@ -124,10 +134,12 @@ public static class Seed
         state.NewInvoice(trader, "sundry", now.AddDays(-4), [], new InvoiceLine("Late payment fee", "", "Late payment", "fee", 2500, 20));
         state.NewInvoice(trader, "sundry", now.AddDays(-1), [], new InvoiceLine("Key replacement", "", "Spare key", "fee", 8000, 20));
 
-        state.LatestVersions["android"] = (120, "1.20.0", "Faster search and live sale fixes.");
-        state.MinimumVersions["android"] = 100;
-        state.LatestVersions["ios"] = (120, "1.20.0", "Faster search and live sale fixes.");
-        state.MinimumVersions["ios"] = 100;
+        var latest = state.Options.LatestVersionCode;
+        foreach (var platform in new[] { "android", "ios" })
+        {
+            state.LatestVersions[platform] = (latest, $"{latest / 10000}.{latest / 100 % 100}.{latest % 100}", "Faster search and live sale fixes.");
+            state.MinimumVersions[platform] = state.Options.MinimumVersionCode;
+        }
         state.ClerkTranslations["PRE_CANNED_LOT_SOLD"] = "Lot sold:";
         state.ClerkTranslations["PRE_CANNED_LOT_NOT_SOLD"] = "Lot not sold:";
         state.ClerkTranslations["PRE_CANNED_LOT_PROVISIONAL"] = "Lot sold provisionally:";
@@ -151,6 +163,24 @@ public static class Seed
         var vrm = $"{Letter()}{Letter()}{registered.Year % 100:D2} {Letter()}{Letter()}{Letter()}";
         var unknownPrice = lotId % 17 == 0;
         var unknownMileage = lotId % 19 == 0;
+        // The lot's own values beyond the shared sequence above, from a generator of its own.
+        var own = new Random((int)lotId);
+        var serviceHistory = own.Next(5) switch { 0 => "No", 1 => "Part", _ => "Full" };
+        var services = serviceHistory == "No" ? 0 : serviceHistory == "Part" ? 1 + age / 2 : 1 + age;
+        var findings = Categories.Select(c => (c.Key, c.Label, c.Checks, Amber: 0, Red: 0)).ToList();
+        for (var i = 0; i < 6 - int.Parse(grade); i++)
+        {
+            var c = own.Next(findings.Count);
+            findings[c] = own.Next(4) == 0 ? findings[c] with { Red = findings[c].Red + 1 } : findings[c] with { Amber = findings[c].Amber + 1 };
+        }
+        // The engine size the derivative names is the lot's engine.
+        var engineCc = electric ? 0 : 1000 + random.Next(10) * 200;
+        var derivative = electric ? $"Electric {Trims[random.Next(Trims.Length)]} {(body == "Saloon" ? 4 : 5)}dr" : $"{engineCc / 1000.0:0.0} {Trims[random.Next(Trims.Length)]} {(type == "Van" ? 4 : 5)}dr";
+        var fuel = electric ? "Electric" : random.Next(3) == 0 ? "Diesel" : "Petrol";
+        var transmission = random.Next(2) == 0 ? "Manual" : "Automatic";
+        var colour = Colours[random.Next(Colours.Length)];
+        // A second engine size was drawn here once; the draw stays so that the lots after keep their registrations and prices.
+        _ = electric ? 0 : random.Next(10);
         var startPence = (long)(cap * 0.6) / 50 * 5000;
         // A whole number of bid steps, as the app asks every bid to be.
         startPence -= startPence % BackendState.IncrementPence(startPence);
@@ -163,13 +193,13 @@ public static class Seed
             VehicleType = type,
             Make = make,
             Model = model,
-            Derivative = electric ? $"Electric {Trims[random.Next(Trims.Length)]} {(body == "Saloon" ? 4 : 5)}dr" : $"{1.0 + random.Next(10) / 5.0:0.0} {Trims[random.Next(Trims.Length)]} {(type == "Van" ? 4 : 5)}dr",
+            Derivative = derivative,
             BodyType = body,
-            FuelType = electric ? "Electric" : random.Next(3) == 0 ? "Diesel" : "Petrol",
-            Transmission = random.Next(2) == 0 ? "Manual" : "Automatic",
-            Colour = Colours[random.Next(Colours.Length)],
+            FuelType = fuel,
+            Transmission = transmission,
+            Colour = colour,
             Doors = body == "Saloon" ? 4 : 5,
-            EngineCc = electric ? 0 : 1000 + random.Next(10) * 200,
+            EngineCc = engineCc,
             Mileage = unknownMileage ? null : mileage,
             MileageWarranted = random.Next(4) != 0,
             Grade = grade,
@@ -180,6 +210,17 @@ public static class Seed
             Keys = 1 + (int)(lotId % 3),
             Nox = electric ? "0" : $"{0.01m + lotId % 7 * 0.005m:0.000}",
             BatteryHealth = electric ? 82m + lotId % 17 + lotId % 10 / 10m : null,
+            MotExpiry = age < 3 ? registered.AddYears(3) : DateTime.Today.AddDays(own.Next(14, 365)),
+            ServiceHistory = serviceHistory,
+            Services = services,
+            LastService = services == 0 ? null : DateTime.Today.AddDays(-own.Next(30, 400)),
+            LogBook = own.Next(6) != 0,
+            VatType = type == "Van" ? "Commercial" : own.Next(4) == 0 ? "Qualifying" : "Margin",
+            Equipment = Equipment.Where(_ => own.Next(2) == 0).ToList(),
+            // No MOT test yet, no advisories.
+            Advisories = age < 3 ? [] : Advisories.Where(_ => own.Next(4) == 0).ToList(),
+            MechanicalReport = MechanicalReports[own.Next(MechanicalReports.Length)],
+            Findings = findings,
             HpiOptions = HpiOptions.Skip((int)(lotId % HpiOptions.Length)).Take(1 + (int)(lotId % 3)).ToList(),
             HpiRating = 2.5m + lotId % 6 * 0.5m,
             Sale = sale,
@@ -197,12 +238,15 @@ public static class Seed
     private static Claim NewClaim(string number, string type, Purchase purchase, DateTime created, int stagesClosed)
     {
         var claim = new Claim { Key = $"{number}-K", Number = number, Type = type, Purchase = purchase, CreatedOn = created };
-        var stages = new[] { "Validation", "Investigation", "Resolution" };
+        // The four stages the claim details show; the claim has tasks in the stages it has reached.
+        var stages = new[] { "Validation", "Investigation", "Resolution", "Completed" };
         for (var i = 0; i < stages.Length; i++)
         {
             var group = new ClaimTaskGroup { Name = stages[i] };
-            var closed = i < stagesClosed;
-            group.Tasks.Add(new ClaimTask($"{stages[i]} review", $"{type} claim {stages[i].ToLowerInvariant()}", "Handled by the claims team", closed, created.AddDays(i), "nocontactrequired", "", ""));
+            if (i <= stagesClosed)
+            {
+                group.Tasks.Add(new ClaimTask($"{stages[i]} review", $"{type} claim {stages[i].ToLowerInvariant()}", "Handled by the claims team", i < stagesClosed, created.AddDays(i), "nocontactrequired", "", ""));
+            }
             if (i == stagesClosed)
             {
                 group.Tasks.Add(new ClaimTask("Photos needed", "Send photos of the damage", "By email to the claims team", false, created.AddDays(i), "email", "claims@auction-centre.example", "Email the claims team"));
