@@ -45,6 +45,8 @@ namespace RenleMex.BuyerApp.ScreenTests
             var screen = _app.OpenTile("Claims", "claimDetailsButton");
             var mine = _app.Read(s => s.Claims.Where(c => c.Purchase.User.Email == HostFixture.Trader).OrderByDescending(c => c.CreatedOn).ToList());
             Assert.Equal(mine.Select(c => "Ref: " + c.Number), Touch.Values(screen, "claimedItemReferenceNumber"));
+            // Each claim's status is the stage it is at.
+            Assert.Equal(_app.Read(s => mine.Select(c => c.Current.Name).ToList()), Touch.Values(screen, "claimStatusTitle"));
 
             _app.Send("tap text_label");
             screen = _app.Send($"tap facet_name {Touch.Values(_app.Screen(), "facet_name").IndexOf("Claim type")}");
@@ -58,7 +60,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             screen = _app.Send("tap claimDetailsButton 0");
             Assert.Contains($"txt_claimed_item_reference_number TextView \"Ref: {bodywork[0].Number}\"", screen);
             var groups = _app.Read(s => bodywork[0].Groups.Select(g => g.Name).ToList());
-            Assert.Equal(groups, Touch.Values(screen, "taskGroupTitle").Take(groups.Count));
+            Assert.Equal(groups, Touch.Values(screen, "taskGroupTitle"));
         }
 
         [Fact]

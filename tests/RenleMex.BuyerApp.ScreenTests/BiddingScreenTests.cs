@@ -33,6 +33,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             HostFixture.Shows(screen, "activity TermsAndConditionsActivity");
             screen = _app.Send("tap terms_and_conditions_accept_button");
             HostFixture.Shows(screen, "\"Highest bid\"");
+            HostFixture.Shows(screen, $"vehicle_details_bid_now_current_bid_my_bid TextView \"Your maximum proxy bid: £{lot.StartPence / 100:n0}\"");
             Assert.Equal(lot.StartPence, _app.Read(s => lot.CurrentBid?.AmountPence));
         }
 

@@ -70,6 +70,26 @@ namespace RenleMex.BuyerApp.ScreenTests
             _app.WaitFor($"Current lot {_app.Read(s => LiveSale(s).CurrentLot.LotNumber)}\"");
         }
 
+        [Fact]
+        public void TomorrowsSale_ItsLotsAndAVendorsLots_AreListedFromTheSalesTab()
+        {
+            var lots = _app.Read(s => s.Sales.Single(x => x.Code == "NTH-P2").Lots.Where(BackendState.IsOpen).ToList());
+            OpenSales();
+            _app.Send("tap tab 1");
+
+            var screen = _app.Send("tap countTextView 0");
+            Assert.Contains($"results_count_header_left_label TextView \"{lots.Count} vehicles found\"", screen);
+            Assert.Equal(lots.Select(l => l.Vrm).Order(), Touch.Values(screen, "registration_number").Order());
+
+            _app.Send("back");
+            _app.Send("tap tab 1");
+            screen = _app.Send("tap multiVendorInfoLayout 0");
+            var vendor = Touch.Values(screen, "view_vendors_name_text_view")[0];
+            var ofVendor = lots.Where(l => $"{l.Make} Finance" == vendor).Select(l => l.Vrm).Order().ToList();
+            screen = _app.Send("tap view_vendors_title_text_view 0");
+            Assert.Equal(ofVendor, Touch.Values(_app.WaitFor($"\"{ofVendor.Count} vehicle"), "registration_number").Order());
+        }
+
         /// <summary>The user's swipe across the bid slider; the host measures nothing, so the slider gets a phone's sizes first.</summary>
         private void SwipeToBid() => _app.OnMainThread(() =>
         {

@@ -48,10 +48,14 @@ namespace RenleMex.BuyerApp.ScreenTests
             var makes = Touch.Values(screen, "make_model");
             Assert.Equal(count, makes.Count);
             Assert.All(makes, m => Assert.Matches("^(BMW|Ford) ", m));
+            // Mileage with its warranty (nothing when warranted, NW when not, Unk with no reading) and the buy-now prices.
+            var lots = _app.Read(s => s.Lots.Where(BackendState.IsOpen).Where(l => l.Make is "BMW" or "Ford").ToList());
+            Assert.Equal(lots.Select(l => l.Mileage == null ? "Unk" : l.MileageWarranted ? "" : "NW").Order(), Touch.Values(screen, "mileage_value").Select(m => m.Split(' ')[1]).Order());
+            Assert.Equal(lots.Where(l => l.BuyNowPence != null).Select(l => $"£{l.BuyNowPence / 100:n0}").Order(), Touch.Values(screen, "buy_now_value").Order());
 
             _app.Send("tap sort_button");
             screen = _app.TapRow("filter_name_text_view", "Price: high to low");
-            var prices = Touch.Values(screen, "cap_clean_value").Select(int.Parse).ToList();
+            var prices = Touch.Values(screen, "cap_clean_value").Select(p => int.Parse(p, System.Globalization.NumberStyles.Currency, new System.Globalization.CultureInfo("en-GB"))).ToList();
             Assert.Equal(count, prices.Count);
             Assert.Equal(prices.OrderByDescending(p => p), prices);
         }

@@ -24,8 +24,15 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Contains($"vehicle_details_lot_num_text TextView \"{lot.LotNumber}\"", screen);
             Assert.Contains($"vehicle_details_mileage_title_textview TextView \"{lot.Mileage:n0} miles", screen);
             Assert.Contains($"view_vehicle_details_element_with_icon_value TextView \"{lot.Colour}\"", screen);
-            Assert.Contains($"vehicle_details_capclean_title_textview TextView \"Guide price (clean): £{lot.CapClean}\"", screen);
+            Assert.Contains($"vehicle_details_capclean_title_textview TextView \"Guide price (clean): £{lot.CapClean:n0}\"", screen);
             Assert.DoesNotContain("\"Congratulations\"", screen);
+            var facts = Touch.Values(screen, "view_vehicle_details_element_with_icon_label").Zip(Touch.Values(screen, "view_vehicle_details_element_with_icon_value")).ToLookup(f => f.First, f => f.Second);
+            Assert.Equal([lot.MotExpiry.ToString("dd/MM/yyyy"), lot.ServiceHistory, lot.LogBook ? "Present" : "Not present", lot.VatType],
+                new[] { "MOT expiry", "Service history", "Log book", "VAT type" }.Select(label => facts[label].Single()));
+
+            // No bid of the buyer's on it yet.
+            Assert.Contains("vehicle_details_bid_now_current_bid_my_bid TextView \"No bid placed\"", screen);
+            Assert.Contains("place_bid_button Button \"Set maximum proxy bid\"", screen);
         }
 
         [Fact]
