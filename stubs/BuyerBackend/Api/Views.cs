@@ -56,7 +56,9 @@ public class Views(BackendConfig config, BackendState state)
     {
         emissions = new { cO2 = lot.FuelType == "Electric" ? "0" : $"{90 + lot.EngineCc / 20}", nox = lot.Nox },
         numberOfKeys = $"{lot.Keys}",
-        dvsaMileageEntries = lot.Mileage is { } m ? new[] { new { mileage = $"{m * 8 / 10}", completedDate = DateTime.UtcNow.AddYears(-1) } } : [],
+        // The mileage at the last MOT, a year before the next falls due; none before the first (three years from registration).
+        dvsaMileageEntries = lot.Mileage is { } m && lot.MotExpiry > lot.Registered.AddYears(3)
+            ? new[] { new { mileage = $"{m * 8 / 10}", completedDate = lot.MotExpiry.AddYears(-1) } } : [],
         mot = new { expiryDate = lot.MotExpiry.ToString("yyyy-MM-dd") },
         advisoryItems = lot.Advisories.Select(a => new { name = a }),
         evBattery = new { isApplicable = lot.BatteryHealth != null, batteryCondition = lot.BatteryHealth },
@@ -243,14 +245,7 @@ public class Views(BackendConfig config, BackendState state)
         {
             return "finished";
         }
-        return LotsAway(lot) switch
-        {
-            null when lot.Sale.Lots.IndexOf(lot) < lot.Sale.CurrentIndex => "finished",
-            null => "far",
-            0 when lot.Sale.Status == "started" => "now",
-            <= 5 => "near",
-            _ => "far",
-        };
+        return LotsAway(lot) switch { null => "far", 0 when lot.Sale.Status == "started" => "now", <= 5 => "near", _ => "far" };
     }
 
     public object InventorySummary(Lot lot, User user) => new
