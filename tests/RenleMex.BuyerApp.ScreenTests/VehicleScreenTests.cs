@@ -1,7 +1,4 @@
-using BuyerBackend.Api;
 using BuyerBackend.State;
-using Microsoft.Extensions.DependencyInjection;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace RenleMex.BuyerApp.ScreenTests
@@ -27,16 +24,21 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Contains($"vehicle_details_lot_num_text TextView \"{lot.LotNumber}\"", screen);
             Assert.Contains($"vehicle_details_mileage_title_textview TextView \"{lot.Mileage:n0} miles", screen);
             Assert.Contains($"view_vehicle_details_element_with_icon_value TextView \"{lot.Colour}\"", screen);
-            Assert.Contains($"vehicle_details_capclean_title_textview TextView \"Guide price (clean): £{lot.CapClean}\"", screen);
+            Assert.Contains($"vehicle_details_capclean_title_textview TextView \"Guide price (clean): £{lot.CapClean:n0}\"", screen);
             Assert.DoesNotContain("\"Congratulations\"", screen);
+            var facts = Touch.Values(screen, "view_vehicle_details_element_with_icon_label").Zip(Touch.Values(screen, "view_vehicle_details_element_with_icon_value")).ToLookup(f => f.First, f => f.Second);
+            Assert.Equal([lot.MotExpiry.ToString("dd/MM/yyyy"), lot.ServiceHistory, lot.LogBook ? "Present" : "Not present", lot.VatType],
+                new[] { "MOT expiry", "Service history", "Log book", "VAT type" }.Select(label => facts[label].Single()));
+
+            // No bid of the buyer's on it yet.
+            Assert.Contains("vehicle_details_bid_now_current_bid_my_bid TextView \"No bid placed\"", screen);
+            Assert.Contains("place_bid_button Button \"Set maximum proxy bid\"", screen);
 
             // Each line of the report breakdown counts its own category: the amber items, else the red ones; none when green.
-            var categories = JToken.FromObject(_app.Backend.App.Services.GetRequiredService<Views>().Assessment(lot))["categoryMapping"];
             foreach (var (line, key) in new[] { ("engine", "engine"), ("transmission", "gearbox"), ("fluids", "fluids"), ("lights", "warninglights"), ("others", "other"), ("tyres", "wheel&tyres") })
             {
-                var category = categories.Single(c => (string)c["key"] == key);
-                var count = (string)category["severityCode"] == "green" ? 0 : (int)category["numberOfAmber"] > 0 ? (int)category["numberOfAmber"] : (int)category["numberOfRed"];
-                Assert.Contains($"firstBadge TextView \"{count}\"", screen.Split($"assured_report_line_{line} ")[1].Split("assured_report_line_")[0]);
+                var finding = lot.Findings.Single(f => f.Key == key);
+                Assert.Contains($"firstBadge TextView \"{(finding.Amber > 0 ? finding.Amber : finding.Red)}\"", screen.Split($"assured_report_line_{line} ")[1].Split("assured_report_line_")[0]);
             }
         }
 
