@@ -249,7 +249,7 @@ public static class Seed
             }
             if (i == stagesClosed)
             {
-                group.Tasks.Add(new ClaimTask("Photos needed", "Send photos of the damage", "By email to the claims team", false, created.AddDays(i), "email", "claims@auction-centre.example", "Email the claims team"));
+                group.Tasks.Add(new ClaimTask("Photos needed", "Send photos of the damage", "By email to the claims team", false, created.AddDays(i), "email", "mailto:claims@auction-centre.example", "Email the claims team"));
             }
             claim.Groups.Add(group);
         }

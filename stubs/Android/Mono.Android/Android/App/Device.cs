@@ -22,7 +22,7 @@ namespace Android.App
             ("standin.browser", i => i.Action == Intent.ActionView && i.Data?.Scheme is "http" or "https"),
             ("com.google.android.apps.docs", i => i.Action == Intent.ActionView && i.Type == "application/pdf"),
             ("standin.appstore", i => i.Action == Intent.ActionView && i.Data?.Scheme == "market"),
-            ("standin.email", i => (i.Action == Intent.ActionSendto && i.Data?.Scheme == "mailto") || (i.Action == Intent.ActionSend && i.Type == "message/rfc822")),
+            ("standin.email", i => (i.Action is Intent.ActionSendto or Intent.ActionView && i.Data?.Scheme == "mailto") || (i.Action == Intent.ActionSend && i.Type == "message/rfc822")),
             ("standin.dialer", i => (i.Action == Intent.ActionDial || i.Action == Intent.ActionCall) && i.Data?.Scheme == "tel"),
             ("standin.settings", i => i.Action?.StartsWith("android.settings.") == true),
         };
