@@ -4,7 +4,7 @@ using Android.Runtime;
 
 namespace Com.Adobe.Marketing.Mobile
 {
-    public partial class ACPCore : Java.Lang.Object
+    public static partial class ACPCore
     {
         public static Android.App.Application Application { get; set; }
 
@@ -29,22 +29,22 @@ namespace Com.Adobe.Marketing.Mobile
             data == null ? "" : string.Join(", ", data.Select(pair => pair.Key + "=" + pair.Value));
     }
 
-    public partial class ACPAnalytics : Java.Lang.Object
+    public static partial class ACPAnalytics
     {
         public static void RegisterExtension() => Trace.TraceInformation("ACPAnalytics.RegisterExtension");
     }
 
-    public partial class ACPIdentity : Java.Lang.Object
+    public static partial class ACPIdentity
     {
         public static void RegisterExtension() => Trace.TraceInformation("ACPIdentity.RegisterExtension");
     }
 
-    public partial class ACPLifecycle : Java.Lang.Object
+    public static partial class ACPLifecycle
     {
         public static void RegisterExtension() => Trace.TraceInformation("ACPLifecycle.RegisterExtension");
     }
 
-    public partial class AEPAssurance : Java.Lang.Object
+    public static partial class AEPAssurance
     {
         public static void RegisterExtension() => Trace.TraceInformation("AEPAssurance.RegisterExtension");
     }
@@ -58,5 +58,8 @@ namespace Com.Adobe.Marketing.Mobile
 
     public partial class AdobeError : Java.Lang.Object
     {
+        private AdobeError()
+        {
+        }
     }
 }

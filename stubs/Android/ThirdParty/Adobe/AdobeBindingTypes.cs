@@ -10,11 +10,7 @@ namespace Com.Adobe.Marketing.Mobile
 
     public partial class TargetParameters : Java.Lang.Object
     {
-        public TargetParameters()
-        {
-        }
-
-        protected TargetParameters(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        private TargetParameters()
         {
         }
     }

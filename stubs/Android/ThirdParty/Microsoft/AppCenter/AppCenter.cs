@@ -3,7 +3,7 @@ using System.Diagnostics;
 
 namespace Microsoft.AppCenter
 {
-    public partial class AppCenter
+    public static partial class AppCenter
     {
         public static void Start(string appSecret, params Type[] services) =>
             Trace.TraceInformation("AppCenter.Start {0}", string.Join(", ", services.Select(service => service.FullName)));
@@ -12,7 +12,7 @@ namespace Microsoft.AppCenter
 
 namespace Microsoft.AppCenter.Analytics
 {
-    public partial class Analytics
+    public static partial class Analytics
     {
     }
 }

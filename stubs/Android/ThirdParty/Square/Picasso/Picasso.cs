@@ -1,5 +1,4 @@
-// Stand-in for the Picasso image loader: nothing is downloaded; Into keeps the address for its view (or target) and reports success.
-using System.Runtime.CompilerServices;
+// Stand-in for the Picasso image loader: nothing is downloaded; Into reports success to its callback (or target).
 using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Runtime;
@@ -10,16 +9,10 @@ namespace Square.Picasso
     public partial class Picasso : Java.Lang.Object
     {
         private static readonly Picasso _instance = new Picasso();
-        private static readonly ConditionalWeakTable<ImageView, string> _addresses = new ConditionalWeakTable<ImageView, string>();
 
         public static Picasso Get() => _instance;
 
-        /// <summary>The host's view of an image: the address last loaded into this view, or null.</summary>
-        public static string AddressOf(ImageView view) => _addresses.TryGetValue(view, out var address) ? address : null;
-
-        internal static void Keep(ImageView view, string address) => _addresses.AddOrUpdate(view, address);
-
-        public RequestCreator Load(string path) => new RequestCreator(path);
+        public RequestCreator Load(string path) => new RequestCreator();
 
         public void CancelRequest(ImageView view)
         {
@@ -37,11 +30,8 @@ namespace Square.Picasso
 
     public partial class RequestCreator : Java.Lang.Object
     {
-        private readonly string _path;
-
-        internal RequestCreator(string path)
+        internal RequestCreator()
         {
-            _path = path;
         }
 
         public RequestCreator Fit() => this;
@@ -64,11 +54,7 @@ namespace Square.Picasso
 
         public void Into(ImageView target) => Into(target, null);
 
-        public void Into(ImageView target, ICallback callback)
-        {
-            Picasso.Keep(target, _path);
-            callback?.OnSuccess();
-        }
+        public void Into(ImageView target, ICallback callback) => callback?.OnSuccess();
 
         public void Into(ITarget target)
         {

@@ -1,4 +1,4 @@
-// Stand-in for Play services Maps (SupportMapFragment, GoogleMap, CameraUpdateFactory): no tiles are drawn; the map keeps its markers, camera and style.
+// Stand-in for Play services Maps (SupportMapFragment, GoogleMap, CameraUpdateFactory): no tiles are drawn and nothing reads the map back; AddMarker hands back the marker it adds.
 using Android.Gms.Maps.Model;
 using Android.Runtime;
 
@@ -20,48 +20,28 @@ namespace Android.Gms.Maps
 
     public sealed partial class GoogleMap : Java.Lang.Object
     {
-        private readonly List<Marker> _markers = new List<Marker>();
-
         internal GoogleMap()
         {
         }
 
-        /// <summary>The host's view of the map: the markers added, in order.</summary>
-        public IReadOnlyList<Marker> Markers => _markers;
+        public Marker AddMarker(MarkerOptions options) => new Marker();
 
-        public CameraPosition CameraPosition { get; private set; } = new CameraPosition(new LatLng(0, 0), 2);
-
-        /// <summary>The host's view of the map: the style last set, or null for the default.</summary>
-        public MapStyleOptions MapStyle { get; private set; }
-
-        public Marker AddMarker(MarkerOptions options)
+        public void MoveCamera(CameraUpdate update)
         {
-            var marker = new Marker(options.Position, options.Title, options.Icon);
-            _markers.Add(marker);
-            return marker;
         }
 
-        public void MoveCamera(CameraUpdate update) => CameraPosition = update.Position;
-
-        public bool SetMapStyle(MapStyleOptions style)
-        {
-            MapStyle = style;
-            return true;
-        }
+        public bool SetMapStyle(MapStyleOptions style) => true;
     }
 
-    public sealed partial class CameraUpdateFactory : Java.Lang.Object
+    public static partial class CameraUpdateFactory
     {
-        public static CameraUpdate NewLatLngZoom(LatLng latLng, float zoom) => new CameraUpdate(new CameraPosition(latLng, zoom));
+        public static CameraUpdate NewLatLngZoom(LatLng latLng, float zoom) => new CameraUpdate();
     }
 
     public sealed partial class CameraUpdate : Java.Lang.Object
     {
-        internal CameraUpdate(CameraPosition position)
+        internal CameraUpdate()
         {
-            Position = position;
         }
-
-        internal CameraPosition Position { get; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Daimajia's SwipeLayout: a FrameLayout whose surface opens and closes on Open/Close (no drag), telling its swipe listeners.
+// Stand-in for Daimajia's SwipeLayout: a FrameLayout whose surface stays closed (nothing drags or opens it), so Close has nothing to close and no swipe listener is told.
 using Android.Content;
 using Android.Runtime;
 using Android.Util;
@@ -8,52 +8,18 @@ namespace Com.Daimajia.Swipe
 {
     public partial class SwipeLayout : FrameLayout
     {
-        private readonly List<ISwipeListener> _swipeListeners = new List<ISwipeListener>();
-        private Status _openStatus = Status.Close;
-
-        public SwipeLayout(Context context) : base(context)
-        {
-        }
-
         public SwipeLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 
-        protected SwipeLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        public void AddSwipeListener(ISwipeListener l)
         {
-        }
-
-        public enum Status
-        {
-            Middle,
-            Open,
-            Close,
-        }
-
-        public Status GetOpenStatus() => _openStatus;
-
-        public void AddSwipeListener(ISwipeListener l) => _swipeListeners.Add(l);
-
-        public void Open() => Open(true);
-
-        public void Open(bool smooth)
-        {
-            if (_openStatus == Status.Open)
-                return;
-            _swipeListeners.ForEach(l => l.OnStartOpen(this));
-            _openStatus = Status.Open;
-            _swipeListeners.ForEach(l => l.OnOpen(this));
         }
 
         public void Close() => Close(true);
 
         public void Close(bool smooth)
         {
-            if (_openStatus == Status.Close)
-                return;
-            _swipeListeners.ForEach(l => l.OnStartClose(this));
-            _openStatus = Status.Close;
-            _swipeListeners.ForEach(l => l.OnClose(this));
         }
 
         public partial interface ISwipeListener : IJavaObject

@@ -45,6 +45,10 @@ namespace Com.Qualtrics.Digital
 
     public partial class InitializationResult : Java.Lang.Object
     {
+        private InitializationResult()
+        {
+        }
+
         public bool Passed() => false;
     }
 
