@@ -5,20 +5,13 @@ namespace AndroidX.Transitions
 {
     public abstract partial class Transition : Java.Lang.Object
     {
-        readonly List<View> _targets = new List<View>();
-
-        public Transition AddTarget(View target)
-        {
-            _targets.Add(target);
-            return this;
-        }
     }
 
     public partial class ChangeBounds : Transition
     {
     }
 
-    public partial class TransitionManager : Java.Lang.Object
+    public static partial class TransitionManager
     {
         public static void BeginDelayedTransition(ViewGroup sceneRoot, Transition transition)
         {

@@ -13,11 +13,6 @@ namespace AndroidX.AppCompat.App
 
         readonly LinearLayout _layout;
         readonly TextView _title, _message;
-        readonly Dictionary<int, Button> _buttons = new Dictionary<int, Button>();
-
-        protected AlertDialog(Context context) : this(context, 0)
-        {
-        }
 
         protected AlertDialog(Context context, int themeResId) : base(context, themeResId)
         {
@@ -48,8 +43,6 @@ namespace AndroidX.AppCompat.App
                 _layout.AddView(view, 2);
         }
 
-        public Button GetButton(int whichButton) => _buttons.TryGetValue(whichButton, out var button) ? button : null;
-
         internal void SetButton(int whichButton, string text, IDialogInterfaceOnClickListener listener)
         {
             var button = new Button(Context) { Id = whichButton == (int)DialogButtonType.Positive ? PositiveId : whichButton == (int)DialogButtonType.Negative ? NegativeId : NeutralId, Text = text };
@@ -58,7 +51,6 @@ namespace AndroidX.AppCompat.App
                 listener?.OnClick(this, whichButton);
                 Dismiss();
             };
-            _buttons[whichButton] = button;
             _layout.AddView(button);
         }
 
@@ -68,9 +60,7 @@ namespace AndroidX.AppCompat.App
             readonly int _themeResId;
             string _title, _message;
             Android.Views.View _view;
-            bool _cancelable = true;
             IDialogInterfaceOnDismissListener _onDismiss;
-            IDialogInterfaceOnCancelListener _onCancel;
             readonly List<(int Which, string Text, IDialogInterfaceOnClickListener Listener)> _buttons = new List<(int, string, IDialogInterfaceOnClickListener)>();
 
             public Builder(Context context) : this(context, 0)
@@ -83,15 +73,11 @@ namespace AndroidX.AppCompat.App
                 _themeResId = themeResId;
             }
 
-            public Context Context => _context;
-
             public virtual Builder SetTitle(string title)
             {
                 _title = title;
                 return this;
             }
-
-            public virtual Builder SetTitle(int titleId) => SetTitle(_context.GetString(titleId));
 
             public virtual Builder SetMessage(string message)
             {
@@ -99,17 +85,9 @@ namespace AndroidX.AppCompat.App
                 return this;
             }
 
-            public virtual Builder SetMessage(int messageId) => SetMessage(_context.GetString(messageId));
-
             public virtual Builder SetView(Android.Views.View view)
             {
                 _view = view;
-                return this;
-            }
-
-            public virtual Builder SetCancelable(bool cancelable)
-            {
-                _cancelable = cancelable;
                 return this;
             }
 
@@ -117,17 +95,9 @@ namespace AndroidX.AppCompat.App
 
             public virtual Builder SetNegativeButton(string text, IDialogInterfaceOnClickListener listener) => Button(DialogButtonType.Negative, text, listener);
 
-            public virtual Builder SetNeutralButton(string text, IDialogInterfaceOnClickListener listener) => Button(DialogButtonType.Neutral, text, listener);
-
             public virtual Builder SetOnDismissListener(IDialogInterfaceOnDismissListener onDismissListener)
             {
                 _onDismiss = onDismissListener;
-                return this;
-            }
-
-            public virtual Builder SetOnCancelListener(IDialogInterfaceOnCancelListener onCancelListener)
-            {
-                _onCancel = onCancelListener;
                 return this;
             }
 
@@ -139,9 +109,7 @@ namespace AndroidX.AppCompat.App
                 dialog.SetView(_view);
                 foreach (var button in _buttons)
                     dialog.SetButton(button.Which, button.Text, button.Listener);
-                dialog.SetCancelable(_cancelable);
                 dialog.SetOnDismissListener(_onDismiss);
-                dialog.SetOnCancelListener(_onCancel);
                 return dialog;
             }
 
@@ -163,10 +131,6 @@ namespace AndroidX.AppCompat.App
 
     public partial class AppCompatDialog : Dialog
     {
-        public AppCompatDialog(Context context) : base(context)
-        {
-        }
-
         public AppCompatDialog(Context context, int theme) : base(context, theme)
         {
         }

@@ -1,5 +1,4 @@
 // Stand-in for AndroidX.AppCompat.App.AppCompatActivity and ActionBar (see stubs/Android/README.md): the action bar is the toolbar it is given.
-using Android.Runtime;
 using AndroidX.AppCompat.Widget;
 using AndroidX.Fragment.App;
 
@@ -8,10 +7,6 @@ namespace AndroidX.AppCompat.App
     public partial class AppCompatActivity : FragmentActivity
     {
         public AppCompatActivity()
-        {
-        }
-
-        protected AppCompatActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
 

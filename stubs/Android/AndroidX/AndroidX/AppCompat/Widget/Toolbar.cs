@@ -23,7 +23,7 @@ namespace AndroidX.AppCompat.Widget
         public Toolbar(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             _navigationButton = new ImageButton(context) { Visibility = ViewStates.Gone };
-            _navigationButton.Click += (sender, e) => NavigationClick?.Invoke(this, new NavigationClickEventArgs(_navigationButton));
+            _navigationButton.Click += (sender, e) => NavigationClick?.Invoke(this, new NavigationClickEventArgs());
             _titleView = new TextView(context) { Visibility = ViewStates.Gone };
             _menuView = new LinearLayout(context) { Orientation = Orientation.Horizontal };
             AddView(_navigationButton);
@@ -87,8 +87,6 @@ namespace AndroidX.AppCompat.Widget
 
         public void SetNavigationIcon(int resId) => NavigationIcon = resId == 0 ? null : Context.GetDrawable(resId);
 
-        public void SetNavigationIcon(Drawable icon) => NavigationIcon = icon;
-
         public void InflateMenu(int resId) => new MenuInflater(Context).Inflate(resId, Menu);
 
         // For the host: the user picks a menu item, as a tap on it (or in the overflow) would; an item shown as its action view gets the tap itself.
@@ -125,12 +123,6 @@ namespace AndroidX.AppCompat.Widget
 
         public partial class NavigationClickEventArgs : EventArgs
         {
-            public NavigationClickEventArgs(Android.Views.View v)
-            {
-                V = v;
-            }
-
-            public Android.Views.View V { get; }
         }
 
         public partial class MenuItemClickEventArgs : EventArgs

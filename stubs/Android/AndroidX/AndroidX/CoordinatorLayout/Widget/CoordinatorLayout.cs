@@ -1,7 +1,5 @@
 // Stand-in for AndroidX.CoordinatorLayout.Widget.CoordinatorLayout (see stubs/Android/README.md): a FrameLayout whose children's LayoutParams carry a Behavior.
 using Android.Content;
-using Android.Runtime;
-using Android.Util;
 using Android.Views;
 using Android.Widget;
 
@@ -10,14 +8,6 @@ namespace AndroidX.CoordinatorLayout.Widget
     public partial class CoordinatorLayout : FrameLayout
     {
         public CoordinatorLayout(Context context) : base(context)
-        {
-        }
-
-        public CoordinatorLayout(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected CoordinatorLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
 

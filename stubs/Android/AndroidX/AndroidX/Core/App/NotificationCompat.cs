@@ -7,7 +7,7 @@ using Android.Widget;
 
 namespace AndroidX.Core.App
 {
-    public partial class NotificationCompat : Java.Lang.Object
+    public static partial class NotificationCompat
     {
         public const int PriorityMax = 2;
 

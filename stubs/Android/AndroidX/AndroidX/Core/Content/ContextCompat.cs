@@ -3,18 +3,11 @@ using Android.Content;
 using Android.Content.PM;
 using Android.Content.Res;
 using Android.Graphics.Drawables;
-using Android.OS;
-using Java.Lang;
-using Java.Util.Concurrent;
 
 namespace AndroidX.Core.Content
 {
-    public partial class ContextCompat : Java.Lang.Object
+    public static partial class ContextCompat
     {
-        protected ContextCompat()
-        {
-        }
-
         public static int GetColor(Context context, int id) => context.Resources.GetColor(id, context.Theme);
 
         public static ColorStateList GetColorStateList(Context context, int id) => context.Resources.GetColorStateList(id, context.Theme);
@@ -22,12 +15,5 @@ namespace AndroidX.Core.Content
         public static Drawable GetDrawable(Context context, int id) => context.Resources.GetDrawable(id, context.Theme);
 
         public static Permission CheckSelfPermission(Context context, string permission) => context.CheckSelfPermission(permission);
-
-        public static IExecutor GetMainExecutor(Context context) => new MainExecutor();
-
-        sealed class MainExecutor : Java.Lang.Object, IExecutor
-        {
-            public void Execute(IRunnable command) => new Handler(Looper.MainLooper).Post(command.Run);
-        }
     }
 }

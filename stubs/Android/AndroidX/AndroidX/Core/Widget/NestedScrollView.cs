@@ -1,6 +1,5 @@
 // Stand-in for AndroidX.Core.Widget.NestedScrollView (see stubs/Android/README.md): a FrameLayout that keeps its scroll position.
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 using Android.Widget;
 
@@ -8,15 +7,7 @@ namespace AndroidX.Core.Widget
 {
     public partial class NestedScrollView : FrameLayout
     {
-        public NestedScrollView(Context context) : base(context)
-        {
-        }
-
         public NestedScrollView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected NestedScrollView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
 

@@ -18,7 +18,7 @@ namespace AndroidX.Fragment.App
         internal int State;
         internal int MaxState = Resumed;
         internal int ContainerId;
-        internal bool Added, Detached, Hidden;
+        internal bool Added, Detached;
         internal FragmentManager Manager;
         FragmentManager _childFragmentManager;
         LifecycleRegistry _lifecycle;
@@ -51,16 +51,11 @@ namespace AndroidX.Fragment.App
 
         public FragmentManager ParentFragmentManager => Manager ?? throw new InvalidOperationException($"Fragment {this} not associated with a fragment manager.");
 
-        [Obsolete]
-        public FragmentManager FragmentManager => Manager;
-
         public FragmentManager ChildFragmentManager => _childFragmentManager ??= new FragmentManager(this);
 
         public global::AndroidX.Lifecycle.Lifecycle Lifecycle => _lifecycle;
 
         public ViewModelStore ViewModelStore => _viewModelStore;
-
-        public bool IsAdded => Manager != null && Added;
 
         public bool IsResumed => State == Resumed;
 
@@ -170,8 +165,6 @@ namespace AndroidX.Fragment.App
                             container.AddView(View);
                         else
                             ViewPlacer?.Invoke(View);
-                        if (Hidden)
-                            View.Visibility = ViewStates.Gone;
                         OnViewCreated(View, null);
                     }
                     AfterViewCreated();

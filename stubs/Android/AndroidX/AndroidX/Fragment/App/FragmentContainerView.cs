@@ -7,10 +7,6 @@ namespace AndroidX.Fragment.App
 {
     public sealed partial class FragmentContainerView : FrameLayout
     {
-        public FragmentContainerView(Context context) : base(context)
-        {
-        }
-
         public FragmentContainerView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }

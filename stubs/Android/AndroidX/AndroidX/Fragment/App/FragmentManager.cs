@@ -48,8 +48,6 @@ namespace AndroidX.Fragment.App
         public Fragment FindFragmentByTag(string tag)
             => tag == null ? null : _added.LastOrDefault(f => f.Tag == tag) ?? _active.LastOrDefault(f => f.Tag == tag);
 
-        public void PopBackStack() => Enqueue(() => Pop(null, 0, true));
-
         public void PopBackStack(string name, int flags) => Enqueue(() => Pop(name, flags, false));
 
         public bool PopBackStackImmediate()
@@ -194,12 +192,6 @@ namespace AndroidX.Fragment.App
                         f.Detached = false;
                         if (!_added.Contains(f))
                             _added.Add(f);
-                        break;
-                    case BackStackRecord.Command.Hide:
-                    case BackStackRecord.Command.Show:
-                        f.Hidden = op.Command == BackStackRecord.Command.Hide;
-                        if (f.View != null)
-                            f.View.Visibility = f.Hidden ? ViewStates.Gone : ViewStates.Visible;
                         break;
                     case BackStackRecord.Command.SetPrimaryNav:
                         PrimaryNavigationFragment = f;

@@ -11,8 +11,6 @@ namespace AndroidX.Fragment.App
 
         public FragmentTransaction Add(Fragment fragment, string tag) => Op(BackStackRecord.Command.Add, fragment, 0, tag);
 
-        public FragmentTransaction Add(int containerViewId, Fragment fragment) => Op(BackStackRecord.Command.Add, fragment, containerViewId, null);
-
         public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag) => Op(BackStackRecord.Command.Add, fragment, containerViewId, tag);
 
         public FragmentTransaction Replace(int containerViewId, Fragment fragment) => Op(BackStackRecord.Command.Replace, fragment, containerViewId, null);
@@ -24,10 +22,6 @@ namespace AndroidX.Fragment.App
         public FragmentTransaction Attach(Fragment fragment) => Op(BackStackRecord.Command.Attach, fragment, 0, null);
 
         public FragmentTransaction Detach(Fragment fragment) => Op(BackStackRecord.Command.Detach, fragment, 0, null);
-
-        public FragmentTransaction Show(Fragment fragment) => Op(BackStackRecord.Command.Show, fragment, 0, null);
-
-        public FragmentTransaction Hide(Fragment fragment) => Op(BackStackRecord.Command.Hide, fragment, 0, null);
 
         public FragmentTransaction SetPrimaryNavigationFragment(Fragment fragment) => Op(BackStackRecord.Command.SetPrimaryNav, fragment, 0, null);
 
@@ -59,7 +53,7 @@ namespace AndroidX.Fragment.App
 
     internal sealed partial class BackStackRecord : FragmentTransaction
     {
-        internal enum Command { Add, Replace, Remove, Attach, Detach, Show, Hide, SetPrimaryNav, UnsetPrimaryNav }
+        internal enum Command { Add, Replace, Remove, Attach, Detach, SetPrimaryNav, UnsetPrimaryNav }
 
         internal sealed class Op
         {
@@ -82,8 +76,6 @@ namespace AndroidX.Fragment.App
                 Command.Remove => Command.Add,
                 Command.Attach => Command.Detach,
                 Command.Detach => Command.Attach,
-                Command.Show => Command.Hide,
-                Command.Hide => Command.Show,
                 Command.SetPrimaryNav => Command.UnsetPrimaryNav,
                 _ => Command.SetPrimaryNav,
             }, Fragment, ContainerId, Tag);

@@ -38,8 +38,6 @@ namespace AndroidX.RecyclerView.Widget
             [Register("getItemViewType", "(I)I", "GetGetItemViewType_IHandler")]
             public virtual int GetItemViewType(int position) => JavaClass.TryInvoke(this, "getItemViewType.(I)I", out var viewType, position) ? (int)viewType : 0;
 
-            public virtual long GetItemId(int position) => -1;
-
             public virtual void OnAttachedToRecyclerView(RecyclerView recyclerView)
             {
             }
@@ -96,16 +94,6 @@ namespace AndroidX.RecyclerView.Widget
             public View ItemView { get; set; }
 
             public int ItemViewType { get; internal set; }
-
-            public int AdapterPosition => Position;
-
-            public int BindingAdapterPosition => Position;
-
-            public int AbsoluteAdapterPosition => Position;
-
-            public int LayoutPosition => Position;
-
-            internal int Position { get; set; } = -1;
         }
     }
 }

@@ -26,11 +26,8 @@ namespace AndroidX.RecyclerView.Widget
         }
 
         readonly List<Row> rows = new List<Row>();
-        readonly List<ItemDecoration> decorations = new List<ItemDecoration>();
         readonly List<OnScrollListener> scrollListeners = new List<OnScrollListener>();
         Adapter adapter;
-        LayoutManager layout;
-        ItemAnimator animator = new DefaultItemAnimator();
         bool posted, layingOut, wholeChange;
 
         public RecyclerView(Context context) : base(context)
@@ -53,8 +50,6 @@ namespace AndroidX.RecyclerView.Widget
 
         public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new LayoutParams(Context, attrs);
 
-        public virtual Adapter GetAdapter() => adapter;
-
         public virtual void SetAdapter(Adapter adapter)
         {
             if (this.adapter != null)
@@ -72,34 +67,23 @@ namespace AndroidX.RecyclerView.Widget
             DataSetChanged();
         }
 
-        public virtual LayoutManager GetLayoutManager() => layout;
+        // Nothing is laid out, animated or drawn here, so the layout manager, item animator and decorations go unused.
+        public virtual void SetLayoutManager(LayoutManager layout)
+        {
+        }
 
-        public virtual void SetLayoutManager(LayoutManager layout) => this.layout = layout;
+        public virtual void SetItemAnimator(ItemAnimator animator)
+        {
+        }
 
-        public virtual ItemAnimator GetItemAnimator() => animator;
-
-        public virtual void SetItemAnimator(ItemAnimator animator) => this.animator = animator;
-
-        public virtual bool HasFixedSize { get; set; }
-
-        public virtual void SetHasFixedSize(bool hasFixedSize) => HasFixedSize = hasFixedSize;
-
-        public virtual int ItemDecorationCount => decorations.Count;
-
-        public virtual void AddItemDecoration(ItemDecoration decor) => decorations.Add(decor);
-
-        public virtual void RemoveItemDecoration(ItemDecoration decor) => decorations.Remove(decor);
+        public virtual void AddItemDecoration(ItemDecoration decor)
+        {
+        }
 
         public virtual void AddOnScrollListener(OnScrollListener listener) => scrollListeners.Add(listener);
 
-        public virtual void RemoveOnScrollListener(OnScrollListener listener) => scrollListeners.Remove(listener);
-
-        public virtual void ClearOnScrollListeners() => scrollListeners.Clear();
-
         public virtual ViewHolder GetChildViewHolder(View child) => rows.FirstOrDefault(r => r.Holder?.ItemView == child)?.Holder ??
             throw new Java.Lang.IllegalArgumentException($"View {child} is not a direct child of {this}");
-
-        public virtual int GetChildAdapterPosition(View child) => rows.FindIndex(r => r.Holder?.ItemView == child);
 
         public virtual ViewHolder FindViewHolderForAdapterPosition(int position) => position >= 0 && position < rows.Count && rows[position].Bound ? rows[position].Holder : null;
 
@@ -167,12 +151,11 @@ namespace AndroidX.RecyclerView.Widget
                     }
                     for (var i = 0; i < rows.Count; i++)
                     {
-                        rows[i].Holder?.Position = i;
                         if (rows[i].Bound)
                             continue;
                         var viewType = adapter.GetItemViewType(i);
                         if (rows[i].Holder?.ItemViewType != viewType)
-                            rows[i].Holder = Create(viewType, i);
+                            rows[i].Holder = Create(viewType);
                         adapter.OnBindViewHolder(rows[i].Holder, i);
                         rows[i].Bound = true;
                     }
@@ -185,11 +168,10 @@ namespace AndroidX.RecyclerView.Widget
             }
         }
 
-        ViewHolder Create(int viewType, int position)
+        ViewHolder Create(int viewType)
         {
             var holder = adapter.OnCreateViewHolder(this, viewType);
             holder.ItemViewType = viewType;
-            holder.Position = position;
             if (holder.ItemView.LayoutParameters is ViewGroup.LayoutParams given && given is not LayoutParams)
                 holder.ItemView.LayoutParameters = new LayoutParams(given);
             return holder;
@@ -252,15 +234,14 @@ namespace AndroidX.RecyclerView.Widget
 
         public sealed partial class State : Java.Lang.Object
         {
+            State()
+            {
+            }
         }
 
         public abstract partial class ItemDecoration : Java.Lang.Object
         {
             public virtual void GetItemOffsets(Rect outRect, View view, RecyclerView parent, State state)
-            {
-            }
-
-            public virtual void OnDraw(Canvas c, RecyclerView parent, State state)
             {
             }
 
@@ -276,10 +257,6 @@ namespace AndroidX.RecyclerView.Widget
         public abstract partial class OnScrollListener : Java.Lang.Object
         {
             public virtual void OnScrolled(RecyclerView recyclerView, int dx, int dy)
-            {
-            }
-
-            public virtual void OnScrollStateChanged(RecyclerView recyclerView, int newState)
             {
             }
         }

@@ -1,6 +1,5 @@
 // Stand-in for AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout (see stubs/Android/README.md): a pull down on it raises Refresh.
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
@@ -9,15 +8,7 @@ namespace AndroidX.SwipeRefreshLayout.Widget
 {
     public partial class SwipeRefreshLayout : FrameLayout
     {
-        public SwipeRefreshLayout(Context context) : base(context)
-        {
-        }
-
         public SwipeRefreshLayout(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected SwipeRefreshLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
 

@@ -73,7 +73,7 @@ namespace AndroidX.ViewPager.Widget
             _currentItem = item;
             Populate(false);
             PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
-            PageScrolled?.Invoke(this, new PageScrolledEventArgs(item, 0f, 0));
+            PageScrolled?.Invoke(this, new PageScrolledEventArgs());
         }
 
         // A finger dragged sideways past the touch slop turns the page, a page a drag: the pager takes the drag from its pages.
@@ -142,31 +142,15 @@ namespace AndroidX.ViewPager.Widget
 
         public partial class PageScrolledEventArgs : EventArgs
         {
-            public PageScrolledEventArgs(int position, float positionOffset, int positionOffsetPixels)
-            {
-                Position = position;
-                PositionOffset = positionOffset;
-                PositionOffsetPixels = positionOffsetPixels;
-            }
-
-            public int Position { get; }
-
-            public float PositionOffset { get; }
-
-            public int PositionOffsetPixels { get; }
         }
     }
 
     public abstract partial class PagerAdapter : Java.Lang.Object
     {
-        public const int POSITION_UNCHANGED = -1;
+        internal const int POSITION_UNCHANGED = -1;
         public const int POSITION_NONE = -2;
 
         protected PagerAdapter()
-        {
-        }
-
-        protected PagerAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
 

@@ -1,6 +1,5 @@
 // Stand-in for AndroidX.ViewPager2.Widget.ViewPager2 (see stubs/Android/README.md): shows the current page's fragment, created through the adapter, in a page container of its own.
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
@@ -14,10 +13,6 @@ namespace AndroidX.ViewPager2.Widget
         readonly List<OnPageChangeCallback> _callbacks = new List<OnPageChangeCallback>();
         FragmentStateAdapter _adapter;
         int _currentItem;
-
-        public ViewPager2(Context context) : base(context)
-        {
-        }
 
         public ViewPager2(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -136,10 +131,6 @@ namespace AndroidX.ViewPager2.Widget
 
         public abstract partial class OnPageChangeCallback : Java.Lang.Object
         {
-            public virtual void OnPageScrollStateChanged(int state)
-            {
-            }
-
             public virtual void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels)
             {
             }

@@ -1,6 +1,5 @@
 // Stand-in for Google.Android.Flexbox.FlexboxLayout (see stubs/Android/README.md): a ViewGroup of wrapped children, not laid out.
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 using Android.Widget;
 
@@ -8,15 +7,7 @@ namespace Google.Android.Flexbox
 {
     public partial class FlexboxLayout : FrameLayout
     {
-        public FlexboxLayout(Context context) : base(context)
-        {
-        }
-
         public FlexboxLayout(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected FlexboxLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
     }

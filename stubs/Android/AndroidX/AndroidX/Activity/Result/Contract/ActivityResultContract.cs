@@ -25,7 +25,7 @@ namespace AndroidX.Activity.Result.Contract
         }
     }
 
-    public sealed partial class ActivityResultContracts : Java.Lang.Object
+    public static partial class ActivityResultContracts
     {
         public sealed partial class StartActivityForResult : ActivityResultContract
         {
@@ -36,7 +36,7 @@ namespace AndroidX.Activity.Result.Contract
 
         public sealed partial class RequestPermission : ActivityResultContract
         {
-            public const string ActionRequestPermissions = "androidx.activity.result.contract.action.REQUEST_PERMISSIONS";
+            const string ActionRequestPermissions = "androidx.activity.result.contract.action.REQUEST_PERMISSIONS";
 
             public override Intent CreateIntent(Context context, Java.Lang.Object input)
                 => new Intent(ActionRequestPermissions).PutExtra("androidx.activity.result.contract.extra.PERMISSIONS", new[] { input.ToString() });

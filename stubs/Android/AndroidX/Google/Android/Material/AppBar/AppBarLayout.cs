@@ -1,6 +1,5 @@
 // Stand-in for Google.Android.Material.AppBar's AppBarLayout and MaterialToolbar (see stubs/Android/README.md).
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 using Android.Widget;
 
@@ -8,32 +7,15 @@ namespace Google.Android.Material.AppBar
 {
     public partial class AppBarLayout : LinearLayout
     {
-        public AppBarLayout(Context context) : base(context)
-        {
-            Orientation = Orientation.Vertical;
-        }
-
         public AppBarLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             Orientation = Orientation.Vertical;
-        }
-
-        protected AppBarLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
         }
     }
 
     public partial class MaterialToolbar : AndroidX.AppCompat.Widget.Toolbar
     {
-        public MaterialToolbar(Context context) : base(context)
-        {
-        }
-
         public MaterialToolbar(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected MaterialToolbar(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
     }

@@ -1,6 +1,5 @@
 // Stand-in for Google.Android.Material.BottomNavigation's BottomNavigationView and LabelVisibilityMode (see stubs/Android/README.md).
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 using Google.Android.Material.Navigation;
 
@@ -8,15 +7,7 @@ namespace Google.Android.Material.BottomNavigation
 {
     public partial class BottomNavigationView : NavigationBarView
     {
-        public BottomNavigationView(Context context) : base(context)
-        {
-        }
-
         public BottomNavigationView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected BottomNavigationView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
     }

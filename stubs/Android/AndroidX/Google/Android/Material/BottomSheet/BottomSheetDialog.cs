@@ -1,8 +1,6 @@
 // Stand-in for Google.Android.Material.BottomSheet: BottomSheetDialog, BottomSheetDialogFragment and BottomSheetBehavior (see stubs/Android/README.md).
 using Android.Content;
 using Android.OS;
-using Android.Runtime;
-using Android.Util;
 using Android.Views;
 using Android.Widget;
 using AndroidX.AppCompat.App;
@@ -13,10 +11,6 @@ namespace Google.Android.Material.BottomSheet
     // The content sits in a sheet (a FrameLayout with the behaviour in its CoordinatorLayout.LayoutParams) inside a CoordinatorLayout.
     public partial class BottomSheetDialog : AppCompatDialog
     {
-        public BottomSheetDialog(Context context) : this(context, 0)
-        {
-        }
-
         public BottomSheetDialog(Context context, int theme) : base(context, theme)
         {
             Behavior = new BottomSheetBehavior();
@@ -47,17 +41,13 @@ namespace Google.Android.Material.BottomSheet
         {
         }
 
-        protected BottomSheetDialogFragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
         public override global::Android.App.Dialog OnCreateDialog(Bundle savedInstanceState) => new BottomSheetDialog(Context, Theme);
     }
 
     public partial class BottomSheetBehavior : CoordinatorLayout.Behavior
     {
         public const int StateExpanded = 3;
-        public const int StateHidden = 5;
+        internal const int StateHidden = 5;
 
         // STATE_COLLAPSED, where a sheet starts.
         int _state = 4;

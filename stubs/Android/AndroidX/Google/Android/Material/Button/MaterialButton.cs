@@ -1,7 +1,6 @@
 // Stand-in for Google.Android.Material.Button.MaterialButton (see stubs/Android/README.md): a button that keeps its icon.
 using Android.Content;
 using Android.Graphics.Drawables;
-using Android.Runtime;
 using Android.Util;
 using AndroidX.AppCompat.Widget;
 
@@ -9,15 +8,7 @@ namespace Google.Android.Material.Button
 {
     public partial class MaterialButton : AppCompatButton
     {
-        public MaterialButton(Context context) : base(context)
-        {
-        }
-
         public MaterialButton(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected MaterialButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
 

@@ -1,21 +1,12 @@
-// Stand-in for Google.Android.Material.Card.MaterialCardView (see stubs/Android/README.md): a CardView.
+// Stand-in for Google.Android.Material.Card.MaterialCardView (see stubs/Android/README.md): a CardView; the app names its namespace but makes none, so none can be made.
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 
 namespace Google.Android.Material.Card
 {
     public partial class MaterialCardView : AndroidX.CardView.Widget.CardView
     {
-        public MaterialCardView(Context context) : base(context)
-        {
-        }
-
-        public MaterialCardView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected MaterialCardView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+        private MaterialCardView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
     }

@@ -8,9 +8,5 @@ namespace Google.Android.Material.Dialog
         public MaterialAlertDialogBuilder(Context context) : base(context)
         {
         }
-
-        public MaterialAlertDialogBuilder(Context context, int overrideThemeResId) : base(context, overrideThemeResId)
-        {
-        }
     }
 }

@@ -71,7 +71,7 @@ namespace Google.Android.Material.Navigation
                 return;
             if (itemId == _selectedItemId && ItemReselected != null)
             {
-                ItemReselected(this, new ItemReselectedEventArgs(item));
+                ItemReselected(this, new ItemReselectedEventArgs());
                 return;
             }
             var args = new ItemSelectedEventArgs(true, item);
@@ -111,12 +111,6 @@ namespace Google.Android.Material.Navigation
 
         public partial class ItemReselectedEventArgs : EventArgs
         {
-            public ItemReselectedEventArgs(IMenuItem item)
-            {
-                Item = item;
-            }
-
-            public IMenuItem Item { get; }
         }
     }
 }

@@ -34,8 +34,6 @@ namespace Google.Android.Material.Snackbar
 
         public global::Android.Views.View AnchorView { get; private set; }
 
-        public bool IsShown => View.Parent != null;
-
         // As Material does: the nearest CoordinatorLayout, else the window's content (here the root of an attached view), else the outermost FrameLayout.
         public static Snackbar Make(global::Android.Views.View view, string text, int duration)
         {

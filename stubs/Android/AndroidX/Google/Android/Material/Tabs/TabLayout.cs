@@ -1,7 +1,5 @@
 // Stand-in for Google.Android.Material.Tabs.TabLayout (see stubs/Android/README.md): each tab is a tappable view holding its text; selecting a tab raises the events.
 using Android.Content;
-using Android.Graphics.Drawables;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
@@ -15,29 +13,15 @@ namespace Google.Android.Material.Tabs
         readonly LinearLayout _strip;
         Tab _selected;
 
-        public TabLayout(Context context) : this(context, null)
-        {
-        }
-
         public TabLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             _strip = new LinearLayout(context) { Orientation = Orientation.Horizontal };
             AddView(_strip);
         }
 
-        protected TabLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
         public event EventHandler<TabSelectedEventArgs> TabSelected;
 
-        public int TabCount => _tabs.Count;
-
-        public int SelectedTabPosition => _selected?.Position ?? -1;
-
         public Tab NewTab() => new Tab(this);
-
-        public void AddTab(Tab tab) => AddTab(tab, _tabs.Count == 0);
 
         public void AddTab(Tab tab, bool setSelected)
         {
@@ -108,15 +92,7 @@ namespace Google.Android.Material.Tabs
 
             public TabView View { get; }
 
-            public Drawable Icon { get; private set; }
-
-            public Java.Lang.ICharSequence TextFormatted => _text.TextFormatted;
-
-            public string Text => _text.Text;
-
             public int Position => _parent._tabs.IndexOf(this);
-
-            public bool IsSelected => _parent._selected == this;
 
             public Tab SetText(Java.Lang.ICharSequence text)
             {
@@ -124,19 +100,8 @@ namespace Google.Android.Material.Tabs
                 return this;
             }
 
-            public Tab SetText(string text)
-            {
-                _text.Text = text;
-                return this;
-            }
-
-            public Tab SetIcon(int resId) => SetIcon(_parent.Context.GetDrawable(resId));
-
-            public Tab SetIcon(Drawable icon)
-            {
-                Icon = icon;
-                return this;
-            }
+            // Nothing is drawn, so the icon is not kept.
+            public Tab SetIcon(int resId) => this;
 
             public void Select() => _parent.SelectTab(this);
         }
