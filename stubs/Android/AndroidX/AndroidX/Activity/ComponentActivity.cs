@@ -23,11 +23,6 @@ namespace AndroidX.Activity
             _lifecycle = new LifecycleRegistry(this);
         }
 
-        protected ComponentActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-            _lifecycle = new LifecycleRegistry(this);
-        }
-
         public global::AndroidX.Lifecycle.Lifecycle Lifecycle => _lifecycle;
 
         public ViewModelStore ViewModelStore => _viewModelStore;

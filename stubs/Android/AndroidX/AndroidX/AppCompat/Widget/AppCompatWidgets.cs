@@ -27,15 +27,7 @@ namespace AndroidX.AppCompat.Widget
 
     public partial class AppCompatButton : Button
     {
-        public AppCompatButton(Context context) : base(context)
-        {
-        }
-
         public AppCompatButton(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected AppCompatButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
     }

@@ -1,7 +1,6 @@
 // Stand-in for AndroidX.AppCompat.Widget.Toolbar (see stubs/Android/README.md): title, navigation button and menu items are child views the host can read and tap.
 using Android.Content;
 using Android.Graphics.Drawables;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
@@ -16,10 +15,6 @@ namespace AndroidX.AppCompat.Widget
         MenuBuilder _menu;
         bool _showsNavigation;
 
-        public Toolbar(Context context) : this(context, null)
-        {
-        }
-
         public Toolbar(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             _navigationButton = new ImageButton(context) { Visibility = ViewStates.Gone };
@@ -29,10 +24,6 @@ namespace AndroidX.AppCompat.Widget
             AddView(_navigationButton);
             AddView(_titleView);
             AddView(_menuView);
-        }
-
-        protected Toolbar(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
         }
 
         public event EventHandler<NavigationClickEventArgs> NavigationClick;

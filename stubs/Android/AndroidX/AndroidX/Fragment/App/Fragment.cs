@@ -2,7 +2,6 @@
 using Android.Content;
 using Android.Content.Res;
 using Android.OS;
-using Android.Runtime;
 using Android.Views;
 using AndroidX.Activity.Result;
 using AndroidX.Activity.Result.Contract;
@@ -26,11 +25,6 @@ namespace AndroidX.Fragment.App
         LayoutInflater _layoutInflater;
 
         public Fragment()
-        {
-            _lifecycle = new LifecycleRegistry(this);
-        }
-
-        protected Fragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
             _lifecycle = new LifecycleRegistry(this);
         }

@@ -1,6 +1,5 @@
 // Stand-in for AndroidX.Fragment.App.FragmentActivity (see stubs/Android/README.md): drives its FragmentManager with its own lifecycle.
 using Android.OS;
-using Android.Runtime;
 using AndroidX.Activity;
 
 namespace AndroidX.Fragment.App
@@ -10,10 +9,6 @@ namespace AndroidX.Fragment.App
         FragmentManager _supportFragmentManager;
 
         public FragmentActivity()
-        {
-        }
-
-        protected FragmentActivity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
 

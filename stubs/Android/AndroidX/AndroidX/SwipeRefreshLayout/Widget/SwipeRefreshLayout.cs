@@ -16,11 +16,12 @@ namespace AndroidX.SwipeRefreshLayout.Widget
 
         public bool Refreshing { get; set; }
 
-        public int[] ColorSchemeResources { get; private set; }
-
         public int DistanceToTriggerSync { get; private set; }
 
-        public void SetColorSchemeResources(params int[] colorResIds) => ColorSchemeResources = colorResIds;
+        /// <summary>Nothing is drawn, so the colours are not kept.</summary>
+        public void SetColorSchemeResources(params int[] colorResIds)
+        {
+        }
 
         public void SetDistanceToTriggerSync(int distance) => DistanceToTriggerSync = distance;
 

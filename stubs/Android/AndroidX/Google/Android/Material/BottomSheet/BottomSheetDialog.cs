@@ -31,8 +31,6 @@ namespace Google.Android.Material.BottomSheet
             sheet.AddView(view);
             base.SetContentView(coordinator);
         }
-
-        public override void SetContentView(int layoutResID) => SetContentView(LayoutInflater.From(Context).Inflate(layoutResID, null));
     }
 
     public partial class BottomSheetDialogFragment : AppCompatDialogFragment

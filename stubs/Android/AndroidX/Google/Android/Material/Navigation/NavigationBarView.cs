@@ -1,6 +1,5 @@
 // Stand-in for Google.Android.Material.Navigation.NavigationBarView (see stubs/Android/README.md): one tappable item view a menu item, with the item's id; selection raises ItemSelected or ItemReselected.
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
@@ -13,18 +12,10 @@ namespace Google.Android.Material.Navigation
         MenuBuilder _menu;
         int _selectedItemId;
 
-        protected NavigationBarView(Context context) : this(context, null)
-        {
-        }
-
         protected NavigationBarView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             _itemsView = new LinearLayout(context) { Orientation = Orientation.Horizontal };
             AddView(_itemsView);
-        }
-
-        protected NavigationBarView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
         }
 
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;

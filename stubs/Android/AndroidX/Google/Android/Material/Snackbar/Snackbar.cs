@@ -32,8 +32,6 @@ namespace Google.Android.Material.Snackbar
 
         public int Duration { get; set; }
 
-        public global::Android.Views.View AnchorView { get; private set; }
-
         // As Material does: the nearest CoordinatorLayout, else the window's content (here the root of an attached view), else the outermost FrameLayout.
         public static Snackbar Make(global::Android.Views.View view, string text, int duration)
         {
@@ -66,11 +64,8 @@ namespace Google.Android.Material.Snackbar
             return this;
         }
 
-        public Snackbar SetAnchorView(global::Android.Views.View anchorView)
-        {
-            AnchorView = anchorView;
-            return this;
-        }
+        /// <summary>Nothing is laid out, so the anchor is not kept.</summary>
+        public Snackbar SetAnchorView(global::Android.Views.View anchorView) => this;
 
         public void Show()
         {
