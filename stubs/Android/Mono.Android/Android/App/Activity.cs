@@ -19,13 +19,7 @@ namespace Android.App
         {
         }
 
-        protected Activity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
         public virtual Intent Intent { get; set; }
-
-        public Application Application => Device.Application;
 
         public virtual string Title { get; set; }
 
@@ -42,15 +36,9 @@ namespace Android.App
 
         public virtual void SetContentView(int layoutResID) => ContentWindow.SetContentView(layoutResID);
 
-        public virtual void SetContentView(View view) => ContentWindow.SetContentView(view, null);
-
-        public virtual void SetContentView(View view, ViewGroup.LayoutParams @params) => ContentWindow.SetContentView(view, @params);
-
         public virtual View FindViewById(int id) => ContentWindow.DecorView.FindViewById(id);
 
         public T FindViewById<T>(int id) where T : View => ContentWindow.DecorView.FindViewById<T>(id);
-
-        public override Java.Lang.Object GetSystemService(string name) => name == LayoutInflaterService ? LayoutInflater : base.GetSystemService(name);
 
         internal Activity Caller { get; set; }
 
@@ -238,7 +226,6 @@ namespace Android.App
     public enum Result
     {
         Canceled = 0,
-        FirstUser = 1,
         Ok = -1,
     }
 

@@ -8,19 +8,13 @@ namespace Android.App
     [AttributeUsage(AttributeTargets.Class)]
     public sealed partial class ActivityAttribute : Attribute
     {
-        public string Name { get; set; }
-
         public string Label { get; set; }
-
-        public string Icon { get; set; }
 
         public string Theme { get; set; }
 
         public bool MainLauncher { get; set; }
 
         public bool Exported { get; set; }
-
-        public bool NoHistory { get; set; }
 
         public LaunchMode LaunchMode { get; set; }
 
@@ -32,25 +26,13 @@ namespace Android.App
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly)]
     public sealed partial class ApplicationAttribute : Attribute
     {
-        public string Name { get; set; }
-
-        public string Label { get; set; }
-
-        public string Icon { get; set; }
-
-        public string Theme { get; set; }
-
         public bool AllowBackup { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed partial class ServiceAttribute : Attribute
     {
-        public string Name { get; set; }
-
         public bool Exported { get; set; }
-
-        public bool Enabled { get; set; } = true;
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -80,9 +62,5 @@ namespace Android.App
         public string DataPathPrefix { get; set; }
 
         public string[] DataPathPrefixes { get; set; }
-
-        public string DataMimeType { get; set; }
-
-        public bool AutoVerify { get; set; }
     }
 }

@@ -37,9 +37,6 @@ namespace Android.App
         internal static readonly List<Toast> ShownToasts = new List<Toast>();
         internal static readonly List<(string Tag, int Id, Notification Notification)> PostedNotifications = new List<(string, int, Notification)>();
 
-        /// <summary>The task's activities, bottom first; the last is in front.</summary>
-        public static IReadOnlyList<Activity> Activities => TaskStack;
-
         public static Activity TopActivity => TaskStack.LastOrDefault();
 
         /// <summary>The dialogs showing over the front activity (an activity started over a dialog's own covers it), in the order they were shown; the last is in front.</summary>
@@ -74,9 +71,6 @@ namespace Android.App
             return _application;
         }
 
-        /// <summary>Starts the activity that filters MAIN / LAUNCHER, as the launcher does.</summary>
-        public static void StartMainActivity() => Application.StartActivity(new Intent(Intent.ActionMain).AddCategory(Intent.CategoryLauncher).AddFlags(ActivityFlags.NewTask));
-
         /// <summary>Opens an address as a link tapped in another app: an ACTION_VIEW intent with it as data.</summary>
         public static void Open(string url) => Application.StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(url)).AddFlags(ActivityFlags.NewTask));
 
@@ -109,7 +103,6 @@ namespace Android.App
                 case Context.NotificationService: return NotificationManager.Instance;
                 case Context.ClipboardService: return Clipboard;
                 case Context.InputMethodService: return InputMethods;
-                case Context.LayoutInflaterService: return Android.Views.LayoutInflater.From(context);
                 default: return null;
             }
         }

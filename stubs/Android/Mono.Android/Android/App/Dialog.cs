@@ -37,15 +37,7 @@ namespace Android.App
 
         ContentWindow ContentWindow => _window ??= new ContentWindow(Context);
 
-        public LayoutInflater LayoutInflater => LayoutInflater.From(Context);
-
-        public virtual void SetContentView(int layoutResID) => ContentWindow.SetContentView(layoutResID);
-
         public virtual void SetContentView(View view) => ContentWindow.SetContentView(view, null);
-
-        public virtual void SetContentView(View view, ViewGroup.LayoutParams @params) => ContentWindow.SetContentView(view, @params);
-
-        public View FindViewById(int id) => ContentWindow.DecorView.FindViewById(id);
 
         public T FindViewById<T>(int id) where T : View => ContentWindow.DecorView.FindViewById<T>(id);
 
@@ -71,13 +63,7 @@ namespace Android.App
 
         public virtual void SetTitle(string title) => Title = title;
 
-        public virtual void SetTitle(int titleId) => Title = Context.GetString(titleId);
-
         public void SetCancelable(bool flag) => Cancelable = flag;
-
-        public void SetCanceledOnTouchOutside(bool cancel)
-        {
-        }
 
         public void SetOnDismissListener(IDialogInterfaceOnDismissListener listener) => _dismissListener = listener;
 
@@ -152,8 +138,8 @@ namespace Android.App
         {
             if (_keyListener != null)
             {
-                var down = _keyListener.OnKey(this, Keycode.Back, new KeyEvent(KeyEventActions.Down, Keycode.Back));
-                var up = _keyListener.OnKey(this, Keycode.Back, new KeyEvent(KeyEventActions.Up, Keycode.Back));
+                var down = _keyListener.OnKey(this, Keycode.Back, new KeyEvent(KeyEventActions.Down));
+                var up = _keyListener.OnKey(this, Keycode.Back, new KeyEvent(KeyEventActions.Up));
                 if (down || up)
                     return;
             }

@@ -7,8 +7,8 @@ namespace Android.App
 {
     public partial class Notification : Java.Lang.Object
     {
-        public const string ExtraTitle = "android.title";
-        public const string ExtraText = "android.text";
+        internal const string ExtraTitle = "android.title";
+        internal const string ExtraText = "android.text";
 
         public string ChannelId { get; set; }
 
@@ -31,18 +31,11 @@ namespace Android.App
     public enum NotificationDefaults
     {
         All = -1,
-        Sound = 1,
-        Vibrate = 2,
-        Lights = 4,
     }
 
     public enum NotificationImportance
     {
         None = 0,
-        Min = 1,
-        Low = 2,
-        Default = 3,
-        High = 4,
         Max = 5,
     }
 
@@ -58,8 +51,6 @@ namespace Android.App
         public string Id { get; }
 
         public string Name { get; set; }
-
-        public string Description { get; set; }
 
         public NotificationImportance Importance { get; set; }
     }
@@ -81,11 +72,7 @@ namespace Android.App
 
         public NotificationChannel GetNotificationChannel(string channelId) => _channels.TryGetValue(channelId, out var channel) ? channel : null;
 
-        public IList<NotificationChannel> NotificationChannels => _channels.Values.ToList();
-
         public bool AreNotificationsEnabled() => true;
-
-        public void Notify(int id, Notification notification) => Notify(null, id, notification);
 
         /// <summary>Posts the notification (from any thread), replacing one with the same tag and id.</summary>
         public void Notify(string tag, int id, Notification notification)
@@ -97,18 +84,10 @@ namespace Android.App
             }
         }
 
-        public void Cancel(int id) => Cancel(null, id);
-
         public void Cancel(string tag, int id)
         {
             lock (Device.PostedNotifications)
                 Device.PostedNotifications.RemoveAll(n => n.Tag == tag && n.Id == id);
-        }
-
-        public void CancelAll()
-        {
-            lock (Device.PostedNotifications)
-                Device.PostedNotifications.Clear();
         }
     }
 
@@ -132,11 +111,7 @@ namespace Android.App
     [Flags]
     public enum PendingIntentFlags
     {
-        Mutable = 0x2000000,
         Immutable = 0x4000000,
         UpdateCurrent = 0x8000000,
-        CancelCurrent = 0x10000000,
-        NoCreate = 0x20000000,
-        OneShot = 0x40000000,
     }
 }

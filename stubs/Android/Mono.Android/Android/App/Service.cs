@@ -1,5 +1,4 @@
 // Stand-in for Android.App.Service (see stubs/Android/README.md).
-using Android.Runtime;
 
 namespace Android.App
 {
@@ -9,17 +8,7 @@ namespace Android.App
         {
         }
 
-        protected Service(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
-        public Application Application => Device.Application;
-
         public virtual void OnCreate()
-        {
-        }
-
-        public virtual void OnDestroy()
         {
         }
     }

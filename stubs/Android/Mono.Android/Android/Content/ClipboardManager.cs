@@ -8,23 +8,14 @@ namespace Android.Content
         }
 
         public ClipData PrimaryClip { get; set; }
-
-        public bool HasPrimaryClip => PrimaryClip != null;
     }
 
     public partial class ClipData : Java.Lang.Object
     {
-        ClipData(string label, string text)
+        ClipData()
         {
-            Label = label;
-            Text = text;
         }
 
-        public string Label { get; }
-
-        /// <summary>The plain text the clip holds.</summary>
-        public string Text { get; }
-
-        public static ClipData NewPlainText(string label, string text) => new ClipData(label, text);
+        public static ClipData NewPlainText(string label, string text) => new ClipData();
     }
 }

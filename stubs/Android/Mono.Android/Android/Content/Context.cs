@@ -9,10 +9,8 @@ namespace Android.Content
 {
     public abstract partial class Context : Java.Lang.Object
     {
-        public const string ActivityService = "activity";
         public const string ClipboardService = "clipboard";
         public const string InputMethodService = "input_method";
-        public const string LayoutInflaterService = "layout_inflater";
         public const string NotificationService = "notification";
 
         static readonly Resources.Theme AppTheme = new Resources.Theme();
@@ -47,8 +45,6 @@ namespace Android.Content
 
         public string GetString(int resId) => Resources.GetString(resId);
 
-        public Android.Graphics.Color GetColor(int id) => Resources.GetColor(id, Theme);
-
         public ColorStateList GetColorStateList(int id) => Resources.GetColorStateList(id, Theme);
 
         public Android.Graphics.Drawables.Drawable GetDrawable(int id) => Resources.GetDrawable(id, Theme);
@@ -60,27 +56,8 @@ namespace Android.Content
         {
         }
 
-        public ContextWrapper(Context baseContext)
-        {
-            BaseContext = baseContext;
-        }
-
         protected ContextWrapper(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
-        }
-
-        public virtual Context BaseContext { get; private set; }
-
-        public override Resources Resources => BaseContext?.Resources ?? base.Resources;
-
-        public override Resources.Theme Theme => BaseContext?.Theme ?? base.Theme;
-
-        public override void StartActivity(Intent intent)
-        {
-            if (BaseContext != null)
-                BaseContext.StartActivity(intent);
-            else
-                base.StartActivity(intent);
         }
     }
 }

@@ -6,9 +6,6 @@ namespace Android.Content
 {
     public partial interface IDialogInterface : IJavaObject
     {
-        void Cancel();
-
-        void Dismiss();
     }
 
     public partial interface IDialogInterfaceOnClickListener : IJavaObject
@@ -33,12 +30,6 @@ namespace Android.Content
 
     public partial class DialogClickEventArgs : EventArgs
     {
-        public DialogClickEventArgs(int which)
-        {
-            Which = which;
-        }
-
-        public int Which { get; }
     }
 
     public enum DialogButtonType

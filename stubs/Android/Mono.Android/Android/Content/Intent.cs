@@ -10,14 +10,12 @@ namespace Android.Content
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionDial = "android.intent.action.DIAL";
         public const string ActionCall = "android.intent.action.CALL";
-        public const string ActionSend = "android.intent.action.SEND";
+        internal const string ActionSend = "android.intent.action.SEND";
         public const string ActionSendto = "android.intent.action.SENDTO";
-        public const string ActionChooser = "android.intent.action.CHOOSER";
-        public const string ExtraIntent = "android.intent.extra.INTENT";
-        public const string ExtraTitle = "android.intent.extra.TITLE";
-        public const string ExtraEmail = "android.intent.extra.EMAIL";
-        public const string ExtraSubject = "android.intent.extra.SUBJECT";
-        public const string ExtraText = "android.intent.extra.TEXT";
+        internal const string ActionChooser = "android.intent.action.CHOOSER";
+        internal const string ExtraTitle = "android.intent.extra.TITLE";
+        internal const string ExtraEmail = "android.intent.extra.EMAIL";
+        internal const string ExtraSubject = "android.intent.extra.SUBJECT";
         public const string CategoryDefault = "android.intent.category.DEFAULT";
         public const string CategoryLauncher = "android.intent.category.LAUNCHER";
         public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
@@ -119,23 +117,9 @@ namespace Android.Content
             return this;
         }
 
-        public Intent SetComponent(ComponentName component)
-        {
-            Component = component;
-            return this;
-        }
-
-        public Intent SetClass(Context packageContext, Type type) => SetComponent(new ComponentName(packageContext, type));
-
         public Intent AddFlags(ActivityFlags flags)
         {
             Flags |= flags;
-            return this;
-        }
-
-        public Intent SetFlags(ActivityFlags flags)
-        {
-            Flags = flags;
             return this;
         }
 
@@ -144,8 +128,6 @@ namespace Android.Content
             (Categories ??= new List<string>()).Add(category);
             return this;
         }
-
-        public bool HasCategory(string category) => Categories?.Contains(category) ?? false;
 
         public bool HasExtra(string name) => _extras?.ContainsKey(name) ?? false;
 
@@ -159,17 +141,9 @@ namespace Android.Content
 
         public Intent PutExtra(string name, int value) => Put(b => b.PutInt(name, value));
 
-        public Intent PutExtra(string name, long value) => Put(b => b.PutLong(name, value));
-
         public Intent PutExtra(string name, bool value) => Put(b => b.PutBoolean(name, value));
 
-        public Intent PutExtra(string name, int[] value) => Put(b => b.PutIntArray(name, value));
-
         public Intent PutExtra(string name, string[] value) => Put(b => b.PutStringArray(name, value));
-
-        public Intent PutExtra(string name, Bundle value) => Put(b => b.PutBundle(name, value));
-
-        public Intent PutExtras(Bundle extras) => Put(b => b.PutAll(extras));
 
         public void RemoveExtra(string name) => _extras?.Remove(name);
 
@@ -177,15 +151,7 @@ namespace Android.Content
 
         public int GetIntExtra(string name, int defaultValue) => _extras?.GetInt(name, defaultValue) ?? defaultValue;
 
-        public long GetLongExtra(string name, long defaultValue) => _extras?.GetLong(name, defaultValue) ?? defaultValue;
-
         public bool GetBooleanExtra(string name, bool defaultValue) => _extras?.GetBoolean(name, defaultValue) ?? defaultValue;
-
-        public int[] GetIntArrayExtra(string name) => _extras?.GetIntArray(name);
-
-        public string[] GetStringArrayExtra(string name) => _extras?.GetStringArray(name);
-
-        public Bundle GetBundleExtra(string name) => _extras?.GetBundle(name);
 
         /// <summary>The activity that would handle this intent (the app's or another app's), or null.</summary>
         public ComponentName ResolveActivity(PM.PackageManager pm) => App.Device.Resolve(this);
@@ -226,12 +192,9 @@ namespace Android.Content
     public enum ActivityFlags
     {
         ClearTask = 0x8000,
-        ReorderToFront = 0x20000,
-        NoAnimation = 0x10000,
         ClearTop = 0x4000000,
         NewTask = 0x10000000,
         SingleTop = 0x20000000,
-        NoHistory = 0x40000000,
     }
 
     public partial class ActivityNotFoundException : Java.Lang.RuntimeException

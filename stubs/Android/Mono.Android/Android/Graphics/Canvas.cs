@@ -152,28 +152,28 @@ namespace Android.Graphics
 
     public partial class Typeface : Java.Lang.Object
     {
-        Typeface(string familyName, TypefaceStyle style) => (FamilyName, Style) = (familyName, style);
+        // Nothing is drawn, so a typeface keeps neither family nor style.
+        Typeface()
+        {
+        }
 
-        public string FamilyName { get; }
+        public static Typeface Default { get; } = new Typeface();
 
-        public TypefaceStyle Style { get; }
+        public static Typeface DefaultBold { get; } = new Typeface();
 
-        public static Typeface Default { get; } = new Typeface("sans-serif", TypefaceStyle.Normal);
+        public static Typeface Create(string familyName, TypefaceStyle style) => new Typeface();
 
-        public static Typeface DefaultBold { get; } = new Typeface("sans-serif", TypefaceStyle.Bold);
-
-        public static Typeface Create(string familyName, TypefaceStyle style) => new Typeface(familyName ?? Default.FamilyName, style);
-
-        public static Typeface Create(Typeface family, TypefaceStyle style) => new Typeface((family ?? Default).FamilyName, style);
+        public static Typeface Create(Typeface family, TypefaceStyle style) => new Typeface();
 
         public static Typeface DefaultFromStyle(TypefaceStyle style) => Create(Default, style);
     }
 
     public partial class Shader : Java.Lang.Object
     {
-        public Matrix LocalMatrix { get; private set; }
-
-        public void SetLocalMatrix(Matrix localM) => LocalMatrix = localM;
+        /// <summary>Nothing is drawn, so the matrix is not kept.</summary>
+        public void SetLocalMatrix(Matrix localM)
+        {
+        }
 
         public sealed partial class TileMode : Java.Lang.Object
         {
@@ -194,6 +194,9 @@ namespace Android.Graphics
 
     public partial class ColorFilter : Java.Lang.Object
     {
+        ColorFilter()
+        {
+        }
     }
 
     public enum Format

@@ -25,13 +25,7 @@ namespace Android.Graphics
 
         public byte B => (byte)_argb;
 
-        public int ToArgb() => _argb;
-
         public static implicit operator int(Color color) => color._argb;
-
-        public static bool operator ==(Color left, Color right) => left._argb == right._argb;
-
-        public static bool operator !=(Color left, Color right) => left._argb != right._argb;
 
         public bool Equals(Color other) => _argb == other._argb;
 

@@ -28,8 +28,6 @@ namespace Android.Net
 
         public string EncodedAuthority { get; }
 
-        public string Authority => Decode(EncodedAuthority);
-
         public string Host => EncodedAuthority == null ? null : Regex.Replace(EncodedAuthority, @"^.*@|:\d*$", "");
 
         public int Port => EncodedAuthority != null && Regex.Match(EncodedAuthority, @":(\d+)$") is { Success: true } m ? int.Parse(m.Groups[1].Value) : -1;
@@ -38,30 +36,9 @@ namespace Android.Net
 
         public string Path => Decode(EncodedPath);
 
-        public IList<string> PathSegments => EncodedPath.Split('/', StringSplitOptions.RemoveEmptyEntries).Select(Decode).ToList();
-
-        public string LastPathSegment => PathSegments.LastOrDefault();
-
         public string EncodedQuery { get; }
 
-        public string Query => Decode(EncodedQuery);
-
         public string EncodedFragment { get; }
-
-        public string Fragment => Decode(EncodedFragment);
-
-        public string SchemeSpecificPart => Decode(Scheme == null ? _text : _text.Substring(Scheme.Length + 1).Split('#')[0]);
-
-        public bool IsAbsolute => Scheme != null;
-
-        public ICollection<string> QueryParameterNames => QueryPairs().Select(p => p.Key).Distinct().ToList();
-
-        public string GetQueryParameter(string key) => QueryPairs().Where(p => p.Key == key).Select(p => p.Value).FirstOrDefault();
-
-        public IList<string> GetQueryParameters(string key) => QueryPairs().Where(p => p.Key == key).Select(p => p.Value).ToList();
-
-        IEnumerable<KeyValuePair<string, string>> QueryPairs() => (EncodedQuery ?? "").Split('&', StringSplitOptions.RemoveEmptyEntries)
-            .Select(p => p.Split('=', 2)).Select(p => KeyValuePair.Create(Decode(p[0]), p.Length > 1 ? Decode(p[1].Replace('+', ' ')) : ""));
 
         public Builder BuildUpon() => new Builder { _scheme = Scheme, _authority = EncodedAuthority, _path = EncodedPath, _query = EncodedQuery, _fragment = EncodedFragment };
 
@@ -77,36 +54,6 @@ namespace Android.Net
         {
             internal string _scheme, _authority, _path, _query, _fragment;
 
-            public Builder Scheme(string scheme)
-            {
-                _scheme = scheme;
-                return this;
-            }
-
-            public Builder Authority(string authority)
-            {
-                _authority = System.Uri.EscapeDataString(authority ?? "").Replace("%3A", ":");
-                return this;
-            }
-
-            public Builder EncodedAuthority(string authority)
-            {
-                _authority = authority;
-                return this;
-            }
-
-            public Builder Path(string path)
-            {
-                _path = string.Join("/", (path ?? "").Split('/').Select(System.Uri.EscapeDataString));
-                return this;
-            }
-
-            public Builder AppendPath(string segment)
-            {
-                _path = (_path ?? "").TrimEnd('/') + "/" + System.Uri.EscapeDataString(segment);
-                return this;
-            }
-
             public Builder AppendQueryParameter(string key, string value)
             {
                 var pair = System.Uri.EscapeDataString(key) + "=" + System.Uri.EscapeDataString(value ?? "");
@@ -114,23 +61,7 @@ namespace Android.Net
                 return this;
             }
 
-            public Builder ClearQuery()
-            {
-                _query = null;
-                return this;
-            }
-
-            public Builder Fragment(string fragment)
-            {
-                _fragment = System.Uri.EscapeDataString(fragment ?? "");
-                return this;
-            }
-
-            public Uri Build()
-            {
-                var path = _authority != null && !string.IsNullOrEmpty(_path) && !_path.StartsWith("/") ? "/" + _path : _path;
-                return Parse((_scheme != null ? _scheme + ":" : "") + (_authority != null ? "//" + _authority : "") + path + (_query != null ? "?" + _query : "") + (_fragment != null ? "#" + _fragment : ""));
-            }
+            public Uri Build() => Parse((_scheme != null ? _scheme + ":" : "") + (_authority != null ? "//" + _authority : "") + _path + (_query != null ? "?" + _query : "") + (_fragment != null ? "#" + _fragment : ""));
 
             public override string ToString() => Build().ToString();
         }

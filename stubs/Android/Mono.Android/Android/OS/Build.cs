@@ -1,13 +1,13 @@
 // Stand-in for Android.OS.Build: the stand-in device's make and Android version (see stubs/Android/README.md).
 namespace Android.OS
 {
-    public partial class Build : Java.Lang.Object
+    public static partial class Build
     {
         public static string Manufacturer => "StandIn";
 
         public static string Model => "StandIn Device";
 
-        public partial class VERSION : Java.Lang.Object
+        public static partial class VERSION
         {
             public static string Release => "14";
 

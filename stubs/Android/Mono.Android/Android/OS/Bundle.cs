@@ -18,13 +18,7 @@ namespace Android.OS
 
         public ICollection<string> KeySet() => _values.Keys;
 
-        public int Size() => _values.Count;
-
-        public bool IsEmpty => _values.Count == 0;
-
         public bool ContainsKey(string key) => _values.ContainsKey(key);
-
-        public Java.Lang.Object Get(string key) => _values.TryGetValue(key, out var value) ? value as Java.Lang.Object : null;
 
         public void Remove(string key) => _values.Remove(key);
 
@@ -38,15 +32,11 @@ namespace Android.OS
 
         public void PutInt(string key, int value) => _values[key] = value;
 
-        public void PutLong(string key, long value) => _values[key] = value;
-
         public void PutString(string key, string value) => _values[key] = value;
 
         public void PutIntArray(string key, int[] value) => _values[key] = value;
 
         public void PutStringArray(string key, string[] value) => _values[key] = value;
-
-        public void PutBundle(string key, Bundle value) => _values[key] = value;
 
         public bool GetBoolean(string key) => GetBoolean(key, false);
 
@@ -56,10 +46,6 @@ namespace Android.OS
 
         public int GetInt(string key, int defaultValue) => _values.TryGetValue(key, out var value) && value is int i ? i : defaultValue;
 
-        public long GetLong(string key) => GetLong(key, 0);
-
-        public long GetLong(string key, long defaultValue) => _values.TryGetValue(key, out var value) && value is long l ? l : defaultValue;
-
         public string GetString(string key) => _values.TryGetValue(key, out var value) ? value as string : null;
 
         public string GetString(string key, string defaultValue) => _values.TryGetValue(key, out var value) && value is string s ? s : defaultValue;
@@ -67,7 +53,5 @@ namespace Android.OS
         public int[] GetIntArray(string key) => _values.TryGetValue(key, out var value) ? value as int[] : null;
 
         public string[] GetStringArray(string key) => _values.TryGetValue(key, out var value) ? value as string[] : null;
-
-        public Bundle GetBundle(string key) => _values.TryGetValue(key, out var value) ? value as Bundle : null;
     }
 }

@@ -3,10 +3,6 @@ namespace Android.OS
 {
     public partial class Handler : Java.Lang.Object
     {
-        public Handler() : this(Looper.MyLooper() ?? Looper.MainLooper)
-        {
-        }
-
         public Handler(Looper looper)
         {
             Looper = looper;
@@ -16,18 +12,14 @@ namespace Android.OS
 
         public bool Post(Action action)
         {
-            Looper.Enqueue(this, action, 0);
+            Looper.Enqueue(action, 0);
             return true;
         }
 
         public bool PostDelayed(Action action, long delayMillis)
         {
-            Looper.Enqueue(this, action, delayMillis);
+            Looper.Enqueue(action, delayMillis);
             return true;
         }
-
-        public void RemoveCallbacks(Action action) => Looper.Remove(this, action);
-
-        public void RemoveCallbacksAndMessages(Java.Lang.Object token) => Looper.Remove(this, null);
     }
 }

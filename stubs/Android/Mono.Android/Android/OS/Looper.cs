@@ -9,7 +9,6 @@ namespace Android.OS
 
         readonly object _gate = new object();
         readonly List<Message> _queue = new List<Message>();
-        bool _quit;
         System.Threading.Thread _thread;
 
         Looper()
@@ -19,28 +18,15 @@ namespace Android.OS
 
         public static Looper MainLooper { get; } = new Looper();
 
-        public static Looper MyLooper() => MainLooper.IsCurrentThread ? MainLooper : null;
-
         /// <summary>Posts to this looper's queue; set as the current context while the queue runs.</summary>
         public SynchronizationContext SynchronizationContext { get; }
 
         /// <summary>True on the thread that runs (or last ran) this queue: the main thread.</summary>
         public bool IsCurrentThread => _thread == System.Threading.Thread.CurrentThread;
 
-        public static void Loop() => MainLooper.RunUntil(() => false, Timeout.InfiniteTimeSpan);
-
-        public void Quit()
-        {
-            lock (_gate)
-            {
-                _quit = true;
-                Monitor.PulseAll(_gate);
-            }
-        }
-
         /// <summary>
         /// Host: runs the queue on the calling thread, which is the main thread while it runs, until
-        /// the condition holds (checked after each message) or Quit is called (true), or the timeout
+        /// the condition holds (checked after each message; true) or the timeout
         /// passes (false). Delayed work runs when due. An exception thrown by work reaches the caller.
         /// </summary>
         public bool RunUntil(Func<bool> condition, TimeSpan timeout)
@@ -56,23 +42,9 @@ namespace Android.OS
                     var message = Next(Math.Min(deadline, Clock.ElapsedMilliseconds + 50));
                     if (message != null)
                         message.Callback();
-                    else if (_quit)
-                        return true;
                     else if (Clock.ElapsedMilliseconds >= deadline)
                         return condition();
                 }
-            });
-        }
-
-        /// <summary>Host: runs on the calling thread all work due now, and what it posts for now; returns how much ran.</summary>
-        public int RunPending()
-        {
-            return Run(() =>
-            {
-                var count = 0;
-                for (var message = Next(0); message != null; message = Next(0), count++)
-                    message.Callback();
-                return count;
             });
         }
 
@@ -89,8 +61,6 @@ namespace Android.OS
             finally
             {
                 SynchronizationContext.SetSynchronizationContext(previousContext);
-                lock (_gate)
-                    _quit = false;
                 if (previousThread != null)
                     _thread = previousThread;
             }
@@ -101,7 +71,7 @@ namespace Android.OS
         {
             lock (_gate)
             {
-                while (!_quit)
+                while (true)
                 {
                     var now = Clock.ElapsedMilliseconds;
                     if (_queue.Count > 0 && _queue[0].When <= now)
@@ -115,28 +85,21 @@ namespace Android.OS
                     var wake = _queue.Count > 0 ? Math.Min(_queue[0].When, deadline) : deadline;
                     Monitor.Wait(_gate, wake == long.MaxValue ? Timeout.Infinite : (int)Math.Min(int.MaxValue, wake - now));
                 }
-                return null;
             }
         }
 
-        internal void Enqueue(object owner, Action callback, long delayMillis)
+        internal void Enqueue(Action callback, long delayMillis)
         {
             lock (_gate)
             {
-                var message = new Message(owner, callback, Clock.ElapsedMilliseconds + Math.Max(0, delayMillis));
+                var message = new Message(callback, Clock.ElapsedMilliseconds + Math.Max(0, delayMillis));
                 var index = _queue.FindIndex(m => m.When > message.When);
                 _queue.Insert(index < 0 ? _queue.Count : index, message);
                 Monitor.PulseAll(_gate);
             }
         }
 
-        internal void Remove(object owner, Action callback)
-        {
-            lock (_gate)
-                _queue.RemoveAll(m => m.Owner == owner && (callback == null || m.Callback == callback));
-        }
-
-        sealed record Message(object Owner, Action Callback, long When);
+        sealed record Message(Action Callback, long When);
 
         sealed class LooperSynchronizationContext : SynchronizationContext
         {
@@ -144,7 +107,7 @@ namespace Android.OS
 
             public LooperSynchronizationContext(Looper looper) => _looper = looper;
 
-            public override void Post(SendOrPostCallback d, object state) => _looper.Enqueue(this, () => d(state), 0);
+            public override void Post(SendOrPostCallback d, object state) => _looper.Enqueue(() => d(state), 0);
 
             public override void Send(SendOrPostCallback d, object state)
             {

@@ -76,20 +76,12 @@ namespace Android.Runtime
         public JValue(IJavaObject value) : this() => l = value == null ? IntPtr.Zero : value.Handle;
     }
 
-    public partial class JavaList : Java.Lang.Object
-    {
-    }
-
-    public partial class JavaList<T> : JavaList
+    public static partial class JavaList<T>
     {
         public static IntPtr ToLocalJniHandle(IList<T> items) => JniHandles.NewLocal(items);
     }
 
-    public partial class JavaDictionary : Java.Lang.Object
-    {
-    }
-
-    public partial class JavaDictionary<K, V> : JavaDictionary
+    public static partial class JavaDictionary<K, V>
     {
         public static IntPtr ToLocalJniHandle(IDictionary<K, V> dictionary) => JniHandles.NewLocal(dictionary);
     }

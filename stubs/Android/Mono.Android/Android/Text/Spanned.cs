@@ -20,9 +20,6 @@ namespace Android.Text
 
     public partial interface ISpannable : ISpanned
     {
-        void SetSpan(Java.Lang.Object what, int start, int end, SpanTypes flags);
-
-        void RemoveSpan(Java.Lang.Object what);
     }
 
     [Flags]
@@ -69,8 +66,6 @@ namespace Android.Text
         public int GetSpanEnd(Java.Lang.Object tag) => _spans.FindIndex(s => ReferenceEquals(s.What, tag)) is var i && i >= 0 ? _spans[i].End : -1;
 
         public SpanTypes GetSpanFlags(Java.Lang.Object tag) => _spans.FindIndex(s => ReferenceEquals(s.What, tag)) is var i && i >= 0 ? _spans[i].Flags : 0;
-
-        public char CharAt(int index) => _text[index];
 
         public int Length() => _text.Length;
 

@@ -3,20 +3,8 @@ namespace Android.Text
 {
     public partial class TextChangedEventArgs : EventArgs
     {
-        public TextChangedEventArgs(IEnumerable<char> text, int start, int before, int after)
+        internal TextChangedEventArgs()
         {
-            Text = text;
-            Start = start;
-            BeforeCount = before;
-            AfterCount = after;
         }
-
-        public IEnumerable<char> Text { get; private set; }
-
-        public int Start { get; private set; }
-
-        public int BeforeCount { get; private set; }
-
-        public int AfterCount { get; private set; }
     }
 }

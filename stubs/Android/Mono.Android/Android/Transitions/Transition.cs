@@ -12,7 +12,7 @@ namespace Android.Transitions
     {
     }
 
-    public partial class TransitionManager : Java.Lang.Object
+    public static partial class TransitionManager
     {
         public static void BeginDelayedTransition(ViewGroup sceneRoot, Transition transition)
         {

@@ -1,4 +1,4 @@
-// Stand-in for Android.Util.DisplayMetrics: the stand-in screen's size and density (see stubs/Android/README.md).
+// Stand-in for Android.Util.DisplayMetrics: the stand-in screen's density (see stubs/Android/README.md).
 namespace Android.Util
 {
     public partial class DisplayMetrics : Java.Lang.Object
@@ -8,9 +8,5 @@ namespace Android.Util
         public float ScaledDensity { get; set; } = 1;
 
         public float Xdpi { get; set; } = 160;
-
-        public int WidthPixels { get; set; } = 1080;
-
-        public int HeightPixels { get; set; } = 1920;
     }
 }

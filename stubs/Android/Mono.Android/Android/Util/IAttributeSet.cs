@@ -7,8 +7,6 @@ namespace Android.Util
     {
         int AttributeCount { get; }
 
-        string PositionDescription { get; }
-
         string GetAttributeName(int index);
 
         string GetAttributeValue(int index);

@@ -8,7 +8,7 @@ namespace Android.Util
         Sp = 2,
     }
 
-    public partial class TypedValue : Java.Lang.Object
+    public static partial class TypedValue
     {
         /// <summary>The value in pixels for the screen's metrics.</summary>
         public static float ApplyDimension(ComplexUnitType unit, float value, DisplayMetrics metrics) => unit switch

@@ -1,7 +1,6 @@
 // Stand-in for Android.Views' menus: IMenu, IMenuItem and MenuInflater reading the app's Resources/menu/*.xml (see stubs/Android/README.md).
 using System.Xml.Linq;
 using Android.Content;
-using Android.Graphics.Drawables;
 using Android.Runtime;
 using Android.Util;
 using Java.Lang;
@@ -10,40 +9,18 @@ namespace Android.Views
 {
     public partial interface IMenu : IJavaObject
     {
-        IMenuItem Add(ICharSequence title);
-
-        IMenuItem Add(int titleRes);
-
-        IMenuItem Add(int groupId, int itemId, int order, int titleRes);
-
         IMenuItem Add(int groupId, int itemId, int order, ICharSequence title);
 
         void Clear();
 
-        void Close();
-
         IMenuItem FindItem(int id);
-
-        IMenuItem GetItem(int index);
-
-        bool HasVisibleItems();
-
-        void RemoveItem(int id);
-
-        int Size();
     }
 
     public partial interface IMenuItem : IJavaObject
     {
-        int GroupId { get; }
-
         int ItemId { get; }
 
-        int Order { get; }
-
         ICharSequence TitleFormatted { get; }
-
-        Drawable Icon { get; }
 
         View ActionView { get; }
 
@@ -51,17 +28,9 @@ namespace Android.Views
 
         bool IsEnabled { get; }
 
-        bool IsCheckable { get; }
-
         bool IsChecked { get; }
 
         IMenuItem SetTitle(ICharSequence title);
-
-        IMenuItem SetTitle(int title);
-
-        IMenuItem SetIcon(Drawable icon);
-
-        IMenuItem SetIcon(int iconRes);
 
         IMenuItem SetActionView(View view);
 
@@ -69,15 +38,11 @@ namespace Android.Views
 
         IMenuItem SetEnabled(bool enabled);
 
-        IMenuItem SetCheckable(bool checkable);
-
         IMenuItem SetChecked(bool @checked);
     }
 
     public static partial class IMenuExtensions
     {
-        public static IMenuItem Add(this IMenu menu, string title) => menu.Add(new Java.Lang.String(title));
-
         public static IMenuItem Add(this IMenu menu, int groupId, int itemId, int order, string title) => menu.Add(groupId, itemId, order, new Java.Lang.String(title));
     }
 
@@ -86,7 +51,7 @@ namespace Android.Views
         public static IMenuItem SetTitle(this IMenuItem menuItem, string title) => menuItem.SetTitle(new Java.Lang.String(title));
     }
 
-    /// <summary>Adds the items of a Resources/menu file (id, title, visible, enabled, checkable, checked, icon, orderInCategory) to a menu.</summary>
+    /// <summary>Adds the items of a Resources/menu file (id, title, visible, enabled, checked, orderInCategory) to a menu.</summary>
     public partial class MenuInflater : Java.Lang.Object
     {
         readonly Context _context;
@@ -105,19 +70,14 @@ namespace Android.Views
             foreach (var element in root.Descendants("item"))
             {
                 var attrs = new XmlAttributeSet(element, $"res/menu/{resources.GetResourceEntryName(menuRes)}.xml");
-                var group = element.Parent.Name.LocalName == "group" ? XmlAttributeSet.ResourceId(resources, new XmlAttributeSet(element.Parent, null).Android("id")) : 0;
                 var order = int.TryParse(attrs.Android("orderInCategory"), out var o) ? o : 0;
-                var item = menu.Add(group, XmlAttributeSet.ResourceId(resources, attrs.Android("id")), order, XmlAttributeSet.Text(resources, attrs.Android("title")));
+                var item = menu.Add(0, XmlAttributeSet.ResourceId(resources, attrs.Android("id")), order, XmlAttributeSet.Text(resources, attrs.Android("title")));
                 if (XmlAttributeSet.Boolean(attrs.Android("visible")) is bool visible)
                     item.SetVisible(visible);
                 if (XmlAttributeSet.Boolean(attrs.Android("enabled")) is bool enabled)
                     item.SetEnabled(enabled);
-                if (XmlAttributeSet.Boolean(attrs.Android("checkable")) is bool checkable)
-                    item.SetCheckable(checkable);
                 if (XmlAttributeSet.Boolean(attrs.Android("checked")) is bool isChecked)
                     item.SetChecked(isChecked);
-                if (XmlAttributeSet.ResourceId(resources, attrs.Android("icon")) is var icon && icon != 0)
-                    item.SetIcon(icon);
             }
         }
     }

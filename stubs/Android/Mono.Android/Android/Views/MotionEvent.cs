@@ -34,15 +34,12 @@ namespace Android.Views
 
     public partial class KeyEvent : InputEvent
     {
-        public KeyEvent(KeyEventActions action, Keycode code)
+        internal KeyEvent(KeyEventActions action)
         {
             Action = action;
-            KeyCode = code;
         }
 
         public KeyEventActions Action { get; }
-
-        public Keycode KeyCode { get; }
     }
 
     public abstract partial class InputEvent : Java.Lang.Object
@@ -52,6 +49,5 @@ namespace Android.Views
     [Flags]
     public enum MetaKeyStates
     {
-        None = 0,
     }
 }

@@ -21,8 +21,6 @@ namespace Android.Views
         ViewStates _visibility;
         bool _enabled = true;
         Drawable _background;
-        Dictionary<int, Java.Lang.Object> _keyedTags;
-        readonly List<IOnLayoutChangeListener> _layoutChangeListeners = new List<IOnLayoutChangeListener>();
 
         public View(Context context) : this(context, null)
         {
@@ -60,9 +58,8 @@ namespace Android.Views
 
         public virtual Java.Lang.Object Tag { get; set; }
 
-        public Java.Lang.Object GetTag(int key) => _keyedTags != null && _keyedTags.TryGetValue(key, out var tag) ? tag : null;
-
-        public void SetTag(int key, Java.Lang.Object tag) => (_keyedTags ??= new Dictionary<int, Java.Lang.Object>())[key] = tag;
+        /// <summary>Nothing sets a keyed tag here (layouts' tag elements are not read), so there is none to get.</summary>
+        public Java.Lang.Object GetTag(int key) => null;
 
         public IViewParent Parent { get; internal set; }
 
@@ -141,19 +138,13 @@ namespace Android.Views
 
         public virtual void SetBackgroundResource(int resid) => Background = resid == 0 ? null : Context.GetDrawable(resid);
 
-        public int PaddingLeft { get; private set; }
-
         public int PaddingTop { get; private set; }
-
-        public int PaddingRight { get; private set; }
 
         public int PaddingBottom { get; private set; }
 
         public virtual void SetPadding(int left, int top, int right, int bottom)
         {
-            PaddingLeft = left;
             PaddingTop = top;
-            PaddingRight = right;
             PaddingBottom = bottom;
         }
 
@@ -173,8 +164,6 @@ namespace Android.Views
 
         /// <summary>Queues the action on the main thread, after the work queued before it.</summary>
         public bool Post(Action action) => MainHandler.Post(action);
-
-        public bool PostDelayed(Action action, long delayMillis) => MainHandler.PostDelayed(action, delayMillis);
 
         // Click and touch
 
@@ -241,8 +230,6 @@ namespace Android.Views
 
         public bool IsFocused { get; private set; }
 
-        public virtual bool HasFocus => IsFocused;
-
         public IBinder WindowToken => IsAttachedToWindow ? WindowBinder.Instance : null;
 
         public bool RequestFocus()
@@ -290,9 +277,10 @@ namespace Android.Views
 
         public event EventHandler<LayoutChangeEventArgs> LayoutChange;
 
-        public void AddOnLayoutChangeListener(IOnLayoutChangeListener listener) => _layoutChangeListeners.Add(listener);
-
-        public void RemoveOnLayoutChangeListener(IOnLayoutChangeListener listener) => _layoutChangeListeners.Remove(listener);
+        /// <summary>Nothing adds a layout-change listener here, so there is none to remove.</summary>
+        public void RemoveOnLayoutChangeListener(IOnLayoutChangeListener listener)
+        {
+        }
 
         public void Measure(int widthMeasureSpec, int heightMeasureSpec) => OnMeasure(widthMeasureSpec, heightMeasureSpec);
 
@@ -305,7 +293,7 @@ namespace Android.Views
             MeasuredHeight = measuredHeight;
         }
 
-        /// <summary>Places the view; when its bounds change, OnSizeChanged and the layout-change listeners hear of it.</summary>
+        /// <summary>Places the view; when its bounds change, OnSizeChanged and the LayoutChange handlers hear of it.</summary>
         public virtual void Layout(int l, int t, int r, int b)
         {
             int oldL = Left, oldT = Top, oldR = Right, oldB = Bottom;
@@ -316,9 +304,7 @@ namespace Android.Views
             OnLayout(changed, l, t, r, b);
             if (!changed)
                 return;
-            foreach (var listener in _layoutChangeListeners.ToArray())
-                listener.OnLayoutChange(this, l, t, r, b, oldL, oldT, oldR, oldB);
-            LayoutChange?.Invoke(this, new LayoutChangeEventArgs(this, l, t, r, b, oldL, oldT, oldR, oldB));
+            LayoutChange?.Invoke(this, new LayoutChangeEventArgs(l, r, oldL, oldR));
         }
 
         protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom)
@@ -466,29 +452,15 @@ namespace Android.Views
 
         public partial class LayoutChangeEventArgs : EventArgs
         {
-            public LayoutChangeEventArgs(View v, int left, int top, int right, int bottom, int oldLeft, int oldTop, int oldRight, int oldBottom)
-            {
-                V = v;
-                (Left, Top, Right, Bottom, OldLeft, OldTop, OldRight, OldBottom) = (left, top, right, bottom, oldLeft, oldTop, oldRight, oldBottom);
-            }
+            internal LayoutChangeEventArgs(int left, int right, int oldLeft, int oldRight) => (Left, Right, OldLeft, OldRight) = (left, right, oldLeft, oldRight);
 
-            public View V { get; private set; }
+            public int Left { get; }
 
-            public int Left { get; private set; }
+            public int Right { get; }
 
-            public int Top { get; private set; }
+            public int OldLeft { get; }
 
-            public int Right { get; private set; }
-
-            public int Bottom { get; private set; }
-
-            public int OldLeft { get; private set; }
-
-            public int OldTop { get; private set; }
-
-            public int OldRight { get; private set; }
-
-            public int OldBottom { get; private set; }
+            public int OldRight { get; }
         }
     }
 

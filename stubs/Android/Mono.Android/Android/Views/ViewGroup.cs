@@ -93,8 +93,6 @@ namespace Android.Views
             return null;
         }
 
-        public override bool HasFocus => FindFocus() != null;
-
         public override void ClearFocus()
         {
             base.ClearFocus();

@@ -3,8 +3,9 @@ namespace Android.Views
 {
     public abstract partial class Window : Java.Lang.Object
     {
-        public SoftInput SoftInputMode { get; private set; }
-
-        public virtual void SetSoftInputMode(SoftInput mode) => SoftInputMode = mode;
+        /// <summary>No keyboard takes space on the stand-in's screen, so the mode is not kept.</summary>
+        public virtual void SetSoftInputMode(SoftInput mode)
+        {
+        }
     }
 }

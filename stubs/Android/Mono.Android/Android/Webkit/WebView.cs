@@ -15,26 +15,15 @@ namespace Android.Webkit
         static readonly HttpClient Http = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false, CookieContainer = CookieManager.Instance.Cookies });
 
         readonly Dictionary<string, Java.Lang.Object> _javascriptInterfaces = new Dictionary<string, Java.Lang.Object>();
-        readonly List<string> _history = new List<string>();
         int _navigation;
 
-        public WebView(Context context) : base(context)
-        {
-        }
-
         public WebView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected WebView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
 
         public WebSettings Settings { get; } = new WebSettings();
 
         public WebViewClient WebViewClient { get; private set; } = new WebViewClient();
-
-        public WebChromeClient WebChromeClient { get; private set; }
 
         public string Url { get; private set; }
 
@@ -43,11 +32,12 @@ namespace Android.Webkit
         /// <summary>The loaded page's HTML, as the host reads it; empty for a page that is not HTTP.</summary>
         public string Html { get; private set; } = "";
 
-        public bool IsLoading { get; private set; }
-
         public void SetWebViewClient(WebViewClient client) => WebViewClient = client ?? new WebViewClient();
 
-        public void SetWebChromeClient(WebChromeClient client) => WebChromeClient = client;
+        /// <summary>Nothing here plays video or shows page chrome, so the chrome client is never asked.</summary>
+        public void SetWebChromeClient(WebChromeClient client)
+        {
+        }
 
         public void AddJavascriptInterface(Java.Lang.Object @object, string name) => _javascriptInterfaces[name] = @object;
 
@@ -63,30 +53,6 @@ namespace Android.Webkit
         public void LoadUrl(string url) => LoadUrl(url, null);
 
         public void LoadUrl(string url, IDictionary<string, string> additionalHttpHeaders) => Navigate(url, HttpMethod.Get, null, additionalHttpHeaders, false);
-
-        public void Reload()
-        {
-            if (Url != null)
-                Navigate(Url, HttpMethod.Get, null, null, false);
-        }
-
-        public void StopLoading()
-        {
-            _navigation++;
-            IsLoading = false;
-        }
-
-        public bool CanGoBack() => _history.Count > 1;
-
-        public void GoBack()
-        {
-            if (!CanGoBack())
-                return;
-            _history.RemoveAt(_history.Count - 1);
-            var previous = _history[^1];
-            _history.RemoveAt(_history.Count - 1);
-            Navigate(previous, HttpMethod.Get, null, null, false);
-        }
 
         /// <summary>Host: the user taps the page's link with this text (the first whose text is or holds it).</summary>
         public void FollowLink(string linkText)
@@ -138,10 +104,9 @@ namespace Android.Webkit
         async Task Load(string url, HttpMethod method, HttpContent content, IDictionary<string, string> headers, bool byUser)
         {
             var navigation = ++_navigation;
-            if (byUser && WebViewClient.ShouldOverrideUrlLoading(this, new WebResourceRequest(url, method.Method, false, true)))
+            if (byUser && WebViewClient.ShouldOverrideUrlLoading(this, new WebResourceRequest(url)))
                 return;
             Url = url;
-            IsLoading = true;
             WebViewClient.OnPageStarted(this, url, null);
             var html = "";
             try
@@ -159,11 +124,8 @@ namespace Android.Webkit
                     if ((int)response.StatusCode / 100 == 3 && response.Headers.Location != null && redirects < 20)
                     {
                         url = new System.Uri(new System.Uri(url), response.Headers.Location).ToString();
-                        if (WebViewClient.ShouldOverrideUrlLoading(this, new WebResourceRequest(url, "GET", true, false)))
-                        {
-                            IsLoading = false;
+                        if (WebViewClient.ShouldOverrideUrlLoading(this, new WebResourceRequest(url)))
                             return;
-                        }
                         Url = url;
                         method = HttpMethod.Get;
                         content = null;
@@ -175,19 +137,16 @@ namespace Android.Webkit
                     break;
                 }
             }
-            catch (HttpRequestException e)
+            catch (HttpRequestException)
             {
                 if (navigation != _navigation)
                     return;
-                WebViewClient.OnReceivedError(this, new WebResourceRequest(url, method.Method, false, false), new WebResourceError(e.Message));
+                WebViewClient.OnReceivedError(this, new WebResourceRequest(url), new WebResourceError());
             }
             Html = html;
             Title = Regex.Match(html, @"<title>(.*?)</title>", RegexOptions.Singleline | RegexOptions.IgnoreCase) is { Success: true } title ? Text(title.Groups[1].Value) : url;
-            _history.Add(url);
-            IsLoading = false;
             WebViewClient.OnPageFinished(this, url);
         }
-
     }
 
     public partial class WebViewClient : Java.Lang.Object
@@ -232,45 +191,23 @@ namespace Android.Webkit
     public partial interface IWebResourceRequest : IJavaObject
     {
         Android.Net.Uri Url { get; }
-
-        string Method { get; }
-
-        bool IsRedirect { get; }
-
-        bool HasGesture { get; }
-
-        bool IsForMainFrame { get; }
     }
 
     sealed class WebResourceRequest : Java.Lang.Object, IWebResourceRequest
     {
-        public WebResourceRequest(string url, string method, bool isRedirect, bool hasGesture)
+        public WebResourceRequest(string url)
         {
             Url = Android.Net.Uri.Parse(url);
-            Method = method;
-            IsRedirect = isRedirect;
-            HasGesture = hasGesture;
         }
 
         public Android.Net.Uri Url { get; }
-
-        public string Method { get; }
-
-        public bool IsRedirect { get; }
-
-        public bool HasGesture { get; }
-
-        public bool IsForMainFrame => true;
     }
 
     public partial class WebResourceError : Java.Lang.Object
     {
-        internal WebResourceError(string description)
+        internal WebResourceError()
         {
-            Description = description;
         }
-
-        public string Description { get; }
     }
 
     public partial interface IValueCallback : IJavaObject
@@ -294,31 +231,11 @@ namespace Android.Webkit
         /// <summary>The cookies the stand-in's web views send and keep.</summary>
         internal CookieContainer Cookies { get; } = new CookieContainer();
 
-        public void SetAcceptCookie(bool accept)
-        {
-        }
-
-        public void SetCookie(string url, string value) => SetCookie(url, value, null);
-
         public void SetCookie(string url, string value, IValueCallback callback)
         {
             Cookies.SetCookies(new System.Uri(url), value.TrimEnd(' ', ';'));
             if (callback != null)
                 new Handler(Looper.MainLooper).Post(() => callback.OnReceiveValue(null));
-        }
-
-        public string GetCookie(string url) => Cookies.GetCookieHeader(new System.Uri(url));
-
-        public void RemoveAllCookies(IValueCallback callback)
-        {
-            foreach (Cookie cookie in Cookies.GetAllCookies())
-                cookie.Expired = true;
-            if (callback != null)
-                new Handler(Looper.MainLooper).Post(() => callback.OnReceiveValue(null));
-        }
-
-        public void Flush()
-        {
         }
     }
 }

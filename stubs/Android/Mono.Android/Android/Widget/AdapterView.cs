@@ -34,10 +34,6 @@ namespace Android.Widget
         {
         }
 
-        protected BaseAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
         public abstract int Count { get; }
 
         public abstract Java.Lang.Object GetItem(int position);
@@ -63,10 +59,6 @@ namespace Android.Widget
         {
         }
 
-        protected BaseAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
         public abstract T this[int position] { get; }
 
         public override Java.Lang.Object GetItem(int position) => this[position] as Java.Lang.Object;
@@ -76,19 +68,7 @@ namespace Android.Widget
     {
         IOnItemClickListener _itemClickListener;
 
-        protected AdapterView(Context context) : this(context, null)
-        {
-        }
-
-        protected AdapterView(Context context, IAttributeSet attrs) : this(context, attrs, 0)
-        {
-        }
-
         protected AdapterView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
-        protected AdapterView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
 
@@ -115,19 +95,7 @@ namespace Android.Widget
 
     public abstract partial class AdapterView<T> : AdapterView where T : class, IAdapter
     {
-        protected AdapterView(Context context) : base(context)
-        {
-        }
-
-        protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
         protected AdapterView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
-        protected AdapterView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
 
@@ -149,11 +117,6 @@ namespace Android.Widget
         }
 
         public ListView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-            _observer = new RowsObserver(this);
-        }
-
-        protected ListView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
             _observer = new RowsObserver(this);
         }

@@ -10,10 +10,6 @@ namespace Android.Widget
         bool _checked;
         bool _broadcasting;
 
-        protected CompoundButton(Context context) : this(context, null)
-        {
-        }
-
         protected CompoundButton(Context context, IAttributeSet attrs) : this(context, attrs, 0)
         {
         }
@@ -23,10 +19,6 @@ namespace Android.Widget
         }
 
         protected CompoundButton(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes)
-        {
-        }
-
-        protected CompoundButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
 
@@ -44,7 +36,7 @@ namespace Android.Widget
                 if (_broadcasting)
                     return;
                 _broadcasting = true;
-                CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
+                CheckedChange?.Invoke(this, new CheckedChangeEventArgs());
                 _broadcasting = false;
             }
         }
@@ -70,28 +62,19 @@ namespace Android.Widget
 
         public partial class CheckedChangeEventArgs : EventArgs
         {
-            public CheckedChangeEventArgs(bool isChecked)
+            internal CheckedChangeEventArgs()
             {
-                IsChecked = isChecked;
             }
-
-            public bool IsChecked { get; private set; }
         }
     }
 
     public partial interface ICheckable : IJavaObject
     {
-        bool Checked { get; set; }
-
-        void Toggle();
+        bool Checked { get; }
     }
 
     public partial class CheckBox : CompoundButton
     {
-        public CheckBox(Context context) : this(context, null)
-        {
-        }
-
         public CheckBox(Context context, IAttributeSet attrs) : this(context, attrs, 0)
         {
         }
@@ -101,10 +84,6 @@ namespace Android.Widget
         }
 
         public CheckBox(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes)
-        {
-        }
-
-        protected CheckBox(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
     }

@@ -32,13 +32,9 @@ namespace Android.Widget
 
         public virtual Drawable Drawable { get; private set; }
 
-        /// <summary>The resource id last set by SetImageResource (0 when the image came otherwise).</summary>
-        public int ImageResource { get; private set; }
-
         /// <summary>As Android's ImageView, an id that names no drawable leaves the view without an image (Android logs "Unable to find resource").</summary>
         public virtual void SetImageResource(int resId)
         {
-            ImageResource = resId;
             try
             {
                 Drawable = resId == 0 ? null : Context.GetDrawable(resId);
@@ -51,7 +47,6 @@ namespace Android.Widget
 
         public virtual void SetImageDrawable(Drawable drawable)
         {
-            ImageResource = (drawable as ResourceDrawable)?.ResourceId ?? 0;
             Drawable = drawable;
         }
 
@@ -77,10 +72,6 @@ namespace Android.Widget
         public ImageButton(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes)
         {
             Clickable = true;
-        }
-
-        protected ImageButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
         }
     }
 }

@@ -76,9 +76,10 @@ namespace Android.Widget
 
         public virtual Orientation Orientation { get; set; }
 
-        public GravityFlags Gravity { get; private set; } = GravityFlags.Start | GravityFlags.Top;
-
-        public virtual void SetGravity(GravityFlags gravity) => Gravity = gravity;
+        /// <summary>Nothing is laid out, so the gravity is not kept.</summary>
+        public virtual void SetGravity(GravityFlags gravity)
+        {
+        }
 
         protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => Orientation == Orientation.Horizontal
             ? new LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent)
@@ -170,26 +171,13 @@ namespace Android.Widget
         public ScrollView(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes)
         {
         }
-
-        protected ScrollView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
     }
 
     public partial class TableLayout : LinearLayout
     {
-        public TableLayout(Context context) : this(context, null)
-        {
-        }
-
         public TableLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             Orientation = Orientation.Vertical;
-        }
-
-        protected TableLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
         }
     }
 
@@ -203,10 +191,6 @@ namespace Android.Widget
         {
             Orientation = Orientation.Horizontal;
         }
-
-        protected TableRow(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
     }
 
     /// <summary>Shows one child at a time: the others are gone.</summary>
@@ -214,15 +198,7 @@ namespace Android.Widget
     {
         int _displayedChild;
 
-        public ViewAnimator(Context context) : this(context, null)
-        {
-        }
-
         public ViewAnimator(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected ViewAnimator(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
 

@@ -33,11 +33,10 @@ namespace Android.Widget
 
         public bool Modal { get; set; }
 
-        public GravityFlags DropDownGravity { get; private set; }
-
-        public void SetDropDownGravity(int gravity) => DropDownGravity = (GravityFlags)gravity;
-
-        public bool IsShowing => _showing.Contains(this);
+        /// <summary>Nothing is laid out, so the gravity is not kept.</summary>
+        public void SetDropDownGravity(int gravity)
+        {
+        }
 
         /// <summary>The list of rows while shown; tap a row with ListView.PerformItemClick or the row's PerformClick.</summary>
         public ListView ListView { get; private set; }

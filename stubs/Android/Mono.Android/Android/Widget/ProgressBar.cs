@@ -1,6 +1,5 @@
 // Stand-in for Android.Widget.ProgressBar: progress kept within its range (see stubs/Android/README.md).
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 
@@ -10,19 +9,11 @@ namespace Android.Widget
     {
         int _progress;
 
-        public ProgressBar(Context context) : this(context, null)
-        {
-        }
-
         public ProgressBar(Context context, IAttributeSet attrs) : this(context, attrs, 0)
         {
         }
 
         public ProgressBar(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr)
-        {
-        }
-
-        protected ProgressBar(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
 

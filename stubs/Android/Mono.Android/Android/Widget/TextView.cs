@@ -3,7 +3,6 @@ using Android.Content;
 using Android.Graphics;
 using Android.Content.Res;
 using Android.Graphics.Drawables;
-using Android.Runtime;
 using Android.Text;
 using Android.Text.Method;
 using Java.Lang;
@@ -34,10 +33,6 @@ namespace Android.Widget
         {
         }
 
-        protected TextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
         public event EventHandler<TextChangedEventArgs> TextChanged;
 
         public event EventHandler<EditorActionEventArgs> EditorAction;
@@ -54,12 +49,11 @@ namespace Android.Widget
             get => _text;
             set
             {
-                var before = _text.Length();
                 _text = value ?? new Java.Lang.String(string.Empty);
                 foreach (var filter in _filters.OfType<InputFilterLengthFilter>())
                     if (_text.Length() > filter.Max)
                         _text = _text.SubSequence(0, filter.Max);
-                TextChanged?.Invoke(this, new TextChangedEventArgs(_text, 0, before, _text.Length()));
+                TextChanged?.Invoke(this, new TextChangedEventArgs());
             }
         }
 
@@ -73,9 +67,10 @@ namespace Android.Widget
 
         public void SetTextColor(ColorStateList colors) => CurrentTextColor = colors?.DefaultColor ?? CurrentTextColor;
 
-        public float TextSize { get; private set; } = 14;
-
-        public void SetTextSize(ComplexUnitType unit, float size) => TextSize = size;
+        /// <summary>Nothing is drawn, so the size is not kept.</summary>
+        public void SetTextSize(ComplexUnitType unit, float size)
+        {
+        }
 
         public Paint Paint { get; } = new Paint(PaintFlags.AntiAlias);
 
@@ -93,21 +88,22 @@ namespace Android.Widget
 
         public virtual void SetTypeface(Typeface tf, TypefaceStyle style) => Typeface = Typeface.Create(tf, style);
 
-        public virtual int MinWidth { get; private set; }
-
-        public void SetMinWidth(int minPixels) => MinWidth = minPixels;
+        /// <summary>Nothing is laid out, so the width is not kept.</summary>
+        public void SetMinWidth(int minPixels)
+        {
+        }
 
         public virtual ImeAction ImeOptions { get; set; }
 
         public IMovementMethod MovementMethod { get; set; }
 
-        public Drawable[] CompoundDrawablesRelative { get; private set; } = new Drawable[4];
-
-        public void SetCompoundDrawablesRelativeWithIntrinsicBounds(Drawable start, Drawable top, Drawable end, Drawable bottom) =>
-            CompoundDrawablesRelative = new[] { start, top, end, bottom };
+        /// <summary>Nothing is drawn, so the drawables are not kept.</summary>
+        public void SetCompoundDrawablesRelativeWithIntrinsicBounds(Drawable start, Drawable top, Drawable end, Drawable bottom)
+        {
+        }
 
         /// <summary>The keyboard's action key (the host's user pressing it): the EditorAction handlers hear of it.</summary>
-        public virtual void OnEditorAction(ImeAction actionCode) => EditorAction?.Invoke(this, new EditorActionEventArgs(true, actionCode, null));
+        public virtual void OnEditorAction(ImeAction actionCode) => EditorAction?.Invoke(this, new EditorActionEventArgs(true, actionCode));
 
         internal override void ApplyAttributes(XmlAttributeSet attrs)
         {
@@ -120,27 +116,20 @@ namespace Android.Widget
 
         public partial class EditorActionEventArgs : EventArgs
         {
-            public EditorActionEventArgs(bool handled, ImeAction actionId, KeyEvent e)
+            public EditorActionEventArgs(bool handled, ImeAction actionId)
             {
                 Handled = handled;
                 ActionId = actionId;
-                Event = e;
             }
 
             public bool Handled { get; set; }
 
             public ImeAction ActionId { get; private set; }
-
-            public KeyEvent Event { get; private set; }
         }
     }
 
     public partial class EditText : TextView
     {
-        public EditText(Context context) : this(context, null)
-        {
-        }
-
         public EditText(Context context, IAttributeSet attrs) : this(context, attrs, 0)
         {
         }
@@ -152,10 +141,6 @@ namespace Android.Widget
         public EditText(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes)
         {
             Clickable = true;
-        }
-
-        protected EditText(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
         }
     }
 
@@ -176,10 +161,6 @@ namespace Android.Widget
         public Button(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs, defStyleAttr, defStyleRes)
         {
             Clickable = true;
-        }
-
-        protected Button(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
         }
     }
 }

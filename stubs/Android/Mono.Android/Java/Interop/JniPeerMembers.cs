@@ -18,8 +18,6 @@ namespace Java.Interop
         }
 
         public IntPtr Handle { get; }
-
-        public bool IsValid => Handle != IntPtr.Zero;
     }
 
     [StructLayout(LayoutKind.Explicit)]
@@ -34,11 +32,7 @@ namespace Java.Interop
 
         public JniArgumentValue(int value) : this() => i = value;
 
-        public JniArgumentValue(long value) : this() => j = value;
-
         public JniArgumentValue(IntPtr value) : this() => l = value;
-
-        public JniArgumentValue(JniObjectReference value) : this() => l = value.Handle;
 
         public JniArgumentValue(IJavaPeerable value) : this() => l = value == null ? IntPtr.Zero : value.PeerReference.Handle;
     }
@@ -134,12 +128,5 @@ namespace Java.Interop
         public ExportAttribute()
         {
         }
-
-        public ExportAttribute(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Java.Lang's boxed numbers and Java.Lang.Object's conversions from int and float and to int, float and string (see stubs/Android/README.md).
+// Stand-in for Java.Lang's boxed numbers and booleans and Java.Lang.Object's conversions from int and float and to int, float and string (see stubs/Android/README.md).
 using Android.Runtime;
 
 namespace Java.Lang
@@ -58,5 +58,17 @@ namespace Java.Lang
         internal override double Value => value;
 
         public override bool Equals(Object obj) => obj is Float other && other.value.Equals(value);
+    }
+
+    public sealed partial class Boolean : Object
+    {
+        readonly bool _value;
+
+        public Boolean(bool value)
+        {
+            _value = value;
+        }
+
+        public override string ToString() => _value ? "true" : "false";
     }
 }

@@ -52,6 +52,9 @@ namespace Java.Lang
 
         public static T GetObject<T>(IntPtr jnienv, IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject => GetObject<T>(handle, transfer);
 
+        // As in Android for .NET: a string passes where a Java object is taken (ActivityResultLauncher.Launch(permission)).
+        public static implicit operator Object(string value) => value == null ? null : new String(value);
+
         public void Dispose()
         {
             Dispose(true);

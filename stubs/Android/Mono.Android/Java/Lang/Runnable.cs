@@ -31,7 +31,11 @@ namespace Java.Lang
 
         internal Type Type { get; }
 
+        public string Name => Type.FullName;
+
         public static Class FromType(Type type) => new Class(type);
+
+        public Object NewInstance() => (Object)Activator.CreateInstance(Type, true);
     }
 
     [Register("java/lang/Enum", DoNotGenerateAcw = true)]

@@ -7,8 +7,6 @@ namespace Java.Lang
     [Register("java/lang/CharSequence", "", "Java.Lang.ICharSequenceInvoker")]
     public partial interface ICharSequence : IJavaObject, IEnumerable<char>
     {
-        char CharAt(int index);
-
         int Length();
 
         ICharSequence SubSequence(int start, int end);
@@ -25,8 +23,6 @@ namespace Java.Lang
         {
             text = value ?? string.Empty;
         }
-
-        public char CharAt(int index) => text[index];
 
         public int Length() => text.Length;
 

@@ -9,8 +9,6 @@ namespace Java.Security
     {
         string Algorithm { get; }
 
-        string Format { get; }
-
         byte[] GetEncoded();
     }
 
@@ -64,8 +62,6 @@ namespace Java.Security
 
         public string Algorithm => "RSA";
 
-        public string Format => "X.509";
-
         public byte[] GetEncoded() => Rsa.ExportSubjectPublicKeyInfo();
     }
 
@@ -80,8 +76,6 @@ namespace Java.Security
         public RSA Rsa { get; }
 
         public string Algorithm => "RSA";
-
-        public string Format => null;
 
         public byte[] GetEncoded() => null;
     }

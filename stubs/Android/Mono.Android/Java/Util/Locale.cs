@@ -3,7 +3,7 @@ using System.Globalization;
 
 namespace Java.Util
 {
-    /// <summary>The device's locale starts as the host's culture; SetDefault changes it for the process.</summary>
+    /// <summary>The device's locale is the host's culture.</summary>
     public sealed partial class Locale : Java.Lang.Object
     {
         public Locale(string language, string country)
@@ -12,13 +12,11 @@ namespace Java.Util
             Country = country ?? "";
         }
 
-        public static Locale Default { get; private set; } = FromCulture(CultureInfo.CurrentUICulture);
+        public static Locale Default { get; } = FromCulture(CultureInfo.CurrentUICulture);
 
         public string Language { get; }
 
         public string Country { get; }
-
-        public static void SetDefault(Locale locale) => Default = locale;
 
         public string ToLanguageTag() => string.IsNullOrEmpty(Country) ? Language : $"{Language}-{Country}";
 

@@ -18,15 +18,12 @@ namespace Javax.Crypto
         private RSA _rsa;
         private RSAEncryptionPadding _padding;
 
-        private Cipher(string transformation)
+        private Cipher()
         {
-            Algorithm = transformation;
         }
 
-        public string Algorithm { get; }
-
         public static Cipher GetInstance(string transformation) =>
-            transformation == "RSA/ECB/OAEPPadding" ? new Cipher(transformation) : throw new NotSupportedException("Cipher " + transformation);
+            transformation == "RSA/ECB/OAEPPadding" ? new Cipher() : throw new NotSupportedException("Cipher " + transformation);
 
         /// <summary>
         /// The OAEP digest comes from the spec (SHA-1 when none is given). .NET's OAEP uses that

@@ -23,26 +23,20 @@ namespace Android.Content.PM
 
         public sealed partial class PackageInfoFlags : Java.Lang.Object
         {
-            PackageInfoFlags(PackageInfoFlagsLong value)
+            PackageInfoFlags()
             {
-                Value = value;
             }
 
-            public PackageInfoFlagsLong Value { get; }
-
-            public static PackageInfoFlags Of(PackageInfoFlagsLong value) => new PackageInfoFlags(value);
+            public static PackageInfoFlags Of(PackageInfoFlagsLong value) => new PackageInfoFlags();
         }
 
         public sealed partial class ApplicationInfoFlags : Java.Lang.Object
         {
-            ApplicationInfoFlags(long value)
+            ApplicationInfoFlags()
             {
-                Value = value;
             }
 
-            public long Value { get; }
-
-            public static ApplicationInfoFlags Of(long value) => new ApplicationInfoFlags(value);
+            public static ApplicationInfoFlags Of(long value) => new ApplicationInfoFlags();
         }
 
         public partial class NameNotFoundException : Java.Lang.Exception
@@ -60,7 +54,6 @@ namespace Android.Content.PM
     [Flags]
     public enum PackageInfoFlagsLong : long
     {
-        None = 0,
     }
 
     [Flags]
@@ -89,7 +82,6 @@ namespace Android.Content.PM
 
     public enum Permission
     {
-        Denied = -1,
         Granted = 0,
     }
 
@@ -103,10 +95,7 @@ namespace Android.Content.PM
 
     public enum ScreenOrientation
     {
-        Unspecified = -1,
-        Landscape = 0,
         Portrait = 1,
-        User = 2,
         Behind = 3,
     }
 }

@@ -70,8 +70,6 @@ namespace Android.Content.Res
 
         public DisplayMetrics DisplayMetrics { get; } = new DisplayMetrics();
 
-        public Configuration Configuration { get; } = new Configuration();
-
         public int GetIdentifier(string name, string defType, string defPackage)
         {
             var match = Regex.Match(name, @"^@?(?:\+?(?:[\w.]+:)?(\w+)/)?(\w+)$");
@@ -83,16 +81,10 @@ namespace Android.Content.Res
 
         public string GetResourceTypeName(int resid) => Name(resid).Type;
 
-        public string GetResourceName(int resid) => $"{AppAssembly?.GetName().Name.ToLowerInvariant()}:{Name(resid).Type}/{Name(resid).Name}";
-
         public virtual string GetString(int id) => Unescape(Value(id, "string"));
-
-        public virtual string GetText(int id) => GetString(id);
 
         /// <summary>The app's integers and the framework's short animation time (200 ms).</summary>
         public virtual int GetInteger(int id) => id == Android.Resource.Integer.ConfigShortAnimTime ? 200 : int.Parse(Value(id, "integer"), CultureInfo.InvariantCulture);
-
-        public virtual bool GetBoolean(int id) => bool.Parse(Value(id, "bool"));
 
         public virtual float GetDimension(int id) => ParseDimension(Value(id, "dimen"));
 
@@ -103,17 +95,15 @@ namespace Android.Content.Res
             return size == 0 && value != 0 ? Math.Sign(value) : size;
         }
 
-        public virtual int GetDimensionPixelOffset(int id) => (int)GetDimension(id);
-
         /// <summary>The colour (ARGB) the resource gives; a selector gives its default colour.</summary>
         public virtual Android.Graphics.Color GetColor(int id, Theme theme) => new Android.Graphics.Color(GetColorStateList(id, theme).DefaultColor);
 
         public virtual ColorStateList GetColorStateList(int id, Theme theme) => ColorStateList.ValueOf(new Android.Graphics.Color(ParseColor(ColorValue(Name(id).Name))));
 
-        /// <summary>A colour resource gives a ColorDrawable; any other drawable keeps its resource id.</summary>
+        /// <summary>A colour resource gives a ColorDrawable; any other drawable is blank.</summary>
         public virtual Android.Graphics.Drawables.Drawable GetDrawable(int id, Theme theme) => Name(id).Type == "color"
             ? new Android.Graphics.Drawables.ColorDrawable(GetColor(id, theme))
-            : new Android.Graphics.Drawables.ResourceDrawable(id);
+            : new Android.Graphics.Drawables.ResourceDrawable();
 
         /// <summary>The app's resource file (layout, menu, raw …) that the id names; null if none.</summary>
         public virtual Stream OpenRawResource(int id)
@@ -198,11 +188,6 @@ namespace Android.Content.Res
             {
             }
         }
-    }
-
-    public sealed partial class Configuration : Java.Lang.Object
-    {
-        public float FontScale { get; set; } = 1;
     }
 
     public partial class ColorStateList : Java.Lang.Object

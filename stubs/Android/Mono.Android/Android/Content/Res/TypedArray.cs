@@ -47,8 +47,6 @@ namespace Android.Content.Res
 
     public partial class Resources
     {
-        public TypedArray ObtainAttributes(IAttributeSet set, int[] attrs) => new TypedArray(this, set, attrs);
-
         public sealed partial class Theme
         {
             public TypedArray ObtainStyledAttributes(IAttributeSet set, int[] attrs, int defStyleAttr, int defStyleRes) => new TypedArray(Resources.App, set, attrs);

@@ -1,4 +1,4 @@
-// Stand-in for Android.Graphics.Drawables: drawables keep their bounds, colour, tint and resource (see stubs/Android/README.md).
+// Stand-in for Android.Graphics.Drawables: drawables keep their bounds and colour; nothing is drawn, so tint and colour filter are not kept (see stubs/Android/README.md).
 using Android.Graphics.Drawables.Shapes;
 using Android.Runtime;
 
@@ -20,17 +20,16 @@ namespace Android.Graphics.Drawables
 
         public virtual int Alpha { get; set; } = 255;
 
-        public int? Tint { get; private set; }
-
-        public ColorFilter ColorFilter { get; private set; }
-
         public abstract void Draw(Canvas canvas);
 
         public abstract void SetAlpha(int alpha);
 
         public abstract void SetColorFilter(ColorFilter colorFilter);
 
-        public virtual void SetTint(int tintColor) => Tint = tintColor;
+        /// <summary>Nothing is drawn, so the tint is not kept.</summary>
+        public virtual void SetTint(int tintColor)
+        {
+        }
 
         public void SetBounds(int left, int top, int right, int bottom)
         {
@@ -43,17 +42,11 @@ namespace Android.Graphics.Drawables
         protected virtual void OnBoundsChange(Rect bounds)
         {
         }
-
-        internal void KeepColorFilter(ColorFilter colorFilter) => ColorFilter = colorFilter;
     }
 
-    /// <summary>A drawable read from the app's resources: it keeps its resource id.</summary>
-    public partial class ResourceDrawable : Drawable
+    /// <summary>A drawable read from the app's resources (their drawables are blank).</summary>
+    internal sealed partial class ResourceDrawable : Drawable
     {
-        public ResourceDrawable(int resourceId) => ResourceId = resourceId;
-
-        public int ResourceId { get; }
-
         public override int Opacity => (int)Format.Translucent;
 
         public override void Draw(Canvas canvas)
@@ -62,7 +55,9 @@ namespace Android.Graphics.Drawables
 
         public override void SetAlpha(int alpha) => Alpha = alpha;
 
-        public override void SetColorFilter(ColorFilter colorFilter) => KeepColorFilter(colorFilter);
+        public override void SetColorFilter(ColorFilter colorFilter)
+        {
+        }
     }
 
     public partial class ColorDrawable : Drawable
@@ -79,14 +74,16 @@ namespace Android.Graphics.Drawables
 
         public override void SetAlpha(int alpha) => Color = new Color(Color.R, Color.G, Color.B, alpha);
 
-        public override void SetColorFilter(ColorFilter colorFilter) => KeepColorFilter(colorFilter);
+        public override void SetColorFilter(ColorFilter colorFilter)
+        {
+        }
     }
 
     public partial class ShapeDrawable : Drawable
     {
-        public ShapeDrawable(Shape s) => Shape = s;
-
-        public Shape Shape { get; }
+        public ShapeDrawable(Shape s)
+        {
+        }
 
         public Paint Paint { get; } = new Paint();
 
@@ -98,7 +95,9 @@ namespace Android.Graphics.Drawables
 
         public override void SetAlpha(int alpha) => Alpha = alpha;
 
-        public override void SetColorFilter(ColorFilter colorFilter) => KeepColorFilter(colorFilter);
+        public override void SetColorFilter(ColorFilter colorFilter)
+        {
+        }
     }
 
     /// <summary>Keeps its states in order.</summary>
@@ -116,14 +115,16 @@ namespace Android.Graphics.Drawables
 
         public override void SetAlpha(int alpha) => Alpha = alpha;
 
-        public override void SetColorFilter(ColorFilter colorFilter) => KeepColorFilter(colorFilter);
+        public override void SetColorFilter(ColorFilter colorFilter)
+        {
+        }
     }
 
     public partial class BitmapDrawable : Drawable
     {
-        public BitmapDrawable(Bitmap bitmap) => Bitmap = bitmap;
-
-        public Bitmap Bitmap { get; }
+        public BitmapDrawable(Bitmap bitmap)
+        {
+        }
 
         public override int Opacity => (int)Format.Translucent;
 
@@ -133,7 +134,9 @@ namespace Android.Graphics.Drawables
 
         public override void SetAlpha(int alpha) => Alpha = alpha;
 
-        public override void SetColorFilter(ColorFilter colorFilter) => KeepColorFilter(colorFilter);
+        public override void SetColorFilter(ColorFilter colorFilter)
+        {
+        }
     }
 
     public partial interface IAnimatable : IJavaObject

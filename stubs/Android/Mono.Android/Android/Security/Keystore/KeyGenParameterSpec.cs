@@ -10,7 +10,7 @@ namespace Android.Security.Keystore
         Decrypt = 2,
     }
 
-    public sealed partial class KeyProperties : Java.Lang.Object
+    public static partial class KeyProperties
     {
         public const string KeyAlgorithmRsa = "RSA";
         public const string DigestSha512 = "SHA-512";

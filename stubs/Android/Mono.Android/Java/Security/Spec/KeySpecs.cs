@@ -25,11 +25,9 @@ namespace Java.Security.Spec
 
     public partial class MGF1ParameterSpec : Java.Lang.Object, IAlgorithmParameterSpec
     {
+        /// <summary>.NET's OAEP uses the OAEP digest for MGF1 too (see Cipher.Init), so the digest named here is not kept.</summary>
         public MGF1ParameterSpec(string mdName)
         {
-            DigestAlgorithm = mdName;
         }
-
-        public virtual string DigestAlgorithm { get; }
     }
 }

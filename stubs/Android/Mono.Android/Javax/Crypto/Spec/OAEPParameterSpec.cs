@@ -5,37 +5,26 @@ namespace Javax.Crypto.Spec
 {
     public partial class OAEPParameterSpec : Java.Lang.Object, IAlgorithmParameterSpec
     {
+        /// <summary>Only the digest is kept: .NET's OAEP uses it for MGF1 too, with an empty label (see Cipher.Init).</summary>
         public OAEPParameterSpec(string mdName, string mgfName, IAlgorithmParameterSpec mgfSpec, PSource pSrc)
         {
             DigestAlgorithm = mdName;
-            MGFAlgorithm = mgfName;
-            MGFParameters = mgfSpec;
-            PSource = pSrc;
         }
 
         public virtual string DigestAlgorithm { get; }
-
-        public virtual string MGFAlgorithm { get; }
-
-        public virtual IAlgorithmParameterSpec MGFParameters { get; }
-
-        public virtual PSource PSource { get; }
     }
 
     public partial class PSource : Java.Lang.Object
     {
-        protected PSource(string pSrcName)
+        PSource()
         {
-            Algorithm = pSrcName;
         }
-
-        public virtual string Algorithm { get; }
 
         public sealed partial class PSpecified : PSource
         {
-            public static readonly PSpecified Default = new PSpecified(Array.Empty<byte>());
+            public static readonly PSpecified Default = new PSpecified();
 
-            public PSpecified(byte[] p) : base("PSpecified")
+            PSpecified()
             {
             }
         }
