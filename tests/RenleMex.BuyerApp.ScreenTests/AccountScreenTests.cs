@@ -12,7 +12,7 @@ namespace RenleMex.BuyerApp.ScreenTests
 
         public AccountScreenTests(HostFixture app) => _app = app;
 
-        private List<int> Preferences() => _app.Read(s => s.Registrations.LastOrDefault(r => r.User.Email == HostFixture.Trader)?.Preferences);
+        private List<int> Preferences() => _app.Backend.UnderLock(s => s.Registrations.LastOrDefault(r => r.User.Email == HostFixture.Trader)?.Preferences);
 
         [Fact]
         public void SignIn_TradeBuyer_GoesHomeWithTheDeviceRegistered()
@@ -64,11 +64,11 @@ namespace RenleMex.BuyerApp.ScreenTests
             _app.SignInHome();
 
             var screen = _app.WaitFor("savedSearchLabel");
-            foreach (var search in _app.Read(s => _app.User().SavedSearches.Select(x => x.Name).ToList()))
+            foreach (var search in _app.Backend.UnderLock(s => _app.User().SavedSearches.Select(x => x.Name).ToList()))
                 Shows(screen, $"savedSearchLabel TextView \"{search}\"");
-            var tracked = _app.Read(s => _app.User().Tracked.Keys.ToList());
+            var tracked = _app.Backend.UnderLock(s => _app.User().Tracked.Keys.ToList());
             Assert.Contains(tracked, vrm => screen.Contains($"trackedVehicleRegistrationNumberTextView TextView \"{vrm}\""));
-            Shows(screen, $"home_screen_search_button MaterialButton \"Search {_app.Read(s => s.Lots.Count(l => l.VehicleType == "Car" && BuyerBackend.State.BackendState.IsOpen(l)))} cars\"");
+            Shows(screen, $"home_screen_search_button MaterialButton \"Search {_app.Backend.UnderLock(s => s.Lots.Count(l => l.VehicleType == "Car" && BuyerBackend.State.BackendState.IsOpen(l)))} cars\"");
             var recommended = screen.Split("home_screen_tracked_vehicles_section_title")[0].Split("home_screen_recommended_vehicles_recyclerview")[1];
             Assert.Equal(6, recommended.Split("trackedVehicleRegistrationNumberTextView").Length - 1);
             Assert.DoesNotContain(tracked, vrm => recommended.Contains($"\"{vrm}\""));
@@ -84,12 +84,12 @@ namespace RenleMex.BuyerApp.ScreenTests
             Shows(screen, $"userNameTextView TextView \"{user.Name}\"");
             Shows(screen, $"companyNameTextView TextView \"{user.Company}\"");
             string Tile(string title) => screen.Split("row ").Single(r => r.Contains($"RalteMexDashboardUiTitle TextView \"{title}\""));
-            Shows(Tile("Tracked"), $"RalteMexDashboardTileCount TextView \"{_app.Read(s => user.Tracked.Count)}\"");
-            var unpaid = _app.Read(s => s.Invoices.Count(i => i.User == user && i.Type == "vehicle" && !i.Paid));
+            Shows(Tile("Tracked"), $"RalteMexDashboardTileCount TextView \"{_app.Backend.UnderLock(s => user.Tracked.Count)}\"");
+            var unpaid = _app.Backend.UnderLock(s => s.Invoices.Count(i => i.User == user && i.Type == "vehicle" && !i.Paid));
             Shows(Tile("Purchases"), $"RalteMexDashboardUiSubtitle TextView \"{unpaid} invoices to pay\"");
-            Shows(Tile("Purchases"), $"RalteMexDashboardTileCount TextView \"{_app.Read(s => s.Purchases.Count(p => p.User == user))}\"");
-            Shows(Tile("Claims"), $"RalteMexDashboardTileCount TextView \"{_app.Read(s => s.Claims.Count(c => c.Purchase.User == user && c.CompletionStatus != "completed"))}\"");
-            Shows(Tile("Sundry invoices"), $"\"To pay: {_app.Read(s => s.Invoices.Count(i => i.User == user && i.Type == "sundry" && !i.Paid))}\"");
+            Shows(Tile("Purchases"), $"RalteMexDashboardTileCount TextView \"{_app.Backend.UnderLock(s => s.Purchases.Count(p => p.User == user))}\"");
+            Shows(Tile("Claims"), $"RalteMexDashboardTileCount TextView \"{_app.Backend.UnderLock(s => s.Claims.Count(c => c.Purchase.User == user && c.CompletionStatus != "completed"))}\"");
+            Shows(Tile("Sundry invoices"), $"\"To pay: {_app.Backend.UnderLock(s => s.Invoices.Count(i => i.User == user && i.Type == "sundry" && !i.Paid))}\"");
         }
 
         [Fact]
@@ -118,8 +118,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         public void TermsAndConditions_AskedBeforeTheLiveSale_ViewedAndAccepted_ThenTheSaleOpens()
         {
             var trader = _app.User();
-            lock (_app.Backend.State.Sync)
-                trader.TermsAccepted = false;
+            _app.Backend.UnderLock(s => trader.TermsAccepted = false);
             _app.SignInHome();
             _app.Send("menu action_up_next");
             _app.WaitFor("WatchListVehicleCell_EnterSaleButton");
@@ -130,29 +129,29 @@ namespace RenleMex.BuyerApp.ScreenTests
             _app.Send("tap terms_and_conditions_accept_button");
 
             Shows(_app.WaitFor("activity LiveSaleActivity"), "live_sale_name_text_view");
-            Assert.True(_app.Read(s => trader.TermsAccepted));
+            Assert.True(_app.Backend.UnderLock(s => trader.TermsAccepted));
         }
 
         [Fact]
         public void VersionAcknowledgement_ANewerVersion_IsOffered_BelowTheMinimum_IsDemanded()
         {
-            var latest = _app.Read(s => s.LatestVersions["android"]);
-            var minimum = _app.Read(s => s.MinimumVersions["android"]);
+            var latest = _app.Backend.UnderLock(s => s.LatestVersions["android"]);
+            var minimum = _app.Backend.UnderLock(s => s.MinimumVersions["android"]);
             try
             {
-                _app.Read(s => s.LatestVersions["android"] = (20000, "2.0.0", "New look."));
+                _app.Backend.UnderLock(s => s.LatestVersions["android"] = (20000, "2.0.0", "New look."));
                 _app.SignInHome();
                 Shows(_app.WaitFor("VersionAcknowledgementActivity"), "version_acknowledgement_title_text_view TextView \"Update available\"");
                 Shows(_app.Screen(), "2.0.0");
 
-                _app.Read(s => s.MinimumVersions["android"] = 20000);
+                _app.Backend.UnderLock(s => s.MinimumVersions["android"] = 20000);
                 _app.Launch(signedIn: true);
                 Shows(_app.WaitFor("VersionAcknowledgementActivity"), "version_acknowledgement_title_text_view TextView \"Update required\"");
             }
             finally
             {
-                _app.Read(s => s.LatestVersions["android"] = latest);
-                _app.Read(s => s.MinimumVersions["android"] = minimum);
+                _app.Backend.UnderLock(s => s.LatestVersions["android"] = latest);
+                _app.Backend.UnderLock(s => s.MinimumVersions["android"] = minimum);
             }
         }
 
@@ -163,7 +162,7 @@ namespace RenleMex.BuyerApp.ScreenTests
 
             _app.Send("open http://127.0.0.1:5080/deeplink/search?make=Ford");
 
-            var fords = _app.Read(s => s.Lots.Count(l => l.Make == "Ford" && BuyerBackend.State.BackendState.IsOpen(l)));
+            var fords = _app.Backend.UnderLock(s => s.Lots.Count(l => l.Make == "Ford" && BuyerBackend.State.BackendState.IsOpen(l)));
             Shows(_app.WaitFor($"results_count_header_left_label TextView \"{fords} vehicles found\""), "fragment SearchResultsFragment");
         }
 

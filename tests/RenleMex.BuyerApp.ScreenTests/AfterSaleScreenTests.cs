@@ -15,10 +15,10 @@ namespace RenleMex.BuyerApp.ScreenTests
         {
             var screen = _app.OpenTile("Purchases", "RalteMexPurchaseCellRegistrationNumber");
             var vrms = Touch.Values(screen, "RalteMexPurchaseCellRegistrationNumber");
-            var mine = _app.Read(s => s.Purchases.Where(p => p.User.Email == HostFixture.Trader && p.Date >= DateTime.UtcNow.AddDays(-30)).OrderByDescending(p => p.Date).Select(p => p.Lot.Vrm).ToList());
+            var mine = _app.Backend.UnderLock(s => s.Purchases.Where(p => p.User.Email == HostFixture.Trader && p.Date >= DateTime.UtcNow.AddDays(-30)).OrderByDescending(p => p.Date).Select(p => p.Lot.Vrm).ToList());
             Assert.Equal(mine, vrms);
             var row = Touch.Values(screen, "RalteMexPurchaseCellInvoiceTypeBadge").IndexOf("Unpaid");
-            var (number, due) = _app.Read(s => s.Purchases.Single(p => p.Lot.Vrm == vrms[row]).Invoice is var i ? (i.Number, i.UnpaidPence) : default);
+            var (number, due) = _app.Backend.UnderLock(s => s.Purchases.Single(p => p.Lot.Vrm == vrms[row]).Invoice is var i ? (i.Number, i.UnpaidPence) : default);
 
             // Its page after the sale offers the one invoice button that fits.
             screen = _app.Send($"tap RalteMexPurchaseCellCardView {row}");
@@ -40,10 +40,10 @@ namespace RenleMex.BuyerApp.ScreenTests
         public void Claims_ListFilterByType_SeeTheClaimsTasks()
         {
             var screen = _app.OpenTile("Claims", "claimDetailsButton");
-            var mine = _app.Read(s => s.Claims.Where(c => c.Purchase.User.Email == HostFixture.Trader).OrderByDescending(c => c.CreatedOn).ToList());
+            var mine = _app.Backend.UnderLock(s => s.Claims.Where(c => c.Purchase.User.Email == HostFixture.Trader).OrderByDescending(c => c.CreatedOn).ToList());
             Assert.Equal(mine.Select(c => "Ref: " + c.Number), Touch.Values(screen, "claimedItemReferenceNumber"));
             // Each claim's status is the stage it is at.
-            Assert.Equal(_app.Read(s => mine.Select(c => c.Current.Name).ToList()), Touch.Values(screen, "claimStatusTitle"));
+            Assert.Equal(_app.Backend.UnderLock(s => mine.Select(c => c.Current.Name).ToList()), Touch.Values(screen, "claimStatusTitle"));
 
             _app.Send("tap text_label");
             screen = _app.Send($"tap facet_name {Touch.Values(_app.Screen(), "facet_name").IndexOf("Claim type")}");
@@ -56,7 +56,7 @@ namespace RenleMex.BuyerApp.ScreenTests
 
             screen = _app.Send("tap claimDetailsButton 0");
             Assert.Contains($"txt_claimed_item_reference_number TextView \"Ref: {bodywork[0].Number}\"", screen);
-            var groups = _app.Read(s => bodywork[0].Groups.Select(g => g.Name).ToList());
+            var groups = _app.Backend.UnderLock(s => bodywork[0].Groups.Select(g => g.Name).ToList());
             Assert.Equal(groups, Touch.Values(screen, "taskGroupTitle"));
         }
 
@@ -64,18 +64,18 @@ namespace RenleMex.BuyerApp.ScreenTests
         public void SundryInvoices_ListTheDueOnes_PayOneOnThePaymentPage()
         {
             var screen = _app.OpenTile("Sundry invoices", "sundryInvoiceNumberValueTextView");
-            var mine = _app.Read(s => s.Invoices.Where(i => i.User.Email == HostFixture.Trader && i.Type == "sundry").OrderByDescending(i => i.Date).ToList());
+            var mine = _app.Backend.UnderLock(s => s.Invoices.Where(i => i.User.Email == HostFixture.Trader && i.Type == "sundry").OrderByDescending(i => i.Date).ToList());
             Assert.Equal(mine.Select(i => "#" + i.Number), Touch.Values(screen, "sundryInvoiceNumberValueTextView"));
 
             screen = _app.Send($"tap textView {Touch.Values(screen, "textView").FindIndex(t => t.StartsWith("Due"))}");
-            var due = _app.Read(s => mine.Where(i => !i.Paid).ToList());
+            var due = _app.Backend.UnderLock(s => mine.Where(i => !i.Paid).ToList());
             Assert.Equal(due.Select(i => "#" + i.Number), Touch.Values(screen, "sundryInvoiceNumberValueTextView"));
 
             screen = _app.Send("tap root 0");
             Assert.Contains($"£{due[0].UnpaidPence / 100m:n2}", screen);
             Assert.Contains($"\"Pay invoice {due[0].Number}\"", _app.Send("tap sundry_pay_button"));
             screen = _app.Send("form");
-            Assert.True(_app.Read(s => due[0].Paid));
+            Assert.True(_app.Backend.UnderLock(s => due[0].Paid));
             // Back on the invoice's page, nothing is left to pay.
             Assert.Contains("sundry_total_due_value TextView \"£0.00\"", screen);
             Assert.DoesNotContain("sundry_pay_button", screen);
@@ -102,19 +102,19 @@ namespace RenleMex.BuyerApp.ScreenTests
             _app.Send("tap cb_booking_ref_checkbox");
 
             screen = _app.Send("tap booking_confirmation_continue_button");
-            var booking = _app.Read(s => s.CollectionBookings.Last());
+            var booking = _app.Backend.UnderLock(s => s.CollectionBookings.Last());
             Assert.Contains($"bookingReferenceTextView TextView \"Booking reference: {booking.Reference}\"", screen);
             Assert.Contains($", {slot.Split(' ', 3)[2]}\"", screen);
             Assert.Contains("collectorNameOnTable TextView \"Jo Driver (main collector)\"", screen);
-            Assert.Equal((vrm, "Jo Driver"), _app.Read(s => (booking.Vehicles.Single().Lot.Vrm, booking.Agents.Single().Name)));
+            Assert.Equal((vrm, "Jo Driver"), _app.Backend.UnderLock(s => (booking.Vehicles.Single().Lot.Vrm, booking.Agents.Single().Name)));
             Assert.Contains("fragment CollectionsFragment", _app.Send("tap backToCollectionsButton"));
         }
 
         [Fact]
         public void Collections_EditABookingsCollector_ThenCancelTheBooking()
         {
-            var booking = _app.Read(s => s.CollectionBookings.First(b => b.User.Email == HostFixture.Trader && b.Start > DateTime.UtcNow.AddHours(25)));
-            var vrm = _app.Read(s => booking.Vehicles[0].Lot.Vrm);
+            var booking = _app.Backend.UnderLock(s => s.CollectionBookings.First(b => b.User.Email == HostFixture.Trader && b.Start > DateTime.UtcNow.AddHours(25)));
+            var vrm = _app.Backend.UnderLock(s => booking.Vehicles[0].Lot.Vrm);
             int Group(string screen) => Touch.Values(screen, "elligibleVehicleDescriptionTextView").FindIndex(t => t.StartsWith(booking.Branch.Name));
             _app.OpenTile("Collections", "tabs_collection");
             var screen = _app.Send("tap tab 1");
@@ -130,7 +130,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             screen = _app.Send("tap booking_confirmation_continue_button");
             Assert.Contains("collectionMethodTextView TextView \"Collection method: Own driver\"", screen);
             Assert.Contains("collectorNotesOnTable TextView \"Gate 2\"", screen);
-            Assert.Equal("Gate 2", _app.Read(s => booking.Agents[0].Notes));
+            Assert.Equal("Gate 2", _app.Backend.UnderLock(s => booking.Agents[0].Notes));
 
             screen = _app.Send("tap backToCollectionsButton");
             screen = _app.Send($"tap manageBookingButton {Touch.Values(screen, "vehicleRegistrationNumberTextView").IndexOf(vrm)}");
@@ -140,7 +140,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             screen = _app.Send("tap tab 0");
             screen = _app.Send($"tap elligibleLocationHeaderLayout {Group(screen)}");
             Assert.Contains(vrm, Touch.Values(screen, "registrationNumberTextView"));
-            Assert.DoesNotContain(booking, _app.Read(s => s.CollectionBookings.ToList()));
+            Assert.DoesNotContain(booking, _app.Backend.UnderLock(s => s.CollectionBookings.ToList()));
         }
 
         [Fact]
@@ -148,7 +148,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         {
             var screen = _app.OpenTile("Deliveries", "deliveryEntryTitleTextView");
             screen = _app.Send($"tap deliveryEntryTitleTextView {Touch.Values(screen, "deliveryEntryTitleTextView").IndexOf("Requested")}");
-            var requested = _app.Read(s => s.Purchases.Where(p => p.User.Email == HostFixture.Trader && p.Delivery?.Status == "awaitingpayment").Select(p => p.Lot.Vrm).Order().ToList());
+            var requested = _app.Backend.UnderLock(s => s.Purchases.Where(p => p.User.Email == HostFixture.Trader && p.Delivery?.Status == "awaitingpayment").Select(p => p.Lot.Vrm).Order().ToList());
             Assert.Equal(requested, Touch.Values(screen, "deliveryVehicleRegistrationNumberTextView").Order());
 
             _app.Send("back");
@@ -159,7 +159,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         public void Deliveries_AddAnAddressByPostcode_RequestTheDelivery_SeeItRequested()
         {
             var screen = _app.OpenTile("Purchases", "RalteMexPurchaseCellRegistrationNumber");
-            var vrm = _app.Read(s => s.Purchases.Last(p => p.User.Email == HostFixture.Trader && p.Booking == null && p.Delivery == null).Lot.Vrm);
+            var vrm = _app.Backend.UnderLock(s => s.Purchases.Last(p => p.User.Email == HostFixture.Trader && p.Booking == null && p.Delivery == null).Lot.Vrm);
             _app.Send($"tap RalteMexPurchaseCellViewInvoiceButton {Touch.Values(screen, "RalteMexPurchaseCellRegistrationNumber").IndexOf(vrm)}");
             screen = _app.Send("tap payButton");
             Assert.Contains("currentAddressTextView TextView \"1 Trade Park, Leeds, LS1 4AB\"", screen);
@@ -180,13 +180,13 @@ namespace RenleMex.BuyerApp.ScreenTests
             _app.Send("tap termsConditionsCheckbox");
             // The customer's name and phone are asked for: without them nothing is requested.
             Assert.Contains("fragment BookDeliveryFragment", _app.Send("tap bookDeliveryButton"));
-            Assert.Null(_app.Read(s => s.Purchases.Single(p => p.Lot.Vrm == vrm).Delivery));
+            Assert.Null(_app.Backend.UnderLock(s => s.Purchases.Single(p => p.Lot.Vrm == vrm).Delivery));
             _app.Send("type customerNameEditText Alex Trader");
             _app.Send("type phoneNumberEditText 07700900123");
             screen = _app.Send("tap bookDeliveryButton");
             Assert.Contains("deliverySummaryHeaderTitle TextView \"Delivery requested\"", screen);
             Assert.Contains($"deliverySummaryAddress TextView \"{addresses[2]}\"", screen);
-            Assert.Equal("M1 1AE", _app.Read(s => s.Purchases.Single(p => p.Lot.Vrm == vrm).Delivery.Address.Postcode));
+            Assert.Equal("M1 1AE", _app.Backend.UnderLock(s => s.Purchases.Single(p => p.Lot.Vrm == vrm).Delivery.Address.Postcode));
         }
     }
 }

@@ -12,13 +12,13 @@ namespace RenleMex.BuyerApp.ScreenTests
 
         public BiddingScreenTests(HostFixture app) => _app = app;
 
-        private Lot Lot(string sale, string lotNumber) => _app.Read(s => s.Sales.Single(x => x.Code == sale).Lots.Single(l => l.LotNumber == lotNumber));
+        private Lot Lot(string sale, string lotNumber) => _app.Backend.UnderLock(s => s.Sales.Single(x => x.Code == sale).Lots.Single(l => l.LotNumber == lotNumber));
 
         [Fact]
         public void BidNow_ATooLowBidIsRefused_TheTermsAreAskedFor_AndTheBidIsPlaced()
         {
             var lot = Lot("NTH-T1", "4");
-            _app.Read(s => _app.User().TermsAccepted = false);
+            _app.Backend.UnderLock(s => _app.User().TermsAccepted = false);
             _app.OpenVehicle(lot.Vrm);
 
             _app.Send("tap textViewPLSummary");
@@ -34,14 +34,14 @@ namespace RenleMex.BuyerApp.ScreenTests
             screen = _app.Send("tap terms_and_conditions_accept_button");
             HostFixture.Shows(screen, "\"Highest bid\"");
             HostFixture.Shows(screen, $"vehicle_details_bid_now_current_bid_my_bid TextView \"Your maximum proxy bid: £{lot.StartPence / 100:n0}\"");
-            Assert.Equal(lot.StartPence, _app.Read(s => lot.CurrentBid?.AmountPence));
+            Assert.Equal(lot.StartPence, _app.Backend.UnderLock(s => lot.CurrentBid?.AmountPence));
         }
 
         [Fact]
         public void ProxyBid_IsSetOnTheVehiclePage_AndListedWithTheOthers()
         {
             var lot = Lot("NTH-P2", "1");
-            _app.Read(s => _app.User().TermsAccepted = true);
+            _app.Backend.UnderLock(s => _app.User().TermsAccepted = true);
             _app.OpenVehicle(lot.Vrm);
 
             _app.Send("tap textViewPLSummary");
@@ -51,9 +51,9 @@ namespace RenleMex.BuyerApp.ScreenTests
             var screen = _app.Send("tap okButton");
             HostFixture.Shows(screen, $"vehicle_details_proxy_bid_status TextView \"Current proxy bid: £{lot.StartPence / 100:n0}\"");
             HostFixture.Shows(screen, "vehicle_details_proxy_bid_button Button \"Update proxy bid\"");
-            Assert.Equal(lot.StartPence, _app.Read(s => s.ProxyBids.Single(p => p.Lot == lot).AmountPence));
+            Assert.Equal(lot.StartPence, _app.Backend.UnderLock(s => s.ProxyBids.Single(p => p.Lot == lot).AmountPence));
 
-            var bids = _app.Read(s => s.ProxyBids.Where(p => p.User.Email == HostFixture.Trader).Select(p => p.Lot.Vrm).Order().ToList());
+            var bids = _app.Backend.UnderLock(s => s.ProxyBids.Where(p => p.User.Email == HostFixture.Trader).Select(p => p.Lot.Vrm).Order().ToList());
             screen = OpenProxyBids(lot.Vrm);
             Assert.True(bids.Count > 1, screen);
             Assert.Equal(bids, Touch.Values(screen, "proxy_bid_vehicle_registration_number").Order());
@@ -64,7 +64,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         {
             var lot = Lot("NTH-P2", "5");
             var step = BackendState.IncrementPence(BackendState.MinimumBidPence(lot)) / 100;
-            _app.Read(s => (_app.User().TermsAccepted = true, s.ProxyBids.RemoveAll(p => p.Lot == lot)));
+            _app.Backend.UnderLock(s => (_app.User().TermsAccepted = true, s.ProxyBids.RemoveAll(p => p.Lot == lot)));
             _app.OpenVehicle(lot.Vrm);
 
             _app.Send("tap textViewPLSummary");
@@ -75,7 +75,7 @@ namespace RenleMex.BuyerApp.ScreenTests
 
             HostFixture.Shows(screen, $"vehicle_details_proxy_bid_error_text TextView \"Your bid is too low. The minimum is £{lot.StartPence / 100:n0}.\"");
             HostFixture.Shows(screen, "vehicle_details_proxy_bid_status TextView \"No proxy bid placed\"");
-            Assert.False(_app.Read(s => s.ProxyBids.Any(p => p.Lot == lot)));
+            Assert.False(_app.Backend.UnderLock(s => s.ProxyBids.Any(p => p.Lot == lot)));
         }
 
         [Fact]
@@ -93,7 +93,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             screen = _app.Send("tap okButton");
 
             HostFixture.Shows(screen, $"vehicle_details_proxy_bid_status TextView \"Current proxy bid: £{lot.StartPence / 100 + 2 * step:n0}\"");
-            Assert.Equal(lot.StartPence + 200 * step, _app.Read(s => s.ProxyBids.Single(p => p.Lot == lot).AmountPence));
+            Assert.Equal(lot.StartPence + 200 * step, _app.Backend.UnderLock(s => s.ProxyBids.Single(p => p.Lot == lot).AmountPence));
         }
 
         [Fact]
@@ -108,16 +108,16 @@ namespace RenleMex.BuyerApp.ScreenTests
 
             HostFixture.Shows(screen, "vehicle_details_proxy_bid_status TextView \"No proxy bid placed\"");
             HostFixture.Shows(screen, "vehicle_details_proxy_bid_button Button \"Place proxy bid\"");
-            Assert.False(_app.Read(s => s.ProxyBids.Any(p => p.Lot == lot)));
+            Assert.False(_app.Backend.UnderLock(s => s.ProxyBids.Any(p => p.Lot == lot)));
         }
 
         [Fact]
         public void ProxyBidsList_IsFilteredByMake()
         {
-            var lots = _app.Read(s => s.Sales.Single(x => x.Code == "NTH-P2").Lots.Where(l => l.Changes.Count == 0).ToList());
+            var lots = _app.Backend.UnderLock(s => s.Sales.Single(x => x.Code == "NTH-P2").Lots.Where(l => l.Changes.Count == 0).ToList());
             lots.ForEach(Bid);
             var make = lots.GroupBy(l => l.Make).MaxBy(g => g.Count()).Key;
-            var bids = _app.Read(s => s.ProxyBids.Where(p => p.User.Email == HostFixture.Trader).Select(p => p.Lot).ToList());
+            var bids = _app.Backend.UnderLock(s => s.ProxyBids.Where(p => p.User.Email == HostFixture.Trader).Select(p => p.Lot).ToList());
             var ofMake = bids.Where(l => l.Make == make).Select(l => l.Vrm).Order().ToList();
 
             OpenProxyBids(lots[0].Vrm);
@@ -137,9 +137,9 @@ namespace RenleMex.BuyerApp.ScreenTests
         [Fact]
         public void SuspendedBid_NotificationTapped_TheListingChangesAreShown_AndTheBidConfirmed()
         {
-            var bid = _app.Read(s => s.ProxyBids.Single(p => p.Lot.Changes.Count > 0));
+            var bid = _app.Backend.UnderLock(s => s.ProxyBids.Single(p => p.Lot.Changes.Count > 0));
             var change = bid.Lot.Changes[0];
-            _app.Read(s => (bid.Status, _app.User().TermsAccepted) = ("suspended", false));
+            _app.Backend.UnderLock(s => (bid.Status, _app.User().TermsAccepted) = ("suspended", false));
             _app.SignInHome();
 
             var screen = _app.Send($"push notificationtype=SuspendedProxyBid vrm=\"{bid.Lot.Vrm}\" title=\"Proxy bid suspended\" body=\"The listing of {bid.Lot.Vrm} has changed\"");
@@ -153,16 +153,15 @@ namespace RenleMex.BuyerApp.ScreenTests
             screen = _app.Send("tap terms_and_conditions_accept_button");
             HostFixture.Shows(screen, "\"Proxy bid updated\"");
             Assert.DoesNotContain("suspendedBidsBanner", screen);
-            Assert.Equal("active", _app.Read(s => bid.Status));
+            Assert.Equal("active", _app.Backend.UnderLock(s => bid.Status));
         }
 
         /// <summary>The trader's proxy bid of the lot's starting price, as the test's input to the backend stand-in.</summary>
-        private void Bid(Lot lot) => _app.Read(s =>
+        private void Bid(Lot lot) => _app.Backend.UnderLock(s =>
         {
             _app.User().TermsAccepted = true;
             s.ProxyBids.RemoveAll(p => p.Lot == lot);
             s.ProxyBids.Add(new ProxyBid { User = _app.User(), Lot = lot, AmountPence = lot.StartPence, Created = DateTime.UtcNow, Expiry = lot.Sale.End });
-            return 0;
         });
 
         /// <summary>Signs in and opens the proxy bids from the account hub's bids menu; returns the list once it shows the registration.</summary>

@@ -2,8 +2,6 @@ using System.Diagnostics;
 using Android.Host;
 using Android.OS;
 using BuyerBackend;
-using BuyerBackend.State;
-using RenleMex.BuyerApp.Tests;
 using RenleMex.BuyerApp.Core;
 using Xunit;
 
@@ -44,11 +42,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             _backendLock.Dispose();
         }
 
-
-        /// <summary>Reads the backend stand-in's state under its lock.</summary>
-        public T Read<T>(Func<BackendState, T> read) => Backend.Read(read);
-
-        public BuyerBackend.State.User User(string email = Trader) => Read(s => s.Users.Single(u => u.Email == email));
+        public BuyerBackend.State.User User(string email = Trader) => Backend.UnderLock(s => s.Users.Single(u => u.Email == email));
 
         public string Send(string command) => Host.Send(command);
 

@@ -16,11 +16,11 @@ namespace RenleMex.BuyerApp.ScreenTests
         /// <summary>Steps the sale clock until a lot is on sale, with someone other than the trader bidding on it.</summary>
         private Lot LotOnSale()
         {
-            for (var i = 0; i < 10 && _app.Read(s => LiveSale(s).Status != "started" || LiveSale(s).LotPhase == "Hammered"); i++)
+            for (var i = 0; i < 10 && _app.Backend.UnderLock(s => LiveSale(s).Status != "started" || LiveSale(s).LotPhase == "Hammered"); i++)
                 _app.Backend.Engine.Tick();
-            var lot = _app.Read(s => LiveSale(s).CurrentLot);
-            if (_app.Read(s => lot.CurrentBid?.User != null))
-                _app.Read(s => s.PlaceBid(lot, null, BackendState.MinimumBidPence(lot), "Hall"));
+            var lot = _app.Backend.UnderLock(s => LiveSale(s).CurrentLot);
+            if (_app.Backend.UnderLock(s => lot.CurrentBid?.User != null))
+                _app.Backend.UnderLock(s => s.PlaceBid(lot, null, BackendState.MinimumBidPence(lot), "Hall"));
             return lot;
         }
 
@@ -41,15 +41,15 @@ namespace RenleMex.BuyerApp.ScreenTests
             _app.WaitFor("terms_and_conditions_accept_button");
             _app.Send("tap terms_and_conditions_accept_button");
             screen = _app.WaitFor($"liVehicleInfoAdapter_descriptionTextView TextView \"{lot.Description}\"");
-            Assert.Contains($"sliding_control_text TextView \"Swipe to bid £{_app.Read(s => BackendState.MinimumBidPence(lot)) / 100:n0}\"", screen);
+            Assert.Contains($"sliding_control_text TextView \"Swipe to bid £{_app.Backend.UnderLock(s => BackendState.MinimumBidPence(lot)) / 100:n0}\"", screen);
 
             _app.Send("swipe PlaceBidContainer right");
             _app.WaitFor("sliding_text TextView \"You're the highest bidder\"");
-            Assert.Equal(_app.User().Id, _app.Read(s => lot.CurrentBid?.User?.Id));
+            Assert.Equal(_app.User().Id, _app.Backend.UnderLock(s => lot.CurrentBid?.User?.Id));
 
-            while (_app.Read(s => LiveSale(s).CurrentLot == lot && LiveSale(s).LotPhase != "Hammered"))
+            while (_app.Backend.UnderLock(s => LiveSale(s).CurrentLot == lot && LiveSale(s).LotPhase != "Hammered"))
                 _app.Backend.Engine.Tick();
-            var sold = _app.Read(s => lot.Status) == "sold" ? "Lot sold:" : "Lot sold provisionally:";
+            var sold = _app.Backend.UnderLock(s => lot.Status) == "sold" ? "Lot sold:" : "Lot sold provisionally:";
             Assert.Contains($"live_sale_message_preview_text_view TextView \"{sold}", _app.WaitFor($"lot {lot.LotNumber},"));
         }
 
@@ -58,20 +58,20 @@ namespace RenleMex.BuyerApp.ScreenTests
         public void AuctionCentre_TodaysSales_FollowTheLiveLotOverTheHub()
         {
             var screen = OpenSales();
-            var today = _app.Read(s => s.Sales.Where(x => x.IsToday && x.Channel != "fixedprice").OrderBy(x => x.Start).Select(x => x.Name).ToList());
+            var today = _app.Backend.UnderLock(s => s.Sales.Where(x => x.IsToday && x.Channel != "fixedprice").OrderBy(x => x.Start).Select(x => x.Name).ToList());
             Assert.Equal(today, Touch.Values(screen, "auctionNameTextView"));
 
             // The hub tells the branch each time the sale clock moves the live sale to its next lot.
-            var before = _app.Read(s => LiveSale(s).CurrentLot?.LotNumber);
-            for (var i = 0; i < 1000 && _app.Read(s => LiveSale(s).CurrentLot?.LotNumber) is var now && (now == null || now == before); i++)
+            var before = _app.Backend.UnderLock(s => LiveSale(s).CurrentLot?.LotNumber);
+            for (var i = 0; i < 1000 && _app.Backend.UnderLock(s => LiveSale(s).CurrentLot?.LotNumber) is var now && (now == null || now == before); i++)
                 _app.Backend.Engine.Tick();
-            _app.WaitFor($"Current lot {_app.Read(s => LiveSale(s).CurrentLot.LotNumber)}\"");
+            _app.WaitFor($"Current lot {_app.Backend.UnderLock(s => LiveSale(s).CurrentLot.LotNumber)}\"");
         }
 
         [Fact]
         public void TomorrowsSale_ItsLotsAndAVendorsLots_AreListedFromTheSalesTab()
         {
-            var lots = _app.Read(s => s.Sales.Single(x => x.Code == "NTH-P2").Lots.Where(BackendState.IsOpen).ToList());
+            var lots = _app.Backend.UnderLock(s => s.Sales.Single(x => x.Code == "NTH-P2").Lots.Where(BackendState.IsOpen).ToList());
             OpenSales();
             _app.Send("tap tab 1");
 

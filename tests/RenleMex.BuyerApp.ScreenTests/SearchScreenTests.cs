@@ -11,9 +11,9 @@ namespace RenleMex.BuyerApp.ScreenTests
 
         public SearchScreenTests(HostFixture app) => _app = app;
 
-        private int Count(Func<Lot, bool> match) => _app.Read(s => s.Lots.Where(BackendState.IsOpen).Count(match));
+        private int Count(Func<Lot, bool> match) => _app.Backend.UnderLock(s => s.Lots.Where(BackendState.IsOpen).Count(match));
 
-        private List<string> Vrms(Func<Lot, bool> match) => _app.Read(s => s.Lots.Where(BackendState.IsOpen).Where(match).Select(l => l.Vrm).Order().ToList());
+        private List<string> Vrms(Func<Lot, bool> match) => _app.Backend.UnderLock(s => s.Lots.Where(BackendState.IsOpen).Where(match).Select(l => l.Vrm).Order().ToList());
 
         /// <summary>Signs in and picks the makes on the Search tab's make screen, once it lists the last of them.</summary>
         private void ChooseMakes(params string[] makes)
@@ -40,7 +40,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             // The make screen again: every make is offered, the two chosen ones counted on its reset button.
             _app.Tap("text_facet_name", "Make");
             screen = _app.WaitFor("yearOptionsClear TextView \"Reset all (2)\"");
-            Assert.Equal(_app.Read(s => s.Lots.Where(BackendState.IsOpen).Select(l => l.Make).Distinct().Order().ToList()), Touch.Values(screen, "text_facet_value_name").Order());
+            Assert.Equal(_app.Backend.UnderLock(s => s.Lots.Where(BackendState.IsOpen).Select(l => l.Make).Distinct().Order().ToList()), Touch.Values(screen, "text_facet_value_name").Order());
             _app.Send("back");
 
             screen = _app.Send("tap showSearchResultsButton");
@@ -49,7 +49,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Equal(count, makes.Count);
             Assert.All(makes, m => Assert.Matches("^(BMW|Ford) ", m));
             // Mileage with its warranty (nothing when warranted, NW when not, Unk with no reading) and the buy-now prices.
-            var lots = _app.Read(s => s.Lots.Where(BackendState.IsOpen).Where(l => l.Make is "BMW" or "Ford").ToList());
+            var lots = _app.Backend.UnderLock(s => s.Lots.Where(BackendState.IsOpen).Where(l => l.Make is "BMW" or "Ford").ToList());
             Assert.Equal(lots.Select(l => l.Mileage == null ? "Unk" : l.MileageWarranted ? "" : "NW").Order(), Touch.Values(screen, "mileage_value").Select(m => m.Split(' ')[1]).Order());
             Assert.Equal(lots.Where(l => l.BuyNowPence != null).Select(l => $"£{l.BuyNowPence / 100:n0}").Order(), Touch.Values(screen, "buy_now_value").Order());
 
@@ -67,13 +67,13 @@ namespace RenleMex.BuyerApp.ScreenTests
             _app.Send("tap showSearchResultsButton");
             _app.Send("tap searchresults_create_saved_search");
 
-            var taken = _app.Read(s => _app.User().SavedSearches[0].Name);
+            var taken = _app.Backend.UnderLock(s => _app.User().SavedSearches[0].Name);
             var screen = _app.Send($"type savedSearchNameEditText {taken.ToUpperInvariant()}");
             Assert.Contains("saveButton Button \"Save\" disabled", screen);
             _app.Send("type savedSearchNameEditText Toyotas");
             screen = _app.Send("tap saveButton");
             Assert.DoesNotContain("SaveSearchDialogFragment", screen);
-            var names = _app.Read(s => _app.User().SavedSearches.Select(x => x.Name).ToList());
+            var names = _app.Backend.UnderLock(s => _app.User().SavedSearches.Select(x => x.Name).ToList());
             Assert.Contains("Toyotas", names);
 
             _app.Send("back");
@@ -195,11 +195,10 @@ namespace RenleMex.BuyerApp.ScreenTests
         {
             var user = _app.User();
             var vans = new SavedSearch("ss-vans", "Vans", "VehicleType=LCV", false);
-            lock (_app.Backend.State.Sync)
-                user.SavedSearches.Add(vans);
+            _app.Backend.UnderLock(s => user.SavedSearches.Add(vans));
             _app.SignInHome();
             _app.Send("menu action_search");
-            var names = _app.Read(s => user.SavedSearches.Select(x => x.Name).ToList());
+            var names = _app.Backend.UnderLock(s => user.SavedSearches.Select(x => x.Name).ToList());
             var screen = _app.Send("tap tab 1");
             Assert.Contains("name_text_view TextView \"Vans\"", screen);
 
@@ -207,7 +206,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.DoesNotContain("\"Vans\"", screen);
             Assert.Equal(names.Where(n => n != "Vans").Order(), Touch.Values(screen, "name_text_view").Order());
             Assert.Contains($"\"Saved searches ({names.Count - 1})\"", screen);
-            Assert.DoesNotContain(vans, _app.Read(s => user.SavedSearches.ToList()));
+            Assert.DoesNotContain(vans, _app.Backend.UnderLock(s => user.SavedSearches.ToList()));
         }
     }
 }

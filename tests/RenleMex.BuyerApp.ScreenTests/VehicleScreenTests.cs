@@ -11,7 +11,7 @@ namespace RenleMex.BuyerApp.ScreenTests
 
         public VehicleScreenTests(HostFixture app) => _app = app;
 
-        private Lot Lot(string sale, string lotNumber) => _app.Read(s => s.Sales.Single(x => x.Code == sale).Lots.Single(l => l.LotNumber == lotNumber));
+        private Lot Lot(string sale, string lotNumber) => _app.Backend.UnderLock(s => s.Sales.Single(x => x.Code == sale).Lots.Single(l => l.LotNumber == lotNumber));
 
         [Fact]
         public void VehicleDetails_ShowTheLotFoundByItsRegistration()
@@ -47,7 +47,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         {
             var lot = Lot("NTH-T1", "2");
             _app.OpenVehicle(lot.Vrm);
-            bool Tracked() => _app.Read(s => _app.User().Tracked.ContainsKey(lot.Vrm));
+            bool Tracked() => _app.Backend.UnderLock(s => _app.User().Tracked.ContainsKey(lot.Vrm));
             var wasTracked = Tracked();
 
             var screen = _app.Send("tap track_untrack_button");
@@ -69,18 +69,18 @@ namespace RenleMex.BuyerApp.ScreenTests
             _app.Send("type vehicle_note_edit_text Collect on Friday");
             var screen = _app.Send("tap vehicle_note_save_button");
             Assert.Contains("vehicle_details_notes_text TextView \"Collect on Friday\"", screen);
-            Assert.Equal("Collect on Friday", _app.Read(s => _app.User().Notes.GetValueOrDefault(lot.Vrm)));
+            Assert.Equal("Collect on Friday", _app.Backend.UnderLock(s => _app.User().Notes.GetValueOrDefault(lot.Vrm)));
 
             _app.Send("tap vehicle_details_add_edit_note");
             screen = _app.Send($"type vehicle_note_edit_text {new string('x', 501)}");
             Assert.Contains($"vehicle_note_edit_text EditText \"{new string('x', 500)}\"", screen);
             _app.Send("tap vehicle_note_save_button");
-            Assert.Equal(new string('x', 500), _app.Read(s => _app.User().Notes.GetValueOrDefault(lot.Vrm)));
+            Assert.Equal(new string('x', 500), _app.Backend.UnderLock(s => _app.User().Notes.GetValueOrDefault(lot.Vrm)));
         }
         [Fact]
         public void UpNext_ListsTrackedLotsOfTodaysSales_AndTheWithdrawnOnesAsWaiting()
         {
-            var today = _app.Read(s => _app.User().Tracked.Keys.Select(s.LotByVrm).Where(l => l.Sale.Clocked && l.Sale.IsToday).ToList());
+            var today = _app.Backend.UnderLock(s => _app.User().Tracked.Keys.Select(s.LotByVrm).Where(l => l.Sale.Clocked && l.Sale.IsToday).ToList());
             var upNext = today.Where(l => l.Status is not ("withdrawn" or "sold")).Select(l => l.Vrm).Order().ToList();
             var waiting = today.Where(l => l.Status == "withdrawn").Select(l => l.Vrm).ToList();
             _app.SignInHome();
@@ -97,7 +97,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         public void BuyNow_AsksForTheTerms_AndBuysTheVehicle()
         {
             var lot = Lot("NTH-T1", "3");
-            _app.Read(s => _app.User().TermsAccepted = false);
+            _app.Backend.UnderLock(s => _app.User().TermsAccepted = false);
             _app.OpenVehicle(lot.Vrm);
 
             var screen = _app.Send("tap vehicle_details_buy_now_button");
@@ -106,13 +106,13 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Contains("activity TermsAndConditionsActivity", screen);
             screen = _app.Send("tap terms_and_conditions_accept_button");
             Assert.Contains("vehicle_details_buy_now_purchases_navigation TextView \"View purchases\"", screen);
-            Assert.Equal(HostFixture.Trader, _app.Read(s => lot.Buyer?.Email));
-            Assert.True(_app.Read(s => _app.User().TermsAccepted));
+            Assert.Equal(HostFixture.Trader, _app.Backend.UnderLock(s => lot.Buyer?.Email));
+            Assert.True(_app.Backend.UnderLock(s => _app.User().TermsAccepted));
         }
         [Fact]
         public void ProvisionalBids_ListTheBuyersBids_AndFilterThemByStatus()
         {
-            var bids = _app.Read(s => s.ProvisionalBids.Where(p => p.User.Email == HostFixture.Trader && p.Status != "accepted").OrderBy(p => p.Lot.Vrm).ToList());
+            var bids = _app.Backend.UnderLock(s => s.ProvisionalBids.Where(p => p.User.Email == HostFixture.Trader && p.Status != "accepted").OrderBy(p => p.Lot.Vrm).ToList());
             _app.OpenTile("Bids", "\"Provisional bids\"");
             _app.Tap("title", "Provisional bids");
 

@@ -10,12 +10,19 @@ namespace RenleMex.BuyerApp.Tests
     /// </summary>
     public static class TestBackend
     {
-        /// <summary>Reads or changes the backend stand-in's state under its lock.</summary>
-        public static T Read<T>(this BackendServer backend, Func<BuyerBackend.State.BackendState, T> read)
+        /// <summary>Runs the function on the backend stand-in's state under the state's lock, to read it or change it; returns what the function returns.</summary>
+        public static T UnderLock<T>(this BackendServer backend, Func<BuyerBackend.State.BackendState, T> use)
         {
             lock (backend.State.Sync)
-                return read(backend.State);
+                return use(backend.State);
         }
+
+        /// <summary>Changes the backend stand-in's state under the state's lock.</summary>
+        public static void UnderLock(this BackendServer backend, Action<BuyerBackend.State.BackendState> change) => backend.UnderLock(s =>
+        {
+            change(s);
+            return 0;
+        });
 
         public static async Task<(BackendServer Server, IDisposable Lock)> StartAsync()
         {

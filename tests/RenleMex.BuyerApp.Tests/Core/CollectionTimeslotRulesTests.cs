@@ -49,10 +49,9 @@ namespace RenleMex.BuyerApp.Tests.Core
             again.SelectedDayViewModel = again.Days[1];
             Assert.DoesNotContain(again.Timeslots, t => t.Timeslot.StartDate == slot);
             var second = await ReserveAsync(again, againScreen, again.Timeslots[0]);
-            await Screen.Until(() => { lock (_fixture.Backend.State.Sync) return _fixture.Backend.State.Reservations.All(r => r.Id != first.TimeslotId); }, "the replaced reservation released");
+            await Screen.Until(() => _fixture.Backend.UnderLock(s => s.Reservations.All(r => r.Id != first.TimeslotId)), "the replaced reservation released");
 
-            lock (_fixture.Backend.State.Sync)
-                _fixture.Backend.State.Reservations.RemoveAll(r => r.Id == second.TimeslotId);
+            _fixture.Backend.UnderLock(s => s.Reservations.RemoveAll(r => r.Id == second.TimeslotId));
         }
 
         [Fact]

@@ -16,13 +16,7 @@ namespace RenleMex.BuyerApp.Tests.Core
 
         public SearchViewModelsTests(AppFixture fixture) => _fixture = fixture;
 
-        private BackendState State => _fixture.Backend.State;
-
-        private int Count(Func<Lot, bool> match)
-        {
-            lock (State.Sync)
-                return State.Lots.Where(BackendState.IsOpen).Count(match);
-        }
+        private int Count(Func<Lot, bool> match) => _fixture.Backend.UnderLock(s => s.Lots.Where(BackendState.IsOpen).Count(match));
 
         private async Task<(FacetedSearchViewModel, Screen)> OpenSearchAsync()
         {
@@ -107,16 +101,14 @@ namespace RenleMex.BuyerApp.Tests.Core
         public async Task DeletingASavedSearchGoneFromTheServer_PutsItBackInNameOrder_AndSaysSo()
         {
             await _fixture.SignInAsync();
-            var trader = State.Users.Single(u => u.Email == AppFixture.Trader);
+            var trader = _fixture.Backend.UnderLock(s => s.Users.Single(u => u.Email == AppFixture.Trader));
             var gone = new SavedSearch("ss-gone", "Estates", "BodyType=Estate", false);
-            lock (State.Sync)
-                trader.SavedSearches.Add(gone);
+            _fixture.Backend.UnderLock(s => trader.SavedSearches.Add(gone));
             var list = _fixture.Locator.CreateSavedSearchesViewModel();
             await list.FetchSavedSearchesAsync();
             var names = list.SavedSearches.Select(c => c.Name).ToList();
             Assert.True(names.Count > 1);
-            lock (State.Sync)
-                trader.SavedSearches.Remove(gone);
+            _fixture.Backend.UnderLock(s => trader.SavedSearches.Remove(gone));
 
             list.SavedSearches.Single(c => c.Name == "Estates").DeleteCommand.Execute(null);
             await Screen.Until(() => list.ShouldDisplayErrorSnackbar, "the error");

@@ -21,7 +21,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
         public async Task DeleteAccount_OfferedOnIosOnly_IsRequestedAfterConfirming()
         {
             await _fixture.SignInAsync();
-            var trader = _fixture.Backend.State.Users.Single(u => u.Email == AppFixture.Trader);
+            var trader = _fixture.Backend.UnderLock(s => s.Users.Single(u => u.Email == AppFixture.Trader));
             Assert.False(OffersAccountManagement(_fixture.Locator.CreateRalteMexViewModel()));
             _fixture.Answers["get_Platform"] = Platform.Ios;
             try
@@ -41,8 +41,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
                 Assert.Equal(AppResources.DeleteAccountConfirmationTitle, Assert.Single(_fixture.CallsTo("ShowMessage", mark))[0]);
                 Assert.Equal(AppResources.DeleteAccountInfoAfterRequest, screen.Info);
                 Assert.False(screen.RequestDeletionCommand.CanExecute(null));
-                lock (_fixture.Backend.State.Sync)
-                    Assert.True(trader.DeletionRequested);
+                Assert.True(_fixture.Backend.UnderLock(s => trader.DeletionRequested));
 
                 // Opened again, the screen reads the request back from the server.
                 var again = _fixture.Locator.CreateDeleteAccountViewModel();
@@ -53,8 +52,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             finally
             {
                 _fixture.Answers["get_Platform"] = Platform.Android;
-                lock (_fixture.Backend.State.Sync)
-                    trader.DeletionRequested = false;
+                _fixture.Backend.UnderLock(s => trader.DeletionRequested = false);
             }
         }
     }

@@ -19,8 +19,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
 
         public AfterSaleJobsTests(AppFixture fixture) => _fixture = fixture;
 
-        private BackendState State => _fixture.Backend.State;
-
         /// <summary>The payment link of an invoice paid meanwhile leads nowhere: the page shows the error that offers a retry, not the CAS account's.</summary>
         [Fact]
         public async Task Payment_OfAnInvoicePaidMeanwhile_ShowsTheErrorThatOffersARetry()
@@ -30,8 +28,8 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             sundry.ViewDidLoad();
             await Screen.Until(() => sundry.ListViewState.CurrentState == ViewState.State.Content, "the invoices");
             var cell = sundry.VehicleList.First(c => c.PaymentLink != null);
-            var invoice = _fixture.Backend.Read(s => s.Invoices.Single(i => "#" + i.Number == cell.InvoiceNumber));
-            _fixture.Backend.Read(s => invoice.Paid = true);
+            var invoice = _fixture.Backend.UnderLock(s => s.Invoices.Single(i => "#" + i.Number == cell.InvoiceNumber));
+            _fixture.Backend.UnderLock(s => invoice.Paid = true);
             try
             {
                 var payment = _fixture.Locator.CreatePaymentViewModel(new PaymentViewModel.PaymentInput { OpenBankingPaymentUrl = cell.PaymentLink });
@@ -42,7 +40,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             }
             finally
             {
-                _fixture.Backend.Read(s => invoice.Paid = false);
+                _fixture.Backend.UnderLock(s => invoice.Paid = false);
             }
         }
 
@@ -64,9 +62,11 @@ namespace RenleMex.BuyerApp.Tests.Jobs
         public async Task Collections_WithoutACasAccount_OfferToEmailSupportInsteadOfRetrying()
         {
             const string email = "nocas@buyer.example", password = "No-Cas-1";
-            lock (State.Sync)
-                if (State.Users.All(u => u.Email != email))
-                    State.Users.Add(new User { Id = "0c6f5e2d-9a41-4b7e-8d35-6e1f2a3b4c55", Email = email, Password = password, Name = "Kim Nocas", Roles = ["tradeuser"], UserType = "trade", Privilege = "Bidder" });
+            _fixture.Backend.UnderLock(s =>
+            {
+                if (s.Users.All(u => u.Email != email))
+                    s.Users.Add(new User { Id = "0c6f5e2d-9a41-4b7e-8d35-6e1f2a3b4c55", Email = email, Password = password, Name = "Kim Nocas", Roles = ["tradeuser"], UserType = "trade", Privilege = "Bidder" });
+            });
             await _fixture.SignInAsync(email, password);
 
             var collections = _fixture.Locator.CreateCollectionsViewModel();

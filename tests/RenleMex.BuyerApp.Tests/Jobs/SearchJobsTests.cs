@@ -16,9 +16,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
 
         public SearchJobsTests(AppFixture fixture) => _fixture = fixture;
 
-        private BackendState State => _fixture.Backend.State;
-
-        private User Trader => State.Users.Single(u => u.Email == AppFixture.Trader);
+        private User Trader => _fixture.Backend.UnderLock(s => s.Users.Single(u => u.Email == AppFixture.Trader));
 
         /// <summary>The home screen's model list offers only models there are; a make and model that no vehicle has leaves nothing to show or refine.</summary>
         [Fact]
@@ -51,8 +49,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             save.Input = new SaveSearchViewModel.SaveSearchInput { SearchQuery = new SearchQuery() };
 
             var elsewhere = new SavedSearch("ss-elsewhere", "Vans", "VehicleType=LCV", false);
-            lock (State.Sync)
-                Trader.SavedSearches.Add(elsewhere);
+            _fixture.Backend.UnderLock(s => Trader.SavedSearches.Add(elsewhere));
             try
             {
                 save.SavedSearchName = "Vans";
@@ -62,8 +59,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             }
             finally
             {
-                lock (State.Sync)
-                    Trader.SavedSearches.Remove(elsewhere);
+                _fixture.Backend.UnderLock(s => Trader.SavedSearches.Remove(elsewhere));
             }
         }
 

@@ -54,7 +54,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
                 Assert.False(details.BidNowCommand.CanExecute(null));
             }
             Assert.Equal(0, _log.Count("NavigateToBidNowConfirmationView"));
-            Assert.Empty(_fixture.Backend.Read(s => lot.Bids.ToList()));
+            Assert.Empty(_fixture.Backend.UnderLock(s => lot.Bids.ToList()));
         }
 
         /// <summary>A bid now the stand-in answers without taking it (the terms still need accepting) fetches the bidding info again and closes the bidding view.</summary>
@@ -64,8 +64,8 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             await _fixture.SignInAsync();
             var lot = Lot("NTH-T1", l => l.LotNumber == "4");
             var details = await OpenAsync(lot.Vrm);
-            var accepted = _fixture.Backend.Read(s => Trader(s).TermsAccepted);
-            _fixture.Backend.Read(s => Trader(s).TermsAccepted = false);
+            var accepted = _fixture.Backend.UnderLock(s => Trader(s).TermsAccepted);
+            _fixture.Backend.UnderLock(s => Trader(s).TermsAccepted = false);
             var fetched = new List<string>();
             using var requests = new ActivityListener
             {
@@ -83,11 +83,11 @@ namespace RenleMex.BuyerApp.Tests.Jobs
                 await Screen.Until(() => details.BiddingInfoViewModel.ViewState.CurrentState == ViewState.State.NoContent, "the bidding view closed");
                 lock (fetched)
                     Assert.Single(fetched, url => url.EndsWith($"/inventory/{lot.InventoryId}/biddinginfo"));
-                Assert.Empty(_fixture.Backend.Read(s => lot.Bids.ToList()));
+                Assert.Empty(_fixture.Backend.UnderLock(s => lot.Bids.ToList()));
             }
             finally
             {
-                _fixture.Backend.Read(s => Trader(s).TermsAccepted = accepted);
+                _fixture.Backend.UnderLock(s => Trader(s).TermsAccepted = accepted);
             }
         }
 
@@ -118,7 +118,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
         private static B.User Trader(B.BackendState state) => state.Users.Single(u => u.Email == AppFixture.Trader);
 
         private B.Lot Lot(string sale, Func<B.Lot, bool> where, int index = 0) =>
-            _fixture.Backend.Read(s => s.Sales.Single(x => x.Code == sale).Lots.Where(where).ElementAt(index));
+            _fixture.Backend.UnderLock(s => s.Sales.Single(x => x.Code == sale).Lots.Where(where).ElementAt(index));
 
         /// <summary>The screens these jobs pass through, as the host implements them.</summary>
         public interface IScreens : VehicleDetailsViewModel.INavigationService, IBiddingInfoViewModelVersion.INavigationService,
