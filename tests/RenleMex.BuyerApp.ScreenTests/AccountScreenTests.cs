@@ -202,22 +202,21 @@ namespace RenleMex.BuyerApp.ScreenTests
             var users = DependencyLocator.Current.UserService;
             users.SkippedBiometricEnrollment = false;
             users.HasSeenOnboardingScreen = true;
-            var options = _app.Backend.State.Options;
-            options.TokenLifetimeSeconds = 2;
+            Shows(_app.SignIn(), "activity BiometricEnrollmentActivity");
+            _app.Send("tap biometric_enrollment_confirm_button");
+
+            // The session runs out: with no lifetime left the backend answers the app's token with 401.
+            var lifetime = _app.Backend.UnderLock(s => s.Options.TokenLifetimeSeconds);
+            _app.Backend.UnderLock(s => s.Options.TokenLifetimeSeconds = 0);
             try
             {
-                Shows(_app.SignIn(), "activity BiometricEnrollmentActivity");
-                _app.Send("tap biometric_enrollment_confirm_button");
+                _app.Send("menu raltemex");
+                _app.WaitFor("biometric prompt showing");
             }
             finally
             {
-                options.TokenLifetimeSeconds = 3600;
+                _app.Backend.UnderLock(s => s.Options.TokenLifetimeSeconds = lifetime);
             }
-            // Until the token has expired (the stand-in counts whole seconds).
-            _app.Send("wait 3");
-
-            _app.Send("menu raltemex");
-            _app.WaitFor("biometric prompt showing");
             var screen = _app.Send("biometric pass");
 
             Shows(screen, "activity HomeActivity");

@@ -134,7 +134,8 @@ public class SignInService
                 return null;
             }
             var payload = JsonNode.Parse(FromBase64Url(parts[1]))!;
-            if (payload["exp"]!.GetValue<long>() <= DateTimeOffset.UtcNow.ToUnixTimeSeconds())
+            // A token runs out once its age reaches the lifetime set now: lowering the lifetime expires the tokens issued before.
+            if (payload["iat"]!.GetValue<long>() + _state.Options.TokenLifetimeSeconds <= DateTimeOffset.UtcNow.ToUnixTimeSeconds())
             {
                 return null;
             }
