@@ -4,7 +4,7 @@ using static RenleMex.BuyerApp.ScreenTests.HostFixture;
 
 namespace RenleMex.BuyerApp.ScreenTests
 {
-    /// <summary>Sign in and out, the session, home, the account hub, notifications, terms, versions, links, onboarding.</summary>
+    /// <summary>Sign in and out, the session, home, the account hub, notifications, versions, links, onboarding.</summary>
     [Collection(ScreenCollection.Name)]
     public class AccountScreenTests
     {
@@ -112,24 +112,6 @@ namespace RenleMex.BuyerApp.ScreenTests
 
             // The help sheet explains the notifications, a bullet a row.
             Assert.Equal(3, Touch.Values(_app.Send("tap notifications_learn_more_button_text"), "understanding_notifications_bullet_text_view").Count);
-        }
-
-        [Fact]
-        public void TermsAndConditions_AskedBeforeTheLiveSale_ViewedAndAccepted_ThenTheSaleOpens()
-        {
-            var trader = _app.User();
-            _app.Backend.UnderLock(s => trader.TermsAccepted = false);
-            _app.SignInHome();
-            _app.Send("menu action_up_next");
-            _app.WaitFor("WatchListVehicleCell_EnterSaleButton");
-
-            _app.Send("tap WatchListVehicleCell_EnterSaleButton");
-            _app.WaitFor("activity TermsAndConditionsActivity");
-            Shows(_app.Send("tap terms_and_conditions_navigation_button"), "browser http://127.0.0.1:5080/");
-            _app.Send("tap terms_and_conditions_accept_button");
-
-            Shows(_app.WaitFor("activity LiveSaleActivity"), "live_sale_name_text_view");
-            Assert.True(_app.Backend.UnderLock(s => trader.TermsAccepted));
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Text.RegularExpressions;
 using BuyerBackend.State;
 using Xunit;
@@ -29,8 +30,20 @@ namespace RenleMex.BuyerApp.ScreenTests
             _app.Send("tap buttonPlus");
             screen = _app.Send("tap place_bid_button");
             HostFixture.Shows(screen, "okButton");
-            screen = _app.Send("tap okButton");
+            var fetched = new List<string>();
+            using (var requests = new ActivityListener
+            {
+                ShouldListenTo = source => source.Name == "System.Net.Http",
+                Sample = (ref ActivityCreationOptions<ActivityContext> _) => ActivitySamplingResult.AllData,
+                ActivityStopped = request => { lock (fetched) fetched.Add(request.GetTagItem("url.full") as string); },
+            })
+            {
+                ActivitySource.AddActivityListener(requests);
+                screen = _app.Send("tap okButton");
+            }
             HostFixture.Shows(screen, "activity TermsAndConditionsActivity");
+            // The bid not taken (the terms still need accepting) fetches the bidding info again.
+            Assert.Single(fetched, url => url.EndsWith($"/inventory/{lot.InventoryId}/biddinginfo"));
             screen = _app.Send("tap terms_and_conditions_accept_button");
             HostFixture.Shows(screen, "\"Highest bid\"");
             HostFixture.Shows(screen, $"vehicle_details_bid_now_current_bid_my_bid TextView \"Your maximum proxy bid: £{lot.StartPence / 100:n0}\"");

@@ -3,7 +3,7 @@ using Xunit;
 
 namespace RenleMex.BuyerApp.ScreenTests
 {
-    /// <summary>The sales tab (auction centre over the sale-timeline hub) and the live sale over the bidding socket.</summary>
+    /// <summary>The sales tab (auction centre over the sale-timeline hub) and the live sale over the bidding socket, its terms viewed and accepted first.</summary>
     [Collection(ScreenCollection.Name)]
     public class SaleScreenTests
     {
@@ -39,6 +39,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             var screen = OpenSales();
             _app.Send($"tap enterSaleButton {Touch.Values(screen, "auctionNameTextView").IndexOf("Online Live Sale")}");
             _app.WaitFor("terms_and_conditions_accept_button");
+            HostFixture.Shows(_app.Send("tap terms_and_conditions_navigation_button"), "browser http://127.0.0.1:5080/");
             _app.Send("tap terms_and_conditions_accept_button");
             screen = _app.WaitFor($"liVehicleInfoAdapter_descriptionTextView TextView \"{lot.Description}\"");
             Assert.Contains($"sliding_control_text TextView \"Swipe to bid £{_app.Backend.UnderLock(s => BackendState.MinimumBidPence(lot)) / 100:n0}\"", screen);

@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using RenleMex.BuyerApp.Api.Data.BuyerApi;
 using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.Resx;
@@ -57,40 +56,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             Assert.Empty(_fixture.Backend.UnderLock(s => lot.Bids.ToList()));
         }
 
-        /// <summary>A bid now the stand-in answers without taking it (the terms still need accepting) fetches the bidding info again and closes the bidding view.</summary>
-        [Fact]
-        public async Task BidNow_NotTaken_FetchesTheBiddingInfoAgain_AndLeavesTheBiddingViewAtNoContent()
-        {
-            await _fixture.SignInAsync();
-            var lot = Lot("NTH-T1", l => l.LotNumber == "4");
-            var details = await OpenAsync(lot.Vrm);
-            var accepted = _fixture.Backend.UnderLock(s => Trader(s).TermsAccepted);
-            _fixture.Backend.UnderLock(s => Trader(s).TermsAccepted = false);
-            var fetched = new List<string>();
-            using var requests = new ActivityListener
-            {
-                ShouldListenTo = source => source.Name == "System.Net.Http",
-                Sample = (ref ActivityCreationOptions<ActivityContext> _) => ActivitySamplingResult.AllData,
-                ActivityStopped = request => { lock (fetched) fetched.Add(request.GetTagItem("url.full") as string); },
-            };
-            ActivitySource.AddActivityListener(requests);
-            try
-            {
-                var bidNow = BidNow(details);
-                Assert.Equal(ViewState.State.Content, details.BiddingInfoViewModel.ViewState.CurrentState);
-                bidNow.OkCommand.Execute(null);
-
-                await Screen.Until(() => details.BiddingInfoViewModel.ViewState.CurrentState == ViewState.State.NoContent, "the bidding view closed");
-                lock (fetched)
-                    Assert.Single(fetched, url => url.EndsWith($"/inventory/{lot.InventoryId}/biddinginfo"));
-                Assert.Empty(_fixture.Backend.UnderLock(s => lot.Bids.ToList()));
-            }
-            finally
-            {
-                _fixture.Backend.UnderLock(s => Trader(s).TermsAccepted = accepted);
-            }
-        }
-
         /// <summary>Searches the registration, as a user does, and opens the one vehicle found.</summary>
         private async Task<VehicleDetailsViewModel> OpenAsync(string vrm)
         {
@@ -106,16 +71,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             Assert.Equal(vrm, details.RegistrationNumber);
             return details;
         }
-
-        private BidNowConfirmationViewModel BidNow(VehicleDetailsViewModel details)
-        {
-            var shown = _log.Count("NavigateToBidNowConfirmationView");
-            details.BidNowCommand.Execute(null);
-            Assert.Equal(shown + 1, _log.Count("NavigateToBidNowConfirmationView"));
-            return _log.Arg<BidNowConfirmationViewModel>("NavigateToBidNowConfirmationView");
-        }
-
-        private static B.User Trader(B.BackendState state) => state.Users.Single(u => u.Email == AppFixture.Trader);
 
         private B.Lot Lot(string sale, Func<B.Lot, bool> where, int index = 0) =>
             _fixture.Backend.UnderLock(s => s.Sales.Single(x => x.Code == sale).Lots.Where(where).ElementAt(index));
