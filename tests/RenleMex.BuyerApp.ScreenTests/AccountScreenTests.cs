@@ -12,7 +12,7 @@ namespace RenleMex.BuyerApp.ScreenTests
 
         public AccountScreenTests(HostFixture app) => _app = app;
 
-        private List<int> Preferences() => _app.Backend.UnderLock(s => s.Registrations.LastOrDefault(r => r.User.Email == HostFixture.Trader)?.Preferences);
+        private List<int> Preferences() => _app.Backend.UnderLock(s => s.Registrations.LastOrDefault(r => r.User.Email == TestBackend.Trader)?.Preferences);
 
         [Fact]
         public void SignIn_TradeBuyer_GoesHomeWithTheDeviceRegistered()
@@ -35,7 +35,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         [Fact]
         public void SignIn_WrongPassword_ShowsTheError()
         {
-            var screen = _app.SignIn(HostFixture.Trader, "Not-The-Password");
+            var screen = _app.SignIn(TestBackend.Trader, "Not-The-Password");
 
             Shows(screen, "login_error_text_view TextView \"Your email address or password is incorrect.\"");
             Assert.DoesNotContain("activity HomeActivity", screen);

@@ -15,7 +15,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         {
             var screen = _app.OpenTile("Purchases", "RalteMexPurchaseCellRegistrationNumber");
             var vrms = Touch.Values(screen, "RalteMexPurchaseCellRegistrationNumber");
-            var mine = _app.Backend.UnderLock(s => s.Purchases.Where(p => p.User.Email == HostFixture.Trader && p.Date >= DateTime.UtcNow.AddDays(-30)).OrderByDescending(p => p.Date).Select(p => p.Lot.Vrm).ToList());
+            var mine = _app.Backend.UnderLock(s => s.Purchases.Where(p => p.User.Email == TestBackend.Trader && p.Date >= DateTime.UtcNow.AddDays(-30)).OrderByDescending(p => p.Date).Select(p => p.Lot.Vrm).ToList());
             Assert.Equal(mine, vrms);
             var row = Touch.Values(screen, "RalteMexPurchaseCellInvoiceTypeBadge").IndexOf("Unpaid");
             var (number, due) = _app.Backend.UnderLock(s => s.Purchases.Single(p => p.Lot.Vrm == vrms[row]).Invoice is var i ? (i.Number, i.UnpaidPence) : default);
@@ -40,7 +40,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         public void Claims_ListFilterByType_SeeTheClaimsTasks()
         {
             var screen = _app.OpenTile("Claims", "claimDetailsButton");
-            var mine = _app.Backend.UnderLock(s => s.Claims.Where(c => c.Purchase.User.Email == HostFixture.Trader).OrderByDescending(c => c.CreatedOn).ToList());
+            var mine = _app.Backend.UnderLock(s => s.Claims.Where(c => c.Purchase.User.Email == TestBackend.Trader).OrderByDescending(c => c.CreatedOn).ToList());
             Assert.Equal(mine.Select(c => "Ref: " + c.Number), Touch.Values(screen, "claimedItemReferenceNumber"));
             // Each claim's status is the stage it is at.
             Assert.Equal(_app.Backend.UnderLock(s => mine.Select(c => c.Current.Name).ToList()), Touch.Values(screen, "claimStatusTitle"));
@@ -64,7 +64,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         public void SundryInvoices_ListTheDueOnes_PayOneOnThePaymentPage()
         {
             var screen = _app.OpenTile("Sundry invoices", "sundryInvoiceNumberValueTextView");
-            var mine = _app.Backend.UnderLock(s => s.Invoices.Where(i => i.User.Email == HostFixture.Trader && i.Type == "sundry").OrderByDescending(i => i.Date).ToList());
+            var mine = _app.Backend.UnderLock(s => s.Invoices.Where(i => i.User.Email == TestBackend.Trader && i.Type == "sundry").OrderByDescending(i => i.Date).ToList());
             Assert.Equal(mine.Select(i => "#" + i.Number), Touch.Values(screen, "sundryInvoiceNumberValueTextView"));
 
             screen = _app.Send($"tap textView {Touch.Values(screen, "textView").FindIndex(t => t.StartsWith("Due"))}");
@@ -113,7 +113,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         [Fact]
         public void Collections_EditABookingsCollector_ThenCancelTheBooking()
         {
-            var booking = _app.Backend.UnderLock(s => s.CollectionBookings.First(b => b.User.Email == HostFixture.Trader && b.Start > DateTime.UtcNow.AddHours(25)));
+            var booking = _app.Backend.UnderLock(s => s.CollectionBookings.First(b => b.User.Email == TestBackend.Trader && b.Start > DateTime.UtcNow.AddHours(25)));
             var vrm = _app.Backend.UnderLock(s => booking.Vehicles[0].Lot.Vrm);
             int Group(string screen) => Touch.Values(screen, "elligibleVehicleDescriptionTextView").FindIndex(t => t.StartsWith(booking.Branch.Name));
             _app.OpenTile("Collections", "tabs_collection");
@@ -148,7 +148,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         {
             var screen = _app.OpenTile("Deliveries", "deliveryEntryTitleTextView");
             screen = _app.Send($"tap deliveryEntryTitleTextView {Touch.Values(screen, "deliveryEntryTitleTextView").IndexOf("Requested")}");
-            var requested = _app.Backend.UnderLock(s => s.Purchases.Where(p => p.User.Email == HostFixture.Trader && p.Delivery?.Status == "awaitingpayment").Select(p => p.Lot.Vrm).Order().ToList());
+            var requested = _app.Backend.UnderLock(s => s.Purchases.Where(p => p.User.Email == TestBackend.Trader && p.Delivery?.Status == "awaitingpayment").Select(p => p.Lot.Vrm).Order().ToList());
             Assert.Equal(requested, Touch.Values(screen, "deliveryVehicleRegistrationNumberTextView").Order());
 
             _app.Send("back");
@@ -159,7 +159,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         public void Deliveries_AddAnAddressByPostcode_RequestTheDelivery_SeeItRequested()
         {
             var screen = _app.OpenTile("Purchases", "RalteMexPurchaseCellRegistrationNumber");
-            var vrm = _app.Backend.UnderLock(s => s.Purchases.Last(p => p.User.Email == HostFixture.Trader && p.Booking == null && p.Delivery == null).Lot.Vrm);
+            var vrm = _app.Backend.UnderLock(s => s.Purchases.Last(p => p.User.Email == TestBackend.Trader && p.Booking == null && p.Delivery == null).Lot.Vrm);
             _app.Send($"tap RalteMexPurchaseCellViewInvoiceButton {Touch.Values(screen, "RalteMexPurchaseCellRegistrationNumber").IndexOf(vrm)}");
             screen = _app.Send("tap payButton");
             Assert.Contains("currentAddressTextView TextView \"1 Trade Park, Leeds, LS1 4AB\"", screen);

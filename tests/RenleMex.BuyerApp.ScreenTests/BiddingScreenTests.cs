@@ -20,11 +20,8 @@ namespace RenleMex.BuyerApp.ScreenTests
         {
             var lot = Lot("NTH-T1", "4");
             _app.Backend.UnderLock(s => _app.User().TermsAccepted = false);
-            _app.OpenVehicle(lot.Vrm);
 
-            _app.Send("tap textViewPLSummary");
-            _app.Send($"type text_input {(lot.StartPence - 25000) / 100}");
-            _app.Send("tap modal_submit_button");
+            EnterAmount((lot.StartPence - 25000) / 100, lot);
             var screen = _app.Send("tap place_bid_button");
             HostFixture.Shows(screen, "vehicle_details_bid_warning TextView \"Your bid is too low.\"");
             _app.Send("tap buttonPlus");
@@ -55,18 +52,15 @@ namespace RenleMex.BuyerApp.ScreenTests
         {
             var lot = Lot("NTH-P2", "1");
             _app.Backend.UnderLock(s => _app.User().TermsAccepted = true);
-            _app.OpenVehicle(lot.Vrm);
 
-            _app.Send("tap textViewPLSummary");
-            _app.Send($"type text_input {lot.StartPence / 100}");
-            _app.Send("tap modal_submit_button");
+            EnterAmount(lot.StartPence / 100, lot);
             _app.Send("tap vehicle_details_proxy_bid_button");
             var screen = _app.Send("tap okButton");
             HostFixture.Shows(screen, $"vehicle_details_proxy_bid_status TextView \"Current proxy bid: £{lot.StartPence / 100:n0}\"");
             HostFixture.Shows(screen, "vehicle_details_proxy_bid_button Button \"Update proxy bid\"");
             Assert.Equal(lot.StartPence, _app.Backend.UnderLock(s => s.ProxyBids.Single(p => p.Lot == lot).AmountPence));
 
-            var bids = _app.Backend.UnderLock(s => s.ProxyBids.Where(p => p.User.Email == HostFixture.Trader).Select(p => p.Lot.Vrm).Order().ToList());
+            var bids = _app.Backend.UnderLock(s => s.ProxyBids.Where(p => p.User.Email == TestBackend.Trader).Select(p => p.Lot.Vrm).Order().ToList());
             screen = OpenProxyBids(lot.Vrm);
             Assert.True(bids.Count > 1, screen);
             Assert.Equal(bids, Touch.Values(screen, "proxy_bid_vehicle_registration_number").Order());
@@ -78,11 +72,8 @@ namespace RenleMex.BuyerApp.ScreenTests
             var lot = Lot("NTH-P2", "5");
             var step = BackendState.IncrementPence(BackendState.MinimumBidPence(lot)) / 100;
             _app.Backend.UnderLock(s => (_app.User().TermsAccepted = true, s.ProxyBids.RemoveAll(p => p.Lot == lot)));
-            _app.OpenVehicle(lot.Vrm);
 
-            _app.Send("tap textViewPLSummary");
-            _app.Send($"type text_input {lot.StartPence / 100 - step}");
-            _app.Send("tap modal_submit_button");
+            EnterAmount(lot.StartPence / 100 - step, lot);
             _app.Send("tap vehicle_details_proxy_bid_button");
             var screen = _app.Send("tap okButton");
 
@@ -100,8 +91,7 @@ namespace RenleMex.BuyerApp.ScreenTests
 
             var screen = OpenProxyBids(lot.Vrm);
             _app.Send($"tap proxy_bid_navigation_button {Touch.Values(screen, "proxy_bid_vehicle_registration_number").IndexOf(lot.Vrm)}");
-            _app.Send($"type text_input {lot.StartPence / 100 + 2 * step}");
-            _app.Send("tap modal_submit_button");
+            EnterAmount(lot.StartPence / 100 + 2 * step);
             _app.Send("tap vehicle_details_proxy_bid_button");
             screen = _app.Send("tap okButton");
 
@@ -130,7 +120,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             var lots = _app.Backend.UnderLock(s => s.Sales.Single(x => x.Code == "NTH-P2").Lots.Where(l => l.Changes.Count == 0).ToList());
             lots.ForEach(Bid);
             var make = lots.GroupBy(l => l.Make).MaxBy(g => g.Count()).Key;
-            var bids = _app.Backend.UnderLock(s => s.ProxyBids.Where(p => p.User.Email == HostFixture.Trader).Select(p => p.Lot).ToList());
+            var bids = _app.Backend.UnderLock(s => s.ProxyBids.Where(p => p.User.Email == TestBackend.Trader).Select(p => p.Lot).ToList());
             var ofMake = bids.Where(l => l.Make == make).Select(l => l.Vrm).Order().ToList();
 
             OpenProxyBids(lots[0].Vrm);
@@ -167,6 +157,18 @@ namespace RenleMex.BuyerApp.ScreenTests
             HostFixture.Shows(screen, "\"Proxy bid updated\"");
             Assert.DoesNotContain("suspendedBidsBanner", screen);
             Assert.Equal("active", _app.Backend.UnderLock(s => bid.Status));
+        }
+
+        /// <summary>Enters the amount (pounds) in the bid amount's field and submits it: on the lot's page, opened first, when a lot is given, else in the field already open.</summary>
+        private void EnterAmount(long pounds, Lot openFirst = null)
+        {
+            if (openFirst != null)
+            {
+                _app.OpenVehicle(openFirst.Vrm);
+                _app.Send("tap textViewPLSummary");
+            }
+            _app.Send($"type text_input {pounds}");
+            _app.Send("tap modal_submit_button");
         }
 
         /// <summary>The trader's proxy bid of the lot's starting price, as the test's input to the backend stand-in.</summary>

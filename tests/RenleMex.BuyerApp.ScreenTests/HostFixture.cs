@@ -19,8 +19,6 @@ namespace RenleMex.BuyerApp.ScreenTests
     /// </summary>
     public class HostFixture : IAsyncLifetime
     {
-        public const string Trader = "trader@buyer.example";
-        public const string TraderPassword = "Trade-Buyer-1";
         public const string PublicUser = "public@buyer.example";
         public const string PublicUserPassword = "Public-User-1";
 
@@ -42,7 +40,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             _backendLock.Dispose();
         }
 
-        public BuyerBackend.State.User User(string email = Trader) => Backend.UnderLock(s => s.Users.Single(u => u.Email == email));
+        public BuyerBackend.State.User User(string email = TestBackend.Trader) => Backend.UnderLock(s => s.Users.Single(u => u.Email == email));
 
         public string Send(string command) => Host.Send(command);
 
@@ -90,7 +88,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         }
 
         /// <summary>Signs in through the login screen's fields and button as a user would; returns the screen after it.</summary>
-        public string SignIn(string user = Trader, string password = TraderPassword)
+        public string SignIn(string user = TestBackend.Trader, string password = TestBackend.TraderPassword)
         {
             Launch();
             Send($"type login_email_edit_text {user}");

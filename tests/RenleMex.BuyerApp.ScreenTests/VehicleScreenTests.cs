@@ -106,13 +106,13 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Contains("activity TermsAndConditionsActivity", screen);
             screen = _app.Send("tap terms_and_conditions_accept_button");
             Assert.Contains("vehicle_details_buy_now_purchases_navigation TextView \"View purchases\"", screen);
-            Assert.Equal(HostFixture.Trader, _app.Backend.UnderLock(s => lot.Buyer?.Email));
+            Assert.Equal(TestBackend.Trader, _app.Backend.UnderLock(s => lot.Buyer?.Email));
             Assert.True(_app.Backend.UnderLock(s => _app.User().TermsAccepted));
         }
         [Fact]
         public void ProvisionalBids_ListTheBuyersBids_AndFilterThemByStatus()
         {
-            var bids = _app.Backend.UnderLock(s => s.ProvisionalBids.Where(p => p.User.Email == HostFixture.Trader && p.Status != "accepted").OrderBy(p => p.Lot.Vrm).ToList());
+            var bids = _app.Backend.UnderLock(s => s.ProvisionalBids.Where(p => p.User.Email == TestBackend.Trader && p.Status != "accepted").OrderBy(p => p.Lot.Vrm).ToList());
             _app.OpenTile("Bids", "\"Provisional bids\"");
             _app.Tap("title", "Provisional bids");
 

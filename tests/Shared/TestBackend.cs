@@ -10,6 +10,9 @@ namespace RenleMex.BuyerApp.Tests
     /// </summary>
     public static class TestBackend
     {
+        /// <summary>The seeded trade buyer's sign-in.</summary>
+        public const string Trader = "trader@buyer.example", TraderPassword = "Trade-Buyer-1";
+
         /// <summary>Runs the function on the backend stand-in's state under the state's lock, to read it or change it; returns what the function returns.</summary>
         public static T UnderLock<T>(this BackendServer backend, Func<BuyerBackend.State.BackendState, T> use)
         {

@@ -28,12 +28,12 @@ namespace RenleMex.BuyerApp.Tests.ApiClient
                 new OAuthTokenClient(config.ClientId, secret, handlers), new OAuthUserInfoClient(handlers));
             var client = Client(config.ClientSecret);
 
-            var offline = await Assert.ThrowsAsync<OAuthException>(() => client.LoginAsync(AppFixture.Trader, AppFixture.TraderPassword, config.Scope));
+            var offline = await Assert.ThrowsAsync<OAuthException>(() => client.LoginAsync(TestBackend.Trader, TestBackend.TraderPassword, config.Scope));
             Assert.True(offline.IsConnectivityIssue);
             online = true;
-            Assert.NotEmpty((await client.LoginAsync(AppFixture.Trader, AppFixture.TraderPassword, config.Scope)).Token.Value);
+            Assert.NotEmpty((await client.LoginAsync(TestBackend.Trader, TestBackend.TraderPassword, config.Scope)).Token.Value);
 
-            var refused = await Assert.ThrowsAsync<OAuthException>(() => Client("not-the-secret").LoginAsync(AppFixture.Trader, AppFixture.TraderPassword, config.Scope));
+            var refused = await Assert.ThrowsAsync<OAuthException>(() => Client("not-the-secret").LoginAsync(TestBackend.Trader, TestBackend.TraderPassword, config.Scope));
             Assert.False(refused.IsConnectivityIssue);
         }
     }

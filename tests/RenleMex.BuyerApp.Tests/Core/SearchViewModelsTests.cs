@@ -101,7 +101,7 @@ namespace RenleMex.BuyerApp.Tests.Core
         public async Task DeletingASavedSearchGoneFromTheServer_PutsItBackInNameOrder_AndSaysSo()
         {
             await _fixture.SignInAsync();
-            var trader = _fixture.Backend.UnderLock(s => s.Users.Single(u => u.Email == AppFixture.Trader));
+            var trader = _fixture.Backend.UnderLock(s => s.Users.Single(u => u.Email == TestBackend.Trader));
             var gone = new SavedSearch("ss-gone", "Estates", "BodyType=Estate", false);
             _fixture.Backend.UnderLock(s => trader.SavedSearches.Add(gone));
             var list = _fixture.Locator.CreateSavedSearchesViewModel();

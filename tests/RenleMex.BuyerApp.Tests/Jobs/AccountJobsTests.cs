@@ -21,7 +21,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
         public async Task DeleteAccount_OfferedOnIosOnly_IsRequestedAfterConfirming()
         {
             await _fixture.SignInAsync();
-            var trader = _fixture.Backend.UnderLock(s => s.Users.Single(u => u.Email == AppFixture.Trader));
+            var trader = _fixture.Backend.UnderLock(s => s.Users.Single(u => u.Email == TestBackend.Trader));
             Assert.False(OffersAccountManagement(_fixture.Locator.CreateRalteMexViewModel()));
             _fixture.Answers["get_Platform"] = Platform.Ios;
             try

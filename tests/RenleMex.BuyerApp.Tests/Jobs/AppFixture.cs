@@ -29,9 +29,6 @@ namespace RenleMex.BuyerApp.Tests.Jobs
     /// </summary>
     public class AppFixture : IAsyncLifetime
     {
-        public const string Trader = "trader@buyer.example";
-        public const string TraderPassword = "Trade-Buyer-1";
-
         private IDisposable _backendLock;
 
         public BackendServer Backend { get; private set; }
@@ -82,7 +79,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             ((IContainer)typeof(DependencyLocator).GetField("_container", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Locator)).Resolve<T>();
 
         /// <summary>Signs in through the login screen's view model, as a user would.</summary>
-        public async Task<LoginViewModel> SignInAsync(string email = Trader, string password = TraderPassword)
+        public async Task<LoginViewModel> SignInAsync(string email = TestBackend.Trader, string password = TestBackend.TraderPassword)
         {
             var login = Locator.CreateLoginViewModel();
             login.EmailAddress = email;

@@ -16,7 +16,7 @@ namespace RenleMex.BuyerApp.Tests.Jobs
 
         public SearchJobsTests(AppFixture fixture) => _fixture = fixture;
 
-        private User Trader => _fixture.Backend.UnderLock(s => s.Users.Single(u => u.Email == AppFixture.Trader));
+        private User Trader => _fixture.Backend.UnderLock(s => s.Users.Single(u => u.Email == TestBackend.Trader));
 
         /// <summary>The home screen's model list offers only models there are; a make and model that no vehicle has leaves nothing to show or refine.</summary>
         [Fact]
