@@ -2,8 +2,6 @@ using System.Diagnostics;
 using Android.Host;
 using Android.OS;
 using BuyerBackend;
-using BuyerBackend.State;
-using RenleMex.BuyerApp.Tests;
 using RenleMex.BuyerApp.Core;
 using Xunit;
 
@@ -21,8 +19,6 @@ namespace RenleMex.BuyerApp.ScreenTests
     /// </summary>
     public class HostFixture : IAsyncLifetime
     {
-        public const string Trader = "trader@buyer.example";
-        public const string TraderPassword = "Trade-Buyer-1";
         public const string PublicUser = "public@buyer.example";
         public const string PublicUserPassword = "Public-User-1";
 
@@ -44,11 +40,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             _backendLock.Dispose();
         }
 
-
-        /// <summary>Reads the backend stand-in's state under its lock.</summary>
-        public T Read<T>(Func<BackendState, T> read) => Backend.Read(read);
-
-        public BuyerBackend.State.User User(string email = Trader) => Read(s => s.Users.Single(u => u.Email == email));
+        public BuyerBackend.State.User User(string email = TestBackend.Trader) => Backend.UnderLock(s => s.Users.Single(u => u.Email == email));
 
         public string Send(string command) => Host.Send(command);
 
@@ -96,7 +88,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         }
 
         /// <summary>Signs in through the login screen's fields and button as a user would; returns the screen after it.</summary>
-        public string SignIn(string user = Trader, string password = TraderPassword)
+        public string SignIn(string user = TestBackend.Trader, string password = TestBackend.TraderPassword)
         {
             Launch();
             Send($"type login_email_edit_text {user}");

@@ -27,30 +27,14 @@ namespace AndroidX.AppCompat.Widget
 
     public partial class AppCompatButton : Button
     {
-        public AppCompatButton(Context context) : base(context)
-        {
-        }
-
         public AppCompatButton(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected AppCompatButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
     }
 
     public partial class SwitchCompat : CompoundButton
     {
-        public SwitchCompat(Context context) : base(context)
-        {
-        }
-
         public SwitchCompat(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        protected SwitchCompat(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
     }

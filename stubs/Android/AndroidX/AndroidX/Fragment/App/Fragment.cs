@@ -2,7 +2,6 @@
 using Android.Content;
 using Android.Content.Res;
 using Android.OS;
-using Android.Runtime;
 using Android.Views;
 using AndroidX.Activity.Result;
 using AndroidX.Activity.Result.Contract;
@@ -18,7 +17,7 @@ namespace AndroidX.Fragment.App
         internal int State;
         internal int MaxState = Resumed;
         internal int ContainerId;
-        internal bool Added, Detached, Hidden;
+        internal bool Added, Detached;
         internal FragmentManager Manager;
         FragmentManager _childFragmentManager;
         LifecycleRegistry _lifecycle;
@@ -26,11 +25,6 @@ namespace AndroidX.Fragment.App
         LayoutInflater _layoutInflater;
 
         public Fragment()
-        {
-            _lifecycle = new LifecycleRegistry(this);
-        }
-
-        protected Fragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
             _lifecycle = new LifecycleRegistry(this);
         }
@@ -51,16 +45,11 @@ namespace AndroidX.Fragment.App
 
         public FragmentManager ParentFragmentManager => Manager ?? throw new InvalidOperationException($"Fragment {this} not associated with a fragment manager.");
 
-        [Obsolete]
-        public FragmentManager FragmentManager => Manager;
-
         public FragmentManager ChildFragmentManager => _childFragmentManager ??= new FragmentManager(this);
 
         public global::AndroidX.Lifecycle.Lifecycle Lifecycle => _lifecycle;
 
         public ViewModelStore ViewModelStore => _viewModelStore;
-
-        public bool IsAdded => Manager != null && Added;
 
         public bool IsResumed => State == Resumed;
 
@@ -170,8 +159,6 @@ namespace AndroidX.Fragment.App
                             container.AddView(View);
                         else
                             ViewPlacer?.Invoke(View);
-                        if (Hidden)
-                            View.Visibility = ViewStates.Gone;
                         OnViewCreated(View, null);
                     }
                     AfterViewCreated();
