@@ -91,6 +91,12 @@ namespace RenleMex.BuyerApp.ScreenTests
 
             screen = _app.Tap("UpNextVehiclesFooterLotsWaitingInfoTextView", $"{waiting.Count} lot waiting");
             Assert.Equal(waiting, Touch.Values(screen, "WatchListVehicleCell_RegistrationNumberTextView"));
+
+            // A lot of the sale under way enters the live sale, which asks for its terms first.
+            _app.Send("back");
+            _app.WaitFor("WatchListVehicleCell_EnterSaleButton");
+            _app.Send("tap WatchListVehicleCell_EnterSaleButton");
+            _app.WaitFor("activity TermsAndConditionsActivity");
         }
 
         [Fact]
