@@ -61,7 +61,7 @@ namespace RenleMex.BuyerApp.ScreenTests
         }
 
         [Fact]
-        public void SundryInvoices_ListTheDueOnes_PayOneOnThePaymentPage()
+        public void SundryInvoices_ListTheDueOnes_CopyOnesNumber_PayItOnThePaymentPage()
         {
             var screen = _app.OpenTile("Sundry invoices", "sundryInvoiceNumberValueTextView");
             var mine = _app.Backend.UnderLock(s => s.Invoices.Where(i => i.User.Email == TestBackend.Trader && i.Type == "sundry").OrderByDescending(i => i.Date).ToList());
@@ -73,6 +73,8 @@ namespace RenleMex.BuyerApp.ScreenTests
 
             screen = _app.Send("tap root 0");
             Assert.Contains($"£{due[0].UnpaidPence / 100m:n2}", screen);
+            // Tapping the number in the title copies it.
+            Assert.Contains($"clipboard \"{due[0].Number}\"", _app.Send($"link sundry_invoice_number_title {due[0].Number}"));
             Assert.Contains($"\"Pay invoice {due[0].Number}\"", _app.Send("tap sundry_pay_button"));
             screen = _app.Send("form");
             Assert.True(_app.Backend.UnderLock(s => due[0].Paid));

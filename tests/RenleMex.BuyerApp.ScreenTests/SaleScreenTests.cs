@@ -44,7 +44,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             screen = _app.WaitFor($"liVehicleInfoAdapter_descriptionTextView TextView \"{lot.Description}\"");
             Assert.Contains($"sliding_control_text TextView \"Swipe to bid £{_app.Backend.UnderLock(s => BackendState.MinimumBidPence(lot)) / 100:n0}\"", screen);
 
-            _app.Send("swipe PlaceBidContainer right");
+            _app.Send("swipe sliding_control_text right");
             _app.WaitFor("sliding_text TextView \"You're the highest bidder\"");
             Assert.Equal(_app.User().Id, _app.Backend.UnderLock(s => lot.CurrentBid?.User?.Id));
 

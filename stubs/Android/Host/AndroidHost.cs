@@ -36,12 +36,13 @@ namespace Android.Host
             [0x01020016] = "title", [0x0102000b] = "message", [0x01020019] = "button1", [0x0102001a] = "button2", [0x0102001b] = "button3",
         };
 
-        // The host lays nothing out: before a swipe, the views under the finger without a size get a phone screen's.
+        // A phone screen's size, the front layer's root's when the host lays it out before a touch.
         const int ScreenWidth = 1080, ScreenHeight = 1920;
 
         readonly string _manifestPath;
         Type _launcherType;
         int _toastsSeen, _intentsSeen;
+        ClipData _clipSeen;
 
         public AndroidHost(string manifestPath = null)
         {
@@ -278,8 +279,7 @@ namespace Android.Host
                 alert.TapButton(button.Groups[1].Value switch { "1" => DialogButtonType.Positive, "2" => DialogButtonType.Negative, _ => DialogButtonType.Neutral });
                 return;
             }
-            var view = Find(idName, n);
-            Touch(view, (MotionEventActions.Down, view.Width / 2f, view.Height / 2f), (MotionEventActions.Up, view.Width / 2f, view.Height / 2f));
+            Touch(Find(idName, n), (MotionEventActions.Down, 0.5f, 0.5f), (MotionEventActions.Up, 0.5f, 0.5f));
         }
 
         /// <summary>A field the user taps into: it takes the focus, and the keyboard types into it.</summary>
@@ -301,22 +301,32 @@ namespace Android.Host
                 "down" => (0.5f, 0.1f, 0.5f, 0.9f),
                 _ => throw new ArgumentException("swipe <id> [n] left|right|up|down"),
             };
-            for (var parent = view.Parent as View; parent != null; parent = parent.Parent as View)
-                if (parent.Width == 0)
-                    parent.Layout(0, 0, ScreenWidth, ScreenHeight);
-            foreach (var inside in Visible(view).Where(v => v.Width == 0))
-                inside.Layout(0, 0, ScreenWidth, ScreenHeight);
             Touch(view, Enumerable.Range(0, 12).Select(i => (i == 0 ? MotionEventActions.Down : i == 11 ? MotionEventActions.Up : MotionEventActions.Move,
-                view.Width * (x0 + (x1 - x0) * Math.Min(i, 10) / 10), view.Height * (y0 + (y1 - y0) * Math.Min(i, 10) / 10))).ToArray());
+                x0 + (x1 - x0) * Math.Min(i, 10) / 10, y0 + (y1 - y0) * Math.Min(i, 10) / 10)).ToArray());
         }
 
         /// <summary>
-        /// A finger on the view, dispatched as Android does from the root down, the way to the touched view standing in for the hit test: while a
-        /// view below has the touch (and on the down), each group on the way may intercept it, the view below then getting a cancel; the down goes
-        /// to the first view from the touched one up that takes it (its touch listener or OnTouchEvent), and the rest of the touch follows it.
+        /// Lays out the front layer as Android has before a finger lands: each visible view not yet sized fills its parent (the app's layouts
+        /// are all match_parent wide), the root the screen; every view then sits at its parent's origin, so a point of one is the same of all.
+        /// </summary>
+        static void LayOut()
+        {
+            foreach (var view in FrontViews().Where(v => v.Width == 0))
+            {
+                var parent = view.Parent as View;
+                view.Layout(0, 0, parent?.Width ?? ScreenWidth, parent?.Height ?? ScreenHeight);
+            }
+        }
+
+        /// <summary>
+        /// A finger on the view, at points given as fractions of its size, after the front layer is laid out. Dispatched as Android does from the
+        /// root down, the way to the touched view standing in for the hit test: while a view below has the touch (and on the down), each group on
+        /// the way may intercept it, the view below then getting a cancel; the down goes to the first view from the touched one up that takes it
+        /// (its touch listener or OnTouchEvent), and the rest of the touch follows it.
         /// </summary>
         static void Touch(View touched, params (MotionEventActions Action, float X, float Y)[] events)
         {
+            LayOut();
             var path = new List<View>();
             for (var view = touched; view != null; view = view.Parent as View)
                 path.Insert(0, view);
@@ -347,7 +357,7 @@ namespace Android.Host
                 return group.DispatchTouchEvent(e);
             }
             foreach (var (action, x, y) in events)
-                Dispatch(0, MotionEvent.Obtain(0, 0, action, x, y, 0));
+                Dispatch(0, MotionEvent.Obtain(0, 0, action, touched.Width * x, touched.Height * y, 0));
         }
 
         /// <summary>A tap on the link with that text in the view's text: as LinkMovementMethod does, the clickable span under it is clicked.</summary>
@@ -411,6 +421,9 @@ namespace Android.Host
             foreach (var toast in Device.Toasts.Skip(_toastsSeen))
                 text.AppendLine($"toast \"{toast.Text}\"");
             _toastsSeen = Device.Toasts.Count;
+            if (Device.Clipboard.PrimaryClip is { } clip && clip != _clipSeen)
+                text.AppendLine($"clipboard \"{clip.Text}\"");
+            _clipSeen = Device.Clipboard.PrimaryClip;
             foreach (var intent in Device.ExternalIntents.Skip(_intentsSeen))
             {
                 var (app, extras) = (intent.Component.PackageName, intent.Extras);

@@ -1,5 +1,5 @@
 // Stand-in for the Android device and system the app runs on: its task stack, dialogs, toasts,
-// notifications and other apps, as the host (start program, tests) reads and drives them (see stubs/Android/README.md).
+// notifications, clipboard and other apps, as the host (start program, tests) reads and drives them (see stubs/Android/README.md).
 using System.Reflection;
 using Android.Content;
 using Android.Content.PM;
@@ -107,7 +107,9 @@ namespace Android.App
             }
         }
 
-        static readonly ClipboardManager Clipboard = new ClipboardManager();
+        /// <summary>The clipboard, which the app gets as its ClipboardService.</summary>
+        public static ClipboardManager Clipboard { get; } = new ClipboardManager();
+
         static readonly Android.Views.InputMethods.InputMethodManager InputMethods = new Android.Views.InputMethods.InputMethodManager();
 
         /// <summary>The app's activities with what their attributes declare, read from the app's assembly.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for Android.Content.ClipboardManager and ClipData: the stand-in device's clipboard (see stubs/Android/README.md).
+// Stand-in for Android.Content.ClipboardManager and ClipData: the stand-in device's clipboard, which keeps the clip the app sets, and a plain-text clip (see stubs/Android/README.md).
 namespace Android.Content
 {
     public partial class ClipboardManager : Java.Lang.Object
@@ -12,10 +12,14 @@ namespace Android.Content
 
     public partial class ClipData : Java.Lang.Object
     {
-        ClipData()
+        ClipData(string text)
         {
+            Text = text;
         }
 
-        public static ClipData NewPlainText(string label, string text) => new ClipData();
+        /// <summary>Host: the clip's text.</summary>
+        public string Text { get; }
+
+        public static ClipData NewPlainText(string label, string text) => new ClipData(text);
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Android.Graphics' Canvas, Paint, Path, Bitmap, Typeface, shaders and filters: they keep their settings and draw nothing (see stubs/Android/README.md).
+// Stand-in for Android.Graphics' Canvas, Paint, Path, Bitmap, Typeface, shaders and filters: nothing is drawn; a paint keeps its settings and a bitmap its size, while a path, typeface or shader keeps nothing (see stubs/Android/README.md).
 namespace Android.Graphics
 {
     public partial class Canvas : Java.Lang.Object

@@ -1,4 +1,4 @@
-// Stand-in for Android.Text.Style's spans: they keep what they were made with (see stubs/Android/README.md).
+// Stand-in for Android.Text.Style's spans: they keep what they were made with and apply it to a TextPaint; a link views its address when tapped (see stubs/Android/README.md).
 using Android.Content;
 using Android.Graphics;
 using Android.Views;
@@ -22,7 +22,7 @@ namespace Android.Text.Style
         }
     }
 
-    /// <summary>A link: a tap views its address (Intent.ActionView).</summary>
+    /// <summary>A link: a tap views its address (Intent.ActionView) in the app that takes it; with none (an empty address, say) nothing opens.</summary>
     public partial class URLSpan : ClickableSpan
     {
         public URLSpan(string url)
@@ -32,8 +32,16 @@ namespace Android.Text.Style
 
         public virtual string URL { get; }
 
-        public override void OnClick(View widget) =>
-            widget.Context.StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(URL)));
+        public override void OnClick(View widget)
+        {
+            try
+            {
+                widget.Context.StartActivity(new Intent(Intent.ActionView, Android.Net.Uri.Parse(URL)));
+            }
+            catch (ActivityNotFoundException)
+            {
+            }
+        }
     }
 
     public partial class ForegroundColorSpan : CharacterStyle
