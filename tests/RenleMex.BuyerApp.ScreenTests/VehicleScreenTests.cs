@@ -60,6 +60,25 @@ namespace RenleMex.BuyerApp.ScreenTests
         }
 
         [Fact]
+        public void TrackedTab_ARowSwipedOpen_IsUntracked()
+        {
+            _app.SignInHome();
+            _app.Send("menu action_tracked");
+            var screen = _app.WaitFor("WatchListVehicleCell_RegistrationNumberTextView");
+            var vrm = Touch.Values(screen, "WatchListVehicleCell_RegistrationNumberTextView")[0];
+            var since = _app.Backend.UnderLock(s => _app.User().Tracked[vrm]);
+            Assert.DoesNotContain("WatchListVehicleCell_SwipeRemove", screen);
+
+            // The row's actions show once it is swiped open.
+            screen = _app.Send("swipe WatchListVehicleCell_SwipeLayout 0 left");
+            Assert.Contains("WatchListVehicleCell_SwipeRemoveText TextView \"Untrack\"", screen);
+            screen = _app.Send("tap WatchListVehicleCell_SwipeRemove 0");
+            Assert.DoesNotContain(vrm, Touch.Values(screen, "WatchListVehicleCell_RegistrationNumberTextView"));
+            Assert.False(_app.Backend.UnderLock(s => _app.User().Tracked.ContainsKey(vrm)));
+            _app.Backend.UnderLock(s => _app.User().Tracked[vrm] = since);
+        }
+
+        [Fact]
         public void VehicleNote_IsSavedAndShownOnThePage_ATooLongOneIsCutToTheMaximum()
         {
             var lot = Lot("NTH-T1", "8");
