@@ -80,8 +80,8 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Contains($"results_count_header_left_label TextView \"{lots.Count} vehicles found\"", screen);
             Assert.Equal(lots.Select(l => l.Vrm).Order(), Touch.Values(screen, "registration_number").Order());
 
-            _app.Send("back");
-            _app.Send("tap tab 1");
+            // Back from the lots, the Sales tab shows the Tomorrow page it left.
+            Assert.Matches("tab TabView selected\\s+- TextView \"Tomorrow\"", _app.Send("back"));
             screen = _app.Send("tap multiVendorInfoLayout 0");
             var vendor = Touch.Values(screen, "view_vendors_name_text_view")[0];
             var ofVendor = lots.Where(l => $"{l.Make} Finance" == vendor).Select(l => l.Vrm).Order().ToList();

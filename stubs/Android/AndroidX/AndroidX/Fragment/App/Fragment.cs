@@ -1,4 +1,5 @@
-// Stand-in for AndroidX.Fragment.App.Fragment (see stubs/Android/README.md): its lifecycle is run by its FragmentManager.
+// Stand-in for AndroidX.Fragment.App.Fragment (see stubs/Android/README.md): its lifecycle is run by its FragmentManager; its views' saved state
+// is kept while it has no view (on the back stack) and given back to its next view.
 using Android.Content;
 using Android.Content.Res;
 using Android.OS;
@@ -121,6 +122,9 @@ namespace AndroidX.Fragment.App
             _childFragmentManager?.DispatchState(state);
         }
 
+        // What its views saved when the last view went (on the back stack, detached), given back to the next one, as Android does.
+        Dictionary<int, object> _savedViewState;
+
         // Puts the view of a fragment added without a container where its host wants it (a ViewPager2 page).
         internal Action<View> ViewPlacer;
 
@@ -162,6 +166,9 @@ namespace AndroidX.Fragment.App
                         OnViewCreated(View, null);
                     }
                     AfterViewCreated();
+                    if (_savedViewState != null)
+                        View?.RestoreHierarchyState(_savedViewState);
+                    _savedViewState = null;
                     OnViewStateRestored(null);
                     Dispatch(ViewCreated);
                     break;
@@ -198,6 +205,7 @@ namespace AndroidX.Fragment.App
                     break;
                 case ViewCreated:
                     Dispatch(Created);
+                    View?.SaveHierarchyState(_savedViewState = new Dictionary<int, object>());
                     BeforeViewDestroyed();
                     OnDestroyView();
                     (View?.Parent as ViewGroup)?.RemoveView(View);
@@ -208,6 +216,7 @@ namespace AndroidX.Fragment.App
                     Dispatch(Initializing);
                     _lifecycle.Move(LifecycleState.Destroyed);
                     OnDestroy();
+                    _savedViewState = null;
                     if (destroying)
                         _viewModelStore.Clear();
                     State = Attached;

@@ -1,4 +1,4 @@
-// Stand-in for AndroidX.ViewPager2.Widget.ViewPager2 (see stubs/Android/README.md): shows the current page's fragment, created through the adapter, in a page container of its own.
+// Stand-in for AndroidX.ViewPager2.Widget.ViewPager2 (see stubs/Android/README.md): shows the current page's fragment, created through the adapter, in a page container of its own; the current page is kept in the view's saved state.
 using Android.Content;
 using Android.Util;
 using Android.Views;
@@ -63,6 +63,11 @@ namespace AndroidX.ViewPager2.Widget
         }
 
         public void RegisterOnPageChangeCallback(OnPageChangeCallback callback) => _callbacks.Add(callback);
+
+        // The page is what the pager keeps of its state, given back to the pager of the fragment's next view.
+        internal override object OnSaveInstanceState() => _currentItem;
+
+        internal override void OnRestoreInstanceState(object state) => SetCurrentItem((int)state, false);
 
         void OnDataSetChanged()
         {
