@@ -88,8 +88,8 @@ namespace RenleMex.BuyerApp.ScreenTests
         public void HomeSearch_EachVehicleTypeNarrowsTheCount_ThenAMakeAndAModel_AndOpenTheResults()
         {
             _app.SignInHome();
-            // The stand-in sells no motorbikes or caravans.
-            foreach (var (button, type, count) in new[] { ("motorbike", "Motorbikes", "No vehicles available"), ("caravan_and_motorhome", "Caravans & Motorhomes", "No vehicles available"),
+            foreach (var (button, type, count) in new[] { ("motorbike", "Motorbikes", $"Search {Count(l => l.VehicleType == "Motorcycle")} motorbikes"),
+                ("caravan_and_motorhome", "Caravans & Motorhomes", $"Search {Count(l => l.VehicleType == "Motorhome")} caravans and motorhomes"),
                 ("lcv", "LCV", $"Search {Count(l => l.VehicleType == "Van")} vans"), ("car", "Cars", $"Search {Count(l => l.VehicleType == "Car")} cars") })
             {
                 var shown = _app.Send($"tap fragment_main_vehicle_types_{button}_button");

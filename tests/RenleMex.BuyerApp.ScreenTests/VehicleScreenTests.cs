@@ -29,6 +29,8 @@ namespace RenleMex.BuyerApp.ScreenTests
             var facts = Touch.Values(screen, "view_vehicle_details_element_with_icon_label").Zip(Touch.Values(screen, "view_vehicle_details_element_with_icon_value")).ToLookup(f => f.First, f => f.Second);
             Assert.Equal([lot.MotExpiry.ToString("dd/MM/yyyy"), lot.ServiceHistory, lot.LogBook ? "Present" : "Not present", lot.VatType],
                 new[] { "MOT expiry", "Service history", "Log book", "VAT type" }.Select(label => facts[label].Single()));
+            // The lot declares nothing; its declarations list its insurance total losses.
+            Assert.Equal(lot.TotalLosses.Select(loss => $"Insurance total loss category {loss.Category} on {loss.Date:dd/MM/yy}"), Touch.Values(screen, "reports_header_text_view"));
 
             // No bid of the buyer's on it yet.
             Assert.Contains("vehicle_details_bid_now_current_bid_my_bid TextView \"No bid placed\"", screen);

@@ -15,7 +15,7 @@ public class AccountRoutes(BackendConfig config, BackendState state, Views views
         new("VehicleType", "Vehicle type", "multiselectlist", p => p.Lot.VehicleType, p => p.Lot.VehicleType),
         new("Make", "Make", "multiselectlist", p => p.Lot.Make, p => p.Lot.Make),
         new("Location", "Location", "multiselectlist", p => p.Lot.Sale.Branch.Name, p => p.Lot.Sale.Branch.Name),
-        new("SaleChannel", "Sale type", "multiselectlist", p => p.Lot.Sale.Channel, p => p.Lot.Sale.Channel),
+        new("SaleChannel", "Sale type", "multiselectlist", p => Views.ChannelName(p.Lot.Sale.Channel), p => Views.ChannelName(p.Lot.Sale.Channel)),
         new("InvoiceStatus", "Invoice", "radio", p => p.Invoice.Paid ? "Paid" : "Unpaid", p => p.Invoice.Paid ? "Paid" : "Unpaid"),
     ];
 
@@ -27,10 +27,14 @@ public class AccountRoutes(BackendConfig config, BackendState state, Views views
 
     private static readonly FacetDef<Claim>[] ClaimFacets =
     [
-        new("Status", "Status", "multiselectlist", c => c.CompletionStatus, c => c.CompletionStatus),
+        new("Status", "Status", "multiselectlist", c => StatusName(c.CompletionStatus), c => StatusName(c.CompletionStatus)),
         new("Type", "Claim type", "multiselectlist", c => c.Type, c => c.Type),
         new("Location", "Location", "multiselectlist", c => c.Purchase.Lot.Sale.Branch.Name, c => c.Purchase.Lot.Sale.Branch.Name),
     ];
+
+    /// <summary>A claim's completion status in words, as the Status filter shows it.</summary>
+    private static string StatusName(string status) =>
+        status switch { "notstarted" => "Not started", "inprogress" => "In progress", "contactrequired" => "Contact required", _ => "Completed" };
 
     public void Map(WebApplication app)
     {
@@ -308,7 +312,7 @@ public class AccountRoutes(BackendConfig config, BackendState state, Views views
             documents = page.Select(i => new
             {
                 id = i.Id, number = i.Number, status = InvoiceStatus(i), date = i.Date, createdOn = i.Date, payByDate = i.Due,
-                feesDescription = i.Lines.Select(l => l.Description).ToArray(), unpaidAmount = (double)Http.Pounds(i.UnpaidPence), total = (double)Http.Pounds(i.GrossPence),
+                feesDescription = i.Lines.Select(l => l.Name).ToArray(), unpaidAmount = (double)Http.Pounds(i.UnpaidPence), total = (double)Http.Pounds(i.GrossPence),
                 invoiceBreakdownUrl = $"{config.BuyerBase}/invoices/{i.Id}", paymentLink = PaymentLink(i), vehicles = i.Vrms.Select(v => new { vrm = v }),
             }),
         });

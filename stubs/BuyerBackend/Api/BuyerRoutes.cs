@@ -34,7 +34,10 @@ public class BuyerRoutes(BackendConfig config, BackendState state, Views views)
     public static readonly FacetDef<Lot>[] SearchFacets =
     [
         // The search groups vehicle types under the names the home screen's type picker sends.
-        new("VehicleType", "Vehicle type", "multiselectlist", lot => lot.VehicleType == "Van" ? "LCV" : lot.VehicleType + "s"),
+        new("VehicleType", "Vehicle type", "multiselectlist", lot => lot.VehicleType switch
+        {
+            "Van" => "LCV", "Motorcycle" => "Motorbikes", "Motorhome" => "Caravans & Motorhomes", _ => lot.VehicleType + "s",
+        }),
         new("Make", "Make", "multiselectlist", lot => lot.Make),
         new("Model", "Model", "groupedmultiselectlist", lot => lot.Model, lot => lot.Make),
         new("Derivative", "Derivative", "multiselectlist", lot => lot.Derivative),
@@ -43,8 +46,8 @@ public class BuyerRoutes(BackendConfig config, BackendState state, Views views)
         new("Transmission", "Transmission", "multiselectlist", lot => lot.Transmission),
         new("Colour", "Colour", "multiselectlist", lot => lot.Colour),
         new("Grade", "Grade", "multiselectlist", lot => lot.Grade),
-        new("SaleChannel", "Sale type", "multiselectlist", lot => lot.Sale.Channel),
-        new("Location", "Location", "multiselectlist", lot => lot.Sale.Branch.Name),
+        new("SaleChannel", "Sale type", "multiselectlist", lot => Views.ChannelName(lot.Sale.Channel)),
+        new("SaleLocation", "Location", "multiselectlist", lot => lot.Sale.Branch.Name),
         new("MileageWarranted", "Warranted mileage", "checkbox", lot => lot.MileageWarranted ? "true" : "false"),
         new("HasBatteryHealthReport", "Battery health report", "checkbox", HasBatteryReport, HasBatteryReport),
         new("Mileage", "Mileage", "range", lot => null, Number: lot => lot.Mileage, Steps: [0, 10000, 20000, 40000, 60000, 80000, 100000], Unit: "mi", UnknownToggle: "missingMileage"),
@@ -78,8 +81,8 @@ public class BuyerRoutes(BackendConfig config, BackendState state, Views views)
 
         buyer.MapGet("/search/facets", () => Http.Json(new
         {
-            auctionSearch = SearchFacets.Where(f => f.Key is "SaleChannel" or "Location").Select(Http.Facet),
-            vehicleSearch = SearchFacets.Where(f => f.Key is not ("SaleChannel" or "Location" or "MileageWarranted" or "HasBatteryHealthReport")).Select(Http.Facet),
+            auctionSearch = SearchFacets.Where(f => f.Key is "SaleChannel" or "SaleLocation").Select(Http.Facet),
+            vehicleSearch = SearchFacets.Where(f => f.Key is not ("SaleChannel" or "SaleLocation" or "MileageWarranted" or "HasBatteryHealthReport")).Select(Http.Facet),
             extraFilters = SearchFacets.Where(f => f.Key == "HasBatteryHealthReport").Select(Http.Facet),
         }));
         buyer.MapGet("/search/facetvalues", (HttpContext c) => Locked(() => SearchFacet(c, range: false)));
@@ -408,7 +411,8 @@ public class BuyerRoutes(BackendConfig config, BackendState state, Views views)
 
     private object SalesOn(DateTime day, string? branchCode = null) => new
     {
-        sales = state.Sales.Where(s => s.Clocked && s.Start.ToLocalTime().Date == day && (branchCode == null || s.Branch.Code == branchCode)).OrderBy(s => s.Start).Select(s => new
+        // A sale that has ended leaves the list, as the app drops it when the hub says so.
+        sales = state.Sales.Where(s => s.Clocked && s.Status != "ended" && s.Start.ToLocalTime().Date == day && (branchCode == null || s.Branch.Code == branchCode)).OrderBy(s => s.Start).Select(s => new
         {
             publishedSaleCode = s.Code,
             publishedSaleName = s.Name,

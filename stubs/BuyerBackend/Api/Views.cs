@@ -93,6 +93,10 @@ public class Views(BackendConfig config, BackendState state)
     /// <summary>A buy-now price as the app parses it, a sign and whole pounds ("£20601"); "£0" for none.</summary>
     public static string BuyNowText(Lot lot) => $"£{(lot.BuyNowPence ?? 0) / 100}";
 
+    /// <summary>A sale channel in the words the app uses for it, as the Sale type filters show it.</summary>
+    public static string ChannelName(string channel) =>
+        channel switch { "tender" => "Bid Now", "fixedprice" => "Buy Now", "liveonline" => "Live online", "physicalauction" => "Auction hall", _ => channel };
+
     public static string Equipment(Lot lot) => string.Join(", ", lot.Equipment.Select(e => e.Name));
 
     public object SearchItem(Lot lot, User user) => new
@@ -166,16 +170,20 @@ public class Views(BackendConfig config, BackendState state)
             colourGeneric = lot.Colour,
             mileageWarranted = MileageWarranted(lot),
             lastHistoryServiceMileage = lot.Mileage is { } m && lot.LastService != null ? $"{m - m % 1000}" : null,
-            mileageToNextService = "5000",
+            mileageToNextService = lot.MileageToNextService is { } next ? $"{next}" : null,
             comments = "",
             equipment = Equipment(lot),
-            declaration = new { majorDamage = false, ownedByPolice = false, usedAsTaxi = false, reregistered = false, changeOfRegistration = false, modifiedVehicle = false },
+            declaration = new
+            {
+                majorDamage = lot.Declarations.Contains("majorDamage"), ownedByPolice = lot.Declarations.Contains("ownedByPolice"), usedAsTaxi = lot.Declarations.Contains("usedAsTaxi"),
+                reregistered = lot.Declarations.Contains("reregistered"), changeOfRegistration = lot.Declarations.Contains("changeOfRegistration"), modifiedVehicle = lot.Declarations.Contains("modifiedVehicle"),
+            },
             serviceHistory = new
             {
                 lastService = lot.LastService is { } last ? new { date = last, mileage = lot.Mileage - lot.Mileage % 1000, type = "Main dealer" } : null,
                 serviceCount = new { total = lot.Services, mainDealer = Math.Max(0, lot.Services - 1) }, notes = "",
             },
-            insuranceTotalLoss = Array.Empty<object>(),
+            insuranceTotalLoss = lot.TotalLosses.Select(loss => new { lossCode = loss.Category, lossDate = loss.Date }),
             equipmentItems = lot.Equipment.Select(e => new { code = e.Name.ToUpperInvariant(), name = e.Name, category = new { code = e.Category.ToUpperInvariant(), name = e.Category } }),
             additionalInformation = AdditionalInformation(lot),
             vehicleDescriptionItems = DescriptionItems(lot),

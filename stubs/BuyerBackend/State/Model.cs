@@ -102,6 +102,12 @@ public class Lot
     public string MechanicalReport { get; init; } = "";
     /// <summary>The mechanical report's findings by category: amber and red items of its checks.</summary>
     public List<(string Key, string Label, int Checks, int Amber, int Red)> Findings { get; init; } = [];
+    /// <summary>The declarations made for the vehicle, by the names the details read them (majorDamage, usedAsTaxi, ...).</summary>
+    public List<string> Declarations { get; init; } = [];
+    /// <summary>Insurance total-loss records: the loss category (S or N) and the date of the loss.</summary>
+    public List<(string Category, DateTime Date)> TotalLosses { get; init; } = [];
+    /// <summary>Miles until the next service falls due; null with no service or no mileage reading.</summary>
+    public int? MileageToNextService { get; init; }
     public List<(string Name, decimal Price)> HpiOptions { get; init; } = [];
     public decimal HpiOptionsPrice => HpiOptions.Sum(option => option.Price);
     public decimal HpiRating { get; init; }

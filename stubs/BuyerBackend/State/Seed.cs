@@ -11,6 +11,12 @@ public static class Seed
         ("Volkswagen", "Transporter", "Panel Van", "Van"), ("Toyota", "Yaris", "Hatchback", "Car"), ("Nissan", "Leaf", "Hatchback", "Car"),
         ("Kia", "Niro", "SUV", "Car"), ("Tesla", "Model 3", "Saloon", "Car"),
     ];
+    // The motorbikes and motorhomes, one lot each, after the cars and vans.
+    private static readonly (string Make, string Model, string Body, string Type)[] OtherModels =
+    [
+        ("Honda", "CB500F", "Naked", "Motorcycle"), ("Yamaha", "MT-07", "Naked", "Motorcycle"), ("Triumph", "Tiger 900", "Adventure", "Motorcycle"),
+        ("Auto-Trail", "Tribute", "Coachbuilt", "Motorhome"), ("Swift", "Escape", "Coachbuilt", "Motorhome"), ("Honda", "NC750X", "Adventure", "Motorcycle"),
+    ];
     private static readonly string[] Colours = ["Black", "White", "Silver", "Blue", "Red", "Grey"];
     private static readonly string[] Trims = ["SE", "Sport", "Titanium", "Design", "Premium", "Active"];
     private static readonly (string Name, decimal Price)[] HpiOptions =
@@ -22,6 +28,7 @@ public static class Seed
     ];
     private static readonly string[] Advisories =
         ["Tyre worn close to the legal limit", "Brake pads wearing thin", "Slight play in the steering", "Oil leak, not excessive", "Brake pipes corroded"];
+    private static readonly string[] Declarations = ["majorDamage", "ownedByPolice", "usedAsTaxi", "reregistered", "changeOfRegistration", "modifiedVehicle"];
     private static readonly string[] MechanicalReports = ["standard", "essentialchecks", "fullinspection", "categorymapping", "assuredreport", "pdfandchart"];
     private static readonly (string Key, string Label, int Checks)[] Categories =
         [("engine", "Engine", 12), ("gearbox", "Gearbox", 6), ("fluids", "Fluids", 5), ("warninglights", "Warning lights", 8), ("other", "Other", 10), ("wheel&tyres", "Wheels and tyres", 8)];
@@ -67,6 +74,13 @@ public static class Seed
                 sales[s].Lots.Add(NewLot(random, sales[s], ++lotId, i + 1));
             }
             state.Sales.Add(sales[s]);
+        }
+        // The motorbikes and motorhomes go after, into the tender, fixed-price and tomorrow's sales, from a generator of their own, so the lots above keep their values.
+        var others = new Random(4321);
+        for (var i = 0; i < OtherModels.Length; i++)
+        {
+            var sale = sales[2 + i % 3];
+            sale.Lots.Add(NewLot(others, sale, ++lotId, sale.Lots.Count + 1, OtherModels[i]));
         }
         sales[3].Status = "started";
         sales[2].Status = "started";
@@ -130,9 +144,12 @@ public static class Seed
         state.Claims.Add(NewClaim("CL-2001", "Mechanical", state.Purchases[0], now.AddDays(-6), stagesClosed: 1));
         state.Claims.Add(NewClaim("CL-2002", "Bodywork", state.Purchases[2], now.AddDays(-3), stagesClosed: 0));
 
-        state.NewInvoice(trader, "sundry", now.AddDays(-20), [], new InvoiceLine("Storage fee", "", "Storage, 5 days", "fee", 5000, 20)).Paid = true;
-        state.NewInvoice(trader, "sundry", now.AddDays(-4), [], new InvoiceLine("Late payment fee", "", "Late payment", "fee", 2500, 20));
-        state.NewInvoice(trader, "sundry", now.AddDays(-1), [], new InvoiceLine("Key replacement", "", "Spare key", "fee", 8000, 20));
+        // Sundry charges on purchased vehicles: each line names its charge and carries the vehicle's registration and description.
+        Invoice Sundry(DateTime date, Purchase purchase, string charge, long netPence) =>
+            state.NewInvoice(trader, "sundry", date, [purchase.Lot.Vrm], new InvoiceLine(charge, purchase.Lot.Vrm, purchase.Lot.Description, "fee", netPence, 20));
+        Sundry(now.AddDays(-5), state.Purchases[0], "Storage fee, 5 days", 5000).Paid = true;
+        Sundry(now.AddDays(-4), state.Purchases[4], "Late payment fee", 2500);
+        Sundry(now.AddDays(-1), state.Purchases[2], "Spare key", 8000);
 
         var latest = state.Options.LatestVersionCode;
         foreach (var platform in new[] { "android", "ios" })
@@ -149,9 +166,10 @@ public static class Seed
     private static Sale NewSale(string code, string lolCode, string name, Branch branch, string channel, string source, DateTime start, DateTime end, bool clocked) =>
         new() { Code = code, LolCode = lolCode, Name = name, Branch = branch, Channel = channel, SourceSystem = source, Start = start, End = end, Clocked = clocked };
 
-    private static Lot NewLot(Random random, Sale sale, long lotId, int number)
+    private static Lot NewLot(Random random, Sale sale, long lotId, int number, (string, string, string, string)? vehicle = null)
     {
-        var (make, model, body, type) = Models[random.Next(Models.Length)];
+        var (make, model, body, type) = vehicle ?? Models[random.Next(Models.Length)];
+        var bike = type == "Motorcycle";
         var electric = make == "Tesla" || model is "Leaf" or "Niro";
         var age = random.Next(1, 9);
         var registered = DateTime.Today.AddYears(-age).AddDays(-random.Next(300));
@@ -174,10 +192,11 @@ public static class Seed
             findings[c] = own.Next(4) == 0 ? findings[c] with { Red = findings[c].Red + 1 } : findings[c] with { Amber = findings[c].Amber + 1 };
         }
         // The engine size the derivative names is the lot's engine.
-        var engineCc = electric ? 0 : 1000 + random.Next(10) * 200;
-        var derivative = electric ? $"Electric {Trims[random.Next(Trims.Length)]} {(body == "Saloon" ? 4 : 5)}dr" : $"{engineCc / 1000.0:0.0} {Trims[random.Next(Trims.Length)]} {(type == "Van" ? 4 : 5)}dr";
-        var fuel = electric ? "Electric" : random.Next(3) == 0 ? "Diesel" : "Petrol";
-        var transmission = random.Next(2) == 0 ? "Manual" : "Automatic";
+        var engineCc = electric ? 0 : bike ? 500 + random.Next(10) * 50 : 1000 + random.Next(10) * 200;
+        var derivative = electric ? $"Electric {Trims[random.Next(Trims.Length)]} {(body == "Saloon" ? 4 : 5)}dr"
+            : bike ? $"{engineCc}cc {Trims[random.Next(Trims.Length)]}" : $"{engineCc / 1000.0:0.0} {Trims[random.Next(Trims.Length)]} {(type == "Van" ? 4 : 5)}dr";
+        var fuel = electric ? "Electric" : random.Next(3) == 0 && !bike ? "Diesel" : "Petrol";
+        var transmission = random.Next(2) == 0 || bike ? "Manual" : "Automatic";
         var colour = Colours[random.Next(Colours.Length)];
         // A second engine size was drawn here once; the draw stays so that the lots after keep their registrations and prices.
         _ = electric ? 0 : random.Next(10);
@@ -198,7 +217,7 @@ public static class Seed
             FuelType = fuel,
             Transmission = transmission,
             Colour = colour,
-            Doors = body == "Saloon" ? 4 : 5,
+            Doors = bike ? 0 : body == "Saloon" ? 4 : 5,
             EngineCc = engineCc,
             Mileage = unknownMileage ? null : mileage,
             MileageWarranted = random.Next(4) != 0,
@@ -221,6 +240,12 @@ public static class Seed
             Advisories = age < 3 ? [] : Advisories.Where(_ => own.Next(4) == 0).ToList(),
             MechanicalReport = MechanicalReports[own.Next(MechanicalReports.Length)],
             Findings = findings,
+            // Most lots declare nothing and have no total loss: a few declare one, a few have one or two losses, each after the first registration.
+            Declarations = own.Next(8) == 0 ? [Declarations[own.Next(Declarations.Length)]] : [],
+            TotalLosses = Enumerable.Range(0, own.Next(20) switch { 0 => 2, 1 or 2 => 1, _ => 0 })
+                .Select(_ => (own.Next(2) == 0 ? "S" : "N", registered.AddDays(own.Next((int)(DateTime.Today - registered).TotalDays)))).OrderBy(loss => loss.Item2).ToList(),
+            // Services every 6,000 to 15,000 miles, the last at the reading's thousand below.
+            MileageToNextService = unknownMileage || services == 0 ? null : (6 + own.Next(4) * 3) * 1000 - mileage % 1000,
             HpiOptions = HpiOptions.Skip((int)(lotId % HpiOptions.Length)).Take(1 + (int)(lotId % 3)).ToList(),
             HpiRating = 2.5m + lotId % 6 * 0.5m,
             Sale = sale,
