@@ -173,11 +173,8 @@ public class Views(BackendConfig config, BackendState state)
             mileageToNextService = lot.MileageToNextService is { } next ? $"{next}" : null,
             comments = "",
             equipment = Equipment(lot),
-            declaration = new
-            {
-                majorDamage = lot.Declarations.Contains("majorDamage"), ownedByPolice = lot.Declarations.Contains("ownedByPolice"), usedAsTaxi = lot.Declarations.Contains("usedAsTaxi"),
-                reregistered = lot.Declarations.Contains("reregistered"), changeOfRegistration = lot.Declarations.Contains("changeOfRegistration"), modifiedVehicle = lot.Declarations.Contains("modifiedVehicle"),
-            },
+            // Each declaration the seed knows, true where the lot makes it.
+            declaration = Seed.Declarations.ToDictionary(name => name, lot.Declarations.Contains),
             serviceHistory = new
             {
                 lastService = lot.LastService is { } last ? new { date = last, mileage = lot.Mileage - lot.Mileage % 1000, type = "Main dealer" } : null,

@@ -28,7 +28,8 @@ public static class Seed
     ];
     private static readonly string[] Advisories =
         ["Tyre worn close to the legal limit", "Brake pads wearing thin", "Slight play in the steering", "Oil leak, not excessive", "Brake pipes corroded"];
-    private static readonly string[] Declarations = ["majorDamage", "ownedByPolice", "usedAsTaxi", "reregistered", "changeOfRegistration", "modifiedVehicle"];
+    /// <summary>The declarations a lot can make, by the names the vehicle details send them.</summary>
+    public static readonly string[] Declarations = ["majorDamage", "ownedByPolice", "usedAsTaxi", "reregistered", "changeOfRegistration", "modifiedVehicle"];
     private static readonly string[] MechanicalReports = ["standard", "essentialchecks", "fullinspection", "categorymapping", "assuredreport", "pdfandchart"];
     private static readonly (string Key, string Label, int Checks)[] Categories =
         [("engine", "Engine", 12), ("gearbox", "Gearbox", 6), ("fluids", "Fluids", 5), ("warninglights", "Warning lights", 8), ("other", "Other", 10), ("wheel&tyres", "Wheels and tyres", 8)];

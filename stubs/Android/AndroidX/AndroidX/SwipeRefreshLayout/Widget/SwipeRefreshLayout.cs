@@ -26,7 +26,7 @@ namespace AndroidX.SwipeRefreshLayout.Widget
         public void SetDistanceToTriggerSync(int distance) => DistanceToTriggerSync = distance;
 
         // A finger pulling the content down (it is always scrolled to its top here) past the distance to trigger, at half the finger's speed, refreshes on release.
-        const float TouchSlop = 24;
+        float TouchSlop => ViewConfiguration.Get(Context).ScaledTouchSlop;
         float _downY;
 
         public override bool OnInterceptTouchEvent(MotionEvent ev)

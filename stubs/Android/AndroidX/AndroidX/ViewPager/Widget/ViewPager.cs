@@ -77,7 +77,7 @@ namespace AndroidX.ViewPager.Widget
         }
 
         // A finger dragged sideways past the touch slop turns the page, a page a drag: the pager takes the drag from its pages.
-        const float TouchSlop = 24;
+        float TouchSlop => ViewConfiguration.Get(Context).ScaledTouchSlop;
         float _downX, _downY;
 
         public override bool OnInterceptTouchEvent(MotionEvent ev)

@@ -11,7 +11,7 @@ namespace Com.Daimajia.Swipe
 {
     public partial class SwipeLayout : FrameLayout
     {
-        const float TouchSlop = 24;
+        float TouchSlop => ViewConfiguration.Get(Context).ScaledTouchSlop;
         readonly List<ISwipeListener> _listeners = new List<ISwipeListener>();
         bool _open, _dragging;
         float _downX, _downY;
