@@ -92,7 +92,15 @@ namespace RenleMex.ApiClient
                 try
                 {
                     // Completes only when ExecuteUnauthorizedRequests or
-                    // CancelUnauthorizedRequests runs; until then this call waits.
+                    // CancelUnauthorizedRequests runs; until then this call waits unless the caller cancels.
+                    var cancellationCompletionSource = new TaskCompletionSource<bool>();
+                    using (cancellationToken.Register(() => cancellationCompletionSource.TrySetResult(true)))
+                    {
+                        await Task.WhenAny(requestCompletionSource, cancellationCompletionSource.Task).ConfigureAwait(false);
+                    }
+
+                    cancellationToken.ThrowIfCancellationRequested();
+
                     return await requestCompletionSource.ConfigureAwait(false);
                 }
                 catch (TaskCanceledException)
