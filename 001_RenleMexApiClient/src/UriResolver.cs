@@ -36,10 +36,11 @@ namespace RenleMex.ApiClient
                     var response = await apiClient.ExecuteAsync(new DiscoveryRequest(_discoveryEndpointPaths[discoveryApiKey]), cancellationToken);
                     var resultLinks = response.DeserializedResponse;
 
-                    _linksDictionary[discoveryApiKey] = new Dictionary<string, Link>();
+                    var links = new Dictionary<string, Link>();
                     // Add throws on a duplicate rel, which is not an ApiException and escapes
                     // unwrapped.
-                    resultLinks.ForEach(l => _linksDictionary[discoveryApiKey].Add(l.Rel, l));
+                    resultLinks.ForEach(l => links.Add(l.Rel, l));
+                    _linksDictionary[discoveryApiKey] = links;
                 }
                 catch (ApiException e)
                 {
