@@ -26,8 +26,9 @@ namespace RenleMex.BuyerApp.Api.Requests.BuyerApi
         {
             // The invariant culture keeps the digits and separators independent of the device
             // locale. For example, 5 March 2024 at 14:07:09 becomes "2024-03-05T14:07:09Z". The
-            // value is formatted as given, without any time zone conversion.
-            var expiryString = expiryDate.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture);
+            // value is converted to UTC when its kind is local, and is otherwise formatted as given.
+            var expiryUtc = expiryDate.Kind == DateTimeKind.Local ? expiryDate.ToUniversalTime() : expiryDate;
+            var expiryString = expiryUtc.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture);
             // A new SignificantFields is built so the body holds only Fields and Language.
             var body = new ProxyBidRequestBody{Amount = amount, CurrencyCode = currencyCode, SignificantFields = new SignificantFields{Fields = significantFields.Fields, Language = significantFields.Language}, ExpiryDate = expiryString};
             _registrationNumber = registrationNumber;
