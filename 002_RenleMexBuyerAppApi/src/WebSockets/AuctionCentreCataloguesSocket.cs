@@ -28,6 +28,8 @@ namespace RenleMex.BuyerApp.Api.WebSockets
 
         private CancellationTokenSource _cancellationTokenSource;
 
+        private Microsoft.AspNetCore.Http.Connections.Client.HttpConnectionOptions? _connectionOptions;
+
         public AuctionCentreCataloguesSocket(
             IOAuthTokenRepository tokenRepository,
             Func<HttpMessageHandler> messageHandlerFactory,
@@ -107,6 +109,10 @@ namespace RenleMex.BuyerApp.Api.WebSockets
                         try
                         {
                             Log($"Connecting to the socket. Attempt {4 - attempts}");
+                            if (_connectionOptions is not null)
+                            {
+                                _connectionOptions.Headers["Authorization"] = _tokenRepository.Token.FormattedToken();
+                            }
                             await _connection.StartAsync(_cancellationTokenSource.Token);
                             break;
                         }
@@ -160,6 +166,7 @@ namespace RenleMex.BuyerApp.Api.WebSockets
             // Sends the token in its FormattedToken form, while the bidder socket sends the raw
             // Value.
             options.Headers.Add("Authorization", _tokenRepository.Token.FormattedToken());
+            _connectionOptions = options;
             // The handler SignalR passes in is ignored, and the injected factory supplies the
             // handler instead.
             options.HttpMessageHandlerFactory = messageHandler => _messageHandlerFactory.Invoke();
