@@ -136,6 +136,7 @@ namespace RenleMex.BuyerApp.Api.WebSockets
                 while (_webSocket.State == WebSocketState.Open)
                 {
                     var stringResult = new StringBuilder();
+                    var decoder = Encoding.UTF8.GetDecoder();
 
                     WebSocketReceiveResult result;
                     do
@@ -153,10 +154,11 @@ namespace RenleMex.BuyerApp.Api.WebSockets
                             return;
                         }
 
-                        // Each chunk is decoded on its own, so a multi-byte UTF-8 character split
-                        // across a 1024-byte boundary can decode wrongly.
-                        var str = Encoding.UTF8.GetString(buffer, 0, result.Count);
-                        stringResult.Append(str);
+                        // One decoder per message keeps the trailing bytes of a multi-byte UTF-8
+                        // character split across a 1024-byte boundary until the next chunk.
+                        var chars = new char[decoder.GetCharCount(buffer, 0, result.Count, result.EndOfMessage)];
+                        decoder.GetChars(buffer, 0, result.Count, chars, 0, result.EndOfMessage);
+                        stringResult.Append(chars);
                     }
                     while (!result.EndOfMessage);
 
