@@ -66,7 +66,7 @@ namespace RenleMex.BuyerApp.Core.Collections
 
             RaisePropertiesChangedEvent();
 
-            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, oldItemsList, newItemsList));
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Replace, newItemsList, oldItemsList));
         }
 
         /// <summary>
