@@ -61,7 +61,7 @@ namespace RenleMex.BuyerApp.Core.Helpers
                         }
                     }
                 }
-                catch (JsonSerializationException)
+                catch (JsonException)
                 {
                     // Do nothing, as the response can be valid without containing a Degraded Svc message.
                     return response;
