@@ -90,10 +90,9 @@ namespace RenleMex.BuyerApp.Core.Services
             };
             try
             {
-                // The cast binds before the multiply, so the fraction is dropped first and the
-                // whole units are then scaled by 100: 12.75 becomes 12 and then 1200. The event
+                // The amount is scaled by 100 before the cast, so 12.75 becomes 1275. The event
                 // args still carry the unconverted decimal amount.
-                var apiResponse = await _apiClient.ExecuteAsync(new PlaceProxyBidRequest(url, (long)amount * 100, currencyCode, significantFields, expiryDate)).ConfigureAwait(false);
+                var apiResponse = await _apiClient.ExecuteAsync(new PlaceProxyBidRequest(url, (long)(amount * 100), currencyCode, significantFields, expiryDate)).ConfigureAwait(false);
                 // The success event fires only when the request did not throw. Subscribers run
                 // synchronously, before the response is returned to the caller.
                 _updateProxyBidSuccessfullySource.Raise(this, proxyBidUpdateArgs);
