@@ -560,7 +560,7 @@ public class LiveSaleService : ObservableObject, ILiveSaleService
     private void FetchMessages(List<long> messageIds)
     {
         // Every new message is tagged with the lot on screen when its id arrived.
-        var lotNumber = _liveInventoryDetailsWithUserInformation.LiveInventoryDetails.LotNumber;
+        var lotNumber = _liveInventoryDetailsWithUserInformation?.LiveInventoryDetails?.LotNumber;
         foreach (var item in messageIds)
         {
             LoadMessage(item, lotNumber);
