@@ -98,7 +98,7 @@ namespace RenleMex.BuyerApp.Core.Services
 
         /// <summary>
         /// Async void because it is fired from the dispatcher; exceptions other than those caught
-        /// below escape unobserved and leave the guard flag set, blocking later expirations.
+        /// below escape unobserved, though the guard flag is still cleared.
         /// </summary>
         private async void HandleSessionExpiration()
         {
@@ -111,26 +111,31 @@ namespace RenleMex.BuyerApp.Core.Services
 
             _isHandlingSessionExpiration = true;
 
-            // Nobody is signed in, so held requests are dropped without any logout or event.
-            if (!_userService.IsUserLoggedIn)
+            try
             {
-                _apiClient.CancelUnauthorizedRequests();
+                // Nobody is signed in, so held requests are dropped without any logout or event.
+                if (!_userService.IsUserLoggedIn)
+                {
+                    _apiClient.CancelUnauthorizedRequests();
+                }
+                else if (_biometricAuthenticationService.HasBiometricAuthentication
+                        && !string.IsNullOrEmpty(_userService.User.LoginEmail))
+                {
+                    // Biometrics are only attempted when a stored login email exists to look up the
+                    // password.
+                    await LogInUsingBiometricsAndRexecuteRequestsAsync();
+                }
+                else
+                {
+                    CancelUnauthorizedRequestsAndLogOut();
+                }
             }
-            else if (_biometricAuthenticationService.HasBiometricAuthentication
-                    && !string.IsNullOrEmpty(_userService.User.LoginEmail))
+            finally
             {
-                // Biometrics are only attempted when a stored login email exists to look up the
-                // password.
-                await LogInUsingBiometricsAndRexecuteRequestsAsync();
+                // Cleared after the awaited sign-in or logout, so expiries raised during the dialog
+                // are ignored.
+                _isHandlingSessionExpiration = false;
             }
-            else
-            {
-                CancelUnauthorizedRequestsAndLogOut();
-            }
-
-            // Cleared after the awaited sign-in or logout, so expiries raised during the dialog
-            // are ignored.
-            _isHandlingSessionExpiration = false;
         }
 
         /// <summary>
