@@ -367,13 +367,17 @@ namespace RenleMex.BuyerApp.Core.Services
         }
 
         /// <summary>
-        /// Unlike the device unregister, this has no catch, so a failure in RemovePasswordAsync is
-        /// not contained here.
+        /// Like the device unregister, every exception is caught here, so a failure in
+        /// RemovePasswordAsync is contained.
         /// </summary>
         private async void RemovePasswordThroughFireAndForget()
         {
-            if (_userRepository.User != null)
-                await _biometricAuthenticationService.RemovePasswordAsync(_userRepository.User.LoginEmail);
+            try
+            {
+                if (_userRepository.User != null)
+                    await _biometricAuthenticationService.RemovePasswordAsync(_userRepository.User.LoginEmail);
+            }
+            catch { }
         }
     }
 }
