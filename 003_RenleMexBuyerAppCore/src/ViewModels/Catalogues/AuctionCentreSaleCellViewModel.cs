@@ -179,6 +179,8 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Catalogues
             {
                 Sale.CurrentLot = value;
                 RaisePropertyChanged(nameof(HorizontalHallTime));
+                RaisePropertyChanged(nameof(VerticalHallTime));
+                RaisePropertyChanged(nameof(HighlightedHallTimeText));
             }
         }
 
