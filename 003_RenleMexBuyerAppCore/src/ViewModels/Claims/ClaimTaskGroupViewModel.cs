@@ -58,7 +58,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Claims
         /// A new list of task view models is built on every read, so bindings get fresh instances
         /// each time and no per-task state survives between reads.
         /// </summary>
-        public List<ClaimTaskViewModel> Tasks => TaskGroup?.Tasks.Select(task => new ClaimTaskViewModel(task, TaskGroup.TaskGroupType, TaskGroup.CompletionStatus, this)).ToList();
+        public List<ClaimTaskViewModel> Tasks => TaskGroup?.Tasks?.Select(task => new ClaimTaskViewModel(task, TaskGroup.TaskGroupType, TaskGroup.CompletionStatus, this)).ToList();
 
         public string TaskGroupTitle => TaskGroup?.Name;
 
