@@ -318,12 +318,13 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Collections
         /// </summary>
         private string ComputeEditedFields()
         {
-            // Initial agents are keyed by Name. ToDictionary throws if two agents share a name.
-            var referenceData = _initialCollectionAgents.ToDictionary(it => it.Name);
+            // Initial agents are keyed by Name. Agents sharing a name are compared through the first
+            // of them.
+            var referenceData = _initialCollectionAgents.GroupBy(it => it.Name).ToDictionary(g => g.Key, g => g.First());
             // Current drivers are keyed by the name they were loaded with, so a renamed collector
             // still matches its original entry. Drivers added in this flow have no InitialName and
             // get a key from their position, for example "newdriver2" for the third row.
-            var currentData = Drivers.ToDictionary(it => it.InitialName ?? $"newdriver{Drivers.IndexOf(it)}");
+            var currentData = Drivers.GroupBy(it => it.InitialName ?? $"newdriver{Drivers.IndexOf(it)}").ToDictionary(g => g.Key, g => g.First());
 
             // A key present only in the current drivers means a collector was added; a key present
             // only in the initial agents means one was removed.
@@ -754,10 +755,16 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Collections
                     {
                         var collections = await _collectionsService.FetchCollectionsAsync();
 
-                        // The booking is matched by reference. If it is not found, vehicle is null
-                        // and the next line throws an exception that the ApiResponseException
-                        // catch does not handle.
-                        var vehicle = collections.Vehicles.FirstOrDefault(it => it.BookingInformation.BookingReference == _input.BookingReference);
+                        // The booking is matched by reference. If it is not found, the error state
+                        // is shown.
+                        var vehicle = collections.Vehicles.FirstOrDefault(it => it.BookingInformation?.BookingReference == _input.BookingReference);
+
+                        if (vehicle == null)
+                        {
+                            LogError("Booking list request");
+                            ViewState.CurrentState = ViewState.State.Error;
+                            return;
+                        }
 
                         _initialBookingInformation = vehicle.BookingInformation;
                         _initialCollectionAgents = vehicle.CollectionAgents;
@@ -1231,6 +1238,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Collections
         {
             return StorageFeesChecked
                 && BookingRefChecked
+                && IsTimeslotValid()
                 && !BookCollectionRequestInProgress;
         }
 
@@ -1338,6 +1346,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Collections
             // Continuing from the details page depends on the timeslot, so its CanExecute has to
             // be re-evaluated here.
             CollectionDetailsPageContinueCommand.RaiseCanExecuteChanged();
+            CollectionConfirmationPageContinueCommand.RaiseCanExecuteChanged();
         }
 
         /// <summary>
@@ -1380,6 +1389,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Collections
                     RaisePropertyChanged(nameof(ShouldDisplayTimerMessageDisclaimer));
                     TimeslotText = AppResources.DateAndTimePlaceholderText;
                     CollectionDetailsPageContinueCommand.RaiseCanExecuteChanged();
+                    CollectionConfirmationPageContinueCommand.RaiseCanExecuteChanged();
                     NavigationService?.NavigateToTimeElapsedDialog();
                 });
             }
