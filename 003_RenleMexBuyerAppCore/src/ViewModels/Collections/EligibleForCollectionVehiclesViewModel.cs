@@ -166,6 +166,7 @@ public class EligibleForCollectionVehiclesViewModel : ViewModelBase, EligibleFor
         // tap on a different site still tries to collapse a header.
         DisplayedLocationGroups.Clear();
         AllLocationGroups.Clear();
+        SelectedVehicles.Clear();
         
         foreach (var locationName in locationGroups)
         {
@@ -186,6 +187,8 @@ public class EligibleForCollectionVehiclesViewModel : ViewModelBase, EligibleFor
         _hasReceivedVehicles = true;
         LogViewWillAppear();
         RaisePropertyChanged(nameof(ShouldDisplayNoContentView));
+        RaisePropertyChanged(nameof(ShouldDisplayBottomSection));
+        RaisePropertyChanged(nameof(NumberOfSelectedVehicles));
     }
 
     public void OnBookCollectionTapped(BookCollectionViewModel.BookCollectionInput bookCollectionInput)
