@@ -205,8 +205,8 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Collections
             await FetchTimeslots();
             if (_input.IsEditing && _input.TimeslotUpdated)
             {
-                // First throws if the updated slot is not among the fetched, filtered slots.
-                SelectedTimeslotViewModel = Timeslots.First(timeslot => timeslot.Timeslot.StartDate == _input.CurrentTimeslotStartDate);
+                // No slot is selected if the updated slot is not among the fetched, filtered slots.
+                SelectedTimeslotViewModel = Timeslots.FirstOrDefault(timeslot => timeslot.Timeslot.StartDate == _input.CurrentTimeslotStartDate);
             }
         }
 
