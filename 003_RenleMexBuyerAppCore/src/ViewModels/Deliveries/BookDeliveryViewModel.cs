@@ -384,15 +384,14 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Deliveries
                 HasSelectedAddress = _quoteByAddress.SelectedAddress != null;
 
                 // When Addresses is non-empty but none of them has the SelectedAddress key,
-                // FirstOrDefault returns null and .Value throws a NullReferenceException. The
-                // catch blocks below do not handle that exception. The Postcode lookup that
-                // follows has the same rule.
+                // FirstOrDefault returns null and the text falls back to an empty string. The
+                // Postcode lookup that follows has the same rule.
                 SelectedDeliveryAddress = _quoteByAddress.Addresses.Any() ? _quoteByAddress.Addresses
-                    .FirstOrDefault(address => address.Key == _quoteByAddress.SelectedAddress).Value 
+                    .FirstOrDefault(address => address.Key == _quoteByAddress.SelectedAddress)?.Value ?? string.Empty
                         : string.Empty;
 
                 SelectedDeliveryAddressPostcode = _quoteByAddress.Addresses.Any() ? _quoteByAddress.Addresses
-                    .FirstOrDefault(address => address.Key == _quoteByAddress.SelectedAddress).Postcode 
+                    .FirstOrDefault(address => address.Key == _quoteByAddress.SelectedAddress)?.Postcode ?? string.Empty
                         : string.Empty;
 
                 // This stores the key the service actually chose. RequestDelivery and later
