@@ -411,7 +411,11 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Home
                 OpenMakeCommand.RaiseCanExecuteChanged();
             }
 
-            await FetchSummaryResultsAsync(HomeAnalyticsConstants.Errors.SourceActions.VehicleTypeSelected);
+            try
+            {
+                await FetchSummaryResultsAsync(HomeAnalyticsConstants.Errors.SourceActions.VehicleTypeSelected);
+            }
+            catch (RequestCanceledDueToNoReauthException) { }
         }
 
         public void OnMakeSelected(SelectedFacet value)
@@ -437,7 +441,11 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Home
             OpenModelCommand.RaiseCanExecuteChanged();
 
             // These literals equal the MakeSelected and ModelSelected constants.
-            await FetchSummaryResultsAsync("make_selected");
+            try
+            {
+                await FetchSummaryResultsAsync("make_selected");
+            }
+            catch (RequestCanceledDueToNoReauthException) { }
         }
 
         public void OnModelSelected(SelectedFacet value)
@@ -450,7 +458,11 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Home
             SelectedVehicleTypeFilter.Model = value;
             _query.UpdateFilterQuery(ModelKey, value.Values.Select(it => it.DisplayLabel).ToList());
             RaisePropertyChanged(nameof(ModelText));
-            await FetchSummaryResultsAsync("model_selected");
+            try
+            {
+                await FetchSummaryResultsAsync("model_selected");
+            }
+            catch (RequestCanceledDueToNoReauthException) { }
         }
 
         private bool CanExecuteMakeCommand()
@@ -656,10 +668,10 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Home
 
             // Read only after the await above: DoRequest turns every failure into a
             // NetworkResponse, so each task ends up completed and .Result does not block. The
-            // recommendations request is started even when recommendations are disabled. Its
-            // result is still applied here, and ShouldDisplayRecommendationsSection then hides the
-            // section through the configuration flag.
-            var recommendedVehicles = recommendedVehiclesTask.Result;
+            // recommendations request is started even when recommendations are disabled, so it is
+            // awaited here. Its result is still applied, and ShouldDisplayRecommendationsSection
+            // then hides the section through the configuration flag.
+            var recommendedVehicles = await recommendedVehiclesTask;
 
             if (!recommendedVehicles.HasException)
             {
