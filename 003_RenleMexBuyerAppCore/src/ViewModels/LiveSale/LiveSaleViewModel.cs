@@ -649,6 +649,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.LiveSale
 				ProxyBidLabelText = _liveSaleService.ProxyBid != null
 					? string.Format(AppResources.CurrentLotProxyBidText, MoneyAmountFormatter.FormatMoneyAmount((decimal) (_liveSaleService.ProxyBid.Amount / 100)))
 					: null;
+				RaisePropertyChanged(nameof(ProxyBidLabelText));
 				ShouldDisplayProxyBid = !string.IsNullOrEmpty(ProxyBidLabelText);
 			}
 
