@@ -64,7 +64,12 @@ namespace RenleMex.BuyerApp.Core.ViewModels.LiveSale.Messages
         public void InvokeScrollEvent()
         {
             // Points the view at the last row of the last group, e.g. 3 groups with 5 messages in
-            // the last give (2, 4). With no groups, Last() throws.
+            // the last give (2, 4). With no groups, nothing is raised.
+            if (Messages.Count == 0)
+            {
+                return;
+            }
+
             ShouldScrollMessagesList?.Invoke(
                 this,
                 new ScrollMessagesEventArgs(
@@ -126,13 +131,16 @@ namespace RenleMex.BuyerApp.Core.ViewModels.LiveSale.Messages
                         var messageGroup = Messages.FirstOrDefault(
                             messageGroup => messageGroup.Key.LotNumber == message.LotNumber
                         );
-                        // Assumes the group and message already exist; if the id is missing,
-                        // IndexOf returns -1 and the removal throws.
-                        var messageIndex = messageGroup!.IndexOf(
+                        // A message dropped on add has no group or row here, so it is skipped.
+                        var messageIndex = messageGroup?.IndexOf(
                             messageGroup.FirstOrDefault(x => x.MessageId == message.MessageId)
-                        );
+                        ) ?? -1;
+                        if (messageIndex < 0)
+                        {
+                            continue;
+                        }
  
-                        messageGroup.RemoveAt(messageIndex);
+                        messageGroup!.RemoveAt(messageIndex);
                     }
 
                     break;
@@ -142,14 +150,18 @@ namespace RenleMex.BuyerApp.Core.ViewModels.LiveSale.Messages
                         var messageGroup = Messages.FirstOrDefault(
                             messageGroup => messageGroup.Key.LotNumber == message.LotNumber
                         );
-                        var messageIndex = messageGroup!.IndexOf(
+                        var messageIndex = messageGroup?.IndexOf(
                             messageGroup.FirstOrDefault(x => x.MessageId == message.MessageId)
-                        );
+                        ) ?? -1;
+                        if (messageIndex < 0)
+                        {
+                            continue;
+                        }
                         var messageViewModel = MapMessage(message);
 
                         // Replaces with a fresh view model, since a message can change state, such
                         // as loading to content or error, and the mapped type differs per state.
-                        messageGroup[messageIndex] = messageViewModel;
+                        messageGroup![messageIndex] = messageViewModel;
                     }
                     
                     break;
