@@ -45,18 +45,18 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProvisionalBids
             VehicleType = viewModel.VehicleDetails?.VehicleType;
             VehicleDescription = viewModel.VehicleDetails?.PrimaryVehicleDescription;
 
-            // VehicleDetails is read here and below without a null check, so a vehicle with no
-            // details throws during construction.
-            Mileage = VehicleInformationFormatter.FormatMileageWithMeasureUnit(viewModel.VehicleDetails.Mileage, AppResources.MileageText, "-");
+            // VehicleDetails is read here and below with null-safe access, so a vehicle with no
+            // details falls back to the default values.
+            Mileage = VehicleInformationFormatter.FormatMileageWithMeasureUnit(viewModel.VehicleDetails?.Mileage ?? 0, AppResources.MileageText, "-");
             MileageWarrantyStatus = VehicleInformationFormatter.FormatWarrantyStatus(viewModel.VehicleDetails?.MileageWarranted, AppResources.UnknownMileage);
-            Grade = viewModel.VehicleDetails.Grade.GetNonNullGradeForValue();
+            Grade = (viewModel.VehicleDetails?.Grade).GetNonNullGradeForValue();
             SaleDate = string.Format(AppResources.ProvisionalBidSaleDate, VehicleInformationFormatter.FormatProvisionalSaleDay(viewModel.SaleInformation.SaleDate));
             // Amount is divided by 100 before formatting, e.g. 1250000 becomes 12500; a null
             // amount stays null through the division.
             BidValue = MoneyAmountFormatter.FormatMoneyAmount(viewModel.BiddingInformation?.Amount / 100);
             UserHasNote = string.IsNullOrEmpty(viewModel.UserNote) == false;
 
-            if (viewModel.VehicleDetails.Assessment != null && viewModel.VehicleDetails.Assessment.CategoryMapping?.Any() == true)
+            if (viewModel.VehicleDetails?.Assessment != null && viewModel.VehicleDetails.Assessment.CategoryMapping?.Any() == true)
             {
                 var reportItems = new List<ReportItemViewModel>();
                 foreach (var category in viewModel.VehicleDetails.Assessment.CategoryMapping)
@@ -88,7 +88,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProvisionalBids
         /// Computed on each read from the current ProvisionalBidVehicle rather than captured at
         /// construction.
         /// </summary>
-        public string ConditionReportTitle => Grade.Type(ProvisionalBidVehicle.VehicleDetails.VehicleType);
+        public string ConditionReportTitle => Grade.Type(ProvisionalBidVehicle.VehicleDetails?.VehicleType);
         public string MechanicalReportTitle => MechanicalReportLink.GetMechanicalReportTitle();
         public string SaleDate { get; }
         public string ProvisionalBidLabel => AppResources.ProvisionalBidValueLabel;
@@ -114,7 +114,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProvisionalBids
         /// <summary>
         /// A null mileage makes the comparison false, so the warranty status stays hidden.
         /// </summary>
-        public bool ShouldDisplayWarrantyStatus => ProvisionalBidVehicle?.VehicleDetails.Mileage > 0
+        public bool ShouldDisplayWarrantyStatus => ProvisionalBidVehicle?.VehicleDetails?.Mileage > 0
             && ProvisionalBidStatus == BidStatus.AdminAccepted;
         public bool ShouldDisplayNotesOverlay => !CanNavigateToNote();
 
