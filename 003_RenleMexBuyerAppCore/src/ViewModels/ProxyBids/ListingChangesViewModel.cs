@@ -86,9 +86,8 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProxyBids
 
             ChangeItems.Reset(changedItems);
 
-            // Both commands are built with a CanExecute of false, so they never report executable
-            // until that argument changes.
-            ConfirmBidCommand = new RelayCommand(PlaceProxyBid, false);
+            // The confirm command reports non-executable while the bid request is loading.
+            ConfirmBidCommand = new RelayCommand(PlaceProxyBid, () => !ShouldDisplayLoadingView, false);
             EditBidCommand = new RelayCommand(EditProxyBid, false);
         }
                
