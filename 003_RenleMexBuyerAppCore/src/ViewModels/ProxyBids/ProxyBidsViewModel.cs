@@ -364,15 +364,16 @@ public class ProxyBidsViewModel : ViewModelBase, ProxyBidVehicleViewModel.IProxy
         // The list is cleared at once, so old rows do not stay visible under the loading state.
         this.ProxyBidVehicleCells.Clear();
 
+        // Set before the await, this flag covers the whole request and the building of the cells.
+        // It blocks a scroll-to-bottom page request until the finally block clears it.
+        _isFirstPageRequestInProgress = true;
+        var cancellationTokenSource = this._cancellationTokenSource;
+
         try
         {
             // The cancellation token is taken before the await. A newer FetchProxyBidsAsync call
             // cancels this request, so only the latest call reaches the code below.
             this._proxyBidsResults = await this._proxyBidsService.FetchProxyBidsListAsync(_guidContainer.CurrentGuid, this.FilterChipCellsViewModel.AppliedFilters as Dictionary<string, List<string>>, _sortOption, this._cancellationTokenSource.Token);
-
-            // Set after the await, this flag only covers building and resetting the cells. It
-            // blocks a scroll-to-bottom page request until the finally block clears it.
-            _isFirstPageRequestInProgress = true;
 
             List<ProxyBidVehicleViewModel> vehicleCells = this._proxyBidsResults.Vehicles
                 .Select(vehicle => new ProxyBidVehicleViewModel(vehicle, this))
@@ -438,9 +439,12 @@ public class ProxyBidsViewModel : ViewModelBase, ProxyBidVehicleViewModel.IProxy
         }
         finally
         {
-            // This runs on every exit path, including cancellation, so pagination is never left
-            // blocked.
-            _isFirstPageRequestInProgress = false;
+            // This runs on every exit path, including cancellation. Only the latest request clears
+            // the flag, so pagination is never left blocked.
+            if (this._cancellationTokenSource == cancellationTokenSource)
+            {
+                _isFirstPageRequestInProgress = false;
+            }
         }
     }
 
