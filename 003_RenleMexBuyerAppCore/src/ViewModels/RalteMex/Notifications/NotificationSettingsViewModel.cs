@@ -128,7 +128,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.RalteMex.Notifications
             {
                 // Skipping equal values keeps ViewWillAppear, which assigns the stored value back,
                 // from sending a register or unregister request.
-                if (value == _userService.HasEnabledNotifications) return;
+                if (value == _userService.HasEnabledNotifications || RequestInProgress) return;
                 // The stored flag is set before the request finishes, so the toggle flips at once
                 // and the catch blocks roll it back on failure.
                 _userService.HasEnabledNotifications = value;
@@ -156,7 +156,14 @@ namespace RenleMex.BuyerApp.Core.ViewModels.RalteMex.Notifications
         public int SelectedNotificationOption
         {
             get => _selectedNotificationOption;
-            set => Set(ref _selectedNotificationOption, value);
+            set
+            {
+                if (Set(ref _selectedNotificationOption, value))
+                {
+                    RaisePropertyChanged(nameof(NotificationOptionDisplayValue));
+                    RaisePropertyChanged(nameof(NotificationOptionDescriptionDisplayValue));
+                }
+            }
         }
 
         public string NotificationOptionDisplayValue
@@ -236,9 +243,8 @@ namespace RenleMex.BuyerApp.Core.ViewModels.RalteMex.Notifications
 
         private async void RegisterForNotifications()
         {
-            // A second toggle while a request runs is ignored, yet the stored flag was already
-            // changed by the setter, so it can differ from the server until the next successful
-            // request.
+            // A second toggle while a request runs is ignored by the setter before the stored
+            // flag changes.
             if (RequestInProgress) return;
             RequestInProgress = true;
 
