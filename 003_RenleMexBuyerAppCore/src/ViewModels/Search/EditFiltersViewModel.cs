@@ -112,6 +112,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
 			// Runs only after both fetches end, because it looks up cell view models that exist
 			// only once AddFacets has filled Facets.
 			UpdateSelectedFacetsIfNeeded();
+			UpdateFacetsEnabledState();
 		}
 
 		public virtual async Task FetchFacetsIfNeededAsync()
@@ -269,8 +270,8 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
 		{
 			var selectedFacet = e;
 			Facets.SelectMany(facetGroup => facetGroup)
-				.Single(viewModel => viewModel.Key == selectedFacet.Key)
-				.Update(selectedFacet.Values, selectedFacet.AdditionalQuery);
+				.SingleOrDefault(viewModel => viewModel.Key == selectedFacet.Key)
+				?.Update(selectedFacet.Values, selectedFacet.AdditionalQuery);
 		}
 
 		private void UpdateSelectedFacetsIfNeeded()
@@ -318,7 +319,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
 						}
 					}
 					
-					// Single in UpdateSelectedFacetUI throws if no cell has this key, for example
+					// UpdateSelectedFacetUI skips the update if no cell has this key, for example
 					// when the facet was filtered out as an unknown type.
 					UpdateSelectedFacetUI(new SelectedFacet(key, value));
 				}
