@@ -167,6 +167,7 @@ public partial class FacetedSearchViewModel : ObservableObject
             // count returns.
             FetchSummaryResultsThroughFireAndForget();
             UpdateFacetsEnabledState();
+            ViewState.CurrentState = ViewState.State.Content;
         }
         catch (ApiException)
         {
