@@ -241,11 +241,10 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
             var tokens = filterQueryMap[Input.Key].First().Split(new[] { RangeQuerySeparator }, StringSplitOptions.None);
 
             // Expecting a range facet to look like this "100..200"
-            if (tokens.Any())
+            if (tokens.Length > 1)
             {
                 var selectedFromQuery = tokens[0];
-                // Assumes the token has a separator; a value without ".." gives one token and this
-                // index throws.
+                // Reached only when the value has a separator, so both ends are present.
                 var selectedToQuery = tokens[1];
 
                 // An end that matches no step's query string stays null.
