@@ -308,7 +308,10 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Startup
                     NavigationService?.NavigateHome(input);
                 }
             }
-            catch { }
+            catch
+            {
+                await HandleServiceUnavailableError();
+            }
         }
 
         private void HandleNoTradeViewClaim(UserInfoResponse userInfoResponse)
