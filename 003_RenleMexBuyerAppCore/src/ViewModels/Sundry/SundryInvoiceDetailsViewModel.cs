@@ -56,8 +56,8 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Sundry
             var parameters = new Dictionary<string, string>();
             // The count is stored as text, and it is null when no registration list was supplied.
             parameters["number-of-vrms"] = _input.VrmList?.Count.ToString();
-            // VrmList must be non-null here, because string.Join does not accept a null sequence.
-            parameters["vrm-list"] = string.Join("|", _input.VrmList!);
+            // A missing VrmList is joined as an empty sequence, because string.Join does not accept a null sequence.
+            parameters["vrm-list"] = string.Join("|", _input.VrmList ?? Enumerable.Empty<string>());
             parameters["charge-reason"] = string.Join("|", ChargeReasons);
             // The status comes from the navigation input, not from the fetched breakdown. It is
             // lower-cased and paired with the formatted due amount, such as "unpaid|" followed by
@@ -437,7 +437,12 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Sundry
 
             public string GrossAmount { get; set; }
 
-            public string DisplayedValue { get; set; }
+            private string _displayedValue;
+            public string DisplayedValue
+            {
+                get => _displayedValue;
+                set => SetProperty(ref _displayedValue, value);
+            }
         }
 
         public interface INavigationService
