@@ -44,6 +44,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Sundry
         SearchQuery? _searchQuery;
         bool _isFirstPageRequestInProgress;
         bool _isNextPageRequestInProgress;
+        bool _tabChangedWhileSearchFocused;
         [ObservableProperty]
         string? title = AppResources.SundryInvoicesTitle;
 
@@ -499,6 +500,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Sundry
                     return;
                 }
 
+                _tabChangedWhileSearchFocused = false;
                 SearchViewFocused = false;
                 // The search view stays open while text remains, so the user can refine the query.
                 // It closes only when the query is empty.
@@ -585,6 +587,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Sundry
                 // Prevent the request from firing when clearing search field
                 if (SearchViewFocused)
                 {
+                    _tabChangedWhileSearchFocused = true;
                     return;
                 }
 
@@ -633,6 +636,11 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Sundry
             // On every focus change, the search view is reset to its initial empty state and the
             // first tab is reselected.
             TabList.SelectedValue = TabList.Values[0];
+            if (!value && _tabChangedWhileSearchFocused)
+            {
+                _tabChangedWhileSearchFocused = false;
+                _ = ViewAnySundryInvoices();
+            }
         }
         #endregion
     }
