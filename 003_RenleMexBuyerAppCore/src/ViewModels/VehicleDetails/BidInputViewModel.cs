@@ -144,7 +144,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
             decimal remainderInBids = Amount % Increment;
             decimal amountToSubtract = remainderInBids == 0 ? Increment : remainderInBids;
 
-            Amount -= amountToSubtract;
+            Amount = Math.Max(Amount - amountToSubtract, MinimumValue);
         }
 
         private void IncrementAmount()
