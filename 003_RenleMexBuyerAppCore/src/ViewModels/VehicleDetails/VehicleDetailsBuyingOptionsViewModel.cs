@@ -14,6 +14,7 @@ using RenleMex.BuyerApp.Core.Views.Navigation;
 using RenleMex.BuyerApp.Api.Data.BuyerApi;
 using System.Threading.Tasks;
 using System;
+using System.Globalization;
 using RenleMex.ApiClient;
 
 namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
@@ -251,14 +252,14 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
         private bool IsVehicleTracked {get; set;}
 
         /// <summary>
-        /// Keeps digits only, so "£1,250" becomes 1250 and any decimal point is dropped ("12.50"
-        /// gives 1250). With no digits TryParse fails and the amount becomes 0.
+        /// Keeps digits and the decimal point, so "£1,250" becomes 1250 and "12.50" gives 12.50.
+        /// With no digits TryParse fails and the amount becomes 0.
         /// </summary>
         public void ConvertMyMaxBid(string value)
         {
             decimal convertedNumber;
-            var digitsOnly = new string(value.Where(char.IsDigit).ToArray());
-            decimal.TryParse(digitsOnly, out convertedNumber);
+            var digitsOnly = new string(value.Where(c => char.IsDigit(c) || c == '.').ToArray());
+            decimal.TryParse(digitsOnly, NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out convertedNumber);
             MyMaxProxyBidAmount = convertedNumber;
         }
 
