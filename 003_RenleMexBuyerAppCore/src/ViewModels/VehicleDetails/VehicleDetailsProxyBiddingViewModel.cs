@@ -195,6 +195,8 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
                 // server, so _currentlyConfirmingProxyBid must still hold the amount set when the
                 // bid was tapped.
                 _proxyBiddingInfo.ProxyBid = _currentlyConfirmingProxyBid;
+                RaisePropertyChanged(nameof(CurrentProxyBidStatus));
+                RaisePropertyChanged(nameof(MyCurrentProxyBid));
                 ViewState.CurrentState = ProxyBiddingViewState.State.ViewProxyBid;
                 _heightChangedListener.OnProxyBiddingHeightChanged();
                 RaisePropertyChanged(nameof(ViewState));
