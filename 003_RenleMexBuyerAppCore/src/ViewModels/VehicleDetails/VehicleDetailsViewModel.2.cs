@@ -247,7 +247,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
             {
                 // A failed bid triggers a new fetch through the bidding service before the view
                 // goes back to NoContent, so the shown bid data is refreshed after the failure.
-                await _biddingService.FetchBiddingInfoAsync(InventoryDetails!.BiddingInfoUrl);
+                await LoadBiddingInfoAsync();
                 _biddingInfoViewModel.ViewState.CurrentState = ViewState.State.NoContent;
             }
         }
