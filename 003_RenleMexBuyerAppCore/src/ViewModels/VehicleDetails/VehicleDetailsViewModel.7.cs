@@ -162,9 +162,11 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
             try
             {
                 _proxyBiddingInfo = await _biddingService.FetchProxyBiddingInfoAsync(InventoryDetails.ProxyBiddingInfoUrl, cancellationToken);
-                // These handlers are attached on every successful fetch and never detached here,
-                // so each retry or reload adds another subscription and the handlers then run once
-                // per subscription.
+                // These handlers are detached before being attached on every successful fetch,
+                // so a retry or reload keeps a single subscription per handler.
+                _biddingService.ProxyBidUpdateTriggeredEvent -= OnProxyBidUpdateTriggered;
+                _biddingService.UpdateProxyBidSuccessfullyEvent -= OnUpdateBidSuccessfullyEventTriggered;
+                _biddingService.DeleteProxyBidSuccessfullyEvent -= OnDeleteBidSuccessfullyEventTriggered;
                 _biddingService.ProxyBidUpdateTriggeredEvent += OnProxyBidUpdateTriggered;
                 _biddingService.UpdateProxyBidSuccessfullyEvent += OnUpdateBidSuccessfullyEventTriggered;
                 _biddingService.DeleteProxyBidSuccessfullyEvent += OnDeleteBidSuccessfullyEventTriggered;
