@@ -289,7 +289,7 @@ namespace RenleMex.BuyerApp.Droid.Adapters
 
                     if (!DataSource.Any())
                     {
-                        _owningRecyclerview.ScrollToPosition(0);
+                        _owningRecyclerview?.ScrollToPosition(0);
                     }
 
                     NotifyAllSectionsDataSetChanged();
