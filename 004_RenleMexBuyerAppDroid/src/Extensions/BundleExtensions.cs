@@ -21,9 +21,9 @@ namespace RenleMex.BuyerApp.Droid.Extensions
 
 		public static T GetFromSerializedJson<T>(this Intent intent, string key) where T : class
 		{
-			// Unlike the Bundle overload, there is no empty default here; a missing extra passes
-			// null to the deserializer.
-			return JsonConvert.DeserializeObject<T>(intent.GetStringExtra(key));
+			// GetStringExtra has no default parameter, so a missing extra is mapped to an empty
+			// string here, as in the Bundle overload.
+			return JsonConvert.DeserializeObject<T>(intent.GetStringExtra(key) ?? string.Empty);
 		}
 
 		public static void PutAsSerializedJson<T>(this Intent intent, string key, T value) where T : class
