@@ -202,7 +202,7 @@ namespace RenleMex.BuyerApp.Droid.Extensions
 
         /// <summary>
         /// -1 means "no drawable" for that side. The sides follow the relative order start, top,
-        /// end, bottom, so bottomId is passed where Android expects the end drawable.
+        /// end, bottom, so each id is passed to the side it names.
         /// </summary>
         public static void SetCompoundDrawablesById(this TextView textView, int startId = -1, int topId = -1,
             int bottomId = -1, int endId = -1)
@@ -212,7 +212,7 @@ namespace RenleMex.BuyerApp.Droid.Extensions
             var bottom = DrawableForId(bottomId, textView.Context);
             var end = DrawableForId(endId, textView.Context);
 
-            textView.SetCompoundDrawablesRelativeWithIntrinsicBounds(start, top, bottom, end);
+            textView.SetCompoundDrawablesRelativeWithIntrinsicBounds(start, top, end, bottom);
         }
 
         /// <summary>
