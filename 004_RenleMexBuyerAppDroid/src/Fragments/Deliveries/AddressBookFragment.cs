@@ -103,6 +103,11 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Deliveries
 		{
 			var view = inflater.Inflate(Resource.Layout.layout_new_overlay_bottom_sheet, null);
 
+			if (savedInstanceState != null)
+			{
+				return view;
+			}
+
 			AndroidX.Fragment.App.Fragment childFragment = OpeningReason switch
 			{
 				Reason.SelectAddress => SelectAddressFragment.NewInstance(_input),
