@@ -68,16 +68,21 @@ namespace RenleMex.BuyerApp.Droid.Fragments
             var input = Arguments.GetFromSerializedJson<MultiSelectFacetInput>(ViewInputKey);
             // The view model comes from the lifecycle provider, so it survives configuration
             // changes; the factory only runs when no instance is stored yet for this fragment.
-            _viewModel = ViewModelProviders.Of(this).Get(() => DependencyLocator.Current.CreateMultiSelectFacetViewModel(input));
+            var createdViewModel = false;
+            _viewModel = ViewModelProviders.Of(this).Get(() =>
+            {
+                createdViewModel = true;
+                return DependencyLocator.Current.CreateMultiSelectFacetViewModel(input);
+            });
 
             // The sort menu is set up only when the view model allows sorting; the SortButton
             // lookups in OnResume, OnPause and the click handler all rely on this same check.
             if (_viewModel.ShouldDisplaySortOptions)
                 MenuId = Resource.Menu.search_results_menu;
 
-            // ViewDidLoad runs only on first creation; after a restore the retained view model
+            // ViewDidLoad runs only when the factory created the view model; a retained view model
             // already holds its data, so loading again would repeat the request.
-            if (savedInstanceState == null)
+            if (createdViewModel)
                 _viewModel.ViewDidLoad();
         }
 
