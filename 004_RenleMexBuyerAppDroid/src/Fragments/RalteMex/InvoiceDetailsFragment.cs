@@ -136,7 +136,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.RalteMex
             // dismisses it instead of stopping at a peek height.
             bottomSheetBehavior.SkipCollapsed = true;
             bottomSheetBehavior.State = BottomSheetBehavior.StateExpanded;
-            bottomSheetBehavior.MaxWidth = Resource.Dimension.bottomSheetHeight;
+            bottomSheetBehavior.MaxWidth = Resources.GetDimensionPixelSize(Resource.Dimension.bottomSheetMaxWidth);
 
             // Invoice details header
             _invoiceDetailsTitleTextView = view.FindViewById<TextView>(Resource.Id.invoiceDetailsTitleTextView);
