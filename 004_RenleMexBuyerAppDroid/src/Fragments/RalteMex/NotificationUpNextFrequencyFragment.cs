@@ -97,6 +97,16 @@ namespace RenleMex.BuyerApp.Droid.Fragments.RalteMex
             _viewModel.Listener = null;
         }
 
+        public override void OnDestroyView()
+        {
+            foreach (var binding in _bindings)
+            {
+                binding.Detach();
+            }
+            _bindings.Clear();
+            base.OnDestroyView();
+        }
+
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             var rootView = inflater.Inflate(Resource.Layout.fragment_notification_up_next_frequency, container, false);
