@@ -291,7 +291,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Search
         {
             if (_viewModel.ViewState.HasContent)
             {
-                _rootView.SetDisplayedChildById(Resource.Id.searchResultsUnitsRecyclerView);
+                _rootView.SetDisplayedChildById(Resource.Id.facetsRecyclerView);
             }
         }
     }
