@@ -129,7 +129,8 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Search
         {
             base.OnDestroy();
 
-            (Activity as HomeActivity).OpenedThroughDeepLink -= DismissDialogFragment;
+            if (Activity is HomeActivity homeActivity)
+                homeActivity.OpenedThroughDeepLink -= DismissDialogFragment;
         }
 
         public override void OnStart()
