@@ -541,7 +541,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.VehicleDetails
             // The input view is looked up again through the fragment's current view, and the
             // null-conditional call does nothing if the view is gone by the time the delays
             // finish.
-            var bindingView = View.FindViewById<BidInputView>(Resource.Id.vehicle_details_proxy_bid_input);
+            var bindingView = View?.FindViewById<BidInputView>(Resource.Id.vehicle_details_proxy_bid_input);
             bindingView?.DisplayInputPopup();
         }
 
