@@ -86,11 +86,10 @@ public class MessagingService : FirebaseMessagingService
     {
         var intent = SplashActivity.NewSuspendedBidNotificationIntent(this, notificationData.RegistrationNumber);
 
-        // Immutable is needed for pending intents on recent Android versions; with request code 0
-        // and UpdateCurrent, a later notification replaces the extras of an earlier pending intent
-        // that has the same intent.
+        // Immutable is needed for pending intents on recent Android versions; a distinct request
+        // code per notification keeps each pending intent's extras from being replaced by a later one.
         const PendingIntentFlags flags = PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable;
-        var pendingIntent = PendingIntent.GetActivity(this, 0, intent, flags);
+        var pendingIntent = PendingIntent.GetActivity(this, Guid.NewGuid().GetHashCode(), intent, flags);
 
         var channelId = GetString(Resource.String.suspendedProxyBidNotificationChannelId);
         var notificationBuilder = new NotificationCompat.Builder(this, channelId)
