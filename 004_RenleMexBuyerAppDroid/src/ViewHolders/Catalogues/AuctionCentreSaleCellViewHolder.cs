@@ -121,11 +121,13 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.Catalogues
 
                 _toggleMultiVendorButton.Rotation = 180 * (1 - it);
 
-                // On the last step the list is hidden and the stored height is left as it was. The
-                // row reaches its collapsed size only if it then sizes to the visible content.
+                // On the last step the list is hidden and the stored height is set to the collapsed
+                // size of the visible content.
                 if(dHeight == listHeight)
                 {
                     _multiVendorListLayout.Visibility = ViewStates.Gone;
+                    _saleItemRootLayout.LayoutParameters.Height = fixedHeight;
+                    _saleItemRootLayout.RequestLayout();
                 }
                 else
                 {
