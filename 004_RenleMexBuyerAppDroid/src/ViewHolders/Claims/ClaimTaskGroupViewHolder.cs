@@ -92,8 +92,9 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.Claims
 
             _overlayView.Visibility = _viewModel.ShouldDisplayOverlay ? ViewStates.Visible : ViewStates.Gone;
 
-            // Each call inflates and adds a fresh row per task without removing the rows already
-            // present, so running it again for the same layout adds further rows.
+            // Each call removes the rows already present, then inflates and adds a fresh row per
+            // task, so running it again for the same layout does not add further rows.
+            _taskSectionLayout.RemoveAllViews();
             if(_viewModel.TaskGroup is not null)
             {
                 int taskCounter = 0;
