@@ -113,9 +113,14 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.Deliveries
 
         private void LoadImage()
         {
-            // Unlike the tracked vehicle cell, there is no IsValidUri check before the link is
-            // handed to Picasso.
+            // An empty link shows the placeholder instead of being handed to Picasso.
             _vehicleImageView.ClipToOutline = true;
+            if (string.IsNullOrWhiteSpace(_viewModel.ImageLink))
+            {
+                Picasso.Get().CancelRequest(_vehicleImageView);
+                _vehicleImageView.SetImageResource(Resource.Drawable.imagePlaceholder);
+                return;
+            }
             Picasso.Get().Load(_viewModel.ImageLink).Fit().CenterInside().Placeholder(Resource.Drawable.imagePlaceholder).
                          Into(_vehicleImageView);
         }
