@@ -98,6 +98,7 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.Home
 
             // Setting the placeholder here also replaces any image left over from the item this
             // cell showed before.
+            Picasso.Get().CancelRequest(_trackedVehicleImageView);
             _trackedVehicleImageView.SetImageResource(Resource.Drawable.imagePlaceholder);
         }
 
