@@ -13,7 +13,7 @@ internal class Downscale : Java.Lang.Object, ITransformation
     public Bitmap Transform(Bitmap source)
     {
         const int maxImageSize = 2048;
-        if (source.Width < maxImageSize)
+        if (source.Width <= maxImageSize)
         {
             return source;
         }
