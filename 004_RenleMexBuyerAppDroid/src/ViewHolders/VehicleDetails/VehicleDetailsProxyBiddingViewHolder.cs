@@ -242,13 +242,14 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.VehicleDetails
         }
 
         /// <summary>
-        /// Only the first input view is unbound here; _editBidInputView is not.
+        /// Both input views are unbound here.
         /// </summary>
         private void Unbind()
         {
             _eventToCommandInfo.DetachAll();
             _bindings.DetachAll();
             _bidInputView.Unbind();
+            _editBidInputView.Unbind();
         }
     }
 }
