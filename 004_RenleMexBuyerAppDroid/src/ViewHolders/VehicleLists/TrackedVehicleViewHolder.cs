@@ -186,6 +186,7 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.VehicleLists
             }
             else
             {
+                Picasso.Get().CancelRequest(_vehicleImageView);
                 _vehicleImageView.SetImageResource(Resource.Drawable.hero_default);
             }
         }
