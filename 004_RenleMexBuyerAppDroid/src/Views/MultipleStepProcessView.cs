@@ -94,14 +94,17 @@ namespace RenleMex.BuyerApp.Droid.Views
             base.OnMeasure(widthMeasureSpec, heightMeasureSpec);
             var widthMode = MeasureSpec.GetMode(widthMeasureSpec);
             var widthSize = MeasureSpec.GetSize(widthMeasureSpec);
-            // Each step asks for a full MaxLineLength slot; under AtMost or Unspecified the
-            // parent's size caps this.
+            // Each step asks for a full MaxLineLength slot; under AtMost the parent's size caps
+            // this.
             int preferredWidth = _stepCount * MaxLineLength;
             int desiredWidth = widthMode == MeasureSpecMode.Exactly
                 ? widthSize
-                : Math.Min(preferredWidth, widthSize);
+                : widthMode == MeasureSpecMode.Unspecified
+                    ? preferredWidth
+                    : Math.Min(preferredWidth, widthSize);
             // Labels are laid out here because their wrap width depends on the width just chosen.
             CreateLabelLayouts(desiredWidth);
+            ComputeStepsPosition();
             if (_staticLayoutList.Count == 0)
             {
                 return;
@@ -140,6 +143,8 @@ namespace RenleMex.BuyerApp.Droid.Views
                 _stepCount = _viewModel.Steps.Count;
                 _bindings.Add(this.SetBinding(() => _viewModel.CurrentIndex)
                 .WhenSourceChanges(Invalidate));
+                RequestLayout();
+                Invalidate();
             }
         }
 
@@ -258,6 +263,11 @@ namespace RenleMex.BuyerApp.Droid.Views
             _stepTextPaint.TextSize = Context.Resources.GetDimension(Resource.Dimension.default_text_size);
             _stepTextPaint.TextAlign = Paint.Align.Center;
             _staticLayoutList.Clear();
+            if (_viewModel?.Steps == null)
+            {
+                return;
+            }
+
             foreach (var item in _viewModel.Steps)
             {
                 // Wrap width leaves DefaultTextPadding between neighbouring labels.
@@ -275,6 +285,12 @@ namespace RenleMex.BuyerApp.Droid.Views
             if (_stepCount * MaxLineLength <= measuredWidth)
             {
                 _lineLength = MaxLineLength;
+                return;
+            }
+
+            if (_stepCount == 1)
+            {
+                _lineLength = measuredWidth;
                 return;
             }
 
