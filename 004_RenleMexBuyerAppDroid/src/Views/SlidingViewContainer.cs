@@ -26,11 +26,12 @@ namespace RenleMex.BuyerApp.Droid.Views
         private const string TranslationAnimationKey = "translation";
 
         /// <summary>
-        /// This constructor skips Initialize, so _translationAnimator stays null and ShowAnimated
-        /// or HideAnimated would throw.
+        /// This constructor passes no attributes to Initialize, so AnchorPosition keeps its
+        /// default.
         /// </summary>
         public SlidingViewContainer(Context context) : base(context)
         {
+            Initialize(null);
         }
 
         public SlidingViewContainer(Context context, IAttributeSet attrs) : base(context, attrs)
