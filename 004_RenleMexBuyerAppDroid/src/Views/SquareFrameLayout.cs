@@ -31,7 +31,7 @@ namespace RenleMex.BuyerApp.Droid.Views
 
         /// <summary>
         /// The side is the larger of the two spec sizes, ignoring the spec modes. For example,
-        /// 300x500 becomes 500x500. Children are not measured here.
+        /// 300x500 becomes 500x500. Children are measured against the square side.
         /// </summary>
         protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
         {
@@ -40,6 +40,8 @@ namespace RenleMex.BuyerApp.Droid.Views
 
             var largestSpec = Math.Max(width, height);
 
+            var squareSpec = View.MeasureSpec.MakeMeasureSpec(largestSpec, MeasureSpecMode.Exactly);
+            base.OnMeasure(squareSpec, squareSpec);
             SetMeasuredDimension(largestSpec, largestSpec);
         }
     }
