@@ -44,15 +44,16 @@ namespace RenleMex.BuyerApp.Droid.Views.VehicleDetails
             _eventToCommandInfo.DetachAll();
 
             Button button = new(Context);
-            // CanPayInvoice picks which button is shown; the other keeps whatever visibility the
-            // layout or an earlier Bind gave it.
+            // CanPayInvoice picks which button is shown; the other is hidden.
             if (_viewModel.CanPayInvoice)
             {
                 button = _reviewAndPayButton;
+                _viewInvoiceButton.Visibility = ViewStates.Gone;
             }
             else
             {
                 button = _viewInvoiceButton;
+                _reviewAndPayButton.Visibility = ViewStates.Gone;
             }
 
             button.Visibility = ViewStates.Visible;
