@@ -72,6 +72,7 @@ namespace RenleMex.BuyerApp.Droid.Views
 
             _viewModel = viewModel;
             Bind();
+            SubscribeIfNeeded();
         }
 
         /// <summary>
