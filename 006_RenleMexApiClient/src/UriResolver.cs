@@ -42,10 +42,11 @@ namespace RenleMex.ApiClient
                     var discoveryResponse = await apiClient.ExecuteAsync(
                         new DiscoveryRequest(_discoveryEndpointPaths[discoveryApiKey]), cancellationToken);
                     var linksFromApi = discoveryResponse.DeserializedResponse;
-                    _linksDictionary[discoveryApiKey] = new Dictionary<string, Link>();
+                    var links = new Dictionary<string, Link>();
                     // Links are keyed by Rel. A duplicate Rel throws ArgumentException, which is
                     // not caught here and escapes unwrapped.
-                    linksFromApi.ForEach(link => _linksDictionary[discoveryApiKey].Add(link.Rel, link));
+                    linksFromApi.ForEach(link => links.Add(link.Rel, link));
+                    _linksDictionary[discoveryApiKey] = links;
                 }
                 catch(ApiException ex)
                 {
