@@ -263,7 +263,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Claims
 
                 // Only the last group that has tasks is marked as expandable; if none has tasks,
                 // no group is.
-                var expandableGroup = claimTasksResponse.TaskGroups.LastOrDefault(group => group.Tasks.Any());
+                var expandableGroup = claimTasksResponse.TaskGroups.LastOrDefault(group => group.Tasks?.Any() == true);
 
                 // The response must not hold more than the four groups created in the constructor,
                 // or indexing TaskGroups throws; surplus slots keep their previous state.
