@@ -95,7 +95,7 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.Claims
             // Each call removes the rows already present, then inflates and adds a fresh row per
             // task, so running it again for the same layout does not add further rows.
             _taskSectionLayout.RemoveAllViews();
-            if(_viewModel.TaskGroup is not null)
+            if(_viewModel.Tasks is not null)
             {
                 int taskCounter = 0;
                 while(taskCounter < _viewModel.Tasks.Count)
