@@ -261,7 +261,7 @@ namespace RenleMex.BuyerApp.Droid.Activities
             Bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayMessagePreview, () => MessagePreviewView.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
             Bindings.Add(this.SetBinding(() => _viewModel.MessagePreviewText, () => MessagePreviewTextView.Text));
             Bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayMessages, () => MessagesView.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
-            // The label's text has no change notice of its own; it changes with its visibility.
+            Bindings.Add(this.SetBinding(() => _viewModel.ProxyBidLabelText, () => ProxyBidTextView.Text));
             Bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayProxyBid).WhenSourceChanges(() =>
             {
                 ProxyBidTextView.Text = _viewModel.ProxyBidLabelText;
