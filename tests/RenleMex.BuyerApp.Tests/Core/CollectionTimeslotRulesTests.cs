@@ -71,6 +71,25 @@ namespace RenleMex.BuyerApp.Tests.Core
             Assert.Equal(ViewState.State.Error, nowhere.CurrentState.CurrentState);
         }
 
+        /// <summary>Editing a booking whose re-picked slot the branch no longer offers opens the picker with no slot selected.</summary>
+        [Fact]
+        public async Task Picker_EditingARepickedSlotNoLongerOffered_OpensWithNoSlotSelected()
+        {
+            await _fixture.SignInAsync();
+            var start = DateTime.Today.AddDays(1).AddHours(7);
+            var picker = _fixture.Locator.CreateCalendarViewModel(new TimeslotPickerViewModel.Input
+            {
+                Location = "Blackmoor", MinLeadTime = 2, MaxLeadTime = 48, NumberOfRequiredSlots = 1, IsEditing = true, TimeslotUpdated = true,
+                CurrentTimeslotStartDate = start, CurrentTimeSlotEndDate = start.AddHours(1), AnalyticsParameters = new Dictionary<string, string>()
+            });
+            picker.NavigationService = Screen.Of<TimeslotPickerViewModel.INavigationService>(out _);
+
+            await picker.ViewDidLoad();
+
+            Assert.NotEmpty(picker.Timeslots);
+            Assert.Null(picker.SelectedTimeslotViewModel);
+        }
+
         [Fact]
         public async Task BookingTimer_CountsTheReservationDown_AndWhenItRunsOutAsksForANewSlot()
         {
@@ -96,6 +115,44 @@ namespace RenleMex.BuyerApp.Tests.Core
             Assert.False(book.ShouldDisplayTimerMessageDisclaimer);
             Assert.False(book.CollectionDetailsPageContinueCommand.CanExecute(null));
             book.SafeDispose();
+        }
+
+        /// <summary>A reservation that runs out on the confirmation step can't be confirmed until a slot is picked again.</summary>
+        [Fact]
+        public async Task BookingTimer_WhenTheReservationRunsOutOnTheConfirmationStep_TheBookingCannotBeConfirmed()
+        {
+            await _fixture.SignInAsync();
+            var book = _fixture.Locator.CreateBookCollectionViewModel(new BookCollectionViewModel.BookCollectionInput
+            {
+                Location = "Blackmoor", Vehicles = new List<CollectionVehicle> { new CollectionVehicle { Vrm = "AB12 CDE" } }
+            });
+            book.NavigationService = Screen.Of<BookCollectionViewModel.INavigationService>(out var screen);
+            book.Drivers[0].Name = "Jo Driver";
+            book.StorageFeesChecked = true;
+            book.BookingRefChecked = true;
+            book.UpdateWithTimeslotResult(new TimeslotPickerViewModel.TimeslotResult(1, DateTime.Now.AddSeconds(1.5),
+                new Timeslot { StartDate = DateTime.Now.AddDays(1), EndDate = DateTime.Now.AddDays(1).AddHours(1) }));
+            Assert.True(book.CollectionConfirmationPageContinueCommand.CanExecute(null));
+
+            await Screen.Until(() => screen.Went("NavigateToTimeElapsedDialog"), "the reservation to run out");
+            Assert.False(book.CollectionConfirmationPageContinueCommand.CanExecute(null));
+            book.SafeDispose();
+        }
+
+        /// <summary>Editing a booking that is no longer listed, e.g. cancelled meanwhile, shows the error state.</summary>
+        [Fact]
+        public async Task EditingABookingNoLongerListed_ShowsTheError()
+        {
+            await _fixture.SignInAsync();
+            var book = _fixture.Locator.CreateBookCollectionViewModel(new BookCollectionViewModel.BookCollectionInput
+            {
+                Location = "Blackmoor", Vehicles = new List<CollectionVehicle>(), IsEditing = true, BookingReference = "COL-0000"
+            });
+            book.NavigationService = Screen.Of<BookCollectionViewModel.INavigationService>(out _);
+
+            book.ViewDidLoad();
+
+            await Screen.Until(() => book.ViewState.CurrentState == ViewState.State.Error, "the error state");
         }
 
         [Fact]

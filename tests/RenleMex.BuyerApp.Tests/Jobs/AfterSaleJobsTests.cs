@@ -58,6 +58,25 @@ namespace RenleMex.BuyerApp.Tests.Jobs
             Assert.False(add.ShouldDisplayTryAgain);
         }
 
+        /// <summary>When the list comes again, e.g. after a booking, the vehicles picked from the old list are no longer picked.</summary>
+        [Fact]
+        public async Task Collections_TheListComingAgain_DropsThePicksFromTheOldList()
+        {
+            await _fixture.SignInAsync();
+            var collections = _fixture.Locator.CreateCollectionsViewModel();
+            collections.NavigationService = Screen.Of<CollectionsViewModel.INavigationService>(out _);
+            await collections.FetchCollectionsAsync();
+            var eligible = collections.EligibleForCollectionVehiclesViewModel;
+            var site = eligible.DisplayedLocationGroups[0];
+            site.Key.GroupSelectedCommand.Execute(null);
+            site[0].IsSelected = true;
+            Assert.Single(eligible.SelectedVehicles);
+
+            await collections.FetchCollectionsAsync();
+
+            Assert.Empty(eligible.SelectedVehicles);
+        }
+
         [Fact]
         public async Task Collections_WithoutACasAccount_OfferToEmailSupportInsteadOfRetrying()
         {
