@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Android.Content;
 using Android.Util;
@@ -180,9 +181,9 @@ namespace RenleMex.BuyerApp.Droid.Views
 
         private void UpdateAmount(string text)
         {
-            // Keeps digits only, so "1,250" becomes 1250. Text with no digits fails to parse and
-            // sets Amount to 0.
-            decimal.TryParse(new string(text.Where(char.IsDigit).ToArray()), out decimal parsedAmount);
+            // Keeps digits and the decimal point, so "1,250" becomes 1250 and "12.50" gives 12.50.
+            // Text with no digits fails to parse and sets Amount to 0.
+            decimal.TryParse(new string(text.Where(c => char.IsDigit(c) || c == '.').ToArray()), NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out decimal parsedAmount);
             _viewModel.Amount = parsedAmount;
         }
     }
