@@ -272,7 +272,9 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
             try
             {
                 _biddingInfo = await _biddingService.FetchBiddingInfoAsync(inventoryDetails.BiddingInfoUrl);
-                // The buy-now subscription is added only after a fetch succeeds.
+                // The buy-now subscription is added only after a fetch succeeds, and is detached
+                // first so a reload keeps a single subscription.
+                _biddingService.BuyNowConfirmedEvent -= OnBuyNowConfirmedEventTriggered;
                 _biddingService.BuyNowConfirmedEvent += OnBuyNowConfirmedEventTriggered;
 
                 _biddingInfoViewModel?.UpdateBiddingInfo(_biddingInfo);
@@ -501,6 +503,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
             try
             {
                 _biddingInfo = await _biddingService.FetchBiddingInfoAsync(InventoryDetails!.BiddingInfoUrl);
+                _biddingService.BuyNowConfirmedEvent -= OnBuyNowConfirmedEventTriggered;
                 _biddingService.BuyNowConfirmedEvent += OnBuyNowConfirmedEventTriggered;
 
                 _biddingInfoViewModel?.UpdateBiddingInfo(_biddingInfo);
