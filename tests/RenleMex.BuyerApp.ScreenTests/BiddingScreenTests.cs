@@ -67,6 +67,23 @@ namespace RenleMex.BuyerApp.ScreenTests
         }
 
         [Fact]
+        public void ProxyBid_TypedWithPence_IsPlacedInPounds()
+        {
+            var lot = Lot("NTH-P2", "6");
+            _app.Backend.UnderLock(s => (_app.User().TermsAccepted = true, s.ProxyBids.RemoveAll(p => p.Lot == lot)));
+
+            _app.OpenVehicle(lot.Vrm);
+            _app.Send("tap textViewPLSummary");
+            _app.Send($"type text_input {lot.StartPence / 100}.00");
+            _app.Send("tap modal_submit_button");
+            _app.Send("tap vehicle_details_proxy_bid_button");
+            var screen = _app.Send("tap okButton");
+
+            HostFixture.Shows(screen, $"vehicle_details_proxy_bid_status TextView \"Current proxy bid: £{lot.StartPence / 100:n0}\"");
+            Assert.Equal(lot.StartPence, _app.Backend.UnderLock(s => s.ProxyBids.Single(p => p.Lot == lot).AmountPence));
+        }
+
+        [Fact]
         public void ProxyBid_UnderTheStartingPrice_IsRefusedNamingTheMinimum()
         {
             var lot = Lot("NTH-P2", "5");
