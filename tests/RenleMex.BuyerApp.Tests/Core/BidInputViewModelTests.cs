@@ -37,6 +37,16 @@ namespace RenleMex.BuyerApp.Tests.Core
         }
 
         [Fact]
+        public void Stepping_DownFromAnOnStepAmount_StopsAtAnOffStepMinimum()
+        {
+            var input = BidNowInput(1225);
+            input.Amount = 1300;
+
+            input.DecrementCommand.Execute(null);
+            Assert.Equal(1275, input.Amount);
+        }
+
+        [Fact]
         public void WithoutBuyingRights_NeitherStepIsOffered()
         {
             var input = BidNowInput(0, canBid: false);
