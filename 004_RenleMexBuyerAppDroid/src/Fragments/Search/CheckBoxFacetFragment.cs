@@ -72,11 +72,16 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Search
 			var input = Arguments.GetFromSerializedJson<CheckBoxFacetInput>(ViewInputKey);
 			// The view model comes from ViewModelProviders, so it survives configuration changes;
 			// the factory lambda runs only when none is stored yet.
-			_viewModel = ViewModelProviders.Of(this).Get(() => DependencyLocator.Current.CreateCheckBoxFacetViewModel(input));
+			var createdViewModel = false;
+			_viewModel = ViewModelProviders.Of(this).Get(() =>
+			{
+				createdViewModel = true;
+				return DependencyLocator.Current.CreateCheckBoxFacetViewModel(input);
+			});
 
-			// ViewDidLoad runs only on a first creation; after recreation the retained view model
+			// ViewDidLoad runs only when the factory created the view model; a retained view model
 			// already holds its state.
-			if (savedInstanceState == null)
+			if (createdViewModel)
 			{
 				_viewModel.ViewDidLoad();
 			}
