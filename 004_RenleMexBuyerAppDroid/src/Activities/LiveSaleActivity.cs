@@ -145,7 +145,12 @@ namespace RenleMex.BuyerApp.Droid.Activities
             if (AppRestarted)
                 return;
 
-            _viewModel = ViewModelProviders.Of(this).Get(() => DependencyLocator.Current.CreateLiveSaleViewModel());
+            var createdViewModel = false;
+            _viewModel = ViewModelProviders.Of(this).Get(() =>
+            {
+                createdViewModel = true;
+                return DependencyLocator.Current.CreateLiveSaleViewModel();
+            });
             if (_viewModel.Input == null)
                 _viewModel.Input = Intent.GetFromSerializedJson<LiveSaleViewInput>(InputKey);
             _viewModel.NavigationService = this;
@@ -162,7 +167,7 @@ namespace RenleMex.BuyerApp.Droid.Activities
 
             OnBackPressedDispatcher.AddCallback(new BackPressedCallback(true, () => _viewModel.BackPressedCommand.Execute(null)));
 
-            if (savedInstanceState == null)
+            if (createdViewModel)
                 _viewModel.ViewDidLoad();
         }
 
