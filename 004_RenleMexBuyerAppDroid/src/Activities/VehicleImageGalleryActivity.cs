@@ -66,12 +66,17 @@ namespace RenleMex.BuyerApp.Droid.Activities
             if (AppRestarted)
                 return;
 
-            _viewModel = ViewModelProviders.Of(this).Get(() => DependencyLocator.Current.CreateVehicleImageGalleryViewModel());
+            var createdViewModel = false;
+            _viewModel = ViewModelProviders.Of(this).Get(() =>
+            {
+                createdViewModel = true;
+                return DependencyLocator.Current.CreateVehicleImageGalleryViewModel();
+            });
             if (_viewModel.Input == null)
                 _viewModel.Input = Intent.GetFromSerializedJson<VehicleImageGalleryInput>(InputKey);
             _viewModel.NavigationService = this;
 
-            if (savedInstanceState == null)
+            if (createdViewModel)
                 _viewModel.ViewDidLoad();
 
             SetContentView(Resource.Layout.activity_vehicle_image_gallery);
