@@ -140,7 +140,12 @@ namespace RenleMex.BuyerApp.Droid.Activities
                 return;
 
             var input = Intent.GetFromSerializedJson<BookCollectionViewModel.BookCollectionInput>(InputKey);
-            ViewModel = ViewModelProviders.Of(this).Get(() => DependencyLocator.Current.CreateBookCollectionViewModel(input));
+            var createdViewModel = false;
+            ViewModel = ViewModelProviders.Of(this).Get(() =>
+            {
+                createdViewModel = true;
+                return DependencyLocator.Current.CreateBookCollectionViewModel(input);
+            });
             ViewModel.NavigationService = this;
 
             SetContentView(Resource.Layout.activity_book_collection);
@@ -150,6 +155,10 @@ namespace RenleMex.BuyerApp.Droid.Activities
             if (savedInstanceState == null)
             {
                 ShowStep(new CollectionMethodSelectionFragment());
+            }
+
+            if (createdViewModel)
+            {
                 ViewModel.ViewDidLoad();
             }
 
