@@ -91,6 +91,12 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.Collections
         private void LoadImage()
         {
             _bookedVehicleImageView.ClipToOutline = true;
+            if (string.IsNullOrWhiteSpace(_viewModel.ImageLink))
+            {
+                Picasso.Get().CancelRequest(_bookedVehicleImageView);
+                _bookedVehicleImageView.SetImageResource(Resource.Drawable.imagePlaceholder);
+                return;
+            }
             Picasso.Get().Load(_viewModel.ImageLink).Fit().CenterInside().Placeholder(Resource.Drawable.imagePlaceholder).
                     Into(_bookedVehicleImageView);
         }
