@@ -130,6 +130,13 @@ public class ElligibleVehicleCellViewHolder : ItemViewHolder, ISafeDisposable
         // Clips the image to the view's outline, so images follow the card's shape.
         _elligibleVehicleImageView.ClipToOutline = true;
 
+        if (string.IsNullOrWhiteSpace(_viewModel.ImageLink))
+        {
+            Picasso.Get().CancelRequest(_elligibleVehicleImageView);
+            _elligibleVehicleImageView.SetImageResource(Resource.Drawable.empty_image);
+            return;
+        }
+
         // Fit with CenterInside scales the whole image to fit inside the view's measured size
         // without cropping. The placeholder shows while the image loads.
         Picasso.Get()
