@@ -154,6 +154,7 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.ProxyBids
             }
             else
             {
+                Picasso.Get().CancelRequest(_proxyBidVehicleImageView);
                 _proxyBidVehicleImageView.SetImageResource(Resource.Drawable.no_image);
             }
         }
