@@ -247,6 +247,7 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.Bids
             }
             else
             {
+                Picasso.Get().CancelRequest(_provisionalBidVehicleImageView);
                 _provisionalBidVehicleImageView.SetImageResource(Resource.Drawable.no_image);
             }
         }
