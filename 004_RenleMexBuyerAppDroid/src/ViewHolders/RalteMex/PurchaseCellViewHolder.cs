@@ -125,6 +125,7 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.RalteMex
             }
             else
             {
+                Picasso.Get().CancelRequest(_purchasedVehicleImageView);
                 _purchasedVehicleImageView.SetImageResource(Resource.Drawable.placeholder);
             }
         }
