@@ -75,7 +75,7 @@ namespace RenleMex.ApiClient
             catch (ApiResponseException ex)
             {
                 // A 401 parks the request and raises the event. This call then waits for
-                // ExecuteUnauthorizedRequests or CancelUnauthorizedRequests.
+                // ExecuteUnauthorizedRequests, CancelUnauthorizedRequests or the caller's cancel.
                 if (ex.IsUnauthorized() && request.ShouldTriggerSessionExpiredEvent)
                 {
                     try
@@ -84,6 +84,12 @@ namespace RenleMex.ApiClient
                         // re-authenticates at once still finds it.
                         var result = _unauthorizedRequestsQueue.AddRequest(request, cancellationToken);
                         SessionExpiredEvent?.Invoke(this, null);
+                        var cancellationCompletionSource = new TaskCompletionSource<bool>();
+                        using (cancellationToken.Register(() => cancellationCompletionSource.TrySetResult(true)))
+                        {
+                            await Task.WhenAny(result, cancellationCompletionSource.Task).ConfigureAwait(false);
+                        }
+                        cancellationToken.ThrowIfCancellationRequested();
                         return await result.ConfigureAwait(false);
                     }
                     catch (TaskCanceledException)
