@@ -22,7 +22,8 @@ namespace RenleMex.BuyerApp.Api.Requests.BuyerApi
         {
             var link = new Link { Href = url };
             link.Validate();
-            var expiryString = expiryDate.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture);
+            var expiryUtc = expiryDate.Kind == DateTimeKind.Local ? expiryDate.ToUniversalTime() : expiryDate;
+            var expiryString = expiryUtc.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture);
             var body = new ProxyBidRequestBody { Amount = amount, CurrencyCode = currencyCode, SignificantFields = new SignificantFields { Fields = significantFields.Fields, Language = significantFields.Language }, ExpiryDate = expiryString };
             HttpRequest = new HttpRequestMessage
             {
