@@ -12,6 +12,7 @@ namespace RenleMex.BuyerApp.Tests.Core
     {
         private const string Vrm = "AB12 CDE";
         private readonly List<string> _events = new List<string>();
+        private readonly List<string> _bodies = new List<string>();
 
         private class Handler : HttpMessageHandler
         {
@@ -31,6 +32,8 @@ namespace RenleMex.BuyerApp.Tests.Core
         {
             var client = new HttpApiClient(new HttpClient(new Handler(request =>
             {
+                if (request.Content != null)
+                    _bodies.Add(request.Content.ReadAsStringAsync().Result);
                 if (request.RequestUri.AbsolutePath == "/buyer/discovery")
                     return Json(HttpStatusCode.OK, "[{\"rel\":\"deleteproxybid\",\"href\":\"http://127.0.0.1/buyer/proxybids/{vrm}\"}]");
                 if (!takesBids)
@@ -44,8 +47,8 @@ namespace RenleMex.BuyerApp.Tests.Core
             return service;
         }
 
-        private static Task<BidResponse> PlaceProxyBid(BiddingService service) =>
-            service.PlaceProxyBidAsync("http://127.0.0.1/buyer/inventory/INV-1/proxybid", 1250m, Vrm, "GBP",
+        private static Task<BidResponse> PlaceProxyBid(BiddingService service, decimal amount = 1250m) =>
+            service.PlaceProxyBidAsync("http://127.0.0.1/buyer/inventory/INV-1/proxybid", amount, Vrm, "GBP",
                 new SignificantFields { Language = "en-GB", Fields = new Dictionary<string, object>() }, new DateTime(2030, 1, 1));
 
         /// <summary>The vehicle pages mark a proxy bid placed or deleted on these events, so a refusal raises none.</summary>
@@ -62,6 +65,14 @@ namespace RenleMex.BuyerApp.Tests.Core
             await taking.DeleteProxyBidAsync(Vrm);
 
             Assert.Equal(new[] { $"updated {Vrm} 1250", $"deleted {Vrm}" }, _events);
+        }
+
+        /// <summary>The server takes a proxy bid's amount in pence, so pounds and pence both reach it.</summary>
+        [Fact]
+        public async Task ProxyBid_IsSentInPence()
+        {
+            await PlaceProxyBid(Service(takesBids: true), 1250.50m);
+            Assert.Contains("\"amount\":125050,", _bodies.Single());
         }
     }
 }
