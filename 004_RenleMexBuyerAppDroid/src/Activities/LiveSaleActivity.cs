@@ -145,7 +145,12 @@ namespace RenleMex.BuyerApp.Droid.Activities
             if (AppRestarted)
                 return;
 
-            _viewModel = ViewModelProviders.Of(this).Get(() => DependencyLocator.Current.CreateLiveSaleViewModel());
+            var createdViewModel = false;
+            _viewModel = ViewModelProviders.Of(this).Get(() =>
+            {
+                createdViewModel = true;
+                return DependencyLocator.Current.CreateLiveSaleViewModel();
+            });
             if (_viewModel.Input == null)
                 _viewModel.Input = Intent.GetFromSerializedJson<LiveSaleViewInput>(InputKey);
             _viewModel.NavigationService = this;
@@ -162,7 +167,7 @@ namespace RenleMex.BuyerApp.Droid.Activities
 
             OnBackPressedDispatcher.AddCallback(new BackPressedCallback(true, () => _viewModel.BackPressedCommand.Execute(null)));
 
-            if (savedInstanceState == null)
+            if (createdViewModel)
                 _viewModel.ViewDidLoad();
         }
 
@@ -261,7 +266,7 @@ namespace RenleMex.BuyerApp.Droid.Activities
             Bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayMessagePreview, () => MessagePreviewView.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
             Bindings.Add(this.SetBinding(() => _viewModel.MessagePreviewText, () => MessagePreviewTextView.Text));
             Bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayMessages, () => MessagesView.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
-            // The label's text has no change notice of its own; it changes with its visibility.
+            Bindings.Add(this.SetBinding(() => _viewModel.ProxyBidLabelText, () => ProxyBidTextView.Text));
             Bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayProxyBid).WhenSourceChanges(() =>
             {
                 ProxyBidTextView.Text = _viewModel.ProxyBidLabelText;

@@ -247,7 +247,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
             {
                 // A failed bid triggers a new fetch through the bidding service before the view
                 // goes back to NoContent, so the shown bid data is refreshed after the failure.
-                await _biddingService.FetchBiddingInfoAsync(InventoryDetails!.BiddingInfoUrl);
+                await LoadBiddingInfoAsync();
                 _biddingInfoViewModel.ViewState.CurrentState = ViewState.State.NoContent;
             }
         }
@@ -272,7 +272,9 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
             try
             {
                 _biddingInfo = await _biddingService.FetchBiddingInfoAsync(inventoryDetails.BiddingInfoUrl);
-                // The buy-now subscription is added only after a fetch succeeds.
+                // The buy-now subscription is added only after a fetch succeeds, and is detached
+                // first so a reload keeps a single subscription.
+                _biddingService.BuyNowConfirmedEvent -= OnBuyNowConfirmedEventTriggered;
                 _biddingService.BuyNowConfirmedEvent += OnBuyNowConfirmedEventTriggered;
 
                 _biddingInfoViewModel?.UpdateBiddingInfo(_biddingInfo);
@@ -501,6 +503,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
             try
             {
                 _biddingInfo = await _biddingService.FetchBiddingInfoAsync(InventoryDetails!.BiddingInfoUrl);
+                _biddingService.BuyNowConfirmedEvent -= OnBuyNowConfirmedEventTriggered;
                 _biddingService.BuyNowConfirmedEvent += OnBuyNowConfirmedEventTriggered;
 
                 _biddingInfoViewModel?.UpdateBiddingInfo(_biddingInfo);
