@@ -184,10 +184,10 @@ namespace RenleMex.BuyerApp.Core.Analytics
             LogScreenDismissedOrPutInBackground(BackgroundActionName, vehicleDetailsInProgress, newLotId, liveInventoryDetailsWithUserInformation);
         }
 
-        public void OnVideoVisibilityUpdated(bool isInvisible, bool vehicleDetailsInProgress, long? newLotId, LiveInventoryDetailsWithUserInformation liveInventoryDetailsWithUserInformation)
+        public void OnVideoVisibilityUpdated(bool isVisible, bool vehicleDetailsInProgress, long? newLotId, LiveInventoryDetailsWithUserInformation liveInventoryDetailsWithUserInformation)
         {
             var parameters = CreateSaleIdParameters();
-            var event_name = isInvisible ? "videoOpened" : "videoHidden";
+            var event_name = isVisible ? "videoOpened" : "videoHidden";
 
             if (vehicleDetailsInProgress)
             {
