@@ -422,8 +422,8 @@ namespace RenleMex.BuyerApp.Droid.Activities
 
                     var attachmentText = new StackTrace().ToString();
                     var attachment = ErrorAttachmentLog.AttachmentWithText(e.ToString(), "exceptionMessage.txt");
-                    var attachment2 = ErrorAttachmentLog.AttachmentWithText(attachmentText, "additionalStacktrace.txt");
-                    ErrorAttachmentLog[] attachments = { attachment, attachment2 };
+                    var stackTraceAttachment = ErrorAttachmentLog.AttachmentWithText(attachmentText, "additionalStacktrace.txt");
+                    ErrorAttachmentLog[] attachments = { attachment, stackTraceAttachment };
                     Crashes.TrackError(ex, data, attachments);
                     // After the error is reported, the exception is rethrown, so the failure still
                     // propagates.

@@ -141,9 +141,9 @@ namespace RenleMex.BuyerApp.Droid.Fragments
         /// The header position is the group index into FacetValueCells, and the header shows the
         /// group key.
         /// </summary>
-        private void BindHeaderDelegate(Org.Ixretix.Stickyheaders.SectioningAdapter.HeaderViewHolder arg1, int position, int viewType)
+        private void BindHeaderDelegate(Org.Ixretix.Stickyheaders.SectioningAdapter.HeaderViewHolder viewHolder, int position, int viewType)
         {
-            (arg1 as GenericFacetGroupViewHolder).Bind(_viewModel.FacetValueCells[position].Key);
+            (viewHolder as GenericFacetGroupViewHolder).Bind(_viewModel.FacetValueCells[position].Key);
         }
 
         private Org.Ixretix.Stickyheaders.SectioningAdapter.HeaderViewHolder CreateHeaderDelegate(ViewGroup parent, int position)
@@ -155,9 +155,9 @@ namespace RenleMex.BuyerApp.Droid.Fragments
         /// <summary>
         /// The second and third arguments are the group index and the item index within it.
         /// </summary>
-        private void BindFacetViewHolder(Org.Ixretix.Stickyheaders.SectioningAdapter.ItemViewHolder viewHolder, int arg2, int arg3, int arg4)
+        private void BindFacetViewHolder(Org.Ixretix.Stickyheaders.SectioningAdapter.ItemViewHolder viewHolder, int groupIndex, int itemIndex, int itemType)
         {
-            (viewHolder as GenericFacetValueViewHolder).Bind(_viewModel.FacetValueCells[arg2][arg3]);
+            (viewHolder as GenericFacetValueViewHolder).Bind(_viewModel.FacetValueCells[groupIndex][itemIndex]);
         }
 
         private Org.Ixretix.Stickyheaders.SectioningAdapter.ItemViewHolder CreateFacetViewHolder(ViewGroup parent, int position)

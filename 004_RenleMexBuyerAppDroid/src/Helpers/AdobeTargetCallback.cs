@@ -15,16 +15,16 @@ public class AdobeTargetCallback<T> : Java.Lang.Object, IAdobeTargetDetailedCall
         _action = action;
     }
 
-    public void Call(string p0, IDictionary<string, Java.Lang.Object> p1)
+    public void Call(string content, IDictionary<string, Java.Lang.Object> parameters)
     {
         // The payload is deserialized as JSON into T and passed on with the extra parameters.
-        var result = JsonConvert.DeserializeObject<T>(p0);
-        _action(result, p1);
+        var result = JsonConvert.DeserializeObject<T>(content);
+        _action(result, parameters);
     }
 
-    public void Fail(AdobeError? p0)
+    public void Fail(AdobeError? error)
     {
         // Failures are only written to the console, so the action is never called.
-        Console.WriteLine(p0);
+        Console.WriteLine(error);
     }
 }

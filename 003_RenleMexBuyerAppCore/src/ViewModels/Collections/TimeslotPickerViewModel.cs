@@ -366,12 +366,12 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Collections
         {
             // Copies the shared analytics parameters so that adding "component" does not change
             // _input.AnalyticsParameters.
-            var params2 = new Dictionary<string, string>(_input.AnalyticsParameters)
+            var refreshParameters = new Dictionary<string, string>(_input.AnalyticsParameters)
             {
                 ["component"] = "timeslot",
             };
 
-            _analyticsLogger.LogAction("refresh", params2, false);
+            _analyticsLogger.LogAction("refresh", refreshParameters, false);
         }
 
         private void LogSelectedTimeslot()

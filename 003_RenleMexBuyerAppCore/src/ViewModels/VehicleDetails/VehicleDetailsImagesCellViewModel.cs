@@ -46,7 +46,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
 
             public void OnImageTapped(VehicleDetailsImageViewModel image);
 
-            public void OnImageSwiped(int p0);
+            public void OnImageSwiped(int imageIndex);
         }
 
         private VehicleDetailsViewInput _input;

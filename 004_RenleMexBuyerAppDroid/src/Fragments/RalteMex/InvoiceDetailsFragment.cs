@@ -296,7 +296,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.RalteMex
         /// <summary>
         /// The view type argument is ignored, because every item uses the same layout.
         /// </summary>
-        private RecyclerView.ViewHolder CreateDeliveryMethodViewHolder(ViewGroup parent, int arg2)
+        private RecyclerView.ViewHolder CreateDeliveryMethodViewHolder(ViewGroup parent, int viewType)
         {
             return new DeliveryMethodViewHolder(LayoutInflater.Inflate(Resource.Layout.item_delivery_method, parent,
                 false));

@@ -698,7 +698,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.VehicleDetails
             (viewHolder as DeclarationViewHolder).Bind(viewModel);
         }
 
-        RecyclerView.ViewHolder CreateCellViewHolder(ViewGroup parent, int arg2)
+        RecyclerView.ViewHolder CreateCellViewHolder(ViewGroup parent, int viewType)
         {
             return new DeclarationViewHolder(LayoutInflater.Inflate(Resource.Layout.vehicle_details_declarations_cell, _declarationsRecyclerView, false));
         }
