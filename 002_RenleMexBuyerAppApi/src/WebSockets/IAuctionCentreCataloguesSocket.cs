@@ -43,6 +43,8 @@ namespace RenleMex.BuyerApp.Api.WebSockets
     }
 
     /// <summary>
+    /// Catalogue updates and connection lifecycle are exposed as events. The result of OpenAsync
+    /// reports whether opening succeeded.
     /// OpenAsync reports failure as false rather than an exception. Every failure except
     /// cancellation also raises ConnectionLost.
     /// </summary>
