@@ -8,6 +8,6 @@ namespace RenleMex.BuyerApp.Api
     /// </summary>
     public class TraceLogger : ILogger
     {
-        public void Log(string e) => Trace.WriteLine(e);
+        public void Log(string value) => Trace.WriteLine(value);
     }
 }

@@ -105,9 +105,9 @@ namespace RenleMex.BuyerApp.Core
         /// must take exactly HomeViewModel.Input for the value to reach it; no other parameter may
         /// need that type.
         /// </summary>
-        public HomeViewModel CreateHomeViewModel(HomeViewModel.Input e)
+        public HomeViewModel CreateHomeViewModel(HomeViewModel.Input input)
         {
-            return _container.Resolve<HomeViewModel>(TypedParameter.From(e));
+            return _container.Resolve<HomeViewModel>(TypedParameter.From(input));
         }
 
         public NonTradeAccountViewModel CreateNonTradeAccountViewModel()
@@ -169,22 +169,22 @@ namespace RenleMex.BuyerApp.Core
         /// View models are registered per dependency, so each factory call builds a new instance.
         /// Two screens never share state through the container.
         /// </summary>
-        public EditFiltersViewModel CreateEditFiltersViewModel(EditFiltersInput e)
+        public EditFiltersViewModel CreateEditFiltersViewModel(EditFiltersInput input)
         {
             return _container.Resolve<EditFiltersViewModel>(
-                TypedParameter.From(e));
+                TypedParameter.From(input));
         }
 
-        public MultiSelectFacetViewModel CreateMultiSelectFacetViewModel(MultiSelectFacetInput e)
+        public MultiSelectFacetViewModel CreateMultiSelectFacetViewModel(MultiSelectFacetInput input)
         {
             return _container.Resolve<MultiSelectFacetViewModel>(
-                TypedParameter.From(e));
+                TypedParameter.From(input));
         }
 
-        public CheckBoxFacetViewModel CreateCheckBoxFacetViewModel(CheckBoxFacetInput e)
+        public CheckBoxFacetViewModel CreateCheckBoxFacetViewModel(CheckBoxFacetInput input)
         {
             return _container.Resolve<CheckBoxFacetViewModel>(
-                TypedParameter.From(e));
+                TypedParameter.From(input));
         }
 
         public RangeFacetViewModel CreateRangeFacetViewModel()
@@ -267,26 +267,26 @@ namespace RenleMex.BuyerApp.Core
             return _container.Resolve<PurchaseDetailsViewModel>();
         }
         
-        public InvoiceDetailsViewModel CreateInvoiceViewModel(InvoiceDetailsViewModel.Input e)
+        public InvoiceDetailsViewModel CreateInvoiceViewModel(InvoiceDetailsViewModel.Input input)
         {
             return _container.Resolve<InvoiceDetailsViewModel>(
-                TypedParameter.From(e));
+                TypedParameter.From(input));
         }
 
-        public PaymentViewModel CreatePaymentViewModel(PaymentViewModel.PaymentInput e)
+        public PaymentViewModel CreatePaymentViewModel(PaymentViewModel.PaymentInput input)
         {
             return _container.Resolve<PaymentViewModel>(
-                TypedParameter.From(e));
+                TypedParameter.From(input));
         }
 
         /// <summary>
         /// The constructor argument here is the PaymentOpenedLocation value itself, not a
         /// PaymentInput.
         /// </summary>
-        public PaymentDismissConfirmationViewModel CreatePaymentDismissConfirmationViewModel(PaymentViewModel.PaymentOpenedLocation e)
+        public PaymentDismissConfirmationViewModel CreatePaymentDismissConfirmationViewModel(PaymentViewModel.PaymentOpenedLocation paymentOpenedLocation)
         {
             return _container.Resolve<PaymentDismissConfirmationViewModel>(
-               TypedParameter.From(e));
+               TypedParameter.From(paymentOpenedLocation));
         }
 
         public CollectionsViewModel CreateCollectionsViewModel()
@@ -299,26 +299,26 @@ namespace RenleMex.BuyerApp.Core
             return _container.Resolve<CollectionMethodHelpViewModel>();
         }
 
-        public BookCollectionViewModel CreateBookCollectionViewModel(BookCollectionViewModel.BookCollectionInput e)
+        public BookCollectionViewModel CreateBookCollectionViewModel(BookCollectionViewModel.BookCollectionInput input)
         {
             return _container.Resolve<BookCollectionViewModel>(
-                TypedParameter.From(e));
+                TypedParameter.From(input));
         }
         
-        public CancelCollectionBookingViewModel CreateCancelCollectionBookingViewModel(CancelCollectionBookingViewModel.CancelCollectionBookingInput e)
+        public CancelCollectionBookingViewModel CreateCancelCollectionBookingViewModel(CancelCollectionBookingViewModel.CancelCollectionBookingInput input)
         {
             return _container.Resolve<CancelCollectionBookingViewModel>(
-                TypedParameter.From(e));
+                TypedParameter.From(input));
         }
 
-        public TimeslotPickerViewModel CreateCalendarViewModel(TimeslotPickerViewModel.Input e)
+        public TimeslotPickerViewModel CreateCalendarViewModel(TimeslotPickerViewModel.Input input)
         {
-            return _container.Resolve<TimeslotPickerViewModel>(TypedParameter.From(e));
+            return _container.Resolve<TimeslotPickerViewModel>(TypedParameter.From(input));
         }
         
-        public CollectionSummaryViewModel CreateCollectionSummaryViewModel(CollectionSummaryViewModel.CollectionSummaryInput e)
+        public CollectionSummaryViewModel CreateCollectionSummaryViewModel(CollectionSummaryViewModel.CollectionSummaryInput input)
         {
-            return _container.Resolve<CollectionSummaryViewModel>(TypedParameter.From(e));
+            return _container.Resolve<CollectionSummaryViewModel>(TypedParameter.From(input));
         }
 
         public BookingTimeElapsedViewModel CreateBookingTimeElapsedViewModel()
@@ -326,9 +326,9 @@ namespace RenleMex.BuyerApp.Core
             return _container.Resolve<BookingTimeElapsedViewModel>();
         }
 
-        public CancelBookingFlowViewModel CreateCancelBookingFlowViewModel(CancelBookingFlowViewModel.Input e)
+        public CancelBookingFlowViewModel CreateCancelBookingFlowViewModel(CancelBookingFlowViewModel.Input input)
         {
-            return _container.Resolve<CancelBookingFlowViewModel>(TypedParameter.From(e));
+            return _container.Resolve<CancelBookingFlowViewModel>(TypedParameter.From(input));
         }
 
         public DeliveriesViewModel CreateDeliveriesViewModel()
@@ -336,44 +336,44 @@ namespace RenleMex.BuyerApp.Core
             return _container.Resolve<DeliveriesViewModel>();
         }
 
-        public BookDeliveryViewModel CreateBookDeliveryViewModel(BookDeliveryViewModel.BookDeliveryInput e)
+        public BookDeliveryViewModel CreateBookDeliveryViewModel(BookDeliveryViewModel.BookDeliveryInput input)
         {
             return _container.Resolve<BookDeliveryViewModel>(
-                TypedParameter.From(e));
+                TypedParameter.From(input));
         }
 
-        public AddressBookViewModel CreateAddressBookViewModel(AddressBookViewModel.Input e)
+        public AddressBookViewModel CreateAddressBookViewModel(AddressBookViewModel.Input input)
         {
             return _container.Resolve<AddressBookViewModel>(
-                TypedParameter.From(e));
+                TypedParameter.From(input));
         }
         /// <summary>
         /// Address book, select-address and add-address all take the same
         /// AddressBookViewModel.Input. One input can be passed along the flow unchanged.
         /// </summary>
-        public SelectAddressViewModel CreateSelectAddressViewModel(AddressBookViewModel.Input e)
+        public SelectAddressViewModel CreateSelectAddressViewModel(AddressBookViewModel.Input input)
         {
             return _container.Resolve<SelectAddressViewModel>(
-                TypedParameter.From(e));
+                TypedParameter.From(input));
         }
-        public AddAddressViewModel CreateAddAddressViewModel(AddressBookViewModel.Input e)
+        public AddAddressViewModel CreateAddAddressViewModel(AddressBookViewModel.Input input)
         {
             return _container.Resolve<AddAddressViewModel>(
-                TypedParameter.From(e));
+                TypedParameter.From(input));
         }
-        public DeliverySummaryViewModel CreateDeliverySummaryViewModel(DeliverySummaryViewModel.DeliverySummaryInput e)
+        public DeliverySummaryViewModel CreateDeliverySummaryViewModel(DeliverySummaryViewModel.DeliverySummaryInput input)
         {
-            return _container.Resolve<DeliverySummaryViewModel>(TypedParameter.From(e));
-        }
-
-        public ManageCollectionViewModel CreateManageCollectionViewModel(ManageCollectionViewModel.ManageCollectionBookingInput e)
-        {
-            return _container.Resolve<ManageCollectionViewModel>(TypedParameter.From(e));
+            return _container.Resolve<DeliverySummaryViewModel>(TypedParameter.From(input));
         }
 
-        public DeliveryVehiclesViewModel CreateDeliveryVehiclesViewModel(DeliveryVehiclesViewModel.Input e)
+        public ManageCollectionViewModel CreateManageCollectionViewModel(ManageCollectionViewModel.ManageCollectionBookingInput input)
         {
-            return _container.Resolve<DeliveryVehiclesViewModel>(TypedParameter.From(e));
+            return _container.Resolve<ManageCollectionViewModel>(TypedParameter.From(input));
+        }
+
+        public DeliveryVehiclesViewModel CreateDeliveryVehiclesViewModel(DeliveryVehiclesViewModel.Input input)
+        {
+            return _container.Resolve<DeliveryVehiclesViewModel>(TypedParameter.From(input));
         }
 
         public HPISpecCheckOptionsRatingViewModel CreateHPISpecCheckOptionsRatingViewModel()
@@ -386,25 +386,25 @@ namespace RenleMex.BuyerApp.Core
             return _container.Resolve<ClaimsViewModel>();
         }
 
-        public ClaimDetailsViewModel CreateClaimDetailsViewModel(ClaimDetailsViewModel.Input e)
+        public ClaimDetailsViewModel CreateClaimDetailsViewModel(ClaimDetailsViewModel.Input input)
         {
             return _container.Resolve<ClaimDetailsViewModel>(
-                TypedParameter.From(e));
+                TypedParameter.From(input));
         }
         
-        public ProxyBidsViewModel CreateProxyBidsViewModel(ProxyBidsViewModel.Input e)
+        public ProxyBidsViewModel CreateProxyBidsViewModel(ProxyBidsViewModel.Input input)
         {
-            return _container.Resolve<ProxyBidsViewModel>(TypedParameter.From(e));
+            return _container.Resolve<ProxyBidsViewModel>(TypedParameter.From(input));
         }
         
-        public ListingChangesViewModel CreateListingChangesViewModel(ListingChangesViewModel.Input e)
+        public ListingChangesViewModel CreateListingChangesViewModel(ListingChangesViewModel.Input input)
         {
-            return _container.Resolve<ListingChangesViewModel>(TypedParameter.From(e));
+            return _container.Resolve<ListingChangesViewModel>(TypedParameter.From(input));
         }
         
-        public VehicleDetailsViewModel CreateVehicleDetailsViewModel(VehicleDetailsViewInput e)
+        public VehicleDetailsViewModel CreateVehicleDetailsViewModel(VehicleDetailsViewInput input)
         {
-            return _container.Resolve<VehicleDetailsViewModel>(TypedParameter.From(e));
+            return _container.Resolve<VehicleDetailsViewModel>(TypedParameter.From(input));
         }
 
         public ProvisionalBidsViewModel CreateProvisionalBidsViewModel()
@@ -442,40 +442,40 @@ namespace RenleMex.BuyerApp.Core
             return _container.Resolve<HomeScreenViewModel>();
         }
 
-        public SundryInvoicesViewModel CreateSundryInvoicesViewModel(SundryInvoicesViewModel.Input e)
+        public SundryInvoicesViewModel CreateSundryInvoicesViewModel(SundryInvoicesViewModel.Input input)
         {
             return _container.Resolve<SundryInvoicesViewModel>(
-                TypedParameter.From(e));
+                TypedParameter.From(input));
         }
 
-        public SundryInvoiceDetailsViewModel CreateSundryInvoiceDetailsViewModel(SundryInvoiceDetailsViewModel.Input e)
+        public SundryInvoiceDetailsViewModel CreateSundryInvoiceDetailsViewModel(SundryInvoiceDetailsViewModel.Input input)
         {
             return _container.Resolve<SundryInvoiceDetailsViewModel>(
-                TypedParameter.From(e));
+                TypedParameter.From(input));
         }
 
-        public SundryInvoicesSortViewModel CreateSundryInvoicesSortViewModel(SundryInvoicesSortViewModel.Input e)
+        public SundryInvoicesSortViewModel CreateSundryInvoicesSortViewModel(SundryInvoicesSortViewModel.Input input)
         {
             return _container.Resolve<SundryInvoicesSortViewModel>(
-                TypedParameter.From(e));
+                TypedParameter.From(input));
         }
 
-        public EVBatteryGradeDetailsViewModel CreateEVBatteryGradeDetailsViewModel(EVBatteryGradeDetailsViewModel.Input e)
+        public EVBatteryGradeDetailsViewModel CreateEVBatteryGradeDetailsViewModel(EVBatteryGradeDetailsViewModel.Input input)
         {
             return _container.Resolve<EVBatteryGradeDetailsViewModel>(
-                TypedParameter.From(e));
+                TypedParameter.From(input));
         }
         #endregion
         #region New Filter Funcs
         //Purchases refers to RalteMex - too long winded otherwise.
         //New Filter View models refactored into GenericSortFilterViewModel to minimize amount of views
-        public GenericSortFilterViewModel CreateFiltersViewModel(BaseFilterInput e)
+        public GenericSortFilterViewModel CreateFiltersViewModel(BaseFilterInput input)
         {
             // Dispatches on the runtime type of the input. Each case passes the pattern variable,
             // so the TypedParameter carries the concrete input type the matching view model's
-            // constructor expects. Passing e directly would bind as BaseFilterInput and fail to
+            // constructor expects. Passing input directly would bind as BaseFilterInput and fail to
             // match.
-            switch (e)
+            switch (input)
             {
                 case ClaimFiltersViewModel.ClaimFiltersInput claimFiltersInput:
                     return _container.Resolve<ClaimFiltersViewModel>(TypedParameter.From(claimFiltersInput));
@@ -490,14 +490,14 @@ namespace RenleMex.BuyerApp.Core
             return null;
         }
 
-        public PurchasesFilterViewModel CreatePurchasesFilterViewModel(PurchasesFilterViewModel.Input e)
+        public PurchasesFilterViewModel CreatePurchasesFilterViewModel(PurchasesFilterViewModel.Input input)
         {
-            return _container.Resolve<PurchasesFilterViewModel>(TypedParameter.From(e));
+            return _container.Resolve<PurchasesFilterViewModel>(TypedParameter.From(input));
         }
 
-        public GenericMultiSelectFacetViewModel CreateGenericMultiSelectFacetViewModel(BaseMultiselectFacetInput e)
+        public GenericMultiSelectFacetViewModel CreateGenericMultiSelectFacetViewModel(BaseMultiselectFacetInput input)
         {
-            switch (e)
+            switch (input)
             {
                 case ClaimsMultiSelectFacetViewModel.ClaimsMultiselectFacetInput claimFacetInput:
                     return _container.Resolve<ClaimsMultiSelectFacetViewModel>(TypedParameter.From(claimFacetInput));
@@ -511,9 +511,9 @@ namespace RenleMex.BuyerApp.Core
         }
 
         public GenericGroupedMultiSelectFacetViewModel CreateGenericGroupedMultiSelectFacetViewModel(
-            BaseGroupedMultiselectFacetInput e)
+            BaseGroupedMultiselectFacetInput input)
         {
-            switch (e)
+            switch (input)
             {
                 case ClaimsGroupedMultiSelectFacetViewModel.ClaimsGroupedMultiselectFacetInput claimGroupedFacetInput:
                     return _container.Resolve<ClaimsGroupedMultiSelectFacetViewModel>(TypedParameter.From(claimGroupedFacetInput));
@@ -526,9 +526,9 @@ namespace RenleMex.BuyerApp.Core
             return null;
         }
 
-        public GenericRadioButtonViewModel CreateGenericSingleSelectRadioButtonViewModel(BaseRadioButtonFacetInput e)
+        public GenericRadioButtonViewModel CreateGenericSingleSelectRadioButtonViewModel(BaseRadioButtonFacetInput input)
         {
-            switch (e)
+            switch (input)
             {
                 case ClaimsRadioButtonFacetViewModel.ClaimsRadioButtonFacetInput claimsFacetInput:
                     return _container.Resolve<ClaimsRadioButtonFacetViewModel>(TypedParameter.From(claimsFacetInput));

@@ -203,6 +203,6 @@ namespace RenleMex.BuyerApp.Api.WebSockets
         /// <summary>
         /// The prefix tells these lines apart from other sockets' lines in the shared logger.
         /// </summary>
-        private void Log(string e) => _logger?.Log("[AuctionCentreWebSocket] " + e);
+        private void Log(string message) => _logger?.Log("[AuctionCentreWebSocket] " + message);
     }
 }

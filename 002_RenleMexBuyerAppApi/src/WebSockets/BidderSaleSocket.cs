@@ -94,42 +94,42 @@ namespace RenleMex.BuyerApp.Api.WebSockets
             _timer?.Stop();
         }
 
-        private void HandleSerializedStatusMessage(string e)
+        private void HandleSerializedStatusMessage(string serializedMessage)
         {
             // The payload is deserialized twice: first only to read Type, then again as the
             // concrete message type.
-            var message = JsonConvert.DeserializeObject<StatusMessage>(e);
+            var message = JsonConvert.DeserializeObject<StatusMessage>(serializedMessage);
             // Types with no case are dropped silently. A null result throws here and is logged by
             // OnWebSocketReceived.
             switch (message.Type)
             {
                 case StatusMessageType.Sale:
-                    SaleStatusReceived?.Invoke(this, new SaleStatusEventArgs(JsonConvert.DeserializeObject<SaleStatus>(e)));
+                    SaleStatusReceived?.Invoke(this, new SaleStatusEventArgs(JsonConvert.DeserializeObject<SaleStatus>(serializedMessage)));
                     break;
 
                 case StatusMessageType.Bidding:
-                    BiddingStatusReceived?.Invoke(this, new BiddingStatusEventArgs(JsonConvert.DeserializeObject<BiddingStatus>(e)));
+                    BiddingStatusReceived?.Invoke(this, new BiddingStatusEventArgs(JsonConvert.DeserializeObject<BiddingStatus>(serializedMessage)));
                     break;
 
                 case StatusMessageType.BidScale:
-                    BidScaleReceived?.Invoke(this, new BidScaleEventArgs(JsonConvert.DeserializeObject<BidScale>(e)));
+                    BidScaleReceived?.Invoke(this, new BidScaleEventArgs(JsonConvert.DeserializeObject<BidScale>(serializedMessage)));
                     break;
 
                 case StatusMessageType.AuctionWarning:
-                    AuctionWarningReceived?.Invoke(this, new AuctionWarningEventArgs(JsonConvert.DeserializeObject<AuctionWarning>(e)));
+                    AuctionWarningReceived?.Invoke(this, new AuctionWarningEventArgs(JsonConvert.DeserializeObject<AuctionWarning>(serializedMessage)));
                     break;
 
                 case StatusMessageType.Message:
-                    MessageStatusReceived?.Invoke(this, new MessageStatusEventArgs(JsonConvert.DeserializeObject<MessageStatus>(e)));
+                    MessageStatusReceived?.Invoke(this, new MessageStatusEventArgs(JsonConvert.DeserializeObject<MessageStatus>(serializedMessage)));
                     break;
 
                 case StatusMessageType.RefreshVideoContent:
-                    VideoInformationReceived?.Invoke(this, new LiveOnlineVideInformationEventArgs(JsonConvert.DeserializeObject<RefreshVideoContentStatus>(e)));
+                    VideoInformationReceived?.Invoke(this, new LiveOnlineVideInformationEventArgs(JsonConvert.DeserializeObject<RefreshVideoContentStatus>(serializedMessage)));
                     break;
 
                 case StatusMessageType.HeartBeat:
                     var now = DateTime.Now.Ticks;
-                    var heartBeat = JsonConvert.DeserializeObject<HeartBeat>(e);
+                    var heartBeat = JsonConvert.DeserializeObject<HeartBeat>(serializedMessage);
                     // Ticks are 100 ns each, so dividing by 10000 gives milliseconds. For example,
                     // 2,500,000 ticks becomes 250 ms.
                     var difference = (now - heartBeat.UUID) / 10000;

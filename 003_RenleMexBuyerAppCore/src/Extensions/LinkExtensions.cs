@@ -14,26 +14,26 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// Matching is exact and case-sensitive on Rel; a null link yields false rather than
         /// throwing.
         /// </summary>
-        public static bool IsMechanicalLink(this Link e) => e?.Rel == "mechanicalreporturl";
+        public static bool IsMechanicalLink(this Link link) => link?.Rel == "mechanicalreporturl";
 
-        public static bool IsConditionLink(this Link e) => e?.Rel == "conditionreporturl";
+        public static bool IsConditionLink(this Link link) => link?.Rel == "conditionreporturl";
 
-        public static bool IsEVBatteryGradeLink(this Link e) => e?.Rel == "evbatteryreporturl";
+        public static bool IsEVBatteryGradeLink(this Link link) => link?.Rel == "evbatteryreporturl";
 
         /// <summary>
         /// A missing report link shows the not-available title instead of failing.
         /// </summary>
-        public static string GetMechanicalReportTitle(this ReportLink e)
+        public static string GetMechanicalReportTitle(this ReportLink reportLink)
         {
-            if (e == null)
+            if (reportLink == null)
             {
                 return AppResources.AssuredReportNotAvailable;
             }
 
-            return e.Type.GetMechanicalReportTitle();
+            return reportLink.Type.GetMechanicalReportTitle();
         }
 
-        public static string GetMechanicalReportTitle(this ReportType e) => e switch
+        public static string GetMechanicalReportTitle(this ReportType reportType) => reportType switch
         {
             ReportType.ElectricHybrid => AppResources.AssuredReportHybrid,
             ReportType.EssentialChecks => AppResources.AssuredReportEssential,
@@ -42,7 +42,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
             _ => AppResources.AssuredReportNotAvailable
         };
 
-        public static string GetMechanicalReportAnalytics(this ReportType e) => e switch
+        public static string GetMechanicalReportAnalytics(this ReportType reportType) => reportType switch
         {
             ReportType.ElectricHybrid => "ev_hybrid",
             ReportType.EssentialChecks => "essential",
@@ -54,21 +54,21 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// The order matters: red and amber together outrank red alone, which outranks amber, then
         /// green. An empty list gives "none".
         /// </summary>
-        public static string GetMechanicalReportAlertsAnalytics(this List<ReportItemSeverity> e)
+        public static string GetMechanicalReportAlertsAnalytics(this List<ReportItemSeverity> severities)
         {
-            if (e.Contains(ReportItemSeverity.Red) && e.Contains(ReportItemSeverity.Amber))
+            if (severities.Contains(ReportItemSeverity.Red) && severities.Contains(ReportItemSeverity.Amber))
             {
                 return "red-amber";
             }
-            if (e.Contains(ReportItemSeverity.Red))
+            if (severities.Contains(ReportItemSeverity.Red))
             {
                 return "red";
             }
-            if (e.Contains(ReportItemSeverity.Amber))
+            if (severities.Contains(ReportItemSeverity.Amber))
             {
                 return "amber";
             }
-            if (e.Contains(ReportItemSeverity.Green))
+            if (severities.Contains(ReportItemSeverity.Green))
             {
                 return "green";
             }
@@ -79,21 +79,21 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// Only Essential and 128-point reports refuse claims; every other type, including unknown
         /// ones, accepts them.
         /// </summary>
-        public static bool AcceptsClaims(this ReportType e) => !(e == ReportType.EssentialChecks || e == ReportType.FullInspection);
+        public static bool AcceptsClaims(this ReportType reportType) => !(reportType == ReportType.EssentialChecks || reportType == ReportType.FullInspection);
 
         /// <summary>
         /// Replaces the parameter if present, otherwise adds it, and keeps the other query values.
         /// Href must be an absolute URI or UriBuilder throws.
         /// </summary>
-        public static void SetQueryParameter(this Link e, string parameter, string value)
+        public static void SetQueryParameter(this Link link, string parameter, string value)
         {
-            var uriBuilder = new UriBuilder(e.Href);
+            var uriBuilder = new UriBuilder(link.Href);
             // The parsed collection re-encodes values when turned back into a string, so the value
             // is passed unencoded.
             NameValueCollection queryString = HttpUtility.ParseQueryString(uriBuilder.Query);
             queryString[parameter] = value;
             uriBuilder.Query = queryString.ToString();
-            e.Href = uriBuilder.Uri.AbsoluteUri;
+            link.Href = uriBuilder.Uri.AbsoluteUri;
         }
     }
 }

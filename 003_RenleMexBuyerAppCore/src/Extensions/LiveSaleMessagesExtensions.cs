@@ -7,7 +7,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
 {
     public static class LiveSaleMessagesExtensions
     {
-        public static string GetFormattedMessage(this ReserveStatusViewModel e) => e switch
+        public static string GetFormattedMessage(this ReserveStatusViewModel reserveStatus) => reserveStatus switch
         {
             ReserveStatusViewModel.Unknown => AppResources.ReserveStatusUnknown,
             ReserveStatusViewModel.ReserveNotMet => AppResources.ReserveStatusNotMet,
@@ -21,7 +21,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// cancelled and sale-status reuse the withdrawing text. Unlisted types give an empty
         /// string.
         /// </summary>
-        public static string GetHighlightedFormattedMessage(this AuctionWarning e) => e.WarningType switch
+        public static string GetHighlightedFormattedMessage(this AuctionWarning auctionWarning) => auctionWarning.WarningType switch
         {
             WarningType.LotSkipping => AppResources.SkippingLotWarning,
             WarningType.LotRestored => AppResources.SkippingLotWarning,
@@ -39,13 +39,13 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// Only a skipped lot carries a second, regular-weight part; callers get an empty string
         /// otherwise.
         /// </summary>
-        public static string GetRegularFormattedMessage(this AuctionWarning e) => e.WarningType switch
+        public static string GetRegularFormattedMessage(this AuctionWarning auctionWarning) => auctionWarning.WarningType switch
         {
             WarningType.Skipped => AppResources.SkippedLotWarningRegular,
             _ => string.Empty
         };
 
-        public static string GetHighlightedFormattedWarningMessage(this LotStatus e) => e switch
+        public static string GetHighlightedFormattedWarningMessage(this LotStatus lotStatus) => lotStatus switch
         {
             LotStatus.Skipped => AppResources.SkippedLotWarningHighlighted,
             LotStatus.Withdrawn => AppResources.WithdrawnLotWarning,
@@ -53,7 +53,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
             _ => string.Empty
         };
 
-        public static string GetRegularFormattedWarningMessage(this LotStatus e) => e switch
+        public static string GetRegularFormattedWarningMessage(this LotStatus lotStatus) => lotStatus switch
         {
             LotStatus.Skipped => AppResources.SkippedLotWarningRegular,
             _ => string.Empty
@@ -63,7 +63,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// Provisional going-once and going-twice stages show the same text as the firm ones; only
         /// the sold stage has its own provisional text.
         /// </summary>
-        public static string GetFormattedMessage(this HammerStatus e) => e switch
+        public static string GetFormattedMessage(this HammerStatus hammerStatus) => hammerStatus switch
         {
             HammerStatus.GoingOnce => AppResources.HammerStatusGoingOnce,
             HammerStatus.GoingOnceProvisionally => AppResources.HammerStatusGoingOnce,
@@ -78,13 +78,13 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// Fraction of the hammer sequence done, in 0..1 for a progress bar: once 0.33, twice 0.66,
         /// sold 1. Provisional stages match their firm ones; anything else is 0.
         /// </summary>
-        public static float GetProgress(this HammerStatus e)
+        public static float GetProgress(this HammerStatus hammerStatus)
         {
             float goingOnce = 0.33f;
             float goingTwice = 0.66f;
             float sold = 1f;
 
-            return e switch
+            return hammerStatus switch
             {
                 HammerStatus.GoingOnce => goingOnce,
                 HammerStatus.GoingTwice => goingTwice,

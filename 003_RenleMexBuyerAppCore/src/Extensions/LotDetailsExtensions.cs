@@ -9,9 +9,9 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// <summary>
         /// Returns null when the list has no master image; throws if the list is null.
         /// </summary>
-        public static Image MasterImage(this List<Image> e)
+        public static Image MasterImage(this List<Image> images)
         {
-            return e.FirstOrDefault(img => img.IsMasterImage);
+            return images.FirstOrDefault(img => img.IsMasterImage);
         }
     }
 }

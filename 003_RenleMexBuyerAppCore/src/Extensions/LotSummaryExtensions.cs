@@ -8,9 +8,9 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// Withdrawn and sold lots stay off the timeline; withdrawn ones go to the waiting list
         /// instead.
         /// </summary>
-        public static bool ShouldBeAddedToTimeline(this LotSummary e) =>
-            e.LotStatus != TimelineLotStatus.Withdrawn && e.LotStatus != TimelineLotStatus.Sold;
+        public static bool ShouldBeAddedToTimeline(this LotSummary lotSummary) =>
+            lotSummary.LotStatus != TimelineLotStatus.Withdrawn && lotSummary.LotStatus != TimelineLotStatus.Sold;
 
-        public static bool ShouldBeAddedToLotsWaiting(this LotSummary e) => e.LotStatus == TimelineLotStatus.Withdrawn;
+        public static bool ShouldBeAddedToLotsWaiting(this LotSummary lotSummary) => lotSummary.LotStatus == TimelineLotStatus.Withdrawn;
     }
 }

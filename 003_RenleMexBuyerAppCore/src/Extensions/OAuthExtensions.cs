@@ -10,8 +10,8 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// Claim types are compared case-insensitively. A null claim list or no match gives an
         /// empty string, never null.
         /// </summary>
-        public static string OAuthProperty(this IEnumerable<Claim> e, string name) =>
-            e
+        public static string OAuthProperty(this IEnumerable<Claim> claims, string name) =>
+            claims
                 ?.FirstOrDefault(claim => claim.Type.ToLowerInvariant() == name.ToLowerInvariant())
                 ?.Value ?? string.Empty;
     }

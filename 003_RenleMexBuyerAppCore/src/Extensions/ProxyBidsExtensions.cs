@@ -9,12 +9,12 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// <summary>
         /// Rel is compared case-insensitively; a link with a null Rel throws.
         /// </summary>
-        public static bool HasNextPageLink(this ProxyBidsResults e) => e.Links.Any(link => link.Rel.ToLowerInvariant() == "next");
+        public static bool HasNextPageLink(this ProxyBidsResults proxyBidsResults) => proxyBidsResults.Links.Any(link => link.Rel.ToLowerInvariant() == "next");
 
         /// <summary>
         /// Single throws when there is no next link or more than one, so check HasNextPageLink
         /// first.
         /// </summary>
-        public static Link GetNextPageLink(this ProxyBidsResults e) => e.Links.Single(link => link.Rel.ToLowerInvariant() == "next");
+        public static Link GetNextPageLink(this ProxyBidsResults proxyBidsResults) => proxyBidsResults.Links.Single(link => link.Rel.ToLowerInvariant() == "next");
     }
 }

@@ -10,9 +10,9 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// <summary>
         /// Facet types without a dedicated formatter fall back to the default one.
         /// </summary>
-        public static RangeFormatter GetFormatter(this RangeFacetType e)
+        public static RangeFormatter GetFormatter(this RangeFacetType rangeFacetType)
         {
-            switch (e)
+            switch (rangeFacetType)
             {
                 case RangeFacetType.VehicleAge:
                     return new VehicleAgeRangeFormatter();
@@ -29,18 +29,18 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// Only price and mileage have a footer, matching the two types that return toggles and a
         /// toggle query key.
         /// </summary>
-        public static bool HasFooter(this RangeFacetType e)
+        public static bool HasFooter(this RangeFacetType rangeFacetType)
         {
-            return e == RangeFacetType.Mileage || e == RangeFacetType.Price;
+            return rangeFacetType == RangeFacetType.Mileage || rangeFacetType == RangeFacetType.Price;
         }
 
         /// <summary>
         /// These keys must match the QueryKey of the first toggle in GetRangeFacetToggles. Other
         /// types give null, meaning no toggle key.
         /// </summary>
-        public static string GetToggleQueryKey(this RangeFacetType e)
+        public static string GetToggleQueryKey(this RangeFacetType rangeFacetType)
         {
-            switch (e)
+            switch (rangeFacetType)
             {
                 case RangeFacetType.Price:
                     return "awaitingAppraisal";
@@ -54,9 +54,9 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// <summary>
         /// Used as the upper bound when a range step's To is 0; types not listed give 0.
         /// </summary>
-        public static int GetMaximumValue(this RangeFacetType e)
+        public static int GetMaximumValue(this RangeFacetType rangeFacetType)
         {
-            switch (e)
+            switch (rangeFacetType)
             {
                 case RangeFacetType.Price:
                     return 9000000;
@@ -69,9 +69,9 @@ namespace RenleMex.BuyerApp.Core.Extensions
             }
         }
 
-        public static List<RangeFacetToggle> GetRangeFacetToggles(this RangeFacetType e)
+        public static List<RangeFacetToggle> GetRangeFacetToggles(this RangeFacetType rangeFacetType)
         {
-            switch (e)
+            switch (rangeFacetType)
             {
                 case RangeFacetType.Price:
                     return new List<RangeFacetToggle>

@@ -8,7 +8,7 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// <summary>
         /// Unlisted channels show the unknown-channel text.
         /// </summary>
-        public static string GetFormattedName(this SaleChannel e) => e switch
+        public static string GetFormattedName(this SaleChannel saleChannel) => saleChannel switch
         {
             SaleChannel.BidNow => AppResources.SaleChannelBidNow,
             SaleChannel.BuyNow => AppResources.SaleChannelBuyNow,

@@ -9,12 +9,12 @@ namespace RenleMex.BuyerApp.Core.Extensions
         /// <summary>
         /// Rel is compared case-insensitively; a link with a null Rel throws.
         /// </summary>
-        public static bool HasNextPageLink(this SearchResults e) => e.Links.Any(link => link.Rel.ToLowerInvariant() == "next");
+        public static bool HasNextPageLink(this SearchResults searchResults) => searchResults.Links.Any(link => link.Rel.ToLowerInvariant() == "next");
 
         /// <summary>
         /// Single throws when there is no next link or more than one, so check HasNextPageLink
         /// first.
         /// </summary>
-        public static Link GetNextPageLink(this SearchResults e) => e.Links.Single(link => link.Rel.ToLowerInvariant() == "next");
+        public static Link GetNextPageLink(this SearchResults searchResults) => searchResults.Links.Single(link => link.Rel.ToLowerInvariant() == "next");
     }
 }

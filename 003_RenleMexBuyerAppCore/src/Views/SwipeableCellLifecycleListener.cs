@@ -12,20 +12,20 @@ namespace RenleMex.BuyerApp.Core.Views
         /// Closes the open cell as soon as a different cell starts swiping, but does not record the
         /// new one; it becomes current only in OnCellOpened.
         /// </summary>
-        public void OnCellSwiping(ISwipeableCell e)
+        public void OnCellSwiping(ISwipeableCell swipeableCell)
         {
-            if (CurrentlyOpenCell != e)
+            if (CurrentlyOpenCell != swipeableCell)
             {
                 CurrentlyOpenCell?.Close(true);
             }
         }
 
-        public void OnCellOpened(ISwipeableCell e)
+        public void OnCellOpened(ISwipeableCell swipeableCell)
         {
-            if (CurrentlyOpenCell != e)
+            if (CurrentlyOpenCell != swipeableCell)
             {
                 CurrentlyOpenCell?.Close(true);
-                CurrentlyOpenCell = e;
+                CurrentlyOpenCell = swipeableCell;
             }
         }
 
@@ -33,9 +33,9 @@ namespace RenleMex.BuyerApp.Core.Views
         /// Clears the current cell only when it is the one closing, so a late close from an older
         /// cell cannot wipe out the newer open cell.
         /// </summary>
-        public void OnCellClosed(ISwipeableCell e)
+        public void OnCellClosed(ISwipeableCell swipeableCell)
         {
-            if (CurrentlyOpenCell == e)
+            if (CurrentlyOpenCell == swipeableCell)
                 CurrentlyOpenCell = null;
         }
     }

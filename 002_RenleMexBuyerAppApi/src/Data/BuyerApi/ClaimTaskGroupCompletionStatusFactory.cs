@@ -7,9 +7,9 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi {
         /// empty or unmatched text gives Unknown. Spaces or underscores are not removed, so
         /// "in_progress" maps to Unknown.
         /// </summary>
-        public static ClaimTaskGroupCompletionStatus FromRaw(string e)
+        public static ClaimTaskGroupCompletionStatus FromRaw(string raw)
         {
-            switch (e?.ToLowerInvariant())
+            switch (raw?.ToLowerInvariant())
             {
                 case "completed":
                     return ClaimTaskGroupCompletionStatus.Completed;

@@ -6,9 +6,9 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi {
         /// The match ignores case, and null or unmatched text gives Unknown. "completed" is both a
         /// group type here and a completion status in the other factory.
         /// </summary>
-        public static ClaimTaskGroupType FromRaw(string e)
+        public static ClaimTaskGroupType FromRaw(string raw)
         {
-            switch (e?.ToLowerInvariant())
+            switch (raw?.ToLowerInvariant())
             {
                 case "validation":
                     return ClaimTaskGroupType.Validation;

@@ -7,9 +7,9 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi {
         /// as "link" and "required" that the enum names drop. For example, "AssuredLink" maps to
         /// Assured. Null or anything else gives Unknown.
         /// </summary>
-        public static ClaimTaskType FromRaw(string e)
+        public static ClaimTaskType FromRaw(string raw)
         {
-            switch (e?.ToLowerInvariant())
+            switch (raw?.ToLowerInvariant())
             {
                 case "nocontactrequired":
                     return ClaimTaskType.NoContact;

@@ -117,9 +117,9 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi
         /// Case-insensitive and null-safe. "CollectionBooked" and "COLLECTIONBOOKED" both give
         /// CollectionBooked. Null or any other text gives Unknown rather than an exception.
         /// </summary>
-        public static CollectionStatus FromRaw(string e)
+        public static CollectionStatus FromRaw(string raw)
         {
-            switch (e?.ToLowerInvariant())
+            switch (raw?.ToLowerInvariant())
             {
                 case "collectionnotbooked":
                     return CollectionStatus.CollectionNotBooked;
@@ -137,9 +137,9 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi
         /// Same rules as CollectionStatusFactory: "SingleTransporter" maps to SingleTransporter,
         /// while null, empty or unlisted text maps to Unknown.
         /// </summary>
-        public static CollectionType FromRaw(string e)
+        public static CollectionType FromRaw(string raw)
         {
-            switch (e?.ToLowerInvariant())
+            switch (raw?.ToLowerInvariant())
             {
                 case "driver":
                     return CollectionType.Driver;

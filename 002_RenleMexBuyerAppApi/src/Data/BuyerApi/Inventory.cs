@@ -34,7 +34,7 @@ public class InventorySummary : IEquatable<InventorySummary>
     /// data. This throws if this instance's VehicleSummary is null, and also if e is non-null with
     /// a null VehicleSummary. GetHashCode is not overridden here.
     /// </summary>
-    public bool Equals(InventorySummary? e) => VehicleSummary.RegistrationNumber == e?.VehicleSummary.RegistrationNumber;
+    public bool Equals(InventorySummary? other) => VehicleSummary.RegistrationNumber == other?.VehicleSummary.RegistrationNumber;
 }
 
 public class LotSummary

@@ -5,9 +5,9 @@ public static class TimelineLotStatusFactory
     /// <summary>
     /// Matching ignores case; null, empty or any unlisted value gives Unknown.
     /// </summary>
-    public static TimelineLotStatus FromRaw(string? e)
+    public static TimelineLotStatus FromRaw(string? raw)
     {
-        switch (e?.ToLowerInvariant())
+        switch (raw?.ToLowerInvariant())
         {
             case "now": return TimelineLotStatus.Now;
             case "near": return TimelineLotStatus.Near;

@@ -9,22 +9,22 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Collections
     {
         private bool _isSelected;
 
-        public TimeslotViewModel(Timeslot e)
+        public TimeslotViewModel(Timeslot timeslot)
         {
             // Key is only the day of the month, so slots on the same day share a key, and slots on
             // the same day in different months also collide.
-            Key = $"{e.StartDate.Day}";
+            Key = $"{timeslot.StartDate.Day}";
             var formatting = "HH:mm";
             // Invariant culture keeps 24-hour times fixed whatever the device locale, e.g. "09:00
             // - 09:30".
-            var startTime = e.StartDate.ToString(formatting, CultureInfo.InvariantCulture);
-            var endTime = e.EndDate.ToString(formatting, CultureInfo.InvariantCulture);
+            var startTime = timeslot.StartDate.ToString(formatting, CultureInfo.InvariantCulture);
+            var endTime = timeslot.EndDate.ToString(formatting, CultureInfo.InvariantCulture);
 
-            Timeslot = e;
+            Timeslot = timeslot;
             TimeLabelText = $"{startTime} - {endTime}";
             // Exactly one free place takes the singular text; any other count, including zero, is
             // formatted into the plural text.
-            AvailableSlotsLabelText = e.AvailableSlots == 1 ? AppResources.AvailableTimeslotsSingular : string.Format(AppResources.AvailableTimeslotsPlural, e.AvailableSlots);
+            AvailableSlotsLabelText = timeslot.AvailableSlots == 1 ? AppResources.AvailableTimeslotsSingular : string.Format(AppResources.AvailableTimeslotsPlural, timeslot.AvailableSlots);
         }
 
         public Timeslot Timeslot { get; }

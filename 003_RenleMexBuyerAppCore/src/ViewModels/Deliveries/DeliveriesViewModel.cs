@@ -143,11 +143,11 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Deliveries
         /// Logs one "delivery-status-selected" action. The chosen section name, such as
         /// "requested", is sent under the "delivery-status-section" key.
         /// </summary>
-        private void LogDeliveryStatusSelectedAction(string e)
+        private void LogDeliveryStatusSelectedAction(string section)
         {
             var parameters = new Dictionary<string, string>
             {
-                [DeliveryStatusSection] = e
+                [DeliveryStatusSection] = section
             };
 
             _analyticsLogger.LogAction(DeliveryStatusSelectedAction, parameters);
@@ -162,11 +162,11 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Deliveries
         /// Logs an "error" action with the reason under "error-reason". Nothing in this class calls
         /// it.
         /// </summary>
-        private void LogError(string e)
+        private void LogError(string reason)
         {
             var parameters = new Dictionary<string, string>
             {
-                [ErrorReason] = e
+                [ErrorReason] = reason
             };
 
             _analyticsLogger.LogAction(ErrorActionName, parameters);

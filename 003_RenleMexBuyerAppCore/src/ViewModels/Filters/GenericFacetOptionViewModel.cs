@@ -20,9 +20,9 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Filters
         // If we want to have multie columns displayed for each facet, and each column
         // accepts a maximum of X chars, we need to approximate (doing a bin packaging problem)
         // in which way we fit as much labels in the available space.    
-        public GenericFacetOptionViewModel(Facet e, List<string> p)
+        public GenericFacetOptionViewModel(Facet facet, List<string> p)
         {
-            Facet = e;
+            Facet = facet;
             Label = Facet.Label;
             Key = Facet.Key;
             FacetType = Facet.Type;

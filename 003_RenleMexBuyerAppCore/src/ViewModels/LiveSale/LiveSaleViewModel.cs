@@ -824,16 +824,16 @@ namespace RenleMex.BuyerApp.Core.ViewModels.LiveSale
 		/// change of state. A start at 10:00:00 followed by a stop at 10:00:42 adds 42 to the
 		/// total. Calling it with false while already stopped adds nothing.
 		/// </summary>
-		private void SetIsUserWatchingVideo(bool e)
+		private void SetIsUserWatchingVideo(bool isUserWatchingVideo)
 		{
-			if (_isUserWatchingVideo == e)
+			if (_isUserWatchingVideo == isUserWatchingVideo)
 			{
 				return;
 			}
 
-			_isUserWatchingVideo = e;
+			_isUserWatchingVideo = isUserWatchingVideo;
 				
-			if (e)
+			if (isUserWatchingVideo)
 			{
 				_currentVideoSessionStartTime = _currentTimeProvider.Now;
 				_videoViewedForCurrentLot = true;

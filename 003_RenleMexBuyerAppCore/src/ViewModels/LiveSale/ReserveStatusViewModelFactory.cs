@@ -7,9 +7,9 @@ namespace RenleMex.BuyerApp.Core.ViewModels.LiveSale
         /// <summary>
         /// Maps the API reserve status onto the view model instance with the same name.
         /// </summary>
-        public static ReserveStatusViewModel From(ReserveStatus e)
+        public static ReserveStatusViewModel From(ReserveStatus reserveStatus)
         {
-            switch (e)
+            switch (reserveStatus)
             {
                 case ReserveStatus.Unknown:
                     return ReserveStatusViewModel.Unknown;

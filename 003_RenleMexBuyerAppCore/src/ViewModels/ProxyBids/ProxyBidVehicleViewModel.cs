@@ -15,9 +15,9 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProxyBids
         /// </summary>
         private readonly WeakReference<IProxyBidVehicleViewModelListener> _listenerReference;
 
-        public ProxyBidVehicleViewModel(ProxyBidVehicle e, IProxyBidVehicleViewModelListener p)
+        public ProxyBidVehicleViewModel(ProxyBidVehicle proxyBidVehicle, IProxyBidVehicleViewModelListener p)
         {
-            ProxyBidVehicle = e;
+            ProxyBidVehicle = proxyBidVehicle;
             _listenerReference = new WeakReference<IProxyBidVehicleViewModelListener>(p);
             NavigationButtonCommand = new RelayCommand(OnNavigationButtonTapped);
 

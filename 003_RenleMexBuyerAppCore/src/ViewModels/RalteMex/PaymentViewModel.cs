@@ -203,16 +203,16 @@ namespace RenleMex.BuyerApp.Core.ViewModels.RalteMex
         /// <summary>
         /// True when the trimmed URL contains any of the listed links anywhere in it.
         /// </summary>
-        public bool ShouldOpenInBrowser(string e)
+        public bool ShouldOpenInBrowser(string url)
         {
-            e = e.Trim();
+            url = url.Trim();
 
-            return _urlsToOpenInBrowser.Where(e.Contains).Any();
+            return _urlsToOpenInBrowser.Where(url.Contains).Any();
         }
 
-        public bool ShouldQuitPayment(string e)
+        public bool ShouldQuitPayment(string url)
         {
-            return _urlsToQuitPayment.Contains(e.Trim());
+            return _urlsToQuitPayment.Contains(url.Trim());
         }
 
         void BackButtonPressed()

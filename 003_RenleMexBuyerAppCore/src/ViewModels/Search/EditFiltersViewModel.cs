@@ -186,24 +186,24 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
 			await FetchSummaryResultsAsync();
 		}
 
-		public async void OnFacetSelectionFinished(SelectedFacet e)
+		public async void OnFacetSelectionFinished(SelectedFacet selectedFacet)
 		{
 			// If the facet was removed from view, then don't handle the event
-			if (!Facets.SelectMany(facet => facet).ToList().Select(facet => facet.Key).Contains(e.Key))
+			if (!Facets.SelectMany(facet => facet).ToList().Select(facet => facet.Key).Contains(selectedFacet.Key))
 			{
 				return;
 			}
-			var value = e.Values.Select(value => value.FilterQueryPart).ToList();
+			var value = selectedFacet.Values.Select(value => value.FilterQueryPart).ToList();
 
-			_appliedFiltersQuery.UpdateFilterQuery(e.Key, value);
-			_appliedFiltersQuery.UpdateAdditionalQuery(e.Key, e.AdditionalQuery);
-			UpdateSelectedFacetUI(e);
+			_appliedFiltersQuery.UpdateFilterQuery(selectedFacet.Key, value);
+			_appliedFiltersQuery.UpdateAdditionalQuery(selectedFacet.Key, selectedFacet.AdditionalQuery);
+			UpdateSelectedFacetUI(selectedFacet);
 
 			// Changing Make clears ModelGroup, Model and Derivative in both query parts and in
 			// their cells, so no model choice stays applied from an earlier make.
-			if (_facetDependencies.ContainsKey(e.Key))
+			if (_facetDependencies.ContainsKey(selectedFacet.Key))
 			{
-				foreach (var key in _facetDependencies[e.Key])
+				foreach (var key in _facetDependencies[selectedFacet.Key])
 				{
 					_appliedFiltersQuery.UpdateFilterQuery(key, new List<string>());
 					_appliedFiltersQuery.UpdateAdditionalQuery(key, new List<AdditionalQuery>());
@@ -266,9 +266,8 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
 		/// </summary>
 		private bool CanApplyFilters() => !HasErrorWhileFetchingCounts && !ConnectionInProgress && _numberOfSearchResults > 0;
 
-		private void UpdateSelectedFacetUI(SelectedFacet e)
+		private void UpdateSelectedFacetUI(SelectedFacet selectedFacet)
 		{
-			var selectedFacet = e;
 			Facets.SelectMany(facetGroup => facetGroup)
 				.SingleOrDefault(viewModel => viewModel.Key == selectedFacet.Key)
 				?.Update(selectedFacet.Values, selectedFacet.AdditionalQuery);
@@ -331,13 +330,13 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
 			await Task.WhenAll(FetchFacetsIfNeededAsync(), FetchSummaryResultsAsync());
 		}
 
-		private void AddFacets(Facets e)
+		private void AddFacets(Facets facets)
 		{
 			var facetGroups = new List<ObservableGroupCollection<FacetGroupViewModel, FacetCellViewModel>>();
-			RemoveUnknownTypeFacets(e);
+			RemoveUnknownTypeFacets(facets);
 			// Union removes duplicate facets across the three lists, then BuyerSearchIndex sets
 			// the order used inside the third group.
-			var backendFilters = e.AuctionFacets.Union(e.VehicleFacets).Union(e.ExtraFilters).OrderBy(facet => facet.BuyerSearchIndex).ToList();
+			var backendFilters = facets.AuctionFacets.Union(facets.VehicleFacets).Union(facets.ExtraFilters).OrderBy(facet => facet.BuyerSearchIndex).ToList();
 			// The first two groups follow the order of their key arrays instead of the backend
 			// order, for example VehicleType before Make.
 			var firstGroupFilters = backendFilters.Where(it => _firstFacetGroupKeys.Contains(it.Key)).OrderBy(facet => Array.IndexOf(_firstFacetGroupKeys, facet.Key)).ToList();
@@ -352,13 +351,13 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
 			Facets.Reset(facetGroups);
 		}
 
-		private void RemoveUnknownTypeFacets(Facets e)
+		private void RemoveUnknownTypeFacets(Facets facets)
 		{
 			// The three lists on the response are replaced by filtered copies, so facets of
 			// unknown type or key are never turned into cells.
-			e.AuctionFacets = e.AuctionFacets.Where(IsKnownFacet).ToList();
-			e.VehicleFacets = e.VehicleFacets.Where(IsKnownFacet).ToList();
-			e.ExtraFilters = e.ExtraFilters.Where(IsKnownFacet).ToList();
+			facets.AuctionFacets = facets.AuctionFacets.Where(IsKnownFacet).ToList();
+			facets.VehicleFacets = facets.VehicleFacets.Where(IsKnownFacet).ToList();
+			facets.ExtraFilters = facets.ExtraFilters.Where(IsKnownFacet).ToList();
 		}
 
 		private bool IsKnownFacet(Facet facet)
@@ -395,28 +394,28 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Search
 			return facetGroup;
 		}
 
-		private void HandleFacetSelectionChanged(FacetCellViewModel e)
+		private void HandleFacetSelectionChanged(FacetCellViewModel facetCellViewModel)
 		{
 			// A tap on a disabled cell does nothing; this is how a dependent facet is blocked
 			// until Make is set.
-			if (e == null || !e.IsEnabled)
+			if (facetCellViewModel == null || !facetCellViewModel.IsEnabled)
 			{
 				return;
 			}
 
-			switch (e.Facet.Type)
+			switch (facetCellViewModel.Facet.Type)
 			{
 				case FacetValuesType.GroupedMultiSelectList:
-					((IMultiSelectFacetNavigationService)NavigationService)?.NavigateToFacet(new MultiSelectFacetInput(e.Facet, _appliedFiltersQuery, isGrouped: true, screenType: ScreenType));
+					((IMultiSelectFacetNavigationService)NavigationService)?.NavigateToFacet(new MultiSelectFacetInput(facetCellViewModel.Facet, _appliedFiltersQuery, isGrouped: true, screenType: ScreenType));
 					break;
 				case FacetValuesType.MultiSelectList:
-					((IMultiSelectFacetNavigationService)NavigationService)?.NavigateToFacet(new MultiSelectFacetInput(e.Facet, _appliedFiltersQuery, isGrouped: false, screenType: ScreenType));
+					((IMultiSelectFacetNavigationService)NavigationService)?.NavigateToFacet(new MultiSelectFacetInput(facetCellViewModel.Facet, _appliedFiltersQuery, isGrouped: false, screenType: ScreenType));
 					break;
 				case FacetValuesType.Range:
-					((IRangeFacetNavigationService)NavigationService)?.NavigateToFacet(new RangeFacetInput(e.Facet, _appliedFiltersQuery));
+					((IRangeFacetNavigationService)NavigationService)?.NavigateToFacet(new RangeFacetInput(facetCellViewModel.Facet, _appliedFiltersQuery));
 					break;
 				case FacetValuesType.CheckBox:
-					((ICheckBoxFacetNavigationService)NavigationService)?.NavigateToFacet(new CheckBoxFacetInput(e.Facet, e.FacetName, _appliedFiltersQuery));
+					((ICheckBoxFacetNavigationService)NavigationService)?.NavigateToFacet(new CheckBoxFacetInput(facetCellViewModel.Facet, facetCellViewModel.FacetName, _appliedFiltersQuery));
 					break;
 			}
 		}

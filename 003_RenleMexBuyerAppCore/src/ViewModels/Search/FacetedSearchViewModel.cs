@@ -210,22 +210,22 @@ public partial class FacetedSearchViewModel : ObservableObject
         await FetchSummaryResultsAsync();
     }
 
-    public async void OnFacetSelectionFinished(SelectedFacet e)
+    public async void OnFacetSelectionFinished(SelectedFacet selectedFacet)
     {
         // Results for keys that are not on screen do not touch the query.
         if (Facets.SelectMany(facetGroup => facetGroup).Select(facet => facet.Key)
-            .ToList().Contains(e.Key))
+            .ToList().Contains(selectedFacet.Key))
         {
-            var values = e.Values.Select(value => value.FilterQueryPart).ToList();
-            _query.UpdateFilterQuery(e.Key, values);
-            _query.UpdateAdditionalQuery(e.Key, e.AdditionalQuery);
-            UpdateSelectedFacetUI(e);
+            var values = selectedFacet.Values.Select(value => value.FilterQueryPart).ToList();
+            _query.UpdateFilterQuery(selectedFacet.Key, values);
+            _query.UpdateAdditionalQuery(selectedFacet.Key, selectedFacet.AdditionalQuery);
+            UpdateSelectedFacetUI(selectedFacet);
 
             // Choosing a Make clears Model Group, Model and Derivative in both the query and their
             // cells, because a value picked for the old make may not exist under the new one.
-            if (_facetDependencies.ContainsKey(e.Key))
+            if (_facetDependencies.ContainsKey(selectedFacet.Key))
             {
-                foreach (var key in _facetDependencies[e.Key])
+                foreach (var key in _facetDependencies[selectedFacet.Key])
                 {
                     _query.UpdateFilterQuery(key, new List<string>());
                     _query.UpdateAdditionalQuery(key, new List<AdditionalQuery>());
@@ -259,10 +259,9 @@ public partial class FacetedSearchViewModel : ObservableObject
         SafeDispose();
     }
 
-    private void UpdateSelectedFacetUI(SelectedFacet e)
+    private void UpdateSelectedFacetUI(SelectedFacet selectedFacet)
     {
         { // Update view model
-            var selectedFacet = e;
             // Single throws if no cell or more than one cell has this key; the Contains check
             // above ensures at least one exists.
             Facets.SelectMany(facetGroup => facetGroup)
@@ -475,41 +474,41 @@ public partial class FacetedSearchViewModel : ObservableObject
         return facetGroup;
     }
 
-    private void HandleFacetSelectionChanged(FacetCellViewModel? e)
+    private void HandleFacetSelectionChanged(FacetCellViewModel? facetCellViewModel)
     {
         // Tapping a disabled dependent cell does nothing, so a child cannot be opened before its
         // parent is set.
-        if (e == null || !e.IsEnabled)
+        if (facetCellViewModel == null || !facetCellViewModel.IsEnabled)
         {
             // Nothing was selected or we clicked on a disabled cell
             return;
         }
 
-        if (e.Facet.Type == FacetValuesType.GroupedMultiSelectList)
+        if (facetCellViewModel.Facet.Type == FacetValuesType.GroupedMultiSelectList)
         {
             // Show the multibox search view
             ((IMultiSelectFacetNavigationService?)NavigationService)?.NavigateToFacet(new MultiSelectFacetInput(
-                e.Facet,
+                facetCellViewModel.Facet,
                 _query,
                 true,
                 ScreenType));
         }
-        else if (e.Facet.Type == FacetValuesType.MultiSelectList)
+        else if (facetCellViewModel.Facet.Type == FacetValuesType.MultiSelectList)
         {
             ((IMultiSelectFacetNavigationService?)NavigationService)?.NavigateToFacet(new MultiSelectFacetInput(
-                e.Facet,
+                facetCellViewModel.Facet,
                 _query,
                 false,
                 ScreenType));
         }
-        else if (e.Facet.Type == FacetValuesType.Range)
+        else if (facetCellViewModel.Facet.Type == FacetValuesType.Range)
         {
-            ((IRangeFacetNavigationService?)NavigationService)?.NavigateToFacet(new RangeFacetInput(e.Facet, _query));
+            ((IRangeFacetNavigationService?)NavigationService)?.NavigateToFacet(new RangeFacetInput(facetCellViewModel.Facet, _query));
         }
-        else if (e.Facet.Type == FacetValuesType.CheckBox)
+        else if (facetCellViewModel.Facet.Type == FacetValuesType.CheckBox)
         {
             ((ICheckBoxFacetNavigationService?)NavigationService)?.NavigateToFacet(
-                new CheckBoxFacetInput(e.Facet, e.FacetName, _query));
+                new CheckBoxFacetInput(facetCellViewModel.Facet, facetCellViewModel.FacetName, _query));
         }
     }
 

@@ -160,11 +160,11 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Startup
             }
         }
 
-        private HomeViewModel.Input CreateHomeInput(Dictionary<string, string> e)
+        private HomeViewModel.Input CreateHomeInput(Dictionary<string, string> analyticsParameters)
         {
             return new HomeViewModel.Input
             {
-                AnalyticsParameters = e
+                AnalyticsParameters = analyticsParameters
             };
         }
 

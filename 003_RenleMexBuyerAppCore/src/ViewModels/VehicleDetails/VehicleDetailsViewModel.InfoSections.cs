@@ -27,9 +27,9 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
         BidNowConfirmationViewModel.IBidNowConfirmationViewModelListener,
         BuyNowConfirmationViewModel.IBuyNowSuccessListener
     {
-        private void SetReportsInventoryDetails(InventoryDetails e)
+        private void SetReportsInventoryDetails(InventoryDetails inventoryDetails)
         {
-            InventoryDetails = e;
+            InventoryDetails = inventoryDetails;
             // The guide pricing command's availability depends on InventoryDetails, so it is
             // re-evaluated right after the new details are stored.
             GuidePricingCommand.RaiseCanExecuteChanged();
@@ -39,7 +39,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
             if (InventoryDetails?.VehicleDetails?.Assessment?.CategoryMapping?.Any() == true)
             {
                 var items = new List<ReportItemViewModel>();
-                foreach (var item in e.VehicleDetails.Assessment.CategoryMapping)
+                foreach (var item in inventoryDetails.VehicleDetails.Assessment.CategoryMapping)
                 {
                     items.Add(new ReportItemViewModel(item));
                 }

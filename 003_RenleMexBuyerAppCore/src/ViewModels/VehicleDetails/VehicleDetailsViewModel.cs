@@ -196,14 +196,14 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
             _analyticsLogger.LogAction("Hpi_spec_check", parameters);
         }
 
-        private void LogEnterSale(InventoryDetails e) =>
+        private void LogEnterSale(InventoryDetails inventoryDetails) =>
             _analyticsLogger.LogAction("Enter_Sale", new Dictionary<string, string>
             {
-                ["peepSaleID"] = e.SaleDetails.SaleCode,
-                ["lolSaleID"] = e.SaleDetails.LolSaleCode,
-                ["lotID"] = e.LotDetails.LotNumber,
-                ["VRM"] = e.VehicleDetails.VehicleDescriptionItems.RegistrationNumber(),
-                ["vehicle-type"] = e.VehicleDetails.VehicleType,
+                ["peepSaleID"] = inventoryDetails.SaleDetails.SaleCode,
+                ["lolSaleID"] = inventoryDetails.SaleDetails.LolSaleCode,
+                ["lotID"] = inventoryDetails.LotDetails.LotNumber,
+                ["VRM"] = inventoryDetails.VehicleDetails.VehicleDescriptionItems.RegistrationNumber(),
+                ["vehicle-type"] = inventoryDetails.VehicleDetails.VehicleType,
                 ["lot-view-source"] = GetLotViewSourceValue(),
             });
         private void LogViewInvoiceTappedAction()

@@ -38,11 +38,11 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
         /// Image numbers in analytics are 1-based, so the cell at index 0 is reported as ImageNo
         /// "1".
         /// </summary>
-        private Dictionary<string, string> CreateImageZoomParameters(int e)
+        private Dictionary<string, string> CreateImageZoomParameters(int imageIndex)
         {
             return new Dictionary<string, string>
             {
-                {"ImageNo", $"{e + 1}"},
+                {"ImageNo", $"{imageIndex + 1}"},
                 {"VRM", Input.RegistrationNumber},
                 {"vehicle-type", Input.VehicleType},
                 {"SaleCode", Input.SaleCode},

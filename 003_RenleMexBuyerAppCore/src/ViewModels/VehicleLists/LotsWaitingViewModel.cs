@@ -92,13 +92,13 @@ public partial class LotsWaitingViewModel : ViewModelBase, VehicleCellViewModel.
     /// <summary>
     /// This listener callback is left without a body on this screen.
     /// </summary>
-    public void OnOpenVdp(VehicleCellViewModel e)
+    public void OnOpenVdp(VehicleCellViewModel vehicleCellViewModel)
     {
     }
 
-    public void OnNotesTapped(VehicleCellViewModel e)
+    public void OnNotesTapped(VehicleCellViewModel vehicleCellViewModel)
     {
-        var input = new VehicleNoteViewInput(e);
+        var input = new VehicleNoteViewInput(vehicleCellViewModel);
         NavigationService?.NavigateToVehicleNote(input);
     }
 
@@ -119,7 +119,7 @@ public partial class LotsWaitingViewModel : ViewModelBase, VehicleCellViewModel.
         }
     }
 
-    public void OnEnterSale(VehicleCellViewModel e)
+    public void OnEnterSale(VehicleCellViewModel vehicleCellViewModel)
     {
     }
 
@@ -166,15 +166,15 @@ public partial class LotsWaitingViewModel : ViewModelBase, VehicleCellViewModel.
         }
     }
 
-    void HandleVehicleSelectionChanged(VehicleCellViewModel e)
+    void HandleVehicleSelectionChanged(VehicleCellViewModel vehicleCellViewModel)
     {
-        if (e == null)
+        if (vehicleCellViewModel == null)
         {
             return;
         }
 
         // Setting the selection navigates each time; a null selection, as when the selection is
         // cleared, does nothing.
-        NavigationService?.NavigateToVehicleDetails(new VehicleDetailsViewInput(e.InventorySummary));
+        NavigationService?.NavigateToVehicleDetails(new VehicleDetailsViewInput(vehicleCellViewModel.InventorySummary));
     }
 }

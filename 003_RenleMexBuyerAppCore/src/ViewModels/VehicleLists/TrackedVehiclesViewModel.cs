@@ -158,31 +158,31 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleLists
             }
         }
 
-        public async Task OnUntrackTappedAsync(VehicleCellViewModel e)
+        public async Task OnUntrackTappedAsync(VehicleCellViewModel vehicleCellViewModel)
         {
             try
             {
                 // Service errors are swallowed, so a failed untrack leaves the vehicle in the list
                 // with no message.
-                await _trackingService.UntrackVehicleAsync(e.RegistrationNumber, e.InventorySummary.SaleSummary.SaleCode, e.InventoryId);
+                await _trackingService.UntrackVehicleAsync(vehicleCellViewModel.RegistrationNumber, vehicleCellViewModel.InventorySummary.SaleSummary.SaleCode, vehicleCellViewModel.InventoryId);
             }
             catch (ApiException)
             {
             }
         }
 
-        public void OnOpenVdp(VehicleCellViewModel e)
+        public void OnOpenVdp(VehicleCellViewModel vehicleCellViewModel)
         {
         }
 
-        public void OnNotesTapped(VehicleCellViewModel e)
+        public void OnNotesTapped(VehicleCellViewModel vehicleCellViewModel)
         {
             // Open modal for comments input
-            var navigationInput = new VehicleNoteViewInput(e);
+            var navigationInput = new VehicleNoteViewInput(vehicleCellViewModel);
             NavigationService?.NavigateToVehicleNote(navigationInput);
         }
 
-        public void OnEnterSale(VehicleCellViewModel e)
+        public void OnEnterSale(VehicleCellViewModel vehicleCellViewModel)
         {
         }
 
@@ -257,14 +257,14 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleLists
         /// <summary>
         /// Null selection, such as when the list clears its selection, navigates nowhere.
         /// </summary>
-        private void HandleVehicleSelectionChanged(VehicleCellViewModel e)
+        private void HandleVehicleSelectionChanged(VehicleCellViewModel vehicleCellViewModel)
         {
-            if (e == null)
+            if (vehicleCellViewModel == null)
             {
                 return;
             }
 
-            var navigationInput = new VehicleDetailsViewInput(e.InventorySummary);
+            var navigationInput = new VehicleDetailsViewInput(vehicleCellViewModel.InventorySummary);
             NavigationService?.NavigateToVehicleDetails(navigationInput);
         }
 

@@ -247,28 +247,28 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleLists
             }
         }
 
-        public void OnOpenVdp(VehicleCellViewModel e)
+        public void OnOpenVdp(VehicleCellViewModel vehicleCellViewModel)
         {
 
         }
 
-        public void OnNotesTapped(VehicleCellViewModel e)
+        public void OnNotesTapped(VehicleCellViewModel vehicleCellViewModel)
         {
-            var input = new VehicleNoteViewInput(e);
+            var input = new VehicleNoteViewInput(vehicleCellViewModel);
             NavigationService?.NavigateToVehicleNote(input);
         }
 
-        public void OnEnterSale(VehicleCellViewModel e)
+        public void OnEnterSale(VehicleCellViewModel vehicleCellViewModel)
         {
-            LogEnterSale(e.InventorySummary);
+            LogEnterSale(vehicleCellViewModel.InventorySummary);
 
             var input = new LiveSaleViewInput
             {
-                SaleCode = e.InventorySummary.SaleSummary.SaleCode,
-                LolSaleCode = e.InventorySummary.SaleSummary.LolSaleCode,
-                SaleName = e.InventorySummary.SaleSummary.SaleTypeName,
-                SaleLocation = e.InventorySummary.SaleSummary.SaleLocation,
-                HallName = e.InventorySummary.SaleSummary.HallName
+                SaleCode = vehicleCellViewModel.InventorySummary.SaleSummary.SaleCode,
+                LolSaleCode = vehicleCellViewModel.InventorySummary.SaleSummary.LolSaleCode,
+                SaleName = vehicleCellViewModel.InventorySummary.SaleSummary.SaleTypeName,
+                SaleLocation = vehicleCellViewModel.InventorySummary.SaleSummary.SaleLocation,
+                HallName = vehicleCellViewModel.InventorySummary.SaleSummary.HallName
             };
             // Unlike the other navigation calls this one has no null check, so NavigationService
             // must be set before Enter Sale is tapped.
@@ -342,15 +342,15 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleLists
             _analyticsLogger.LogAction(TabRefocusAction);
         }
 
-        private void LogEnterSale(InventorySummary e)
+        private void LogEnterSale(InventorySummary inventorySummary)
         {
             var extraFields = new Dictionary<string, string>()
             {
-                { "peepSaleID", e.SaleSummary.SaleCode },
-                { "lolSaleID", e.SaleSummary.LolSaleCode },
-                { "lotID", e.LotSummary.LotNumber },
-                { "VRM", e.VehicleSummary.RegistrationNumber },
-                { "lotsAway", e.LotSummary.LotsAway != null && e.LotSummary.LotAwayType == LotAwayType.Available ? $"{e.LotSummary.LotsAway.Value}" : LotsAwayNotAvailable }
+                { "peepSaleID", inventorySummary.SaleSummary.SaleCode },
+                { "lolSaleID", inventorySummary.SaleSummary.LolSaleCode },
+                { "lotID", inventorySummary.LotSummary.LotNumber },
+                { "VRM", inventorySummary.VehicleSummary.RegistrationNumber },
+                { "lotsAway", inventorySummary.LotSummary.LotsAway != null && inventorySummary.LotSummary.LotAwayType == LotAwayType.Available ? $"{inventorySummary.LotSummary.LotsAway.Value}" : LotsAwayNotAvailable }
             };
 
             _analyticsLogger.LogAction(EnterSaleAction, extraFields, false);
@@ -455,15 +455,15 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleLists
             return VehicleCellViewModel.CreateForUpNextScreen(inventorySummary, this, _analyticsLogger, _userService.User);
         }
 
-        private void HandleVehicleSelectionChanged(VehicleCellViewModel e)
+        private void HandleVehicleSelectionChanged(VehicleCellViewModel vehicleCellViewModel)
         {
             // Null arrives when the selection is cleared, and must not navigate.
-            if (e == null)
+            if (vehicleCellViewModel == null)
             {
                 return;
             }
 
-            NavigationService?.NavigateToVehicleDetails(new VehicleDetailsViewInput(e.InventorySummary));
+            NavigationService?.NavigateToVehicleDetails(new VehicleDetailsViewInput(vehicleCellViewModel.InventorySummary));
         }
 
         private string FormatVehicleCount()

@@ -8,10 +8,10 @@ namespace RenleMex.BuyerApp.Core.ViewModels.LiveSale.Messages
     {
         private bool _shouldDisplayRetryButton;
 
-        public LiveSaleErrorMessageViewModel(Action e)
+        public LiveSaleErrorMessageViewModel(Action retry)
         {
             // The retry action comes from the creator; this view model only wraps it in a command.
-            RetryCommand = new RelayCommand(e);
+            RetryCommand = new RelayCommand(retry);
         }
         public RelayCommand RetryCommand { get; }
         public LiveSaleMessageType LiveSaleMessageType => LiveSaleMessageType.Error;

@@ -21,9 +21,9 @@ namespace RenleMex.BuyerApp.Core.ViewModels.LiveSale.Messages
         
         public SmartObservableCollection<ObservableGroupCollection<LiveSaleMessagesGroupViewModel, ILiveSaleMessageViewModel>> Messages { get; } = new();
 
-        public LiveSaleMessagesViewModel(Action e)
+        public LiveSaleMessagesViewModel(Action closeMessages)
         {
-            CloseMessagesCommand = new RelayCommand(e);
+            CloseMessagesCommand = new RelayCommand(closeMessages);
         }
 
         public event EventHandler<ScrollMessagesEventArgs> ShouldScrollMessagesList;
@@ -242,27 +242,27 @@ namespace RenleMex.BuyerApp.Core.ViewModels.LiveSale.Messages
             }
         }
 
-        private ILiveSaleMessageViewModel MapMessage(LiveOnlineMessage e)
+        private ILiveSaleMessageViewModel MapMessage(LiveOnlineMessage message)
         {
             // States without a mapping fall back to a loading placeholder.
-            return e.MessageState switch
+            return message.MessageState switch
             {
                 MessageState.Loading => new LiveSaleLoadingMessageViewModel()
                 {
-                    MessageId = e.MessageId
+                    MessageId = message.MessageId
                 },
                 MessageState.Content => new LiveSaleClerkMessageViewModel
                 {
-                    MessageId = e.MessageId,
-                    MessageContent = e.MessageContent!
+                    MessageId = message.MessageId,
+                    MessageContent = message.MessageContent!
                 },
                 MessageState.Error => new LiveSaleErrorMessageViewModel(FetchErrorMessageContent)
                 {
-                    MessageId = e.MessageId
+                    MessageId = message.MessageId
                 },
                 _ => new LiveSaleLoadingMessageViewModel()
                 {
-                    MessageId = e.MessageId
+                    MessageId = message.MessageId
                 }
             };
         }
