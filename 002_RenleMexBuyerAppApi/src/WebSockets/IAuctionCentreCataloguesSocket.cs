@@ -26,9 +26,9 @@ namespace RenleMex.BuyerApp.Api.WebSockets
 
     public class SaleUpdateEventArgs : EventArgs
     {
-        public SaleUpdateEventArgs(SaleUpdateMessage arg)
+        public SaleUpdateEventArgs(SaleUpdateMessage saleUpdateMessage)
         {
-            SaleUpdateMessage = arg;
+            SaleUpdateMessage = saleUpdateMessage;
         }
 
         public SaleUpdateMessage SaleUpdateMessage { get; }

@@ -15,10 +15,10 @@ public class AdobeTargetCallback<T> : Java.Lang.Object, IAdobeTargetDetailedCall
         _action = action;
     }
 
-    public void Call(string content, IDictionary<string, Java.Lang.Object> parameters)
+    public void Call(string payload, IDictionary<string, Java.Lang.Object> parameters)
     {
         // The payload is deserialized as JSON into T and passed on with the extra parameters.
-        var result = JsonConvert.DeserializeObject<T>(content);
+        var result = JsonConvert.DeserializeObject<T>(payload);
         _action(result, parameters);
     }
 

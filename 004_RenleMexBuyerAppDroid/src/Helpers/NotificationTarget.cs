@@ -44,9 +44,9 @@ public class NotificationTarget : Java.Lang.Object, ITarget
         action();
     }
 
-    public void OnBitmapFailed(Java.Lang.Exception? errorDrawable, Drawable? p1)
+    public void OnBitmapFailed(Java.Lang.Exception? exception, Drawable? errorDrawable)
     {
-        _taskCompletionSource.TrySetException(errorDrawable);
+        _taskCompletionSource.TrySetException(exception);
     }
 
     public void OnBitmapLoaded(Bitmap? bitmap, Picasso.LoadedFrom loadedFrom)

@@ -18,7 +18,7 @@ public class PicassoCallback : Java.Lang.Object, ICallback
         _error = error;
     }
 
-    public void OnError(Java.Lang.Exception? p0)
+    public void OnError(Java.Lang.Exception? exception)
     {
         _error?.Invoke();
     }

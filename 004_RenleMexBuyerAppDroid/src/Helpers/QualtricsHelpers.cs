@@ -17,9 +17,9 @@ namespace RenleMex.BuyerApp.Droid.Helpers
             _action = action;
         }
 
-        public void Run(IDictionary<string, InitializationResult> p0)
+        public void Run(IDictionary<string, InitializationResult> results)
         {
-            _action(p0);
+            _action(results);
         }
     }
 
@@ -36,9 +36,9 @@ namespace RenleMex.BuyerApp.Droid.Helpers
             _action = action;
         }
 
-        public void Run(TargetingResult p0)
+        public void Run(TargetingResult result)
         {
-            _action(p0);
+            _action(result);
         }
     }
 

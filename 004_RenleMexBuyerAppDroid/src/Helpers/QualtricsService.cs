@@ -113,11 +113,11 @@ namespace RenleMex.BuyerApp.Droid.Helpers
         /// Unlike project evaluation, this path does not check for an attached activity before
         /// displaying.
         /// </summary>
-        void OnStaticFeedbackInterceptEvaluated(TargetingResult obj)
+        void OnStaticFeedbackInterceptEvaluated(TargetingResult targetingResult)
         {
-            if (obj.Passed())
+            if (targetingResult.Passed())
             {
-                Qualtrics.Instance().DisplayIntercept(Activity, obj.InterceptID);
+                Qualtrics.Instance().DisplayIntercept(Activity, targetingResult.InterceptID);
             }
         }
     }

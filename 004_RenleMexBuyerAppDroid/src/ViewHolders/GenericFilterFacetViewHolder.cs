@@ -134,9 +134,9 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders
             _bindings.DetachAll();
         }
 
-        private int MeasureLabel(string arg)
+        private int MeasureLabel(string label)
         {
-            _measureView.Text = arg;
+            _measureView.Text = label;
             _measureView.ForceMeasure();
             return _measureView.MeasuredWidth;
         }

@@ -13,7 +13,7 @@ public class EligibleForCollectionVehiclesViewModel : ViewModelBase, EligibleFor
 {
     public interface INavigationService
     {
-        void NavigateToBookCollection(BookCollectionViewModel.BookCollectionInput p0);
+        void NavigateToBookCollection(BookCollectionViewModel.BookCollectionInput bookCollectionInput);
     }
     
     private const string EligibleVehiclesScreenName = "collections:eligible-for-collection";

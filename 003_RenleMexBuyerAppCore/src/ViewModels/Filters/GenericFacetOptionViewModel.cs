@@ -20,7 +20,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Filters
         // If we want to have multie columns displayed for each facet, and each column
         // accepts a maximum of X chars, we need to approximate (doing a bin packaging problem)
         // in which way we fit as much labels in the available space.    
-        public GenericFacetOptionViewModel(Facet facet, List<string> p)
+        public GenericFacetOptionViewModel(Facet facet, List<string> allValues)
         {
             Facet = facet;
             Label = Facet.Label;
@@ -28,7 +28,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Filters
             FacetType = Facet.Type;
             // A null value list becomes empty, so the code below can count and enumerate it
             // without null checks.
-            AllValues = p ?? new List<string>();
+            AllValues = allValues ?? new List<string>();
         }
 
         public Facet Facet { get; }

@@ -15,10 +15,10 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProxyBids
         /// </summary>
         private readonly WeakReference<IProxyBidVehicleViewModelListener> _listenerReference;
 
-        public ProxyBidVehicleViewModel(ProxyBidVehicle proxyBidVehicle, IProxyBidVehicleViewModelListener p)
+        public ProxyBidVehicleViewModel(ProxyBidVehicle proxyBidVehicle, IProxyBidVehicleViewModelListener listener)
         {
             ProxyBidVehicle = proxyBidVehicle;
-            _listenerReference = new WeakReference<IProxyBidVehicleViewModelListener>(p);
+            _listenerReference = new WeakReference<IProxyBidVehicleViewModelListener>(listener);
             NavigationButtonCommand = new RelayCommand(OnNavigationButtonTapped);
 
             Description = ProxyBidVehicle.VehicleDetails?.PrimaryVehicleDescription;

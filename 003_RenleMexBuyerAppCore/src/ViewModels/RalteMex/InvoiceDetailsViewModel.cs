@@ -117,8 +117,8 @@ public class InvoiceDetailsViewModel : ViewModelBase
     public interface INavigationService
     {
         void Dismiss();
-        void NavigateToPayment(PaymentViewModel.PaymentInput p);
-        void NavigateToBookDelivery(BookDeliveryViewModel.BookDeliveryInput p);
+        void NavigateToPayment(PaymentViewModel.PaymentInput paymentInput);
+        void NavigateToBookDelivery(BookDeliveryViewModel.BookDeliveryInput bookDeliveryInput);
     }
 
     public ObservableCollection<InvoiceDeliveryMethodViewModel>  DeliveryMethods { get; } = new ();

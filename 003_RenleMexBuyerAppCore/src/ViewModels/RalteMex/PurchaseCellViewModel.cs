@@ -35,7 +35,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.RalteMex
 
         public interface IPurchaseCellListener
         {
-            void OnViewInvoiceTapped(PurchaseCellViewModel p);
+            void OnViewInvoiceTapped(PurchaseCellViewModel purchaseCellViewModel);
         }
 
         private WeakReference<IPurchaseCellListener> _listenerReference;

@@ -134,9 +134,9 @@ namespace RenleMex.BuyerApp.Core.ViewModels.RalteMex
 
             if (facetList.Any())
             {
-                var t = new GenericFacetGroupViewModel(AppResources.FilterByTitle);
+                var genericFacetGroupViewModel = new GenericFacetGroupViewModel(AppResources.FilterByTitle);
 
-                var filterGroup = new ObservableGroupCollection<GenericFacetGroupViewModel, ISortFilterCellViewModel>(t);
+                var filterGroup = new ObservableGroupCollection<GenericFacetGroupViewModel, ISortFilterCellViewModel>(genericFacetGroupViewModel);
 
                 facetList.ForEach(it =>
                 {

@@ -180,16 +180,16 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Startup
 
         private void LogNoTradeViewClaim(UserInfoResponse userInfoResponse)
         {
-            var e = CreateLoginUnsuccessfulParameters(UnsuccessfulLoginNoTradeViewClaimReason);
-            AddUserRelatedParameters(userInfoResponse, e);
-            _analyticsLogger.LogAction(UnsuccessfulLoginAction, e);
+            var parameters = CreateLoginUnsuccessfulParameters(UnsuccessfulLoginNoTradeViewClaimReason);
+            AddUserRelatedParameters(userInfoResponse, parameters);
+            _analyticsLogger.LogAction(UnsuccessfulLoginAction, parameters);
         }
 
         private void LogNoAuctionViewClaim(UserInfoResponse userInfoResponse)
         {
-            var e = CreateLoginUnsuccessfulParameters(UnsuccessfulLoginNoAuctionViewClaimReason);
-            AddUserRelatedParameters(userInfoResponse, e);
-            _analyticsLogger.LogAction(UnsuccessfulLoginAction, e);
+            var parameters = CreateLoginUnsuccessfulParameters(UnsuccessfulLoginNoAuctionViewClaimReason);
+            AddUserRelatedParameters(userInfoResponse, parameters);
+            _analyticsLogger.LogAction(UnsuccessfulLoginAction, parameters);
         }
 
         private void LogUnsuccessfulLoginDueToInvalidCredentials()

@@ -447,7 +447,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Sundry
 
         public interface INavigationService
         {
-            void NavigateToPayment(PaymentViewModel.PaymentInput p0);
+            void NavigateToPayment(PaymentViewModel.PaymentInput paymentInput);
         }
     }
 }
