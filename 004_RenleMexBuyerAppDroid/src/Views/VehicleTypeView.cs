@@ -122,29 +122,29 @@ namespace RenleMex.BuyerApp.Droid.Views
                 var buttonId = buttonIds[i];
 
                 // Set vertical constraints (parent-based)
-                constraintSet.Connect(buttonId, (int)ConstraintSet.Top, 0, (int)ConstraintSet.Top);
-                constraintSet.Connect(buttonId, (int)ConstraintSet.Bottom, 0, (int)ConstraintSet.Bottom);
+                constraintSet.Connect(buttonId, ConstraintSet.Top, 0, ConstraintSet.Top);
+                constraintSet.Connect(buttonId, ConstraintSet.Bottom, 0, ConstraintSet.Bottom);
 
                 // Set horizontal constraints
                 if (i == 0)
                 {
                     // First item connects to parent left
-                    constraintSet.Connect(buttonId, (int)ConstraintSet.Start, 0, (int)ConstraintSet.Start);
+                    constraintSet.Connect(buttonId, ConstraintSet.Start, 0, ConstraintSet.Start);
                     // Index i + 1 needs at least two enum values; with only one this is out of
                     // range.
-                    constraintSet.Connect(buttonId, (int)ConstraintSet.End, buttonIds[i + 1], (int)ConstraintSet.Start);
+                    constraintSet.Connect(buttonId, ConstraintSet.End, buttonIds[i + 1], ConstraintSet.Start);
                 }
                 else if (i == buttonTypes.Length - 1)
                 {
                     // Last item connects to parent right
-                    constraintSet.Connect(buttonId, (int)ConstraintSet.Start, buttonIds[i - 1], (int)ConstraintSet.End);
-                    constraintSet.Connect(buttonId, (int)ConstraintSet.End, 0, (int)ConstraintSet.End);
+                    constraintSet.Connect(buttonId, ConstraintSet.Start, buttonIds[i - 1], ConstraintSet.End);
+                    constraintSet.Connect(buttonId, ConstraintSet.End, 0, ConstraintSet.End);
                 }
                 else
                 {
                     // Middle items connect to previous and next
-                    constraintSet.Connect(buttonId, (int)ConstraintSet.Start, buttonIds[i - 1], (int)ConstraintSet.End);
-                    constraintSet.Connect(buttonId, (int)ConstraintSet.End, buttonIds[i + 1], (int)ConstraintSet.Start);
+                    constraintSet.Connect(buttonId, ConstraintSet.Start, buttonIds[i - 1], ConstraintSet.End);
+                    constraintSet.Connect(buttonId, ConstraintSet.End, buttonIds[i + 1], ConstraintSet.Start);
                 }
 
                 // Set equal widths (chains)

@@ -79,7 +79,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.Collections
 
         public string BookingReferenceWarning => AppResources.BookingReferenceWarningText;
 
-        public string BookingReferenceText => string.Format(AppResources.BookingReferenceText, (object)this._input.BookingReference);
+        public string BookingReferenceText => string.Format(AppResources.BookingReferenceText, this._input.BookingReference);
 
         public string BookedVehiclesWarning => AppResources.BookedVehiclesWarningText;
 

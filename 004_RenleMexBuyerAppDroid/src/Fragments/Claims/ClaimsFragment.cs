@@ -177,7 +177,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Claims
             
             // The footer holder is created once and reused, so its labels, error flag and retry
             // command stay bound across page loads.
-            var footerView = LayoutInflater.Inflate(Resource.Layout.grid_loading_footer_item, (ViewGroup)_claimsRecyclerView, false);
+            var footerView = LayoutInflater.Inflate(Resource.Layout.grid_loading_footer_item, _claimsRecyclerView, false);
             _footerViewHolder = new LoadingMoreFooterViewHolder(footerView);
             _footerViewHolder.ViewBackground = null;
 

@@ -144,7 +144,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Home
 
             _viewAnimator = fragmentView as ViewAnimator;
 
-            CenteredView = inflater.Inflate(Resource.Layout.merge_home_screen_toolbar_title, (ViewGroup)NavigationParent.Toolbar, false);
+            CenteredView = inflater.Inflate(Resource.Layout.merge_home_screen_toolbar_title, NavigationParent.Toolbar, false);
 
             _loadingView = fragmentView.FindViewById<Views.LoadingView>(Resource.Id.home_screen_loading_view);
             _errorView = fragmentView.FindViewById<Views.ErrorView>(Resource.Id.home_screen_error_view);

@@ -58,12 +58,12 @@ namespace RenleMex.BuyerApp.Droid.Fragments.RalteMex
         {
             // Success uses the short duration, and failure uses the long one so a failed change
             // stays on screen longer.
-            DisplayConfirmationSnackbar(Resource.Color.primaryBlue, _viewModel.SnackbarMessageSuccessful, (int)Snackbar.LengthShort);
+            DisplayConfirmationSnackbar(Resource.Color.primaryBlue, _viewModel.SnackbarMessageSuccessful, Snackbar.LengthShort);
         }
 
         public void OnSelectionChangeFailed()
         {
-            DisplayConfirmationSnackbar(Resource.Color.warningRed, _viewModel.SnackbarMessageFailure, (int)Snackbar.LengthLong);
+            DisplayConfirmationSnackbar(Resource.Color.warningRed, _viewModel.SnackbarMessageFailure, Snackbar.LengthLong);
         }
 
         #endregion
