@@ -4,8 +4,8 @@ using System.Threading.Tasks;
 namespace RenleMex.BuyerApp.Api.WebSockets
 {
     /// <summary>
-    /// Live sale events arrive through these events. PlaceBidAsync takes the bid and the lot as
-    /// long values, with the bid amount first.
+    /// Live sale events arrive through these events. PlaceBidAsync takes the lot id and the bid
+    /// amount as long values, with the lot id first.
     /// </summary>
     public interface IBidderSaleSocket
     {
@@ -19,6 +19,6 @@ namespace RenleMex.BuyerApp.Api.WebSockets
         event EventHandler<WebSocketCloseEventArgs> Closed;
         Task OpenAsync();
         Task CloseAsync();
-        Task PlaceBidAsync(long bid, long lot);
+        Task PlaceBidAsync(long lotId, long amount);
     }
 }
