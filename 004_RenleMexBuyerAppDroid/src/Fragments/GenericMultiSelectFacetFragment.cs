@@ -56,8 +56,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments
             var bundle = new Bundle();
             bundle.PutAsSerializedJson(InputKey, input);
 
-            var fragment = new GenericMultiSelectFacetFragment { Arguments = bundle };
-            return fragment;
+            return new GenericMultiSelectFacetFragment { Arguments = bundle };
         }
         
         /// <summary>

@@ -53,8 +53,7 @@ namespace RenleMex.BuyerApp.Droid.Fragments
             var bundle = new Bundle();
             bundle.PutAsSerializedJson(InputKey, input);
 
-            var fragment = new GenericRadioButtonFacetFragment { Arguments = bundle };
-            return fragment;
+            return new GenericRadioButtonFacetFragment { Arguments = bundle };
         }
 
         /// <summary>

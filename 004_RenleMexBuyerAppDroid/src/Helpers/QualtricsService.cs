@@ -51,9 +51,7 @@ namespace RenleMex.BuyerApp.Droid.Helpers
             _initilizationResult = new TaskCompletionSource<bool>();
             Qualtrics.Instance().InitializeProject(brandId, projectId, Activity, new QualtricsInitializationCallback(OnInitializationCompleted));
 
-            var result = await _initilizationResult.Task;
-
-            return result;
+            return await _initilizationResult.Task;
         }
 
         public override async Task EvaluateCampaignImplementation()

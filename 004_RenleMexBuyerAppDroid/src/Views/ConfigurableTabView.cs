@@ -79,9 +79,7 @@ namespace RenleMex.BuyerApp.Droid.Views
 
         private View CreateTab()
         {
-            var view = new ConfigurableTabElementView(Context);
-
-            return view;
+            return new ConfigurableTabElementView(Context);
         }
 
         private void Initialize()

@@ -80,8 +80,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProxyBids
             // get the first index; a null Changes throws here.
             var changedItems = _input.Changes.Select(changeItem =>
             {
-                var listingChangeItemViewModel = new ListingChangeItemViewModel(changeItem, _input.Changes.IndexOf(changeItem));
-                return listingChangeItemViewModel;
+                return new ListingChangeItemViewModel(changeItem, _input.Changes.IndexOf(changeItem));
             }).ToList();
 
             ChangeItems.Reset(changedItems);

@@ -40,8 +40,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.ProxyBids
         /// </summary>
         public override async Task<IList<FacetItem>> FetchFacetItemsAsync()
         {
-            var facetItemList = await _biddingService.FetchFacetItemsAsync(CastInput.Tab, CastInput.SessionId, CastInput.CurrentFacet, CastInput.AppliedFilters);
-            return facetItemList;
+            return await _biddingService.FetchFacetItemsAsync(CastInput.Tab, CastInput.SessionId, CastInput.CurrentFacet, CastInput.AppliedFilters);
         }
     }
 }
