@@ -180,7 +180,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
                         Amount = (int)ProxyBiddingBidInputViewModel.Amount * CurrencyMultiplier,
                         CurrencyCode = _proxyBiddingInfo.CurrencyCode
                     };
-                    _biddingInfoViewModel.OnPlaceProxyBidTapped(_currentlyConfirmingProxyBid.Amount / 100,  PlaceProxyBid, this);
+                    _biddingInfoViewModel.OnPlaceProxyBidTapped(_currentlyConfirmingProxyBid.Amount / CurrencyMultiplier,  PlaceProxyBid, this);
                     // Disables the bid controls while the confirmation is open. The confirmation
                     // callbacks re-enable them.
                     _biddingService.ProxyBidUpdateTriggered(_input.RegistrationNumber, false);
@@ -216,9 +216,9 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
                 // Bid controls stay disabled for the whole request. The finally block turns them
                 // back on on success and on failure alike.
                 _biddingService.ProxyBidUpdateTriggered(_input.RegistrationNumber, false);
-                // Amounts are held in minor units, and dividing by 100 sends the whole-unit
-                // figure. That matches CurrencyMultiplier only if it is 100.
-                return await _biddingService.PlaceProxyBidAsync(InventoryDetails.ProxyBidUrl, _currentlyConfirmingProxyBid.Amount / 100,
+                // Amounts are held in minor units, and dividing by CurrencyMultiplier sends the
+                // whole-unit figure.
+                return await _biddingService.PlaceProxyBidAsync(InventoryDetails.ProxyBidUrl, _currentlyConfirmingProxyBid.Amount / CurrencyMultiplier,
                         _input.RegistrationNumber, _proxyBiddingInfo.CurrencyCode, InventoryDetails.VehicleDetails.SignificantFields,
                         saleEnds);
             }

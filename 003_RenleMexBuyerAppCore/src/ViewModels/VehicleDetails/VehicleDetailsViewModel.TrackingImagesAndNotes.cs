@@ -259,7 +259,7 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
         /// <summary>
         /// At most the first nine image URLs are handed out for prefetching.
         /// </summary>
-        public List<string> PrefetchImageUrls => ImageViewModels.Take(9).Select(vm => vm.VehicleDetailsUri).ToList();
+        public List<string> PrefetchImageUrls => ImageViewModels.Take(NumberOfImagesToPrefetch).Select(vm => vm.VehicleDetailsUri).ToList();
 
         public string MissingLotNumberLabel => AppResources.MissingLotNumber;
 

@@ -235,11 +235,11 @@ namespace RenleMex.BuyerApp.Core.ViewModels.VehicleDetails
                     // Extra is divided by 100 for display and for the minimum value. For example,
                     // an Extra of 150000 gives 1500. Any remainder is lost if Extra is an integer
                     // type.
-                    ProxyBiddingBidWarningText = string.Format(AppResources.ProxyBidTooLowErrorMessage, MoneyAmountFormatter.FormatMoneyAmount(response.ValidationError.Extra / 100));
+                    ProxyBiddingBidWarningText = string.Format(AppResources.ProxyBidTooLowErrorMessage, MoneyAmountFormatter.FormatMoneyAmount(response.ValidationError.Extra / CurrencyMultiplier));
                     OpenDefaultBiddingInfoView();
                     // This is set after the default view opens, so the input control is assumed to
                     // keep this new minimum.
-                    ProxyBiddingBidInputViewModel.MinimumValue = response.ValidationError.Extra / 100;
+                    ProxyBiddingBidInputViewModel.MinimumValue = response.ValidationError.Extra / CurrencyMultiplier;
                 }
             }
             catch
