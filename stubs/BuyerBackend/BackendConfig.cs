@@ -5,7 +5,7 @@ namespace BuyerBackend;
 
 public class BackendConfig
 {
-    private const string RelativePath = "003_RenleMexBuyerAppCore/src/Configuration/Resources/AppConfiguration.json";
+    private const string RelativePath = "RenleMex.BuyerApp.Core/src/Configuration/Resources/AppConfiguration.json";
 
     public string SsoBase { get; private init; } = "";
     public string BuyerBase { get; private init; } = "";

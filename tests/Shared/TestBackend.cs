@@ -33,7 +33,7 @@ namespace RenleMex.BuyerApp.Tests
             var certificate = CreateCertificate();
             var server = await BackendServer.StartAsync(new BackendOptions
             {
-                ConfigPath = Path.Combine(Root(), "003_RenleMexBuyerAppCore", "src", "Configuration", "Resources", "AppConfiguration.json"),
+                ConfigPath = Path.Combine(Root(), "RenleMex.BuyerApp.Core", "src", "Configuration", "Resources", "AppConfiguration.json"),
                 CertificatePath = certificate,
                 CertificateKeyPath = Path.ChangeExtension(certificate, ".key"),
                 TickMilliseconds = 0,

@@ -1,4 +1,4 @@
-// Stand-in for the Adobe mobile SDK's callback and Target parameter types that the Target binding (005) and the app pass through.
+// Stand-in for the Adobe mobile SDK's callback and Target parameter types that the Target binding (Com.Adobe.Marketing.Mobile) and the app pass through.
 using Android.Runtime;
 
 namespace Com.Adobe.Marketing.Mobile
