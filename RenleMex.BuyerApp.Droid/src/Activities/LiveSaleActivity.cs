@@ -267,11 +267,7 @@ namespace RenleMex.BuyerApp.Droid.Activities
             Bindings.Add(this.SetBinding(() => _viewModel.MessagePreviewText, () => MessagePreviewTextView.Text));
             Bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayMessages, () => MessagesView.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
             Bindings.Add(this.SetBinding(() => _viewModel.ProxyBidLabelText, () => ProxyBidTextView.Text));
-            Bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayProxyBid).WhenSourceChanges(() =>
-            {
-                ProxyBidTextView.Text = _viewModel.ProxyBidLabelText;
-                ProxyBidTextView.Visibility = BindingConverters.VisibilityGoneConverter(_viewModel.ShouldDisplayProxyBid);
-            }));
+            Bindings.Add(this.SetBinding(() => _viewModel.ShouldDisplayProxyBid, () => ProxyBidTextView.Visibility).ConvertSourceToTarget(BindingConverters.VisibilityGoneConverter));
 
             _commands.Add(CloseButton.SetDetachableClickCommand(_viewModel.CloseCommand));
             _commands.Add(ClosedButton.SetDetachableClickCommand(_viewModel.CloseCommand));
