@@ -2,6 +2,7 @@ using Android.Content;
 using Android.Graphics;
 using Android.Views;
 using Android.Widget;
+using RenleMex.BuyerApp.Core.Extensions;
 using RenleMex.BuyerApp.Core.ViewModels.Collections;
 using RenleMex.BuyerApp.Droid.Adapters;
 using static Org.Ixretix.Stickyheaders.SectioningAdapter;
@@ -91,7 +92,7 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.Collections
         private void LoadImage()
         {
             _bookedVehicleImageView.ClipToOutline = true;
-            if (string.IsNullOrWhiteSpace(_viewModel.ImageLink))
+            if (!_viewModel.ImageLink.IsValidUri())
             {
                 Picasso.Get().CancelRequest(_bookedVehicleImageView);
                 _bookedVehicleImageView.SetImageResource(Resource.Drawable.imagePlaceholder);

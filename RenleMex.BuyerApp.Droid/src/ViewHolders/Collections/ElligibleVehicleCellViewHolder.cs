@@ -2,6 +2,7 @@ using System.ComponentModel;
 using Android.Content;
 using Android.Views;
 using Android.Widget;
+using RenleMex.BuyerApp.Core.Extensions;
 using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.ViewModels.Collections;
 using RenleMex.BuyerApp.Droid.Extensions;
@@ -130,7 +131,7 @@ public class ElligibleVehicleCellViewHolder : ItemViewHolder, ISafeDisposable
         // Clips the image to the view's outline, so images follow the card's shape.
         _elligibleVehicleImageView.ClipToOutline = true;
 
-        if (string.IsNullOrWhiteSpace(_viewModel.ImageLink))
+        if (!_viewModel.ImageLink.IsValidUri())
         {
             Picasso.Get().CancelRequest(_elligibleVehicleImageView);
             _elligibleVehicleImageView.SetImageResource(Resource.Drawable.empty_image);

@@ -4,6 +4,7 @@ using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
+using RenleMex.BuyerApp.Core.Extensions;
 using RenleMex.BuyerApp.Core.Helpers;
 using RenleMex.BuyerApp.Core.ViewModels.Deliveries;
 using RenleMex.BuyerApp.Droid.Extensions;
@@ -113,9 +114,9 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.Deliveries
 
         private void LoadImage()
         {
-            // An empty link shows the placeholder instead of being handed to Picasso.
+            // A link that isn't a valid address shows the placeholder instead of being handed to Picasso.
             _vehicleImageView.ClipToOutline = true;
-            if (string.IsNullOrWhiteSpace(_viewModel.ImageLink))
+            if (!_viewModel.ImageLink.IsValidUri())
             {
                 Picasso.Get().CancelRequest(_vehicleImageView);
                 _vehicleImageView.SetImageResource(Resource.Drawable.imagePlaceholder);
