@@ -17,10 +17,14 @@ namespace RenleMex.BuyerApp.Api.Data.BuyerApi {
                     return ClaimTaskType.Call;
                 case "email":
                     return ClaimTaskType.Email;
+                case "grading":
+                    return ClaimTaskType.Grading;
                 case "assuredlink":
                     return ClaimTaskType.Assured;
                 case "faqlink":
                     return ClaimTaskType.Faq;
+                case "survey":
+                    return ClaimTaskType.Survey;
                 case "admincallrequired":
                     return ClaimTaskType.AdminCallRequired;
                 default:
