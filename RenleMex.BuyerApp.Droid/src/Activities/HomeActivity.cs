@@ -238,12 +238,13 @@ namespace RenleMex.BuyerApp.Droid.Activities
 
         protected override void OnDestroy()
         {
+            base.OnDestroy();
+
             if (AppRestarted)
             {
                 return;
             }
 
-            base.OnDestroy();
             // The navigation service reference is cleared because the view model can outlive this
             // activity instance.
             _viewModel.NavigationService = null;
