@@ -181,6 +181,36 @@ namespace RenleMex.BuyerApp.ScreenTests
         [Fact]
         public void SessionExpired_SignsInAgainWithTheEnrolledPassword()
         {
+            ExpireTheSessionOfAnEnrolledBuyer();
+            var screen = _app.Send("biometric pass");
+
+            Shows(screen, "activity HomeActivity");
+            Shows(_app.WaitFor("RalteMexDashboardTileCount"), $"userNameTextView TextView \"{_app.User().Name}\"");
+        }
+
+        /// <summary>Cancelling the prompt signs out as cancelled, and the key pair stays.</summary>
+        [Fact]
+        public void SessionExpired_PromptCancelled_SignsOutAsCancelled()
+        {
+            ExpireTheSessionOfAnEnrolledBuyer();
+            var log = new StringWriter();
+            var listener = new System.Diagnostics.TextWriterTraceListener(log);
+            System.Diagnostics.Trace.Listeners.Add(listener);
+            try
+            {
+                Shows(_app.Send("biometric cancel"), "activity LoginActivity");
+            }
+            finally
+            {
+                System.Diagnostics.Trace.Listeners.Remove(listener);
+            }
+
+            Assert.Matches("TrackAction UnsuccessfulLogin .*reason=Canceled", log.ToString());
+            Assert.NotNull(Java.Security.KeyStore.GetInstance("AndroidKeyStore").GetCertificate("OBROVIOBuyerAppBiometricKeyPairAlias"));
+        }
+
+        private void ExpireTheSessionOfAnEnrolledBuyer()
+        {
             var users = DependencyLocator.Current.UserService;
             users.SkippedBiometricEnrollment = false;
             users.HasSeenOnboardingScreen = true;
@@ -199,10 +229,6 @@ namespace RenleMex.BuyerApp.ScreenTests
             {
                 _app.Backend.UnderLock(s => s.Options.TokenLifetimeSeconds = lifetime);
             }
-            var screen = _app.Send("biometric pass");
-
-            Shows(screen, "activity HomeActivity");
-            Shows(_app.WaitFor("RalteMexDashboardTileCount"), $"userNameTextView TextView \"{_app.User().Name}\"");
         }
     }
 }

@@ -6,6 +6,7 @@ using RenleMex.BuyerApp.Droid.Extensions;
 using RenleMex.BuyerApp.Droid.Helpers;
 using RenleMex.BuyerApp.Droid.BiometricAuthentication;
 using RenleMex.BuyerApp.Core.Resx;
+using RenleMex.BuyerApp.Core.Services;
 using AndroidX.Biometric;
 using GalaSoft.MvvmLight.Helpers;
 
@@ -49,7 +50,8 @@ namespace RenleMex.BuyerApp.Droid.Activities
         {
             var result = new TaskCompletionSource<bool>();
             var callback = new BiometricPromptCallback(null, () => result.TrySetResult(true),
-                (code, message) => result.TrySetException(new BiometricAuthenticationService.BiometricAuthenticationException(message?.ToString())));
+                (code, message) => result.TrySetException(new PasswordDecryptionException(message?.ToString(),
+                    code is BiometricPrompt.ErrorUserCanceled or BiometricPrompt.ErrorNegativeButton ? PasswordDecryptionException.FailReason.Canceled : PasswordDecryptionException.FailReason.UnknownFailure)));
             var info = new BiometricPrompt.PromptInfo.Builder().SetTitle(AppResources.LoginButtonTitle).SetNegativeButtonText(AppResources.Cancel).Build();
             RunOnUiThread(() => new BiometricPrompt(this, callback).Authenticate(info, new BiometricPrompt.CryptoObject(cipher)));
             return result.Task;

@@ -125,7 +125,9 @@ namespace RenleMex.BuyerApp.Droid.BiometricAuthentication
                     throw new PasswordDecryptionException(PasswordDecryptionException.FailReason.UnknownFailure);
                 }
             }
-            catch (System.Exception exception)
+            // A decryption exception, such as the presenter's cancel, keeps its reason and the key
+            // pair; any other failure resets the key pair.
+            catch (System.Exception exception) when (exception is not PasswordDecryptionException)
             {
                 HandleGetOrSetPasswordFailure(exception);
                 throw new PasswordDecryptionException(PasswordDecryptionException.FailReason.UnknownFailure);

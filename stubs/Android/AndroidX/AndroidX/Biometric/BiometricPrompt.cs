@@ -11,8 +11,8 @@ namespace AndroidX.Biometric
     public partial class BiometricPrompt : Java.Lang.Object
     {
         const int ErrorCanceled = 5;
-        const int ErrorUserCanceled = 10;
-        const int ErrorNegativeButton = 13;
+        public const int ErrorUserCanceled = 10;
+        public const int ErrorNegativeButton = 13;
 
         readonly FragmentActivity _activity;
         readonly AuthenticationCallback _callback;
