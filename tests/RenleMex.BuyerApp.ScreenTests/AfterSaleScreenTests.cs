@@ -121,10 +121,16 @@ namespace RenleMex.BuyerApp.ScreenTests
             _app.OpenTile("Collections", "tabs_collection");
             var screen = _app.Send("tap tab 1");
             screen = _app.Send($"tap elligibleLocationHeaderLayout {Group(screen)}");
+            var oldSlot = Touch.Values(screen, "bookedVehicleInfoTextView")[Touch.Values(screen, "vehicleRegistrationNumberTextView").IndexOf(vrm)];
             screen = _app.Send($"tap manageBookingButton {Touch.Values(screen, "vehicleRegistrationNumberTextView").IndexOf(vrm)}");
             _app.Send($"tap manageCollectionsOptionParentLayout {Touch.Values(screen, "manageOptionTitleTextView").IndexOf("Edit booking")}");
             // Nothing is changed yet: the edit does not go on.
             Assert.Contains("fragment CollectionBookingDetailsFragment", _app.Send("tap booking_details_continue_button"));
+            // A later time on the booking's day, so it can still be cancelled.
+            var times = Touch.Values(_app.Send("tap booking_details_timeslot_picker_layout"), "pickerTimeTextView");
+            _app.Send($"tap pickerTimeTextView {times.Count - 1}");
+            var slot = Touch.Values(_app.Send("tap confirm_button"), "tv_booking_details_date_time_value")[0].Split(' ', 3);
+            Assert.DoesNotContain($" {slot[0]} {slot[1]}, {slot[2]}", oldSlot);
             _app.Send("type collectorNotesEditText Gate 2");
             _app.Send("tap booking_details_continue_button");
             _app.Send("tap booking_confirmation_storage_fee_checkbox");
@@ -134,7 +140,13 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Contains("collectorNotesOnTable TextView \"Gate 2\"", screen);
             Assert.Equal("Gate 2", _app.Backend.UnderLock(s => booking.Agents[0].Notes));
 
+            // The list is fetched again: the old timeslot is gone, the new one listed. The branch
+            // open before still counts as open, so its first tap only closes it.
             screen = _app.Send("tap backToCollectionsButton");
+            Assert.DoesNotContain(oldSlot, screen);
+            _app.Send($"tap elligibleLocationHeaderLayout {Group(screen)}");
+            screen = _app.Send($"tap elligibleLocationHeaderLayout {Group(screen)}");
+            Assert.EndsWith($" {slot[0]} {slot[1]}, {slot[2]}", Touch.Values(screen, "bookedVehicleInfoTextView")[Touch.Values(screen, "vehicleRegistrationNumberTextView").IndexOf(vrm)]);
             screen = _app.Send($"tap manageBookingButton {Touch.Values(screen, "vehicleRegistrationNumberTextView").IndexOf(vrm)}");
             screen = _app.Send($"tap manageCollectionsOptionParentLayout {Touch.Values(screen, "manageOptionTitleTextView").IndexOf("Cancel booking")}");
             Assert.Contains($"cancel_booking_reference TextView \"Booking reference: {booking.Reference}\"", screen);

@@ -159,10 +159,9 @@ namespace RenleMex.BuyerApp.Droid.Fragments.Collections
         public void NavigateToEditBooking(BookCollectionViewModel.BookCollectionInput input)
         {
             var intent = BookCollectionActivity.NewIntent(Context, input);
-            // Launched before Dismiss; the result callback then dismisses again and informs the
-            // parent.
+            // The sheet stays until the result callback dismisses it and informs the parent: a
+            // dismissed sheet would no longer receive the result.
             _resultLauncher.Launch(intent);
-            Dismiss();
         }
 
         public void OnFragmentResult(string requestKey, Bundle bundle)
