@@ -93,7 +93,7 @@ namespace RenleMex.BuyerApp.Droid.ViewHolders.VehicleDetails
             _updateProxyBidButton = view.FindViewById<Button>(Resource.Id.ProxyBiddingViewUpdateProxyBidButton);
             _cancelProxyBidButton = view.FindViewById<Button>(Resource.Id.ProxyBiddingViewCancelProxyBidButton);
 
-            _placeBidErrorNotification = view.FindViewById<TextView>(Resource.Id.ProxyBiddingViewErrorMessage);
+            _placeBidErrorNotification = view.FindViewById<TextView>(Resource.Id.ProxyBiddingViewPlaceBidErrorMessage);
             _editBidErrorNotification = view.FindViewById<TextView>(Resource.Id.ProxyBiddingViewEditBidErrorMessage);
         }
 
