@@ -195,7 +195,8 @@ namespace RenleMex.BuyerApp.ScreenTests
         {
             var user = _app.User();
             var vans = new SavedSearch("ss-vans", "Vans", "VehicleType=LCV", false);
-            _app.Backend.UnderLock(s => user.SavedSearches.Add(vans));
+            var gone = new SavedSearch("ss-gone", "Estates", "BodyType=Estate", false);
+            _app.Backend.UnderLock(s => user.SavedSearches.AddRange([vans, gone]));
             _app.SignInHome();
             _app.Send("menu action_search");
             var names = _app.Backend.UnderLock(s => user.SavedSearches.Select(x => x.Name).ToList());
@@ -207,6 +208,11 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.Equal(names.Where(n => n != "Vans").Order(), Touch.Values(screen, "name_text_view").Order());
             Assert.Contains($"\"Saved searches ({names.Count - 1})\"", screen);
             Assert.DoesNotContain(vans, _app.Backend.UnderLock(s => user.SavedSearches.ToList()));
+
+            // One already gone from the server can't be deleted: the snackbar says so.
+            _app.Backend.UnderLock(s => user.SavedSearches.Remove(gone));
+            screen = _app.Send($"swipe name_text_view {Touch.Index(screen, "name_text_view", "Estates")} left");
+            Assert.Contains($"message_label TextView \"{RenleMex.BuyerApp.Core.Resx.AppResources.DeleteSavedSearchError}\"", screen);
         }
     }
 }

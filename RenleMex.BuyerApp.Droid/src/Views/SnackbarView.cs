@@ -79,8 +79,8 @@ namespace RenleMex.BuyerApp.Droid.Views
             (Context as Activity).LayoutInflater.Inflate(Resource.Layout.SnackbarView, this, true);
 
             _snackbarImageView = FindViewById<ImageView>(Resource.Id.icon_image_view);
-            _snackbarMessageTextView = FindViewById<TextView>(Resource.Id.texts_container);
-            _snackbarRetryButton = FindViewById<TextView>(Resource.Id.message_label);
+            _snackbarMessageTextView = FindViewById<TextView>(Resource.Id.message_label);
+            _snackbarRetryButton = FindViewById<TextView>(Resource.Id.retry_button);
         }
     }
 }
