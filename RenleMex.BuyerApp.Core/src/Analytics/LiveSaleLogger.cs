@@ -287,7 +287,7 @@ namespace RenleMex.BuyerApp.Core.Analytics
         {
             parameters["lot_Status"] = lotEndedInformation.LotStatus.ToString();
             
-            if (lotEndedInformation.LotStatus == Api.Data.LiveOnlineApi.ConnectToSale.LotStatus.Withdrawn)
+            if (lotEndedInformation.LotStatus == Api.Data.LiveOnlineApi.ConnectToSale.LotStatus.Sold)
             {
                 parameters["lot_Won"] = $"{lotEndedInformation.BidSource == BidSource.You}";
             }
