@@ -118,10 +118,11 @@ namespace RenleMex.BuyerApp.ScreenTests
             var booking = _app.Backend.UnderLock(s => s.CollectionBookings.First(b => b.User.Email == TestBackend.Trader && b.Start > DateTime.UtcNow.AddHours(25)));
             var vrm = _app.Backend.UnderLock(s => booking.Vehicles[0].Lot.Vrm);
             int Group(string screen) => Touch.Values(screen, "elligibleVehicleDescriptionTextView").FindIndex(t => t.StartsWith(booking.Branch.Name));
+            string ListedSlot(string screen) => Touch.Values(screen, "bookedVehicleInfoTextView")[Touch.Values(screen, "vehicleRegistrationNumberTextView").IndexOf(vrm)];
             _app.OpenTile("Collections", "tabs_collection");
             var screen = _app.Send("tap tab 1");
             screen = _app.Send($"tap elligibleLocationHeaderLayout {Group(screen)}");
-            var oldSlot = Touch.Values(screen, "bookedVehicleInfoTextView")[Touch.Values(screen, "vehicleRegistrationNumberTextView").IndexOf(vrm)];
+            var oldSlot = ListedSlot(screen);
             screen = _app.Send($"tap manageBookingButton {Touch.Values(screen, "vehicleRegistrationNumberTextView").IndexOf(vrm)}");
             _app.Send($"tap manageCollectionsOptionParentLayout {Touch.Values(screen, "manageOptionTitleTextView").IndexOf("Edit booking")}");
             // Nothing is changed yet: the edit does not go on.
@@ -130,7 +131,8 @@ namespace RenleMex.BuyerApp.ScreenTests
             var times = Touch.Values(_app.Send("tap booking_details_timeslot_picker_layout"), "pickerTimeTextView");
             _app.Send($"tap pickerTimeTextView {times.Count - 1}");
             var slot = Touch.Values(_app.Send("tap confirm_button"), "tv_booking_details_date_time_value")[0].Split(' ', 3);
-            Assert.DoesNotContain($" {slot[0]} {slot[1]}, {slot[2]}", oldSlot);
+            var newSlot = $" {slot[0]} {slot[1]}, {slot[2]}";
+            Assert.DoesNotContain(newSlot, oldSlot);
             _app.Send("type collectorNotesEditText Gate 2");
             _app.Send("tap booking_details_continue_button");
             _app.Send("tap booking_confirmation_storage_fee_checkbox");
@@ -146,7 +148,7 @@ namespace RenleMex.BuyerApp.ScreenTests
             Assert.DoesNotContain(oldSlot, screen);
             _app.Send($"tap elligibleLocationHeaderLayout {Group(screen)}");
             screen = _app.Send($"tap elligibleLocationHeaderLayout {Group(screen)}");
-            Assert.EndsWith($" {slot[0]} {slot[1]}, {slot[2]}", Touch.Values(screen, "bookedVehicleInfoTextView")[Touch.Values(screen, "vehicleRegistrationNumberTextView").IndexOf(vrm)]);
+            Assert.EndsWith(newSlot, ListedSlot(screen));
             screen = _app.Send($"tap manageBookingButton {Touch.Values(screen, "vehicleRegistrationNumberTextView").IndexOf(vrm)}");
             screen = _app.Send($"tap manageCollectionsOptionParentLayout {Touch.Values(screen, "manageOptionTitleTextView").IndexOf("Cancel booking")}");
             Assert.Contains($"cancel_booking_reference TextView \"Booking reference: {booking.Reference}\"", screen);
